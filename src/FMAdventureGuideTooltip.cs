@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class FMAdventureGuideTooltip : MonoBehaviour
+{
+    public UILabel Title;
+    public UILabel Description;
+    public UIScrollView DescScroll;
+
+    public void InitGuideTooltip()
+    {
+        SetString();
+    }
+
+    void SetString()
+    {
+    }
+}

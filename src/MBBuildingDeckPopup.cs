@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Popup layer type with no members of its own.
+/// </summary>
+public class MBBuildingDeckPopup : MBPopupLayer {
+
+}

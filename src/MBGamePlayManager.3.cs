@@ -1,0 +1,1088 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System;
+using System.Linq;
+
+public partial class MBGamePlayManager
+{
+    public bool SetCombackCamera(float fDuration = 1.6f)
+    {
+        if (obj_CameraGame == null)
+            return false;
+
+        return obj_CameraGame.SetComebackCamera(fDuration);
+    }
+
+    public void InitRemainTurn(int nRemainTurn)
+    {
+        MBGamePlayManager.Instance().m_SceneGame.SetInitTurnCnt();
+        MBGamePlayManager.Instance().m_SceneGame.SetRemainTurn(nRemainTurn);
+    }
+
+    /// <summary>
+    /// Coroutine that prepares a match. READY and DIRECT_SCENE_READY build the board and play data;
+    /// RECONNECT_LOAD restores play data instead. Only READY resets the remaining turns and moves
+    /// on to GAME_START. The restored and direct paths ask the server for all land info instead.
+    /// </summary>
+    private System.Collections.IEnumerator InitGameDatas(MB_GAME_STATE state, bool isTutorial = false)
+    {
+        if (state == MB_GAME_STATE.READY || state == MB_GAME_STATE.DIRECT_SCENE_READY)
+        {
+            if (state == MB_GAME_STATE.READY)
+            {
+                // The turn count is reset only for a fresh match, so direct and reconnected games
+                // keep their turns.
+                MBGamePlayManager.Instance().InitRemainTurn(MBGamePlayManager.Instance().m_nStartTurn);
+            }
+            
+            yield return null;
+            InitGameBoard();
+            yield return null;
+            InitGamePlayData();
+            yield return null;
+            // User info is not sent during the in-game tutorial.
+            if(!MBTutorialManager.Instance().IsIngameTutorial)
+                yield return MBGlobal.Instance().DelayFunc(SendUserInfo());
+            InitGameNetworkActionList();
+            yield return null;
+            m_objCardUi.EnableBefore(false);
+            m_objCardUi.EnableInfo(false);
+            MBCardGoldkeyUI.Instance().EnableInfo(false);
+            MBCardGoldkeyUI.Instance().EnableBefore(false);
+
+            f_PlayTime = 0f;
+
+            Hide3DDice();
+            obj_Dice.PlayDiceUIAni(false);
+            yield return null;
+        }
+        else if (state == MB_GAME_STATE.RECONNECT_LOAD)
+        {
+            InitReGamePlayData();
+            yield return null;
+            if (!MBTutorialManager.Instance().IsIngameTutorial)
+                yield return MBGlobal.Instance().DelayFunc(SendUserInfo());
+            InitGameNetworkActionList();
+            yield return null;
+            m_objCardUi.EnableBefore(false);
+            m_objCardUi.EnableInfo(false);
+            MBCardGoldkeyUI.Instance().EnableInfo(false);
+            MBCardGoldkeyUI.Instance().EnableBefore(false);
+
+            f_PlayTime = 0f;
+
+            Hide3DDice();
+            obj_Dice.PlayDiceUIAni(false);
+            yield return null;
+        }
+
+        if (state == MB_GAME_STATE.READY)
+        {
+            this.bReadyOrderselect = false;
+            this.IsReceiveOrderInfo = false;
+
+            this.ChangeGameState(MB_GAME_STATE.GAME_START, MB_GAME_ACTION.NONE);
+
+            if (isTutorial)
+            {
+                SetNextTutorialIndex(0);
+            }
+
+        }
+        else if (state == MB_GAME_STATE.RECONNECT_LOAD || state == MB_GAME_STATE.DIRECT_SCENE_READY)
+        {
+            MBNetworkTCP.SendGameAllLandInfo();
+        }
+    }
+
+    public void SetActioning(bool _bActioning)
+    {
+        bActioning = _bActioning;
+    }
+
+    public bool GetActioning()
+    {
+        return bActioning;
+    }
+
+    /// <summary>
+    /// Handles the delayed second result display. For the strip roulette it applies every
+    /// bonus/super card to the card UI before building on the current land. Other roulette types go
+    /// through ShowOtherResultCard with the current action type, so m_CurAction must not be null
+    /// there.
+    /// </summary>
+    public void ShowOtherResultCard2()
+    {
+        if (m_eRouletteType == MB_ROULETTE_TYPE.STRIP)
+        {
+            MBLand curLand = MBLandManager.Instance().GetCurrentLand(true);
+
+            for (int i = 0; i < listRouletteResultCard.Count; i++)
+            {
+                if (MBUtil.IsBonusANDSuperCard(listRouletteResultCard[i]))
+                {
+                    m_objCardUi.SetCard(m_nCardLand, GetCurrentChessMan().e_Order, listRouletteResultCard[i], false, 0);
+                }
+            }
+
+            // Builds from the card UI's current info after all bonus cards have been applied, so
+            // the last SetCard above decides what is built.
+            curLand.BuildCardBuilding(m_objCardUi.GetCurrentCardInfo(), GetCurrentChessMan().e_Order, true);
+            
+            // Outside the tutorial the strip roulette ends its own action here. In the tutorial
+            // the tutorial flow moves things on instead.
+            if (MBTutorialManager.Instance().IsIngameTutorial == false && MBGamePlayManager.Instance().m_CurAction != null)
+            {
+                MBGamePlayManager.Instance().ActionFinish(m_CurAction.e_Type);
+            }
+        }
+        else
+        {
+            ShowOtherResultCard(m_CurAction.e_Type);
+        }
+
+        
+    }
+
+
+    public void SetTurnBG(bool isOverTime)
+    {
+        m_bLastPang = isOverTime;
+    }
+    public void ShowOtherResultCard(MB_GAME_ACTION startType = MB_GAME_ACTION.NONE)
+    {
+
+
+        // A result counts as a resource if it is a bonus/super card, a user card or a basic
+        // landmark card. Only resources take the ShowResultCard path. Otherwise the reward is
+        // settled here.
+        bool bHaveResource = false;
+        for (int i = 0; i < listRouletteResultCard.Count; i++)
+        {
+            if (MBUtil.IsBonusANDSuperCard(listRouletteResultCard[i]) || MBUtil.IsUserCard(listRouletteResultCard[i]) || MBUtil.IsBasicLandMarkCard(listRouletteResultCard[i]))
+            {
+                bHaveResource = true;
+            }
+        }
+
+        // Any result card at all counts as building. This flag chooses the good or bad piece
+        // animation and the failure text below.
+        bool bisBuildCard = false;
+
+        if (listRouletteResultCard.Count > 0)
+        {
+            bisBuildCard = true;
+        }
+
+        if (m_eRouletteType == MB_ROULETTE_TYPE.STRIP)
+        {
+            MBLand curLand = MBLandManager.Instance().GetCurrentLand(true);
+
+            curLand.BuildCardBuilding(m_objCardUi.GetCurrentCardInfo(), GetCurrentChessMan().e_Order, true);
+        } 
+        else
+        {
+            // Each roulette line keeps only its first selected entry, because every loop breaks
+            // there. That entry counts toward the bonus only if it is type 11 or 12 and that
+            // line's result flag is set.
+            List<MBSimpleRouletteData> listSelectBonus = new List<MBSimpleRouletteData>();
+            for (int i = 0; i < dicRouletteCard["1line"].Count; i++)
+            {
+                MBSimpleRouletteData data = dicRouletteCard["1line"][i];
+                if (data.m_bSelect)
+                {
+                    if ((data.m_nCardType == 11 || data.m_nCardType == 12) && bIsSelectResultCard[0])
+                    {
+                        listSelectBonus.Add(data);
+                    }
+
+                    break;
+                }
+            }
+
+            for (int i = 0; i < dicRouletteCard["2line"].Count; i++)
+            {
+                MBSimpleRouletteData data = dicRouletteCard["2line"][i];
+                if (data.m_bSelect)
+                {
+                    if ((data.m_nCardType == 11 || data.m_nCardType == 12) && bIsSelectResultCard[1])
+                    {
+                        listSelectBonus.Add(data);
+                    }
+
+                    break;
+                }
+            }
+
+            for (int i = 0; i < dicRouletteCard["3line"].Count; i++)
+            {
+                MBSimpleRouletteData data = dicRouletteCard["3line"][i];
+                if (data.m_bSelect)
+                {
+                    if ((data.m_nCardType == 11 || data.m_nCardType == 12) && bIsSelectResultCard[2])
+                    {
+                        listSelectBonus.Add(data);
+                    }
+
+                    break;
+                }
+            }
+
+            int nBonusValue = 0;
+            int nMulti = 1;
+
+            // Type 11 cards multiply and type 12 cards add. For example, a multiplier of 2 with
+            // adders of 3 and 5 gives (3+5)*2 = 16.
+            for (int i = 0; i < listSelectBonus.Count; i++)
+            {
+                if (listSelectBonus[i].m_nCardType == 11)
+                {
+                    nMulti *= listSelectBonus[i].m_nValue;
+                }
+                else
+                {
+                    nBonusValue += listSelectBonus[i].m_nValue;
+                }
+            }
+
+            // Multipliers alone never create a bonus. If no adder card was selected, the bonus
+            // stays 0 whatever the product is.
+            if (nBonusValue > 0)
+            {
+                nBonusValue *= nMulti;
+            }
+
+            if (bHaveResource)
+            {
+                MB_CARD_GRADE grade = MB_CARD_GRADE.LV_1;
+                MB_CARDGROUP_TYPE group = MB_CARDGROUP_TYPE.VILLA;
+                // Picks the highest group among the result cards. The order of priority is
+                // landmark, basic landmark, hotel, building, then the default villa. Once a higher
+                // group is found, the later checks are skipped with continue, so a lower card
+                // cannot lower the group.
+                for (int i = 0; i < listRouletteResultCard.Count; i++)
+                {
+                    if (MBUtil.IsLandMarkCard(listRouletteResultCard[i].m_nId))
+                    {
+                        group = MB_CARDGROUP_TYPE.LANDMARK;
+                        // A landmark at grade LV_5 or above is raised to LV_6 and ends the scan.
+                        // It cannot be outranked, and the narration below only checks for LV_5 or
+                        // above.
+                        if (listRouletteResultCard[i].grade >= MB_CARD_GRADE.LV_5)
+                        {
+                            grade = MB_CARD_GRADE.LV_6;
+                            break;
+                        }
+                        else if (listRouletteResultCard[i].grade > grade)
+                        {
+                            grade = listRouletteResultCard[i].grade;
+                        }
+                    }
+                    if (group == MB_CARDGROUP_TYPE.LANDMARK)
+                    {
+                        continue;
+                    }
+
+                    if (MBUtil.IsBasicLandMarkCard(listRouletteResultCard[i]))
+                    {
+                        group = MB_CARDGROUP_TYPE.BASIC_LANDMARK;
+                    }
+                    if (group >= MB_CARDGROUP_TYPE.BASIC_LANDMARK)
+                    {
+                        continue;
+                    }
+                    if (MBUtil.IsHotelCard(listRouletteResultCard[i]))
+                    {
+                        group = MB_CARDGROUP_TYPE.HOTEL;
+                    }
+                    if (group >= MB_CARDGROUP_TYPE.HOTEL)
+                    {
+                        continue;
+                    }
+                    if (MBUtil.IsBuildingCard(listRouletteResultCard[i]))
+                    {
+                        group = MB_CARDGROUP_TYPE.BUILDING;
+                    }
+                }
+
+                // The narration tier follows the top group: 8 or 7 for landmarks by grade, 6 for
+                // basic landmark, 5 for hotel, 4 for building, and 3 for anything else.
+                if (group == MB_CARDGROUP_TYPE.LANDMARK)
+                {
+                    if (grade >= MB_CARD_GRADE.LV_5)
+                    {
+                        MBSoundManager.Instance().PlayOneVoice("nar_roulett_tier_8", false);
+                    }
+                    else
+                    {
+                        MBSoundManager.Instance().PlayOneVoice("nar_roulett_tier_7", false);
+                    }
+                }
+                else if (group == MB_CARDGROUP_TYPE.BASIC_LANDMARK)
+                {
+                    MBSoundManager.Instance().PlayOneVoice("nar_roulett_tier_6", false);
+                }
+                else if (group == MB_CARDGROUP_TYPE.HOTEL)
+                {
+                    MBSoundManager.Instance().PlayOneVoice("nar_roulett_tier_5", false);
+                }
+                else if (group == MB_CARDGROUP_TYPE.BUILDING)
+                {
+                    MBSoundManager.Instance().PlayOneVoice("nar_roulett_tier_4", false);
+                }
+                else
+                {
+                    MBSoundManager.Instance().PlayOneVoice("nar_roulett_tier_3", false);
+                }
+
+                ShowResultCard(nBonusValue, startType);
+            }
+            else
+            {
+
+                // Fail narration plays only when nothing was built. Tier 2 is used if money still
+                // comes in; otherwise tier 0 or 1 is picked at random.
+                if (!bisBuildCard)
+                {
+                    if (nBonusValue > 0)
+                    {
+                        MBSoundManager.Instance().PlayOneVoice("nar_roulett_tier_2", false);
+                    }
+                    else
+                    {
+                        MBSoundManager.Instance().PlayOneVoice(UnityEngine.Random.Range(0, 2) == 0 ? "nar_roulett_tier_0" : "nar_roulett_tier_1", false);
+                    }
+
+                }
+
+                m_SceneGame.SetBlackBgView(false, false);
+
+                MBChessMan curChessMan = GetCurrentChessMan();
+                MBLand curLand = MBLandManager.Instance().GetCurrentLand(true);
+
+
+                if (nBonusValue > 0)
+                {
+                    // Money is the bonus times 10000; with 16 bonus points the current piece is
+                    // paid 160000.
+                    double nMoney = nBonusValue * 10000;
+
+                    Instance().m_SceneGame.m_objMoneyProcess.PayMoney(MB_CHESSMAN.NULL, curChessMan.e_Order, nMoney);
+                }
+
+
+                curLand.SimpleRouletteBuilding(GetCurrentChessMan().e_Order);
+
+                // When money is paid, the piece reaction waits one second. Without a bonus it
+                // plays at once.
+                if (nBonusValue > 0)
+                {
+                    MBGlobal.Instance().DelayFunc(1.0f, () => {
+                        if (!bisBuildCard)
+                        {
+                            MBSoundManager.Instance().PlayOneShot("fail_building", 1);
+
+                            Vector3 pos = curLand.transform.localPosition;
+                            string path = MBResConst.IN_GAME_PREFAB_PATH + "Text_Landmark_2";
+                            GameObject landMsgTxt = MBUtil.LoadPrefabOrigTransform(path, Instance().m_SceneGame.m_objChessManOver, true);
+                            landMsgTxt.transform.localPosition = new Vector3(pos.x, pos.y + 264, pos.z);
+                        }
+
+                        if (!bisBuildCard)
+                        {
+                            curChessMan.SetAniState(MB_CHESSMAN_ANI_STATE.BAD);
+                        }
+                        else
+                        {
+                            curChessMan.SetAniState(MB_CHESSMAN_ANI_STATE.GOOD);
+                        }
+                    });                    
+                }
+                else
+                {
+                    if (!bisBuildCard)
+                    {
+                        MBSoundManager.Instance().PlayOneShot("fail_building", 1);
+
+                        Vector3 pos = curLand.transform.localPosition;
+                        string path = MBResConst.IN_GAME_PREFAB_PATH + "Text_Landmark_2";
+                        GameObject landMsgTxt = MBUtil.LoadPrefabOrigTransform(path, Instance().m_SceneGame.m_objChessManOver, true);
+                        landMsgTxt.transform.localPosition = new Vector3(pos.x, pos.y + 264, pos.z);
+                    }
+
+                    if (!bisBuildCard)
+                    {
+                        curChessMan.SetAniState(MB_CHESSMAN_ANI_STATE.BAD);
+                    }
+                    else
+                    {
+                        curChessMan.SetAniState(MB_CHESSMAN_ANI_STATE.GOOD);
+                    }
+                }
+
+                if (MBTutorialManager.Instance().IsIngameTutorial == true)
+                {
+                    SetNextTutorialIndex(0);
+                }
+
+                // The action is finished here only when no bonus was paid, and not during an
+                // in-game mission state. With a bonus it is left for whatever handles the payment
+                // to finish.
+                if (MBTutorialManager.Instance().IsIngameTutorial == false && MBGamePlayManager.Instance().m_CurAction != null && nBonusValue <= 0)
+                {
+                    if(MBGamePlayManager.Instance().GetActionState() != MB_ACTION_STATE.INGAMEMSSION)
+                        ActionFinish(startType);
+                }
+            }
+        }
+
+        // Runs after either roulette path, so a piece with the ally building-up skill gets its
+        // popup whatever the reward was.
+        MBChessMan stateCheckChar = GetCurrentChessMan();
+
+        if (stateCheckChar != null && stateCheckChar.IsCharSkillAction_My_Ally_BuildingUp())
+        {
+            stateCheckChar.SkillUpPopup(3, stateCheckChar);
+        }
+                
+    }
+
+    public void Update()
+    {
+        if (fShowAnotherCardDelay > 0.0f)
+        {
+            fDelayTimer += Time.deltaTime;
+            // Fires only once both the delay has passed and another roulette is pending. All three
+            // fields are reset first so the next frame cannot call ShowOtherResultCard2 again.
+            if (fDelayTimer > fShowAnotherCardDelay && m_bOtherRoulette)
+            {
+                m_bOtherRoulette = false;
+                fShowAnotherCardDelay = 0.0f;
+                fDelayTimer = 0.0f;
+                ShowOtherResultCard2();
+            }
+        }
+
+        if (bPopupDelay)
+        {
+            fPopupDelayTimer += Time.deltaTime;
+
+            if (fPopupDelayTimer > m_bPopupDelay)
+            {
+                bPopupDelay = false;
+            }
+        }
+
+
+
+        // While the tutorial manager is active, or during the in-game tutorial, no state logic,
+        // land, popup or packet update runs this frame.
+        if (null != m_objTutorialManager && m_objTutorialManager.IsActive())
+            return;
+
+        // 인게임 튜토리얼 처리
+        if (MBTutorialManager.Instance().IsIngameTutorial)
+        {
+            TutoUpdate();
+            return;
+        }
+
+        MBChessMan obj_Chessman;
+        // A paused game (timeScale 0 or below) skips the state machine and all the manager updates
+        // below.
+        if (Time.timeScale <= 0)
+            return;
+
+        float fDeltaTime = Time.deltaTime;
+
+        // The building-creation flag clears itself once BUILDING_SIN_VALUE_MAX seconds of real
+        // time have passed. Real time is used so a slowed timeScale does not stretch it.
+        if (m_bCreateBuilding && Time.realtimeSinceStartup - m_fStartBuildTime > MBConst.BUILDING_SIN_VALUE_MAX)
+        {
+            m_bCreateBuilding = false;
+        }
+
+        switch (e_GameState)
+        {
+            case MB_GAME_STATE.SCENE_LOAD:
+                {
+                    if (GetObjCameraGame() != null)
+                    {
+                        GetObjCameraGame().Enable(false);
+                    }
+
+                    if (IsGameSceneAllLoaded())
+                    {
+                        // Waits five frames after every scene reports loaded before leaving
+                        // SCENE_LOAD. A direct login goes to DIRECT_SCENE_READY, which skips the
+                        // bank-level setup of SCENE_LOAD_FINISHED.
+                        n_LoadSceneDummy++;
+                        if (n_LoadSceneDummy >= 5)
+                        {
+                            n_LoadCount = 0;
+
+                            if (MBGlobal.Instance().IsDirectLogin)
+                            {
+                                Instance().ChangeGameState(MB_GAME_STATE.DIRECT_SCENE_READY, MB_GAME_ACTION.NONE);
+                            }
+                            else
+                            {
+                                Instance().ChangeGameState(MB_GAME_STATE.SCENE_LOAD_FINISHED, MB_GAME_ACTION.NONE);
+                            }
+                        }
+                    }
+                }
+                break;
+            case MB_GAME_STATE.DIRECT_SCENE_LOAD:
+                break;
+            case MB_GAME_STATE.SCENE_LOAD_FINISHED:
+                {
+                    MBEventLand.Instance().InitBankLev();
+
+                    Instance().ChangeGameState(MB_GAME_STATE.READY, MB_GAME_ACTION.NONE);
+                }
+                break;
+            case MB_GAME_STATE.READY:
+                break;
+            case MB_GAME_STATE.GAME_START:
+                f_StateTimer += fDeltaTime;
+                if (bReadyOrderselect == true)
+                {
+                    bLoadFinished = IsLoadFinishedCheck();
+                    if (bLoadFinished)
+                    {
+                        if (Instance().m_SceneGame.m_objWatingText != null)
+                        {
+                            MBUtil.DestroyObject(Instance().m_SceneGame.m_objWatingText);
+                            Instance().m_SceneGame.m_objWatingText = null;
+                        }
+
+                        // In competition the order select also waits for the order info from the
+                        // server. The flag is cleared after use so the next match must receive it
+                        // again.
+                        if (MBGlobal.Instance().IsCompetition)
+                        {
+                            if (Instance().IsReceiveOrderInfo == true)
+                            {
+                                bReadyOrderselect = false;
+                                PlayOrderSelect();
+
+                                Instance().IsReceiveOrderInfo = false;
+                            }
+                        }
+                        else
+                        {
+                            bReadyOrderselect = false;
+                            PlayOrderSelect();
+                        }
+                    }
+                }
+                break;
+            case MB_GAME_STATE.SHOW_OPEN_LAND:
+                // A new delayed callback is queued every frame while bGameModeOpen is set.
+                // bBuildEffectAni lets only one callback step through the opened lands at a time.
+                if (bGameModeOpen)
+                {
+                    MBGlobal.Instance().DelayFunc(0.1f, () => {
+                        if(!bBuildEffectAni && m_objTutorialManager != null && m_objTutorialManager.IsActive())
+                        {
+                            return;
+                        }
+                        if (!bBuildEffectAni)
+                        {
+                            bBuildEffectAni = true;
+                            // On the second land, the festival tutorial text can stop the step.
+                            // bBuildEffectAni stays set, so nothing advances until it is cleared
+                            // elsewhere.
+                            if (n_ShowOpenLandNumber == 1 && null != m_objTutorialManager)
+                            {
+                                if (m_objTutorialManager.ShowEventTutorialText(EVENT_TUTORIAL_TYPE.FESTIVAL, null, true))
+                                    return;
+                            }
+                            n_ShowOpenLandNumber += 1;
+
+                            if (n_ShowOpenLandNumber >= 0)
+                            { }
+                            else    
+                                return;
+
+                            // Bank and festival lands clear bBuildEffectAni so the next frame
+                            // opens the next land at once. Other land types leave it set and wait.
+                            if (n_ShowOpenLandNumber < l_LandOpened.Count)
+                            {
+                                MBLand landData = l_LandOpened[n_ShowOpenLandNumber];
+                                if (landData != null)
+                                {
+                                    landData.bln_Opened = true;
+
+                                    if (landData.e_LandEventType == MB_LAND_EVENT_TYPE.BANK)
+                                    {
+                                        bBuildEffectAni = false;
+                                    }
+                                    else if (landData.e_LandEventType == MB_LAND_EVENT_TYPE.FESTIVAL)
+                                    {
+                                        bBuildEffectAni = false;
+                                        landData.e_OpenType = MB_LAND_OPEN_TYPE.FESTIVAL;
+                                        m_listFestivalLandBuf.Add(landData);
+                                    }
+                                    nEventLandIdxList.Add(n_ShowOpenLandNumber);
+                                }
+                            }
+                            else
+                            {
+                                // After the last land, the event effects play for every recorded
+                                // index, the list is cleared, and the start is sent to the server.
+                                // bGameModeOpen is also turned off so no more steps are queued.
+                                MBGlobal.Instance().DelayFunc(0.1f, () => {
+                                    for (int i = 0; i < nEventLandIdxList.Count; i++)
+                                    {
+                                        l_LandOpened[nEventLandIdxList[i]].EventEffect();
+                                    }
+                                    nEventLandIdxList.Clear();
+
+
+                                    SetCombackCamera();
+                                    MBNetworkTCP.SendIngameStart();
+
+                                    bGameModeOpen = false;
+
+                                    bGameModeDelay = false;
+
+                                    MBGamePlayManager.Instance().ChangeGameState(MB_GAME_STATE.NETWORK_WAIT);
+                                });
+                            }
+                        }
+                    });
+                }
+                break;
+            case MB_GAME_STATE.DICE_START:
+                f_StateTimer += fDeltaTime;
+
+                if (IsMyTurn())
+                {
+                    // Moves to DICE only on the local turn, once no network actions are queued and
+                    // the dice button is not already enabled.
+                    if (MBGamePlayManager.Instance().m_ActionListNetwork.GetActionCount() == 0 && !obj_GameDiceButton.IsEnable())
+                    {
+                        Instance().ChangeGameState(MB_GAME_STATE.DICE);
+                    }
+                }
+                break;
+            case MB_GAME_STATE.GOLDKEY:
+                f_StateTimer += fDeltaTime;
+                MBCardGoldkeyUI.Instance().Update();
+                break;
+            case MB_GAME_STATE.TURN_OVER:
+                break;
+            case MB_GAME_STATE.DICE:
+                break;
+            case MB_GAME_STATE.DICE_PRESSED:
+                break;
+            case MB_GAME_STATE.DICE_ROLL:
+                {
+                    f_StateTimer += fDeltaTime;
+                    obj_Chessman = GetCurrentChessMan();
+                    // 감옥에 갇힌 거 아니면
+                    if (obj_Chessman.GetPrisonDiceNum() <= 0 &&
+                    f_StateTimer >= MBConst.DICE_ROLL_TIME + MBConst.DICE_ROLL_SHOW_UI_TIME)
+                    {
+                        if (this.obj_Dice != null && this.obj_Dice.IsPlaying() == false)
+                        {
+                            obj_Dice.PlayDiceUIAni(false);
+                            if (m_CurAction != null && m_CurAction.e_Type == MB_GAME_ACTION.DICE_ROLL)
+                            {
+                                m_CurAction.ActionFinished(MB_GAME_ACTION.DICE_ROLL, string.Empty);
+                            }
+                        }
+                    }
+                }
+                break;
+            case MB_GAME_STATE.MOVING:
+                break;
+            case MB_GAME_STATE.MOVE_FINISHED:
+                break;
+            case MB_GAME_STATE.FINISH:
+                break;
+            case MB_GAME_STATE.RESULT:
+                break;
+
+            case MB_GAME_STATE.BUY_CARD_BUILDING_SELECT:
+                {
+                    f_StateTimer += fDeltaTime;
+                    break;
+                }
+            case MB_GAME_STATE.BUY_CARD_BUILDING_SELECTING:
+                break;
+
+            case MB_GAME_STATE.TRANSFER_SELECT:
+                {
+                    f_StateTimer += fDeltaTime;
+
+                    break;
+                }
+            case MB_GAME_STATE.GOLD_KEY_TRANSFER_SELECTING:
+                {
+                    f_StateTimer += fDeltaTime;
+
+                    break;
+                }
+
+            case MB_GAME_STATE.SHOW_ROULETTE_CARD:
+                {
+                    if (IsMyTurn() && m_eRouletteType == MB_ROULETTE_TYPE.STRIP)
+                    {
+                        // When the effect skip is on, the strip roulette is completed once.
+                        // bCompleteRoulette guards against repeats on later frames.
+                        if(Instance().bExpEffectSkip == true && bCompleteRoulette == false)
+                        {
+                            bCompleteRoulette = true;
+                            SkipExpSetRoulette();
+                        }
+                    }
+                    
+                   
+                   break;
+                }
+
+            case MB_GAME_STATE.CARD_RESULT:
+                f_StateTimer += fDeltaTime;
+                break;
+            case MB_GAME_STATE.CARD_RESULT_FINISHED:
+                break;
+            case MB_GAME_STATE.NETWORK_WAIT:
+                break;
+            case MB_GAME_STATE.SKILL:
+                f_StateTimer += fDeltaTime;
+                if (f_StateTimer >= MBConst.SKILL_DELAY_TIME)
+                {
+                    if (m_CurAction != null && m_CurAction.e_Type == MB_GAME_ACTION.BUILD_SKILL)
+                    {
+                        m_CurAction.ActionFinished(MB_GAME_ACTION.BUILD_SKILL, string.Empty);
+                        MBGamePlayManager.Instance().ChangeGameState(MB_GAME_STATE.NULL);
+                        m_emCurrentValidSkill = GAME_SKILL_BUILDING_CARD.BDSKILL_NULL;
+                    }
+
+                }
+
+                break;
+
+            case MB_GAME_STATE.BD_SKILL_MOVE_GOOD:
+                f_StateTimer += fDeltaTime;
+                if (f_StateTimer >= MBConst.SKILL_DELAY_TIME)
+                {
+                    if (m_CurAction != null && m_CurAction.e_Type == MB_GAME_ACTION.BUILD_SKILL)
+                    {
+
+                        m_emCurrentValidSkill = GAME_SKILL_BUILDING_CARD.BDSKILL_NULL;
+                        m_CurAction.ActionFinished(MB_GAME_ACTION.BUILD_SKILL, string.Empty);
+                    }
+                }
+
+                break;
+
+            case MB_GAME_STATE.BD_SKILL_MOVE_BAD:
+                f_StateTimer += fDeltaTime;
+                if (f_StateTimer >= MBConst.SKILL_DELAY_TIME)
+                {
+                    if (m_CurAction != null && m_CurAction.e_Type == MB_GAME_ACTION.BUILD_SKILL)
+                    {
+                        m_emCurrentValidSkill = GAME_SKILL_BUILDING_CARD.BDSKILL_NULL;
+                        m_CurAction.ActionFinished(MB_GAME_ACTION.BUILD_SKILL, string.Empty);
+                    }
+                }
+
+                break;
+
+            case MB_GAME_STATE.PRICE_RISE_EFFECT:
+                break;
+
+            case MB_GAME_STATE.SKILL_MOVE:
+                f_StateTimer += fDeltaTime;
+                if (f_StateTimer >= MBConst.SKILL_DELAY_TIME)
+                {
+                    if (m_CurAction != null && m_CurAction.e_Type == MB_GAME_ACTION.BUILD_SKILL_MOVE)
+                    {
+                        m_CurAction.ActionFinished(MB_GAME_ACTION.BUILD_SKILL_MOVE, string.Empty);
+                    }
+
+                }
+
+                break;
+
+            case MB_GAME_STATE.CHARACTER_BONUS:
+                f_StateTimer += fDeltaTime;
+                if (f_StateTimer >= MBConst.SKILL_DELAY_TIME)
+                {
+                    if (m_CurAction != null)
+                    {
+                        m_CurAction.ActionFinished(MB_GAME_ACTION.NONE, string.Empty);
+                        ChangeGameState(MB_GAME_STATE.NULL);
+                    }
+
+                }
+
+                break;
+
+            case MB_GAME_STATE.USER_SKILL:
+                f_StateTimer += fDeltaTime;
+                // The timer is never negative after adding, so a user skill finishes on the first
+                // frame in this state.
+                if (f_StateTimer >= 0f)
+                {
+                    if (m_CurAction != null && m_CurAction.e_Type == MB_GAME_ACTION.USER_SKILL_ACTIVE)
+                    {
+                        m_CurAction.ActionFinished(MB_GAME_ACTION.USER_SKILL_ACTIVE, string.Empty);
+                        ChangeGameState(MB_GAME_STATE.NULL);
+                    }
+
+                }
+
+                break;
+
+            case MB_GAME_STATE.BD_SKILL_MAGNET_ACTIVE:
+                f_StateTimer += fDeltaTime;
+                if (f_StateTimer >= MBConst.SKILL_DELAY_TIME)
+                {
+                    if (m_CurAction != null && m_CurAction.e_Type == MB_GAME_ACTION.BD_SKILL_MAGNET_ACTIVE)
+                    {
+                        m_CurAction.ActionFinished(MB_GAME_ACTION.BD_SKILL_MAGNET_ACTIVE, string.Empty);
+                        ChangeGameState(MB_GAME_STATE.NULL);
+                    }
+
+                }
+
+                break;
+
+            case MB_GAME_STATE.GET_BUILDING_PARTS:
+                f_StateTimer += fDeltaTime;
+                if (f_StateTimer >= MBConst.PARTS_DELAY_TIME)
+                {
+                    if (m_CurAction != null)
+                    {
+                        m_CurAction.ActionFinished(MB_GAME_ACTION.NONE, string.Empty);
+                        ChangeGameState(MB_GAME_STATE.NULL);
+                    }
+
+                }
+                break;
+
+            case MB_GAME_STATE.MISSION_MOVE:
+                {
+                    f_StateTimer += fDeltaTime;
+
+
+                    // Checks at UPDATE_TIC_CHECK intervals and resets the timer each time. The
+                    // mission move is complete only when no non-bankrupt piece still has a mission
+                    // running.
+                    if (f_StateTimer >= MBConst.UPDATE_TIC_CHECK)
+                    {
+                        f_StateTimer = 0;
+
+                        bool bCompleteAll = true;
+                        List<MBChessMan> chessManList = MBChessManManager.Instance().GetChessManList();
+                        for (int i = 0; i < chessManList.Count; i++)
+                        {
+                            MBChessMan tempMan = chessManList[i];
+                            if (tempMan.IsBankrupt == false && tempMan.IsMissionRun == true)
+                            {
+                                bCompleteAll = false;
+                            }
+                        }
+
+                        if(bCompleteAll == true)
+                        {
+                            // Every piece's move count is reset before the action is released. The
+                            // action finishes 0.1 s later, after the state has changed to NULL.
+                            for (int i = 0; i < chessManList.Count; i++)
+                            {
+                                MBChessMan tempMan = chessManList[i];                                
+                                if (tempMan != null)
+                                {
+                                    tempMan.m_nMoveCount = 0;
+                                }
+                            }
+
+                            ChangeGameState(MB_GAME_STATE.NULL);
+
+                            if (m_CurAction != null)
+                            {
+                                MBGlobal.Instance().DelayFunc(0.1f, () => {
+                                    m_CurAction.ActionFinished(MB_GAME_ACTION.SPECIAL_MISSION_ACTION_MOVE, string.Empty);
+                                });
+                            }
+                        }
+                    }
+
+
+
+                    break;
+                }
+        }
+
+        // These updates run every unpaused non-tutorial frame, whatever the game state.
+        MBLandManager.Instance().Update();
+        MBPopupManager.Instance().Update();
+
+        MBGamePlayManager.Instance().UpdateGamePacket();
+    }
+
+    /// <summary>
+    /// With bBust set, this marks the rent boost on lands and brightens them. With a piece given,
+    /// only that piece's lands count, or its team's in team play. With no piece, every owned land
+    /// counts. Lands that reached MaxMultyOlympic are skipped when that limit is positive. Without
+    /// bBust, the effect ends and the camera and blocks are restored.
+    /// </summary>
+    public void BusterLandUpdate(bool bBust = false, MB_CHESSMAN eChassMan = MB_CHESSMAN.NULL)
+    {
+        if (bBust)
+        {
+            // 비교해서 전에 선택된 랜드를 밝게하지 않로록
+            MBLandManager.Instance().ClearBrightLand();
+
+            if (eChassMan != MB_CHESSMAN.NULL)
+            {
+                for (int i = 0; i < MBLandManager.Instance().l_Land.Count; i++)
+                {
+
+                    if (MBGlobal.Instance().MaxMultyOlympic > 0)
+                    {
+                        if (MBLandManager.Instance().l_Land[i].OlympicCnt >= MBGlobal.Instance().MaxMultyOlympic)
+                            continue;
+                    }
+
+                    if (MBGamePlayManager.Instance().m_eTypePlay == MB_TYPE_PLAY.TEAM)
+                    {
+                        if (MBUtil.IsSameTeam(MBLandManager.Instance().l_Land[i].e_Owner, eChassMan))
+                        {
+                            MBLandManager.Instance().l_Land[i].bBustRent = true;
+                            MBLandManager.Instance().AddBirghtLand(MBLandManager.Instance().l_Land[i].n_Id);
+                        }
+                    }
+                    else
+                    {
+                        if (MBLandManager.Instance().l_Land[i].e_Owner == eChassMan)
+                        {
+                            MBLandManager.Instance().l_Land[i].bBustRent = true;
+                            MBLandManager.Instance().AddBirghtLand(MBLandManager.Instance().l_Land[i].n_Id);
+                        }
+                    }
+                }
+            }
+            else
+            {
+                for (int i = 0; i < MBLandManager.Instance().l_Land.Count; i++)
+                {
+                    if (MBLandManager.Instance().l_Land[i].e_Owner != MB_CHESSMAN.NULL)
+                    {
+                        MBLandManager.Instance().l_Land[i].bBustRent = true;
+                        MBLandManager.Instance().AddBirghtLand(MBLandManager.Instance().l_Land[i].n_Id);
+                    }
+                }
+            }
+
+            Instance().ChangeGameState(MB_GAME_STATE.PRICE_RISE_EFFECT, MB_GAME_ACTION.NONE);
+        }
+        else
+        {
+            bConAniPlaying = false;
+            MBGamePlayManager.Instance().SetCombackCamera();
+            MBLandManager.Instance().ChangeBlockToNormal();
+            Instance().ChangeGameState(MB_GAME_STATE.PRICE_RISE_EFFECT_FINISHED, MB_GAME_ACTION.NONE);
+        }
+    }
+
+    /// <summary>
+    /// Removes the marker object and clears the land owner. It then re-enables every child of
+    /// Board_16 that PlayConAni hid.
+    /// </summary>
+    public void DestoryCon()
+    {
+        if (m_objConFrostbite != null)
+        {
+            MBUtil.DestroyObject(m_objConFrostbite);
+            m_objConFrostbite = null;
+            m_ScriptConLand = null;
+
+        }
+
+        MBLandManager.Instance().SetOlympicOwner(MB_CHESSMAN.NULL);
+
+        if (m_SceneGame.m_objBoard4 != null)
+        {
+            GameObject objBoard16 = m_SceneGame.m_objBoard4.transform.Find("Board_16").gameObject;
+
+            if (objBoard16 != null)
+            {
+
+
+
+                for (int i = 0; i < objBoard16.transform.childCount; i++)
+                {
+                    if (objBoard16.transform.GetChild(i) != null)
+                        objBoard16.transform.GetChild(i).gameObject.SetActive(true);
+                }
+
+            }
+        }
+    }
+
+    /// <summary>
+    /// Places the marker on Board_16 and hides the other children there. Children sharing the
+    /// marker's name stay visible. The marker prefab is loaded only once and reused afterwards.
+    /// </summary>
+    public void PlayConAni(MBChessMan _curChessMan)
+    {
+        if (_curChessMan == null)
+            return;
+
+        string path = string.Format("{0}EventLand_Con", MBResConst.IN_GAME_PREFAB_PATH);
+
+        GameObject objBoard16 = m_SceneGame.m_objBoard4.transform.Find("Board_16").gameObject;
+
+        for (int i = 0; i < objBoard16.transform.childCount; i++)
+        {
+            if (m_objConFrostbite != null)
+            {
+                if (m_objConFrostbite.name == objBoard16.transform.GetChild(i).gameObject.name)
+                {
+                    continue;
+                }
+            }
+
+
+            objBoard16.transform.GetChild(i).gameObject.SetActive(false);
+        }
+
+        if (m_objConFrostbite == null)
+        {
+            m_objConFrostbite = MBUtil.LoadPrefabOrigTransform(path, objBoard16);
+            m_ScriptConLand = m_objConFrostbite.GetComponent<FMEventLandCon>();
+        }
+
+        FMConAni objConAni = m_objConFrostbite.transform.Find("Root").GetComponent<FMConAni>();
+
+        MBChessMan curChessMan = _curChessMan;
+
+        if (m_ScriptConLand != null)
+        {
+            // IsMissionCon decides the first argument passed to SetActiveOwner.
+            if (IsMissionCon)
+                m_ScriptConLand.SetActiveOwner(true, curChessMan.e_Order);
+            else
+                m_ScriptConLand.SetActiveOwner(false, curChessMan.e_Order);
+        }
+        
+
+        // If the land has no owner yet, a new marker is made. Otherwise it is handed from the
+        // current owner to this piece. The owner is then set, so the next call takes the change
+        // path.
+        if (MBLandManager.Instance().GetLandOwner() == MB_CHESSMAN.NULL)
+            objConAni.MakeCon(curChessMan);
+        else
+            objConAni.ChangeCon(MBLandManager.Instance().GetLandOwner(), curChessMan);
+
+
+        MBLandManager.Instance().SetOlympicOwner(curChessMan.e_Order);
+    }
+}
