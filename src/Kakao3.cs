@@ -4,7 +4,6 @@ using UnityEngine;
 using System;
 using SimpleJSON;
 
-using SocialType = FMCommonRule.SocialType;
 
 using Kakaogame.SDK;
 using Kakaogame.SDK.Kakao;
