@@ -21,4 +21,11 @@ public class BuyItemResponse : NetResponse
     public List<MBInfoCard> m_cards = new List<MBInfoCard>();
     public List<MBInfoCharacterData> m_chars = new List<MBInfoCharacterData>();
     public List<FMNationSkillServerData> m_skills = new List<FMNationSkillServerData>();
+
+    // The store purchase sent for validation (InApp).
+    public int ShopId;
+    public int ItemId;
+    public string ReceiptData;
+    public int Currency;
+    public readonly int CURRENCY_TYPE_NONE = 0;
 }

@@ -95,6 +95,7 @@ public enum DirectConnectState
     WAITING_JOIN_ROOM,
     COMPLETE_JOIN_ROOM,
     FAIL_JOIN_ROOM,
+    Undefine,
 }
 public enum EVENT_TUTORIAL_TYPE
 {

@@ -83,7 +83,7 @@ public class FMAdventureData
 
             // Exposed missions are shown until they reach SUCCESS or a later state; hidden ones
             // are kept only while running or waiting for reward collection.
-            if (info.IsListExposed() && info.State < ADVENTURE_STATE.SUCCESS)
+            if (info.IsListExposed() && info.State < ADVENTURE_STATE.ENDED_REWARD_COMP_SUCCESS)
             {
                 tempList.Add(info);
             }
@@ -149,7 +149,7 @@ public class FMAdventureData
             for (int i = 0; i < AdventureInfoList.Count; ++i)
             {
                 AdventureInfo info = AdventureInfoList[i];
-                if (info.IsListExposed() && info.State < ADVENTURE_STATE.SUCCESS)
+                if (info.IsListExposed() && info.State < ADVENTURE_STATE.ENDED_REWARD_COMP_SUCCESS)
                 {
                     tempList.Add(info);
                 }
@@ -390,7 +390,7 @@ public class FMAdventureData
     {
         AdventureInfo info = GetAdventureInfoByAdvIndex(_nAdventureIndex);
         bool bSuccess = _json["is_success_reward"].AsInt == 1;
-        info.State = bSuccess ? ADVENTURE_STATE.SUCCESS : ADVENTURE_STATE.FAIL;
+        info.State = bSuccess ? ADVENTURE_STATE.ENDED_REWARD_COMP_SUCCESS : ADVENTURE_STATE.ENDED_REWARD_COMP_FAIL;
         // Result screens read ShowingRewardDic; it points at the success or fail table rather than
         // at a copy.
         info.ShowingRewardDic = bSuccess ? info.SuccessRewardDic : info.FailRewardDic;
@@ -493,7 +493,7 @@ public class FMAdventureData
         {
             MBInfoCharacterData char_data = CharacterDataList[i];
             // Grades below CHAMPION never gain recommend points.
-            if (char_data.m_objChar.m_eGrade < MB_CARD_GRADE.CHAMPION)
+            if (char_data.m_objChar.m_eGrade < MB_CARD_GRADE.LV_5)
             {
                 //상급 이상만 체크 추천 체크
                 continue;

@@ -27,6 +27,13 @@ public class FMAdventureListItemInfo : MonoBehaviour
     private int             m_nType;
     private AdventureInfo   m_adventureInfo = new AdventureInfo();
 
+    // Row prefab kinds of the adventure list (the grid's element type, Type).
+    public enum FM_AdventureType
+    {
+        Small = 0,
+        Big,
+    }
+
     public int Type
     {
         get { return m_nType; }

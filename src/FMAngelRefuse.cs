@@ -12,7 +12,7 @@ public class FMAngelRefuse : MBInGamePopupUi
 	public void SetPopupData( MBChessMan curChessman, int nRound, float fMulty )
 	{
 		string strText = string.Empty;
-		if( null != curChessman && curChessman.e_UserType == MBChessMan.eUserType.LOCAL )
+		if( null != curChessman && curChessman.e_UserType == MB_USER_TYPE.LOCAL )
 		{
 			if( nRound == 1 )
 			{

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LitJson;
 using System.Text;
 
 public class FMChat : MonoBehaviour {
@@ -255,7 +254,7 @@ public class FMChat : MonoBehaviour {
 		m_CharIdx = 1;
 		for( int i=0; i<players.Count; i++ )
 		{
-			if( players[i].e_UserType == MB_CHESSMAN_USER.USER )
+			if( players[i].e_UserType == MB_USER_TYPE.LOCAL )
 			{
 				m_curChessman = players[i];
 				m_CharIdx = players[i].CharacterData.m_nParent;

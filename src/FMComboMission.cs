@@ -1,6 +1,4 @@
 using UnityEngine;
-using FM;
-using DG.Tweening;
 public class FMComboMission
 {
     /// <summary>

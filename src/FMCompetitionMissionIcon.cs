@@ -258,7 +258,7 @@ public class FMCompetitionMissionIcon : MonoBehaviour
             // every other team uses slot 1.
             if (MBGamePlayManager.Instance().ePlayType == MB_TYPE_PLAY.TEAM)
             {
-                if (showChessMan.e_Team == MB_TEAM.TEAM_MY 
+                if (showChessMan.e_Team == MB_TEAM.TEAM_A_1 
                     || showChessMan.e_Team == MB_TEAM.TEAM_A_2)
                 {
                     nSlotIdx = 0;

@@ -131,7 +131,7 @@ public class FMCompetitionWinStreake : MBBasicBtn1Popup
 	/// </summary>
 	private int GetRewardAmount(int winStreak)
 	{
-		foreach(KeyValuePair<int, MBDesignData.CompetitionDesign.WinStreakReward> item in MBDesignData.m_CompetitionDesign.win_streak_reward)
+		foreach(KeyValuePair<int, CompetitionDesign.WinStreakReward> item in MBDesignData.m_CompetitionDesign.win_streak_reward)
 		{
 			if(winStreak == item.Key)
 			{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 /// <summary>
 /// Partner match join confirmation showing the chosen gender and birth year; cancelling closes
 /// without calling either action.

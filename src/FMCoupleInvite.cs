@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Events;
 
 /// <summary>
 /// Partner match invitation popup with a request mode (sending, paid in gold) and a response mode

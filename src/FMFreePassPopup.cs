@@ -43,13 +43,13 @@ public class FMFreePassPopup : MBInGamePopupUi {
 
 		// Gold key is offered only when it is not impossible and the random pass is over money or
 		// impossible, so at most one free option is usable at a time.
-		if(m_chessman.eGoldKeyFreePassState == MBChessMan.GoldKeyFreePassState.ImPossible)
+		if(m_chessman.eGoldKeyFreePassState == MBChessMan.GoldKeyFreePassState.NoHave)
 		{
 			m_goldkeyOffImg.SetActive(true);
 			m_goldkeynoUseImg.SetActive(false);
 		}
 		else if(m_chessman.eRandomFreePassState == MBChessMan.RandomFreePassState.OverMoney
-				|| m_chessman.eRandomFreePassState == MBChessMan.RandomFreePassState.ImPossible)
+				|| m_chessman.eRandomFreePassState == MBChessMan.RandomFreePassState.NoHave)
 		{
 			m_goldkeyOffImg.SetActive(false);
 			m_goldkeynoUseImg.SetActive(false);

@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using LitJson;
 
 /// <summary>
 /// Fever gauge and trigger button for speed mode; the gauge is kept in tenths of a percent, so 1000

@@ -1,4 +1,3 @@
-using SimpleSampleJson;
 using System.Collections.Generic;
 using UnityEngine;
 

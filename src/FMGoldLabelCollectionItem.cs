@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.UI;
 
 /// <summary>
 /// One collection row: its required cards, progress or reward button, and the reward icons.

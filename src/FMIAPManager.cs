@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Extension;
 using SimpleJSON;
 
 /// <summary>
@@ -397,7 +395,7 @@ public class FMIAPManager : MonoBehaviour, IStoreListener
                 if (null != ProductInfo && ProductInfo.availableToPurchase)
                 {
                     Debug.Log(string.Format("FMIAPManager - BuyProduct(), productID'{0}'", ProductInfo.definition.id));
-                    this.m_StoreController.InitiatePurchase(ProductInfo);
+                    m_StoreController.InitiatePurchase(ProductInfo);
 
                     // Pushed only after InitiatePurchase has been called. Every purchase outcome
                     // path is expected to pop it once.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using LitJson;
 
 /// <summary>
 /// Holds the waiting-room player list and the server-sent design tables; every lookup below reads
@@ -31,6 +30,12 @@ public class FMMatchingInfo : Singleton<FMMatchingInfo>
         BELOW = 2,
         EXCESS,
         UNDER,
+    }
+
+    // Channel modes (FMChannelDesignData.m_nMode); rank matches use the mode-1 channels.
+    public enum FM_MATCH_MODE
+    {
+        RANK = 1,
     }
     public class FMMatchUserInfo
     {

@@ -4,9 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Kakao;
 
-using DefineCommon;
 
 
 

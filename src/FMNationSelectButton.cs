@@ -15,7 +15,7 @@ public class FMNationSelectButton : MonoBehaviour
 
         switch (m_eSelectNation)
         {
-            case MB_NATION.NONE:
+            case MB_NATION.NULL:
                 m_lbText.text = "국가를 선택해 주세요.";
                 if (m_sprFlag != null)
                     m_sprFlag.gameObject.SetActive(false);

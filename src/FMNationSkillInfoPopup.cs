@@ -10,6 +10,7 @@ public class FMNationSkillInfoPopup : MBPopupLayer
     {
         OpenArea_Shop = 0,
         OpenArea_SkillManage,
+        Filter,
     }
 
     public static string StateName = string.Format("{0}{1}", MBResConst.UI_POPUP_PATH, "SkillInfoPopup");

@@ -1206,6 +1206,19 @@ public class MBPopupManager
         return obj_Popup;
     }
 
+    /// <summary>
+    /// Ends the reason-of-end popup shown for a game result: closes it and finishes the
+    /// GAME_RESULT action, so the result flow goes on to the result cards.
+    /// </summary>
+    public void AddPopup_ResultCard(Popup_ReasonOfEnd popupReason)
+    {
+        if (popupReason != null)
+            popupReason.CloseStart();
+
+        if (MBGamePlayManager.Instance().m_CurAction != null)
+            MBGamePlayManager.Instance().m_CurAction.ActionFinished(MB_GAME_ACTION.GAME_RESULT);
+    }
+
     public MBInGamePopupUi AddPopup_LastPang()
     {
         MBInGamePopupUi obj_Popup = AddGamePopupUi(MB_POPUP_TYPE.LAST_PANG, true, true, false);
@@ -2610,7 +2623,7 @@ public class MBPopupManager
         bool blnIsAi = false;
 
         //상대팀인 경우
-        if (curChessman != null && curChessman.e_UserType == MB_USERTYPE.NONE)
+        if (curChessman != null && curChessman.e_UserType == MB_USER_TYPE.DEVICE_AI)
         {
             blnIsAi = true;
             ePopupType = MB_POPUP_TYPE.ANGEL_SELECTING_OTHER;
@@ -2822,7 +2835,7 @@ public class MBPopupManager
             case MB_POPUP_INFO.TRAVEL_INFO:
                 // A human current chessman, meaning any user type except NONE, gets the plain INFO
                 // popup. An AI chessman, or no current chessman, gets the TRAVEL_ENTER notice.
-                if (obj_ChessMan != null && obj_ChessMan.e_UserType != MB_USERTYPE.NONE)
+                if (obj_ChessMan != null && obj_ChessMan.e_UserType != MB_USER_TYPE.DEVICE_AI)
                 {
                     ePopupType = MB_POPUP_TYPE.INFO;
                 }
@@ -4321,7 +4334,7 @@ public class MBPopupManager
                 MBNetworkTcpManager.Instance().Init();
                 MBNetworkTcpManager.Instance().m_blnPingDisconnected = true;
 
-                if (MBGamePlayManager.Instance().e_GameState <= MB_GAME_STATE.ENTER)
+                if (MBGamePlayManager.Instance().e_GameState <= MB_GAME_STATE.READY)
                 {
                     MBGlobal.Instance().StartFadeIn();
                 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LanriDor;
 using System.Collections.Generic;
 using System;
 
@@ -243,7 +242,7 @@ public class FMSPMissionIcon : MonoBehaviour
             // team slot 1.
             if(MBGamePlayManager.Instance().ePlayType == MB_TYPE_PLAY.TEAM)
             {
-                if (chessman.e_Team == MB_TEAM.TEAM_A || chessman.e_Team == MB_TEAM.TEAM_A_2)
+                if (chessman.e_Team == MB_TEAM.TEAM_A_1 || chessman.e_Team == MB_TEAM.TEAM_A_2)
                     nSlotIdx = 0;
                 else
                     nSlotIdx = 1;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LanriDor;
 
 /// <summary>
 /// Drives the hot-air-balloon trip: moving objects between layers, the token's jump from the basket
@@ -90,7 +89,7 @@ public class FMTravelAni : MonoBehaviour
         float fLandPosZ = MBLandManager.Instance().GetLandPosZ(_land.n_Id);
         float fAddZ = 0;
 
-        if (_land.obj_LandData.e_Type == MB_LAND.NORMAL)
+        if (_land.obj_LandData.e_Type == MB_LAND_TYPE.NORMAL)
         {
             Vector3 vStartPos = _land.v_OrigAssignPos;
             vStartPos.y -= 40.0f;

@@ -640,6 +640,7 @@ public enum MB_BUILDING_STATE
     SCALE_DROP,
     DOWN,
     COMPLETED,
+    SHOW_AREA,
 }
 
 /// <summary>
@@ -749,6 +750,13 @@ public enum MB_CARD_GRADE
     LV_9,
     LV_10,
     MAX,
+    MB_GRADE_E = 1,
+    MB_GRADE_D = 2,
+    MB_GRADE_C = 3,
+    MB_GRADE_B = 4,
+    MB_GRADE_A = 5,
+    MB_GRADE_A_PLUS = 6,
+    MB_CARD_GRADE_F = 0,
 }
 
 public enum MB_CARD_SKILL
@@ -788,6 +796,8 @@ public enum MB_CARD_TYPE
     SUPER = 2,
     Multy = 11,
     Gold = 12,
+    SELECTKEY,
+    SELECTOR,
 }
 
 public enum MB_CHARACTER_STAT
@@ -848,6 +858,8 @@ public enum MB_CHESSMAN
     ORDER_2,
     ORDER_3,
     MAX,
+    ORDER_4,
+    ORDER_5,
 }
 
 public enum MB_CHESSMAN_ANI_STATE

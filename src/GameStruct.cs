@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Net.Sockets;
 using UnityEngine;
 using SimpleJSON;
-using SampleClassLibrary;
 
 /// <summary>
 /// Holds one shop offer read from server JSON. Which detail list is filled and which flags are set
@@ -1312,7 +1311,7 @@ public class FMAiChattingData
                 // Random.Range with int arguments excludes the upper bound, so this yields 0 or 1.
                 int rand = UnityEngine.Random.Range(0, 2);
 
-                eType = (rand == 0) ? FM_AI_EMOTICONTYPE.Chat : FM_AI_EMOTICONTYPE.Img;
+                eType = (rand == 0) ? FM_AI_EMOTICONTYPE.Text : FM_AI_EMOTICONTYPE.Img;
                 listSelectChat = listNormalChat;
 
             }
@@ -1340,7 +1339,7 @@ public class FMAiChattingData
             FM_AI_EMOTICONTYPE eType = FM_AI_EMOTICONTYPE.Null;
 
             int rand = UnityEngine.Random.Range(0, 2);
-            eType = (rand == 0) ? FM_AI_EMOTICONTYPE.Chat : FM_AI_EMOTICONTYPE.Img;
+            eType = (rand == 0) ? FM_AI_EMOTICONTYPE.Text : FM_AI_EMOTICONTYPE.Img;
 
             if (eType == FM_AI_EMOTICONTYPE.Img)
             {

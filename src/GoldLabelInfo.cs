@@ -76,7 +76,7 @@ public struct GoldLabelCollectionInfo
 		{
 			if (num2 == result.BuildingDataDic.Count)
 			{
-				result.UserRewardState = ((num == result.BuildingDataDic.Count) ? GOLDLABEL_COLLECTION_STATE.COPLETE : GOLDLABEL_COLLECTION_STATE.READY);
+				result.UserRewardState = ((num == result.BuildingDataDic.Count) ? GOLDLABEL_COLLECTION_STATE.BEFORE_REWARD : GOLDLABEL_COLLECTION_STATE.READY);
 			}
 			else if (num2 < result.BuildingDataDic.Count)
 			{

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 /// <summary>
 /// The popup component is required because Begin reads it from the same object when it adds this
 /// animation.

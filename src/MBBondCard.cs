@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using STDLIB;
 
 public class MBBondCard : MonoBehaviour
 {

@@ -708,7 +708,7 @@ using UnityEngine;
 		{			
 			imageSelector =  "tile_strongbox_2";
 		}
-		else if (m_infoCard.GetCard().m_imgType == FM_IMG_TYPE.colorDefault)
+		else if (m_infoCard.GetCard().m_imgType == FM_IMG_TYPE.colorUse)
 		{
 			imageSelector =   string.Format("card_buiding_line_{0}_{1}", m_nbuildType, nChessmanColorNumber);
 		}

@@ -21,6 +21,14 @@ public class MBCardFrame : MonoBehaviour
     public bool isLargeFrame = true;                    // 큰 사이즈의 카드 프레임인지
     private GameObject m_levelupObj;                    // 레벨업 오브젝트 인스턴스화 한 것을 담은 오브젝트
     private GameObject m_expEff;
+
+    // Binder slots of the card frame: the exp progress bar and the bar under it (the exp or
+    // building parts preview).
+    public enum PARTS
+    {
+        EXP_PROGRESS = 10,
+        BUILDING_PARTS_PROGRESS = 17,
+    }
     
     [SerializeField] public GameObject objCard;						// 카드 이미지
     /// <summary>

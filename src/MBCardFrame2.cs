@@ -1,8 +1,6 @@
-using Spine.Unity;
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections.Generic;
 
 /// <summary>
@@ -177,13 +175,13 @@ public class MBCardFrame2 : MonoBehaviour
         // The first light appears from GRADE_3 upward. The second light and the grade-6 pattern
         // appear from GRADE_6 upward.
         if (m_sprLight01 != null)
-            m_sprLight01.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.GRADE_3);
+            m_sprLight01.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.LV_3);
 
         if (m_sprLight02 != null)
-            m_sprLight02.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.GRADE_6);
+            m_sprLight02.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.LV_6);
 
         if (m_sprPatternLv6 != null)
-            m_sprPatternLv6.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.GRADE_6);
+            m_sprPatternLv6.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.LV_6);
 
         // A NULL grade blanks the level text, so an empty frame shows no "LV." text.
         if (grade == MB_CARD_GRADE.NULL && m_lbLevel!=null)
@@ -256,13 +254,13 @@ public class MBCardFrame2 : MonoBehaviour
 
 
         if (m_sprLight01 != null)
-            m_sprLight01.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.GRADE_3);
+            m_sprLight01.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.LV_3);
 
         if (m_sprLight02 != null)
-            m_sprLight02.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.GRADE_6);
+            m_sprLight02.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.LV_6);
 
         if ( m_sprPatternLv6 != null)
-            m_sprPatternLv6.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.GRADE_6);
+            m_sprPatternLv6.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.LV_6);
 
         if (grade == MB_CARD_GRADE.NULL && m_lbLevel!=null)
         {
@@ -309,13 +307,13 @@ public class MBCardFrame2 : MonoBehaviour
 
 
         if (m_sprLight01 != null)
-            m_sprLight01.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.GRADE_3);
+            m_sprLight01.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.LV_3);
 
         if (m_sprLight02 != null)
-            m_sprLight02.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.GRADE_6);
+            m_sprLight02.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.LV_6);
 
         if (m_sprPatternLv6 != null)
-            m_sprPatternLv6.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.GRADE_6);
+            m_sprPatternLv6.gameObject.SetActive((int)grade >= (int)MB_CARD_GRADE.LV_6);
 
         if (grade == MB_CARD_GRADE.NULL && m_lbLevel!=null)
         {
@@ -537,7 +535,7 @@ public class MBCardFrame2 : MonoBehaviour
         // Image number 0 is used unless a current chess piece exists. Otherwise the image number
         // comes from that piece's order.
         int numImage = 0;
-        ChessMan chessMan = MBGamePlayManager.Instance().GetCurrentChessMan();
+        MBChessMan chessMan = MBGamePlayManager.Instance().GetCurrentChessMan();
         if (chessMan != null)
         {
             numImage = MBUtil.GetBuildingImageNumFromChessman(MBChessManManager.Instance().GetChessManByOrder(chessMan.e_Order));

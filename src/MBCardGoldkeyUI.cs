@@ -440,7 +440,7 @@ public class MBCardGoldkeyUI
                 else if (MBGamePlayManager.Instance().m_CurAction.e_Type == MB_GAME_ACTION.GOLDKEY_DICE_DOUBLE_NEXT_TURN_ACTIVE)
                 {
                     // Only non-local users get the dice gauge started here.
-                    if((int)chessman.e_UserType != (int)MB_PLAYER_USER_TYPE.LOCAL)
+                    if((int)chessman.e_UserType != (int)MB_USER_TYPE.LOCAL)
                         chessman.obj_UserInfo.SetTurnGaugeStart(true, MBConst.DICE_ROLL_SELECT_TIME, FM_GAUGE_TYPE.DICE);
 
                     MBGamePlayManager.Instance().ChangeGameState(MB_GAME_STATE.DOUBLE_DICE, MB_GAME_ACTION.NONE);

@@ -188,7 +188,7 @@ public class MBCardRouletteList : MonoBehaviour
 	{
 		foreach (MBInfoCard cCard in listInfoCard)
 		{
-			if((MBUtil.IsBonusANDSuperCard(cCard) || cCard.grade >= Grades.GRADE_E))
+			if((MBUtil.IsBonusANDSuperCard(cCard) || cCard.grade >= MB_CARD_GRADE.MB_GRADE_E))
 			{
 				if (bHigh)
 					return cCard;

@@ -631,7 +631,7 @@ public class MBCardUI : MonoBehaviour
 
 		// Relies on the MB_CARD_GRADE ordering: grades at or above MULTI_3 also get a camera
 		// flash.
-		if((int)m_CardInfoCurrent.grade >= (int)MB_CARD_GRADE.MULTI_3)
+		if((int)m_CardInfoCurrent.grade >= (int)MB_CARD_GRADE.LV_3)
 		{
 			Invoke("ShowFlash", 0.7f + fMinus);
 		}
@@ -717,7 +717,7 @@ public class MBCardUI : MonoBehaviour
         if (MBGamePlayManager.Instance().m_bBuildingParts)
 		{
 			MBChessMan srcChess = MBGamePlayManager.Instance().GetCurrentChessMan();
-			if(srcChess.e_UserType == MB_CHESS_TYPE.USER)
+			if(srcChess.e_UserType == MB_USER_TYPE.LOCAL)
 			{
 				MBGlobal.Instance().DelayFunc(2.3f, () =>
 				{

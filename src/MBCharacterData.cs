@@ -58,6 +58,12 @@ public class MBCharacterData
 		Count
 	}
 
+	// Character lists FuncCharacterInven sends (list_type); 1 is the player's own characters.
+	public enum CharListType
+	{
+		MINE = 1,
+	}
+
 	public MBCharacterData()
 	{
 	}

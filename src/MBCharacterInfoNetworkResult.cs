@@ -1,5 +1,3 @@
-using UnityEngine;
-using LitJson;
 
 /// <summary>
 /// Network response that also carries a single character's info in m_infoCard.

@@ -676,7 +676,7 @@ public class MBCharacterInfoViewNew : MonoBehaviour
                     }
                     else
                     {
-                        m_listStatusBar[idx].SetSliderWithColor(STATUS_BAR_COLOR.GREEN, curStat, isAni, isClickMax ? STATUS_BAR_COLOR.BLUE : STATUS_BAR_COLOR.YELLOW);
+                        m_listStatusBar[idx].SetSliderWithColor(STATUS_BAR_COLOR.GREEN, curStat, isAni, isClickMax ? STATUS_BAR_COLOR.BLUE : STATUS_BAR_COLOR.RED);
                         m_listStatusBar[idx].SetText(curStat, maxStat, isZeroLevel);
                     }
 

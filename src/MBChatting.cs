@@ -91,7 +91,7 @@ public class MBChatting : MonoBehaviour
 			// sent.
 			for(int i = 0; i < listChessMan.Count; i++)
 			{
-				if(listChessMan[i].e_UserType == MB_USER_TYPE.USER)
+				if(listChessMan[i].e_UserType == MB_USER_TYPE.LOCAL)
 				{
 					playerData = listChessMan[i];
 				}
@@ -100,7 +100,7 @@ public class MBChatting : MonoBehaviour
 			FM_Chat_Option chatOption = FM_Chat_Option.None;
 			// Team channel is used only in team play when the user has not chosen all-chat; A_1
 			// and A_2 map to TeamA, every other team to TeamB.
-			if( playerData != null && MBGamePlayManager.Instance().ePlayType == MB_TYPE_PLAY.TEAM && MBUserInfo.Instance.userChatType != USER_CHAT_TYPE.ALL_CHAT )
+			if( playerData != null && MBGamePlayManager.Instance().ePlayType == MB_TYPE_PLAY.TEAM && MBUserInfo.Instance.userChatType != FM_CHAT_TYPE.All )
 			{
 				if (playerData.e_Team == MB_TEAM.TEAM_A_1 || playerData.e_Team == MB_TEAM.TEAM_A_2)
 				{
@@ -139,7 +139,7 @@ public class MBChatting : MonoBehaviour
 			int loadPos = scene.m_chat.m_roomData.byWaitPosition;
 			
 			FM_Chat_Option chatOption = FM_Chat_Option.None;
-			if(MBGamePlayManager.Instance().ePlayType == MB_TYPE_PLAY.TEAM && MBUserInfo.Instance.userChatType != USER_CHAT_TYPE.ALL_CHAT)
+			if(MBGamePlayManager.Instance().ePlayType == MB_TYPE_PLAY.TEAM && MBUserInfo.Instance.userChatType != FM_CHAT_TYPE.All)
 			{
 				if(scene.m_chat.m_roomData.e_TeamType == MB_TEAM.TEAM_A_1 || scene.m_chat.m_roomData.e_TeamType == MB_TEAM.TEAM_A_2)
 				{
@@ -173,7 +173,7 @@ public class MBChatting : MonoBehaviour
 			int loadPos = scene.m_myWaitUi.m_waitPos;
 			
 			FM_Chat_Option chatOption = FM_Chat_Option.None;
-			if(MBGamePlayManager.Instance().ePlayType == MB_TYPE_PLAY.TEAM && MBUserInfo.Instance.userChatType != USER_CHAT_TYPE.ALL_CHAT)
+			if(MBGamePlayManager.Instance().ePlayType == MB_TYPE_PLAY.TEAM && MBUserInfo.Instance.userChatType != FM_CHAT_TYPE.All)
 			{
 				if(scene.m_chatting.m_eTeam == MB_TEAM.TEAM_A_1 || scene.m_chatting.m_eTeam == MB_TEAM.TEAM_A_2)
 				{

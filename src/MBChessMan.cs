@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SampleClassLibrary;
 
 public class MBChessMan: MonoBehaviour
 {
@@ -647,7 +646,7 @@ public class MBChessMan: MonoBehaviour
 
 	public void AddSellLand(MBLand obj_Land)
 	{
-		if(MB_USER_TYPE.USER_TYPE_MINE == e_UserType)
+		if(MB_USER_TYPE.LOCAL == e_UserType)
 		{
 			obj_Land.CheckRedEnable(true,true);
 			Color c_Src = MBColor.ChessManLand(e_Order);
@@ -855,7 +854,7 @@ public class MBChessMan: MonoBehaviour
 		// the old clip.
 		m_bChangeAniState = true;
 
-		if (sound && MB_USER_TYPE.USER_TYPE_MINE == e_UserType)
+		if (sound && MB_USER_TYPE.LOCAL == e_UserType)
 		{
 			MBChessManManager.Instance().SetMyAniState(emAniState);
 		}
@@ -1502,7 +1501,7 @@ public class MBChessMan: MonoBehaviour
             MBUserInfo userInfo = MBUserInfo.Instance;
             // The local player's dice comes from their own equipped item. Other players' dice are
             // looked up by id.
-            if (MB_USER_TYPE.USER_TYPE_MINE == e_UserType)
+            if (MB_USER_TYPE.LOCAL == e_UserType)
             {
                 diceData = userInfo.usingDice.GetDiceData();
             }
@@ -1759,7 +1758,7 @@ public class MBChessMan: MonoBehaviour
 	
 	public void LoadSellPanel(MBLand land)
 	{
-		if (MB_USER_TYPE.USER_TYPE_MINE == e_UserType)
+		if (MB_USER_TYPE.LOCAL == e_UserType)
 		{
 			
 			string strPath = MBResConst.IN_GAME_PREFAB_PATH + "land_price";
@@ -1788,7 +1787,7 @@ public class MBChessMan: MonoBehaviour
 	
 	public void RemoveSellPanel()
 	{
-		if (MB_USER_TYPE.USER_TYPE_MINE == e_UserType)
+		if (MB_USER_TYPE.LOCAL == e_UserType)
 		{
 			
 			for (int i = 0; i < l_sellLand.Count; i++)
@@ -2242,7 +2241,7 @@ public class MBChessMan: MonoBehaviour
 		case MB_LAND_TYPE.PRISON:	//무인도
 			MBSoundManager.Instance().PlayOneVoice("nar_prison");
 			SetPrisonDiceNum(MBConst.PRISON_STAY_NUM_MAX);
-			if (MB_USER_TYPE.USER_TYPE_MINE == e_UserType)
+			if (MB_USER_TYPE.LOCAL == e_UserType)
 			{
 				MBPopupManager.Instance().AddPopup_Info(MB_POPUP_INFO.PRISON_INFO, 0);
 			}
@@ -2387,7 +2386,7 @@ public class MBChessMan: MonoBehaviour
 
 			break;
 		case MB_LAND_TYPE.TRAVEL:
-			if (MB_USER_TYPE.USER_TYPE_MINE == e_UserType && false == MBGamePlayManager.Instance().IsFirstAirPlan)
+			if (MB_USER_TYPE.LOCAL == e_UserType && false == MBGamePlayManager.Instance().IsFirstAirPlan)
 			{
 				MBPopupManager.Instance().AddPopup_Info(MB_POPUP_INFO.TRAVEL_INFO, 0);
 			}
@@ -2414,7 +2413,7 @@ public class MBChessMan: MonoBehaviour
 						MBGamePlayManager.Instance().GetCurrentChessMan().SetAniState(MB_CHESSMAN_ANI_STATE.GOOD);
 					}
 				}
-				else if (curLand.e_Owner == MB_CHESSMAN.NULL && curLand.e_LandEventType == MB_LAND_EVENT_TYPE.NONE &&
+				else if (curLand.e_Owner == MB_CHESSMAN.NULL && curLand.e_LandEventType == MB_LAND_EVENT_TYPE.NULL &&
 				         curLand.e_LandEventType != MB_LAND_EVENT_TYPE.BANK)
 				{
 					// 주인 없는 땅
@@ -3707,7 +3706,7 @@ public class MBChessMan: MonoBehaviour
 		
 		GetCurrentLand().RemoveOnChessMan(m_eOrder);
 		
-		if (MB_USER_TYPE.USER_TYPE_MINE == e_UserType &&
+		if (MB_USER_TYPE.LOCAL == e_UserType &&
 		    !MBTutorialManager.Instance().IsPraticeTutorial &&
 		    !MBChessManManager.Instance().GetLocalUser().IsFirstPlay)
 		{
@@ -4258,7 +4257,7 @@ public class MBChessMan: MonoBehaviour
 		}
 		else
 		{
-			if (MB_USER_TYPE.USER_TYPE_MINE != e_UserType && !m_dIcGoldKeySkill[MB_SKILL_GOLDKEY.DOUBLEDICE])
+			if (MB_USER_TYPE.LOCAL != e_UserType && !m_dIcGoldKeySkill[MB_SKILL_GOLDKEY.DOUBLEDICE])
 			{
 				obj_UserInfo.SetTurnGaugeStart(true, MBConst.DICE_ROLL_SELECT_TIME, FM_GAUGE_TYPE.DICE);
 			}
@@ -4272,7 +4271,7 @@ public class MBChessMan: MonoBehaviour
 
 	private void StartDiceFlow()
 	{
-		if (MB_USER_TYPE.USER_TYPE_MINE != e_UserType && !m_dIcGoldKeySkill[MB_SKILL_GOLDKEY.DOUBLEDICE])
+		if (MB_USER_TYPE.LOCAL != e_UserType && !m_dIcGoldKeySkill[MB_SKILL_GOLDKEY.DOUBLEDICE])
 		{
 			obj_UserInfo.SetTurnGaugeStart(true, MBConst.DICE_ROLL_SELECT_TIME, FM_GAUGE_TYPE.DICE);
 		}

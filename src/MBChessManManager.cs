@@ -602,13 +602,13 @@ public class MBChessManManager {
                             }
                             // Teammates of the acting player react GOOD and everyone else reacts
                             // BAD_LOST.
-                            aChessMan [i].SetAniState(bSameTeam ? MB_CHESSMAN_ANI_STATE.GOOD : MB_CHESSMAN_ANI_STATE.BAD_LOST, bEffect, true);
+                            aChessMan [i].SetAniState(bSameTeam ? MB_CHESSMAN_ANI_STATE.GOOD : MB_CHESSMAN_ANI_STATE.BAD, bEffect, true);
                         }
                     }
                 } 
                 else {
                     bSameTeam = MBUtil.IsSameTeam(e_Order, Chessman.e_Order);
-                    Chessman.SetAniState(bSameTeam ? MB_CHESSMAN_ANI_STATE.GOOD : MB_CHESSMAN_ANI_STATE.BAD_LOST, bEffect, true);
+                    Chessman.SetAniState(bSameTeam ? MB_CHESSMAN_ANI_STATE.GOOD : MB_CHESSMAN_ANI_STATE.BAD, bEffect, true);
                 }
                 break;
             // COLLAPSE makes no other piece react.
@@ -621,13 +621,13 @@ public class MBChessManManager {
                             if (MBGamePlayManager.Instance().ePlayType == MB_TYPE_PLAY.TEAM) {
                                 bSameTeam = MBUtil.IsSameTeam(e_Order, aChessMan[i].e_Order);
                             }
-                            aChessMan[i].SetAniState(bSameTeam ? MB_CHESSMAN_ANI_STATE.GOOD_NORMAL_LOOP : MB_CHESSMAN_ANI_STATE.BAD_NORMAL_LOOP, bEffect, true);
+                            aChessMan[i].SetAniState(bSameTeam ? MB_CHESSMAN_ANI_STATE.GOOD_LOOP : MB_CHESSMAN_ANI_STATE.BAD_LOOP, bEffect, true);
                         }
                     }
                 }
                 else {
                     bSameTeam = MBUtil.IsSameTeam(e_Order, Chessman.e_Order);
-                    Chessman.SetAniState(bSameTeam ? MB_CHESSMAN_ANI_STATE.GOOD_NORMAL_LOOP : MB_CHESSMAN_ANI_STATE.BAD_NORMAL_LOOP, bEffect, true);
+                    Chessman.SetAniState(bSameTeam ? MB_CHESSMAN_ANI_STATE.GOOD_LOOP : MB_CHESSMAN_ANI_STATE.BAD_LOOP, bEffect, true);
                 }
                 break;
             case MB_CHESSMAN_ANI_STATE.GOOD_LOOP:
@@ -637,13 +637,13 @@ public class MBChessManManager {
                             if (MBGamePlayManager.Instance().ePlayType == MB_TYPE_PLAY.TEAM) {
                                 bSameTeam = MBUtil.IsSameTeam(e_Order, aChessMan[i].e_Order);
                             }
-                            aChessMan[i].SetAniState(bSameTeam ? MB_CHESSMAN_ANI_STATE.BAD_NORMAL_LOOP : MB_CHESSMAN_ANI_STATE.GOOD_NORMAL_LOOP, bEffect, true);
+                            aChessMan[i].SetAniState(bSameTeam ? MB_CHESSMAN_ANI_STATE.BAD_LOOP : MB_CHESSMAN_ANI_STATE.GOOD_LOOP, bEffect, true);
                         }
                     }
                 }
                 else {
                     bSameTeam = MBUtil.IsSameTeam(e_Order, Chessman.e_Order);
-                    Chessman.SetAniState(bSameTeam ? MB_CHESSMAN_ANI_STATE.BAD_NORMAL_LOOP : MB_CHESSMAN_ANI_STATE.GOOD_NORMAL_LOOP, bEffect, true);
+                    Chessman.SetAniState(bSameTeam ? MB_CHESSMAN_ANI_STATE.BAD_LOOP : MB_CHESSMAN_ANI_STATE.GOOD_LOOP, bEffect, true);
                 }
                 break;
             case MB_CHESSMAN_ANI_STATE.GOOD:
@@ -654,13 +654,13 @@ public class MBChessManManager {
                             if (MBGamePlayManager.Instance().ePlayType == MB_TYPE_PLAY.TEAM) {
                                 bSameTeam = MBUtil.IsSameTeam(e_Order, aChessMan[i].e_Order);
                             }
-                            aChessMan[i].SetAniState(bSameTeam ? MB_CHESSMAN_ANI_STATE.GOOD_WON : MB_CHESSMAN_ANI_STATE.GOOD, bEffect, true);
+                            aChessMan[i].SetAniState(bSameTeam ? MB_CHESSMAN_ANI_STATE.GOOD : MB_CHESSMAN_ANI_STATE.GOOD, bEffect, true);
                         }
                     }
                 }
                 else {
                     bSameTeam = MBUtil.IsSameTeam(e_Order, Chessman.e_Order);
-                    Chessman.SetAniState(bSameTeam ? MB_CHESSMAN_ANI_STATE.GOOD_WON : MB_CHESSMAN_ANI_STATE.GOOD, bEffect, true);
+                    Chessman.SetAniState(bSameTeam ? MB_CHESSMAN_ANI_STATE.GOOD : MB_CHESSMAN_ANI_STATE.GOOD, bEffect, true);
                 }
                 break;
             default:

@@ -5,7 +5,6 @@ using System.Net;
 using System.Text;
 using System.Collections.Generic;
 
-using UnityEngine.Purchasing;
 
 
 public class MBFtpMananger
@@ -240,7 +239,7 @@ public class MBLogFileManager
             MBNetworkTcpManager.Instance().Init();
             MBNetworkTcpManager.Instance().m_blnPingDisconnected = true;
             // Fade in only for game states up to END. Disconnect and restart run in every case.
-            if (MBGamePlayManager.Instance().e_GameState <= GAME_STATE.END)
+            if (MBGamePlayManager.Instance().e_GameState <= MB_GAME_STATE.READY)
                 MBGlobal.Instance().StartFadeIn();
             MBNetworkTcpManager.Instance().Disconnect();
 

@@ -303,7 +303,7 @@ public class MBEventQueue : MonoBehaviour
             MBInfoCard card = listUserCard[i];
             if (card.m_deckNation != 0 &&
                 card.tagEventQueueLevelUp &&
-                card.grade == MB_CARD_GRADE.LV_0 &&
+                card.grade == MB_CARD_GRADE.LV_1 &&
                 card.IsLevelMax())
             {
                 listIssueGradeUp.Add(card);
@@ -1864,7 +1864,7 @@ public class MBEventQueue : MonoBehaviour
     public static IEnumerator PlayWeeklyWorldRankingResult(MonoBehaviour behaviour)
     {
         bool hasResult = false;
-        if (MBWeeklyRankingResult.worldResult.rewardType != MB_SHOP_TYPE_ITEM.INVALID &&
+        if (MBWeeklyRankingResult.worldResult.rewardType != MB_SHOP_TYPE_ITEM.NONE &&
             MBWeeklyRankingResult.worldResult.rewardAmount > 0)
         {
             hasResult = true;
@@ -1894,7 +1894,7 @@ public class MBEventQueue : MonoBehaviour
     public static IEnumerator PlayWeeklyFriendRankingResult(MonoBehaviour behaviour)
     {
         bool hasResult = false;
-        if (MBWeeklyRankingResult.friendResult.rewardType != MB_SHOP_TYPE_ITEM.INVALID &&
+        if (MBWeeklyRankingResult.friendResult.rewardType != MB_SHOP_TYPE_ITEM.NONE &&
             MBWeeklyRankingResult.friendResult.rewardAmount > 0)
         {
             hasResult = true;
@@ -2423,7 +2423,7 @@ public class MBEventQueue : MonoBehaviour
         appReview_gameRecord.Record(gameResult ? 'w' : 'l');
         if (ePlayType == MB_TYPE_PLAY.SINGLE &&
             playerCount == 4 &&
-            myRanking == MB_CHESSMAN.CHESS_0)
+            myRanking == MB_CHESSMAN.ORDER_0)
         {
             appReview_canShowAppReview = true;
         }
@@ -2431,7 +2431,7 @@ public class MBEventQueue : MonoBehaviour
         if (gameResult &&
             ePlayType == MB_TYPE_PLAY.SINGLE &&
             playerCount == 4 &&
-            myRanking == MB_CHESSMAN.CHESS_0)
+            myRanking == MB_CHESSMAN.ORDER_0)
         {
             appReview_canShowAppReview = true;
         }

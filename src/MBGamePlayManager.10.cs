@@ -1,6 +1,4 @@
-using KakaoGame;
 using UnityEngine;
-using UnityEngine.EventSystems;
 public partial class MBGamePlayManager
 {
     /// <summary>

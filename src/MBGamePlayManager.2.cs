@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using TalbeTec.Database;
 
 public partial class MBGamePlayManager : MonoBehaviour
 {

@@ -114,7 +114,7 @@ public partial class MBGamePlayManager
     /// </summary>
     public void ShowOtherResultCard2()
     {
-        if (m_eRouletteType == MB_ROULETTE_TYPE.STRIP)
+        if (m_eRouletteType == MB_ROULETTE_TYPE.SIMPLE)
         {
             MBLand curLand = MBLandManager.Instance().GetCurrentLand(true);
 
@@ -175,7 +175,7 @@ public partial class MBGamePlayManager
             bisBuildCard = true;
         }
 
-        if (m_eRouletteType == MB_ROULETTE_TYPE.STRIP)
+        if (m_eRouletteType == MB_ROULETTE_TYPE.SIMPLE)
         {
             MBLand curLand = MBLandManager.Instance().GetCurrentLand(true);
 
@@ -730,7 +730,7 @@ public partial class MBGamePlayManager
 
             case MB_GAME_STATE.SHOW_ROULETTE_CARD:
                 {
-                    if (IsMyTurn() && m_eRouletteType == MB_ROULETTE_TYPE.STRIP)
+                    if (IsMyTurn() && m_eRouletteType == MB_ROULETTE_TYPE.SIMPLE)
                     {
                         // When the effect skip is on, the strip roulette is completed once.
                         // bCompleteRoulette guards against repeats on later frames.

@@ -529,7 +529,7 @@ public partial class MBGamePlayManager
         lbGradeText.gameObject.SetActive(false);
 
         // Only the normal slot has a BuildName child; looking it up on a mini slot would fail.
-        if ((int)eType == (int)MB_SlotType.Normal)
+        if ((int)eType == (int)MB_SlotType.NORMAL)
         {
             UILabel lbBuildName = _cardFrame.transform.Find("BuildName").GetComponent<UILabel>();
             lbBuildName.gameObject.SetActive(false);
@@ -605,7 +605,7 @@ public partial class MBGamePlayManager
             string strCardFrameType;
             // Bare land tiles use frame 0 in the normal slot; the mini slot uses the grade frame
             // either way.
-            if (eType == MB_SlotType.Normal)
+            if (eType == MB_SlotType.NORMAL)
             {
                 if (blnLandTile)
                 {
@@ -636,7 +636,7 @@ public partial class MBGamePlayManager
         {
             if (curCard.CardType == MB_CARD_TYPE.BONUS || curCard.CardType == MB_CARD_TYPE.SUPER)
             {
-                if (eType == MB_SlotType.Normal)
+                if (eType == MB_SlotType.NORMAL)
                 {
                     // Bonus and super backs are sized to the slot: 270x300 in the normal slot,
                     // 103x103 in the mini.
@@ -651,7 +651,7 @@ public partial class MBGamePlayManager
                 texCard_Back.transform.localPosition = new Vector3(0, 0, 0);
 
                 string fullPath;
-                if (eType == MB_SlotType.Normal)
+                if (eType == MB_SlotType.NORMAL)
                 {
                     fullPath = "card/gold";
                 }
@@ -686,7 +686,7 @@ public partial class MBGamePlayManager
             lbCard_GradeText.GetComponent<UILabel>().text = grade.ToString();
         }
 
-        if (eType == MB_SlotType.Normal)
+        if (eType == MB_SlotType.NORMAL)
         {
             //BuildName
             UILabel lbCard_BuildName = sc.lbCard_BuildName;
@@ -753,7 +753,7 @@ public partial class MBGamePlayManager
             case MB_CARD_TYPE.Gold:
                 obj_frame = sc.goGoldFrame;
 
-                if (e_type == MB_SlotType.Normal)
+                if (e_type == MB_SlotType.NORMAL)
                 {
                     for (int i = 0; i < obj_frame.transform.childCount; i++)
                     {
@@ -923,7 +923,7 @@ public partial class MBGamePlayManager
                 continue;
 
             //일반이나 축제가 아니면 무시
-            if (MBLandManager.Instance().l_Land[i].e_LandEventType == MB_LAND_EVENT_TYPE.NORMAL ||
+            if (MBLandManager.Instance().l_Land[i].e_LandEventType == MB_LAND_EVENT_TYPE.NULL ||
                 MBLandManager.Instance().l_Land[i].e_LandEventType == MB_LAND_EVENT_TYPE.FESTIVAL)
             {
                 //건물이 하나라도 있으면 제외

@@ -803,7 +803,7 @@ public partial class MBGamePlayManager
             {
                 MBChessMan currentChessMan = GetCurrentChessMan();
                 // The render texture is copied only for the local player, and hidden for others.
-                if (currentChessMan.e_UserType == MB_TYPE_CHESSMAN_USER.ME)
+                if (currentChessMan.e_UserType == MB_USER_TYPE.LOCAL)
 				{
 					if(MBUtil.GetScene013Game() != null)
 					{

@@ -1,5 +1,3 @@
-using com.ootii.Messages;
-using GameEnum;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -548,7 +546,7 @@ public partial class MBGamePlayManager
     public bool IsMyTurn()
     {
         bool result = false;
-        if (MBTutorialManager.Instance().IsIngameTutorial && this.GetCurrentChessMan().e_Order == MB_CHESSMAN.USER1)
+        if (MBTutorialManager.Instance().IsIngameTutorial && this.GetCurrentChessMan().e_Order == MB_CHESSMAN.ORDER_0)
         {
             result = true;
         }
@@ -558,7 +556,7 @@ public partial class MBGamePlayManager
             {
                 result = false;
             }
-            else if (MBChessManManager.Instance().GetLocalUser().e_UserType != MB_USER_TYPE.DEVICE_MYSELF)
+            else if (MBChessManManager.Instance().GetLocalUser().e_UserType != MB_USER_TYPE.LOCAL)
             {
                 result = false;
             }
@@ -1016,7 +1014,7 @@ public partial class MBGamePlayManager
         MBChessMan curChessMan = this.GetCurrentChessMan();
         this.Hide3DDice();
         this.obj_Dice.PlayDiceUIAni(false);
-        if (curChessMan.e_UserType == MB_USER_TYPE.DEVICE_MYSELF)
+        if (curChessMan.e_UserType == MB_USER_TYPE.LOCAL)
         {
             // While IsFirstAirPlan is set, neither the button nor the emoticon balloon is touched.
             if (!MBGamePlayManager.Instance().IsFirstAirPlan)

@@ -795,7 +795,7 @@ public partial class MBGamePlayManager
         MBGlobal.Instance().m_MainFrame.PushWaiting();     // PopFadeWaiting에서 처리.
         MBMainFrame.s_bFadeOutSkip = true;
 
-        if (MB_TYPE_CHANNEL.TUTO == Instance().m_eTypeChannel || Instance().m_bBankruptExit)
+        if (MB_TYPE_CHANNEL.PRACTICE == Instance().m_eTypeChannel || Instance().m_bBankruptExit)
         {
             Instance().ChangeGameState(MB_GAME_STATE.NULL);
             MBNetworkTCP.SendReWaitRoom();
@@ -820,7 +820,7 @@ public partial class MBGamePlayManager
         MBMainFrame.s_bFadeOutSkip = true;
 
 
-        if (MB_TYPE_CHANNEL.TUTO == Instance().m_eTypeChannel || Instance().m_bBankruptExit)
+        if (MB_TYPE_CHANNEL.PRACTICE == Instance().m_eTypeChannel || Instance().m_bBankruptExit)
         {
             Instance().ChangeGameState(MB_GAME_STATE.NULL);
             MBNetworkTCP.SendReWaitRoom();

@@ -1,12 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using ToastNotification;
-using Foundation;
-using TapjoyUnity;
 using System.Runtime;
-using GoogleMobileAds.Scripts;
-using KakaoGame.SDK.Social;
 
 public partial class MBGamePlayManager {
 
@@ -661,7 +656,7 @@ public partial class MBGamePlayManager {
 			
 		case MB_GAME_ACTION.BUILDING_ROULETTE_SELECTING: 
 			var chessman = GetCurrentChessMan();
-			if(chessman.e_UserType == MB_CHESS_USER_TYPE.HUMAN)
+			if(chessman.e_UserType == MB_USER_TYPE.LOCAL)
 			{
 				if(m_SelectRouletteCard != null)
 					break;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using MG;
-using MG.MI;
 
 
 public partial class MBGamePlayManager
@@ -174,7 +172,7 @@ public partial class MBGamePlayManager
                 // selected. The AI seat always uses the simple roulette.
                 if (GetCurrentChessMan().e_Order == MB_CHESSMAN.ORDER_0 )
                 {
-                    if( Instance().m_eRouletteType == MB_ROULETTE_TYPE.ROULETTE )
+                    if( Instance().m_eRouletteType == MB_ROULETTE_TYPE.NORMAL )
                     {
                         SetRouletteState(true);
                     }

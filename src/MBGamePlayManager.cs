@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using LitJson;
 
 [System.Serializable]
 public partial class MBGamePlayManager

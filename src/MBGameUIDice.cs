@@ -502,7 +502,7 @@ public class MBGameUIDice : MonoBehaviour {
 			MBChessMan chessMan = MBGamePlayManager.Instance().GetCurrentChessMan();
 			int iLeftPos = 0;
 			// Only a USER chessman gets the dice total as its move count; all others pass 0.
-			if(chessMan.e_UserType==MB_USERTYPE.USER)
+			if(chessMan.e_UserType==MB_USER_TYPE.LOCAL)
 			{
 				iLeftPos = MBGamePlayManager.Instance().GetDiceTotal();
 			}

@@ -1473,7 +1473,7 @@ public class MBGameUserInfo : MonoBehaviour
             // After a direct login, the first-turn mark for P1 is shown one second later, once
             // m_ChessMan has been bound.
             MBGlobal.Instance().DelayFunc(1.0f, ()=> {
-                if (m_ChessMan && m_ChessMan.e_Order == MB_CHESSMAN.P1)
+                if (m_ChessMan && m_ChessMan.e_Order == MB_CHESSMAN.ORDER_0)
                 {
                     ShowFirstTurnMark();
                 }
@@ -2878,7 +2878,7 @@ public class MBGameUserInfo : MonoBehaviour
 
         MBSoundManager.Instance().PlayOneShot("touch");
 
-        if((int)m_ChessMan.e_UserType == (int)MB_USER_TYPE.OWNER)
+        if((int)m_ChessMan.e_UserType == (int)MB_USER_TYPE.LOCAL)
         {
             MBPopupManager.Instance().AddPopup_UserInfo(m_ChessMan.e_Order, MBUserInfo.Instance.usingCharacter, MBUserInfo.Instance.usingDice, MBUserInfo.Instance.m_listBuffCount);
         }

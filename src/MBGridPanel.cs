@@ -63,7 +63,7 @@ public class MBGridPanel : MonoBehaviour
 
 			// ALL_NATION sums every deck; any other group sums only decks whose nation data is in
 			// that group.
-			if(nationGroup == MB_NATION_GROUP.ALL_NATION)
+			if(nationGroup == MB_NATION_GROUP.ALL)
 			{
 				collectCnt += deck.m_nCollectCnt;
 			}
@@ -165,7 +165,7 @@ public class MBGridPanel : MonoBehaviour
 	{
 		// Restores every card to active and to its original slot first, so filters never stack.
 		this.DirectResetElements();
-		if(nationGroup == MB_NATION_GROUP.ALL_NATION)
+		if(nationGroup == MB_NATION_GROUP.ALL)
 		{
 			this.InitPosition();
 			return;

@@ -302,7 +302,7 @@ public class MBInfoCharacterData
 	public int GetStat( MB_CHARACTER_STAT eStat)
 	{
 		// Returns 0 for out-of-range stat ids or a stat list shorter than the id.
-		if( eStat <= MB_CHARACTER_STAT.INVALID || eStat >= MB_CHARACTER_STAT.COUNT)
+		if( eStat <= MB_CHARACTER_STAT.NULL || eStat >= MB_CHARACTER_STAT.MAX)
 			return 0;
 
 		if( m_listStat == null || ( int)eStat >= m_listStat.Count)
@@ -313,7 +313,7 @@ public class MBInfoCharacterData
 
 	public int GetMaxStat( MB_CHARACTER_STAT eStat)
 	{
-		if( eStat <= MB_CHARACTER_STAT.INVALID || eStat >= MB_CHARACTER_STAT.COUNT)
+		if( eStat <= MB_CHARACTER_STAT.NULL || eStat >= MB_CHARACTER_STAT.MAX)
 		{
 			Debug.LogError( "### MaxStat Error. "+ eStat.ToString());
 			return 0;
@@ -341,7 +341,7 @@ public class MBInfoCharacterData
 	}
 	public int GetStatByLevel( MB_CHARACTER_STAT eStat, int level )
 	{
-		if( eStat <= MB_CHARACTER_STAT.INVALID || eStat >= MB_CHARACTER_STAT.COUNT)
+		if( eStat <= MB_CHARACTER_STAT.NULL || eStat >= MB_CHARACTER_STAT.MAX)
 		{
 			Debug.LogError( "### MaxStat Error. "+ eStat.ToString());
 			return 0;

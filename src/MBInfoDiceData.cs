@@ -145,7 +145,7 @@ public class MBInfoDiceData
     public int GetStat(MB_DICE_STAT _eDiceStat)
 	{
         // Values at or below STAT_NONE, or at or above STAT_MAX, return 0 instead of indexing.
-        if (MB_DICE_STAT.STAT_NONE >= _eDiceStat || MB_DICE_STAT.STAT_MAX <= _eDiceStat)
+        if (MB_DICE_STAT.NULL >= _eDiceStat || MB_DICE_STAT.MAX <= _eDiceStat)
 		{
 			Debug.Log5("### Null MB_STAT: " + _eDiceStat);
 			return 0;

@@ -76,7 +76,7 @@ public class MBLabel : UILabel {
 	/// Appends an unshifted copy of start..end, then shifts and recolours the originals into the
 	/// shadow.
 	/// </summary>
-	private void ApplyShadow (BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color32> cols, int start, int end, float x, float y) {
+	private void ApplyShadow (BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color> cols, int start, int end, float x, float y) {
 		Color c = effectColor;
 		c.a *= finalAlpha;
 		Color32 col = (bitmapFont != null && bitmapFont.premultipliedAlphaShader) ? NGUITools.ApplyPMA(c) : c;

@@ -901,7 +901,7 @@ public partial class MBLand : MonoBehaviour
 		if( obj_TileCurrent != null && obj_TileCurrent.transform.childCount != 0 )
 		{
 			MBWidgetUtil.SetAlpha( obj_TileCurrent.transform.GetChild( 0 ).gameObject, 1.0f );
-			if( e_LandEventType == MB_LAND_EVENT_TYPE.NORMAL ) {
+			if( e_LandEventType == MB_LAND_EVENT_TYPE.NULL ) {
 				obj_TileCurrent.transform.GetChild( 0 ).gameObject.SetActive( true );
 			}
 			else {

@@ -148,7 +148,7 @@ public partial class MBLand : MonoBehaviour
         MBChessMan chessman = MBGamePlayManager.Instance().GetCurrentChessMan();
         if (chessman != null)
         {
-            if (chessman.e_UserType == MB_USER_TYPE.USER)
+            if (chessman.e_UserType == MB_USER_TYPE.LOCAL)
             {
                 if(aniTemp != null)
                     aniTemp.Play("LinkText_1_ani");
@@ -1034,7 +1034,7 @@ public partial class MBLand : MonoBehaviour
                     // NORMAL card images drop their last character before adding "grey". Other
                     // image types keep the full name and add "_grey". Buildings without a card use
                     // the NORMAL rule.
-                    if (l_Building[i].m_infoCard.GetCard().m_imgType == MB_CARD_IMG_TYPE.NORMAL)
+                    if (l_Building[i].m_infoCard.GetCard().m_imgType == FM_IMG_TYPE.colorUse)
                     {
                         sprite.spriteName = sprite.spriteName.Remove(sprite.spriteName.Length - 1) + "grey";
                     }

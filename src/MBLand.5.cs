@@ -462,7 +462,7 @@ public partial class MBLand : MonoBehaviour
 			return;
 
 		// Popups open only at ROLL_DICE or a later state, or outside a game (NULL).
-		if (MBGamePlayManager.Instance().e_GameState >= MB_GAME_STATE.ROLL_DICE || MBGamePlayManager.Instance().e_GameState == MB_GAME_STATE.NULL)
+		if (MBGamePlayManager.Instance().e_GameState >= MB_GAME_STATE.DICE_ROLL || MBGamePlayManager.Instance().e_GameState == MB_GAME_STATE.NULL)
 		{
 			if (bln_Opened && !MBGamePlayManager.Instance().m_emoTiconView )
 			{
@@ -490,7 +490,7 @@ public partial class MBLand : MonoBehaviour
 						}
 					}
 				}
-				else if (e_LandEventType == MB_LAND_EVENT_TYPE.TILE || e_LandEventType == MB_LAND_EVENT_TYPE.FESTIVAL)
+				else if (e_LandEventType == MB_LAND_EVENT_TYPE.NULL || e_LandEventType == MB_LAND_EVENT_TYPE.FESTIVAL)
 				{
 					MBInGamePopupUi uiPopup = MBPopupManager.Instance().GetGamePopupUi(MB_POPUP_TYPE.LAND_INFO);
 					if(uiPopup != null)
@@ -522,7 +522,7 @@ public partial class MBLand : MonoBehaviour
 
 				if (!MBLandManager.Instance().IsEdgeLand(n_Id))
 				{
-					if (e_LandEventType == MB_LAND_EVENT_TYPE.TILE  || e_LandEventType == MB_LAND_EVENT_TYPE.FESTIVAL) //	나머지 땅이면 선공, 후공, 가격이 나온다
+					if (e_LandEventType == MB_LAND_EVENT_TYPE.NULL  || e_LandEventType == MB_LAND_EVENT_TYPE.FESTIVAL) //	나머지 땅이면 선공, 후공, 가격이 나온다
 					{
 						MBPopupManager.Instance().AddPopup_LandInfo(this);
 					}

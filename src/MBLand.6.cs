@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using LitJson;
 using System.Linq;
 using UnityEngine;
 
@@ -70,7 +69,7 @@ public partial class MBLand : MonoBehaviour {
 
         // Only the local human player whose turn it is may pick an Olympic tile, and it must
         // belong to their own team.
-        if( MBUtil.IsSameTeam( m_eOwner , t_obj_CurrentChessMan.e_Order ) && t_obj_CurrentChessMan.e_UserType == MB_USER_TYPE.USER && MBGamePlayManager.Instance().e_ChessManCurrent == t_obj_CurrentChessMan.e_Order )
+        if( MBUtil.IsSameTeam( m_eOwner , t_obj_CurrentChessMan.e_Order ) && t_obj_CurrentChessMan.e_UserType == MB_USER_TYPE.LOCAL && MBGamePlayManager.Instance().e_ChessManCurrent == t_obj_CurrentChessMan.e_Order )
         {
             MBNetworkTCP.Send_RoomEcho_LandArrivalOlympicSelect( t_obj_CurrentChessMan.e_Order , (byte)1 , n_Id );
             MBLandManager.Instance().ChangeBlockToNormal();
@@ -87,7 +86,7 @@ public partial class MBLand : MonoBehaviour {
         return; 
 
         t_obj_CurrentChessMan = MBGamePlayManager.Instance().GetCurrentChessMan();
-        if (t_obj_CurrentChessMan.e_UserType == MB_USER_TYPE.USER && MBGamePlayManager.Instance().e_ChessManCurrent == t_obj_CurrentChessMan.e_Order)
+        if (t_obj_CurrentChessMan.e_UserType == MB_USER_TYPE.LOCAL && MBGamePlayManager.Instance().e_ChessManCurrent == t_obj_CurrentChessMan.e_Order)
         {
           // Start-select accepts only tiles the server listed as possible for this piece.
           if ( t_obj_CurrentChessMan.m_listPossibleIdx.Contains( n_Id ) )
@@ -275,7 +274,7 @@ public partial class MBLand : MonoBehaviour {
         // In the gold key phase the acting piece is the one drawing the key, not necessarily the
         // current chess man, and only a human player may act.
         t_obj_CurrentChessMan = MBLandManager.Instance().obj_ChessmanGoldKey;
-        if ( t_obj_CurrentChessMan.e_UserType != MB_USER_TYPE.USER)
+        if ( t_obj_CurrentChessMan.e_UserType != MB_USER_TYPE.LOCAL)
           return;
 
         if (MBGamePlayManager.Instance().GetCurrentChessMan().IsAutoPlay)

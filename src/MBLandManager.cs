@@ -1290,7 +1290,7 @@ public class MBLandManager
 	/// </summary>
 	public List<MBLand> GetChessManLandList(MB_CHESSMAN e_srcOrder)
 	{
-		if (e_srcOrder <= MB_CHESSMAN.NULL || e_srcOrder >= MB_CHESSMAN.NUMBER)
+		if (e_srcOrder <= MB_CHESSMAN.NULL || e_srcOrder >= MB_CHESSMAN.MAX)
 		{
 			return null;
 		}
@@ -1307,7 +1307,7 @@ public class MBLandManager
 
 	public int GetChessManLandNumber(MB_CHESSMAN e_srcOrder)
 	{
-		if (e_srcOrder <= MB_CHESSMAN.NULL || e_srcOrder >= MB_CHESSMAN.NUMBER)
+		if (e_srcOrder <= MB_CHESSMAN.NULL || e_srcOrder >= MB_CHESSMAN.MAX)
 		{
 			return 0;
 		}
@@ -1328,7 +1328,7 @@ public class MBLandManager
 	/// </summary>
 	public int GetChessManLandNumberExcept(MB_CHESSMAN e_srcOrder)
 	{
-		if (e_srcOrder <= MB_CHESSMAN.NULL || e_srcOrder >= MB_CHESSMAN.NUMBER)
+		if (e_srcOrder <= MB_CHESSMAN.NULL || e_srcOrder >= MB_CHESSMAN.MAX)
 		{
 			return 0;
 		}
@@ -4340,7 +4340,7 @@ public class MBLandManager
 
 		// While a gold key is in use, only the local player may touch squares, and only when not
 		// on auto play.
-		if (MBGamePlayManager.Instance().m_curGoldKey != MB_GOLDKEY_TYPE.NULL)
+		if (MBGamePlayManager.Instance().m_curGoldKey != MB_CURGOLDKEY_TYPE.NULL)
 		{
 			if (MBGamePlayManager.Instance().GetCurrentChessMan() != null)
 			{

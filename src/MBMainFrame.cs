@@ -1544,7 +1544,7 @@ public class MBMainFrame : MonoBehaviour
 							FMShopSkillResultPopup _popupResult = ms as FMShopSkillResultPopup;
 							if( null != _popupResult ) {
 								FMShopSkillResultPopup.PopupState state = _popupResult.GetState();
-								if( state == FMShopSkillResultPopup.PopupState.AUTO )
+								if( state == FMShopSkillResultPopup.PopupState.Start )
 									return;
 								_popupResult.OnClickedClose();
 							}

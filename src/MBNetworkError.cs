@@ -1,4 +1,3 @@
-using UnityEngine;
 
 /// <summary>
 /// Holds the title, body and exit flag for a network error message.

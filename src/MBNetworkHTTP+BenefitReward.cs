@@ -57,7 +57,7 @@ public partial class MBNetworkHTTP : MonoBehaviour
 		{
 			// Adventure data is updated from the response before the popup is refreshed, so
 			// RefreshAdventureItem shows the new start state.
-			AdventureInfo info = FMAdventureData.SetAdvntureStartInfo(result.retdata);
+			AdventureInfo info = FMAdventureData.SetAdvntureStartInfo(result.retdata, false);
 
 			// - 반영 결과(요청 결과)
 			// -- 검증 성공 : 반영 성공
@@ -82,7 +82,7 @@ public partial class MBNetworkHTTP : MonoBehaviour
 				// adventure index, so completing or cancelling one adventure cancels only its own
 				// reminder. The extra minute fires the alert just after FinishedTime has passed,
 				// e.g. 59.5 remaining minutes schedules it at 60.5.
-				LocalNotificationManager.AddLocalNotification(LocalNotificationManager.eType.ADVENTURE + _nAdventureIndex
+				LocalNotificationManager.AddLocalNotification(LocalNotificationManager.eType.kAdventureNoti + _nAdventureIndex
 															  , LocalNotificationManager.eTimeType.kMinutes
 															  , info.FinishedTime.TotalMinutes + 1);
 			}
@@ -142,7 +142,7 @@ public partial class MBNetworkHTTP : MonoBehaviour
 		result.OnDone();
 	}
 	// 모험 완료 요청
-	public IEnumerator RequestAdventureReward(int _nAdventureIndex, int _nCompleteType, NetResponse result = null )
+	public IEnumerator RequestAdventureReward(int _nAdventureIndex, int _nCompleteType = 0, NetResponse result = null )
 	{
 		JsonWriterWrapper writer = new JsonWriterWrapper();
 		writer.WriteObjectStart();
@@ -190,7 +190,7 @@ public partial class MBNetworkHTTP : MonoBehaviour
 			#region Local Push
 			// Cancelling with the same id as the one scheduled at start removes the pending
 			// reminder for this adventure.
-			LocalNotificationManager.CancelLocalNotification(LocalNotificationManager.eType.ADVENTURE + _nAdventureIndex);
+			LocalNotificationManager.CancelLocalNotification(LocalNotificationManager.eType.kAdventureNoti + _nAdventureIndex);
 			#endregion
 		}
 		else if (result.retcode == (int)(eNetRetCode.ADVENTURE_KEY_NOTLIST)) // 열쇠 착용하지 않음.
@@ -275,7 +275,7 @@ public partial class MBNetworkHTTP : MonoBehaviour
 			}
 
 			#region Local Push
-			LocalNotificationManager.CancelLocalNotification(LocalNotificationManager.eType.ADVENTURE + _nAdventureIndex);
+			LocalNotificationManager.CancelLocalNotification(LocalNotificationManager.eType.kAdventureNoti + _nAdventureIndex);
 			#endregion
 		}
 		else if ( result.retcode == (int)(eNetRetCode.ADVENTURE_CANCLE_FAIL) )

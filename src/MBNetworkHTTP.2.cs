@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using SimpleJSON;
-using LitJson;
 using System.Collections;
 using System.Collections.Generic;
 

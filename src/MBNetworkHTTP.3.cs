@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using SimpleJSON;
 using System.Runtime.CompilerServices;
 
-using KakaoClockGameSDK;
 
 public partial class MBNetworkHTTP : MonoBehaviour
 {

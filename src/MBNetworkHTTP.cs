@@ -746,7 +746,7 @@ public partial class MBNetworkHTTP : MonoBehaviour
     result.OnDone();
   }
 
-  public IEnumerator RequestFuncSNSMessageLog(List<MBFriendInfo> receivers, MB_SNS_MESSAGE_TYPE msgType, int push_onoff, NetResponse result = null)
+  public IEnumerator RequestFuncSNSMessageLog(List<MBFriendInfo> receivers, MB_SNS_MESSAGE_TYPE msgType, int push_onoff = 0, NetResponse result = null)
   {
     if (msgType != MB_SNS_MESSAGE_TYPE.REQUEST && msgType != MB_SNS_MESSAGE_TYPE.INVITE) yield break;
 

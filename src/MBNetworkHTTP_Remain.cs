@@ -2,9 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.Networking;
 using System.Text;
-using Kakao;
 
 public partial class MBNetworkHTTP : MonoBehaviour
 {

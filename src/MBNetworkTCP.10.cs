@@ -79,7 +79,7 @@ public partial class MBNetworkTCP
 						MB_CHESSMAN _eOrder = (MB_CHESSMAN)MBUtil.GetUInt8(obj_Packet.byte_Body, ref _iBodyOffsetBegin);
 						int         _nSelectedIdx = MBUtil.GetUInt8(obj_Packet.byte_Body, ref _iBodyOffsetBegin);
 
-						MBSoundManager.Instance().PlayOneEffect("touch", playsinglereadey: false);
+						MBSoundManager.Instance().PlayOneEffect("touch", false);
 
 						MBLandManager.Instance().SpeedLandSelect(_nSelectedIdx);
 						break;
@@ -89,7 +89,7 @@ public partial class MBNetworkTCP
 						MB_CHESSMAN _eOrder = (MB_CHESSMAN)MBUtil.GetUInt8(obj_Packet.byte_Body, ref _iBodyOffsetBegin);
 						int _nSelectedIdx = MBUtil.GetUInt8(obj_Packet.byte_Body, ref _iBodyOffsetBegin);
 
-						MBSoundManager.Instance().PlayOneEffect("touch", playsinglereadey: false);
+						MBSoundManager.Instance().PlayOneEffect("touch", false);
 
 						MBLandManager.Instance().SPMissionLandSelect(_nSelectedIdx);
 						break;
@@ -99,7 +99,7 @@ public partial class MBNetworkTCP
 						MB_CHESSMAN _eOrder = (MB_CHESSMAN)MBUtil.GetUInt8(obj_Packet.byte_Body, ref _iBodyOffsetBegin);
 						int         _nSelectedIdx = MBUtil.GetUInt8(obj_Packet.byte_Body, ref _iBodyOffsetBegin);
 
-						MBSoundManager.Instance().PlayOneEffect("touch", playsinglereadey: false);
+						MBSoundManager.Instance().PlayOneEffect("touch", false);
 
 						MBLandManager.Instance().SkillLandSelect(_nSelectedIdx);
 						break;
@@ -688,7 +688,7 @@ public partial class MBNetworkTCP
 	
 	//=======================================================================
 	//=======================================================================
-	public static void Send_RoomEcho_SelectOrder(MB_CHESSMAN eOrder, int nSelectedIdx)
+	public static void Send_RoomEcho_SelectOrder(MB_CHESSMAN eOrder, int nSelectedIdx = 0)
 	{
 		// An order selection is sent only during GAME_START. At any other time the call does
 		// nothing.
@@ -703,7 +703,7 @@ public partial class MBNetworkTCP
 		_bytes[0]          = (byte)(int)eOrder;
 		_bytes[1]          = (byte)nSelectedIdx;
 		
-		MBActionList _obj_ActionList = new MBActionList(new MBAction(MB_GAME_ACTION.ORDER_SELECT, _bytes), true);
+		MBActionList _obj_ActionList = new MBActionList(new MBAction(MB_GAME_ACTION.SELECT_ORDER, _bytes), true);
 		MBNetworkTcpManager.Instance().Send(MB_TCP_MSG_TYPE.COMM_ROOM_DATA_ECHO, _obj_ActionList);
 	}
 	
@@ -725,7 +725,7 @@ public partial class MBNetworkTCP
 		_bytes[0]          = (byte)MBChessManManager.Instance().e_LocalUserOrder;
 		_bytes[1]          = (byte)n_Number;
 		
-		MBActionList _obj_ActionList = new MBActionList(new MBAction(MB_GAME_ACTION.KEYPAD_INPUT, _bytes), true);
+		MBActionList _obj_ActionList = new MBActionList(new MBAction(MB_GAME_ACTION.BLOCK_NUMBER, _bytes), true);
 		MBNetworkTcpManager.Instance().Send(MB_TCP_MSG_TYPE.COMM_ROOM_DATA_ECHO, _obj_ActionList);
 	}
 	
@@ -751,7 +751,7 @@ public partial class MBNetworkTCP
 		// As with load finished, the payload is this client's room index.
 		_bytes[0]          = (byte)MBGamePlayManager.Instance().n_RoomInfoMyIdx;
 		
-		MBActionList _obj_ActionList = new MBActionList(new MBAction(MB_GAME_ACTION.LAND_ANI_OPEN_FINISHED, _bytes), true);
+		MBActionList _obj_ActionList = new MBActionList(new MBAction(MB_GAME_ACTION.LAND_OPEN_FINISHED, _bytes), true);
 		MBNetworkTcpManager.Instance().Send(MB_TCP_MSG_TYPE.COMM_ROOM_DATA_ECHO, _obj_ActionList);
 	}
 	

@@ -396,7 +396,7 @@ public partial class MBNetworkTCP
         objPacketAction.byte_Data[0] = (byte)objChessMan.e_Order;
         // The byte asks for the state the user is switching to. A NORMAL user sends 1, and any
         // other user type sends 0.
-        if (MB_USER_TYPE.NORMAL == objChessMan.e_UserType)
+        if (MB_USER_TYPE.LOCAL == objChessMan.e_UserType)
             objPacketAction.byte_Data[1] = 1;
         else
             objPacketAction.byte_Data[1] = 0;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 using System.Net.Sockets;
 
@@ -390,7 +389,7 @@ public partial class MBNetworkTCP
         }
 
         int n_PrisonCount = MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIdx);
-        MBLandManager.Instance().SetPrisonCnt(n_PrisonCount);
+        MBLandManager.Instance().SetPrisonCnt((byte)n_PrisonCount);
 
         MBGamePlayManager.Instance().m_SceneGame.m_objHighlightObject.SetActive(false);
 
@@ -720,7 +719,7 @@ public partial class MBNetworkTCP
         }
 
         int n_PrisonCount = MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIdx);
-        MBLandManager.Instance().SetPrisonCnt(n_PrisonCount);
+        MBLandManager.Instance().SetPrisonCnt((byte)n_PrisonCount);
 
         MBGamePlayManager.Instance().m_SceneGame.m_objHighlightObject.SetActive(false);
 

@@ -611,7 +611,7 @@ public partial class MBNetworkTCP
 				bool bIsCashItem = MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIndex) == 1;
 
 				scene012WaitRoom.IsRepeatBuyItem = bIsCashItem;
-				scene012WaitRoom.RecvRoomItemRepurchase((int)isSuccess);
+				scene012WaitRoom.RecvRoomItemRepurchase((byte)isSuccess);
 			}
 		}
 	}

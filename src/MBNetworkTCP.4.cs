@@ -1,4 +1,3 @@
-using UnityEngine;
 
 
 
@@ -10,9 +9,7 @@ using System.Text;
 
 using GameData;
 
-using FTGameMessage;
 
-using SceneGame_;
 
 
 
@@ -1589,7 +1586,7 @@ public partial class MBNetworkTCP
 
 					// 대화방 재입장
 
-					else if (sceneValue.m_eState == WAIT_ROOM_MODE.eEmpty)
+					else if (sceneValue.m_eState == WAIT_ROOM_MODE.eChannel)
 
 					{
 

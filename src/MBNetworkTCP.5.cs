@@ -93,7 +93,7 @@ public partial class MBNetworkTCP
             MBChessManManager.Instance().l_ChessManRoomInfo[l].str_uid = MBUtil.GetString(obj_Packet.byte_Body, ref nIdx, (int)MBConst.NETWORK_UID_LENGTH);
             if (MBUserInfo.Instance.strUID == MBChessManManager.Instance().l_ChessManRoomInfo[l].str_uid)
             {
-                FMMatchingInfo.Instance().m_eWaitUserType = ((userType == 1) ? Scene040WaitRoom.FM_WAIT_USER_TYPE.Member : Scene040WaitRoom.FM_WAIT_USER_TYPE.Owner);
+                FMMatchingInfo.Instance().m_eWaitUserType = ((userType == 1) ? Scene040WaitRoom.FM_WAIT_USER_TYPE.Guest : Scene040WaitRoom.FM_WAIT_USER_TYPE.Owner);
             }
             MBChessManManager.Instance().l_ChessManRoomInfo[tem_Idx].cUserPicUrl = MBUtil.GetString(obj_Packet.byte_Body, ref nIdx, (int)MBConst.NETWORK_PICURL_LENGTH);
             byte[] array = new byte[MBConst.NETWORK_UERNAME_LENGTH + 1];
@@ -195,7 +195,7 @@ public partial class MBNetworkTCP
         }
         bool pIsOwner = MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIdx) == 1;
         bool _isCompetitionOpen = MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIdx) == 1;
-        FMMatchingInfo.Instance().m_eMatchType = (_isCompetitionOpen ? Scene040WaitRoom.FM_WAIT_PLAY_TYPE.Rank : Scene040WaitRoom.FM_WAIT_PLAY_TYPE.Friendly);
+        FMMatchingInfo.Instance().m_eMatchType = (_isCompetitionOpen ? Scene040WaitRoom.FM_WAIT_PLAY_TYPE.Rank : Scene040WaitRoom.FM_WAIT_PLAY_TYPE.Normal);
         MBGlobal.Instance().IsCompetition = (MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIdx) == 1);
 
         int tPlayerCnt = MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIdx);

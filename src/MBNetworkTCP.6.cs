@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 using System.Net.Sockets;
 using System.Linq;
 using System.Text;

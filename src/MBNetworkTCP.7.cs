@@ -251,7 +251,7 @@ public partial class MBNetworkTCP
 
 			string s = System.Text.Encoding.UTF8.GetString( nCharary ).TrimEnd('\0');
 
-			if ( MBGamePlayManager.Instance().e_GameState < MB_GAME_STATE.ANIMATION_DICE_ROLL_OTHER_STOP )
+			if ( MBGamePlayManager.Instance().e_GameState < MB_GAME_STATE.GAME_START )
 			{
 				MBGlobal.Instance().StartFadeIn();
 			}

@@ -1,14 +1,6 @@
-using DG.Tweening;
-using GooglePlayMigration;
-using OfflineMessage;
-using ProtocolUtil;
-using SmartMath;
 using System;
 using System.Collections.Generic;
 using System.Text;
-using UnityEngine;
-using UnityEngine.UI;
-using WaitRoom;
 
 public partial class MBNetworkTCP
 {

@@ -1,11 +1,9 @@
-using UnityEngine;
 
 
 using System;
 
 using System.Collections.Generic;
 
-using LitJson;
 
 
 public partial class MBNetworkTCP
@@ -611,7 +609,7 @@ public partial class MBNetworkTCP
 
             // Enabling autoplay is applied to the chessman only in these states. Disabling is
             // always applied, and the room info list is updated in both cases.
-            if (MBGamePlayManager.Instance().e_GameState >= MB_GAME_STATE.RESTART_1 ||
+            if (MBGamePlayManager.Instance().e_GameState >= MB_GAME_STATE.RECONNECT_READY ||
                 MBGamePlayManager.Instance().e_GameState == MB_GAME_STATE.DIRECT_SCENE_FINISHED ||
                 MBGamePlayManager.Instance().e_GameState == MB_GAME_STATE.NULL ||
                 MBGamePlayManager.Instance().e_GameState == MB_GAME_STATE.DIRECT_SCENE_LOAD)

@@ -760,8 +760,8 @@ public class MBNetworkTcpManager
         {
 			// SendByteType holds the type from the most recent Send(MB_TCP_MSG_TYPE) call. Send
 			// with a body never sets it. A completed send counts as a ping only when that type is
-			// COMM_PING.
-			if (SendByteType == MB_TCP_MSG_TYPE.COMM_PING)
+			// PING.
+			if (SendByteType == MB_TCP_MSG_TYPE.PING)
 			{
 				SendPingSuccess();
 			}

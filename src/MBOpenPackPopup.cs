@@ -1120,8 +1120,8 @@ public class MBOpenPackPopup : MBPopupLayer
                     MBUtil.SetLayerIncludeChild(objEventGuide, 10);
                     objEventGuideScript = objEventGuide.GetComponent<FMMenuTutorial>();
                     objEventGuideScript.StartBalloon(
-                        FM_MENU_TUTOBALLOON.TUTO_4,
-                        EventTutoBalloonType.DownArrow,
+                        FM_MENU_TUTOBALLOON.InGameResultCard_0,
+                        EventTutoBalloonType.RightDown,
                         null,
                         new Vector3(0, -335, 0),
                         MBText.tutorial_menu_landmark4_new2,
@@ -1132,8 +1132,8 @@ public class MBOpenPackPopup : MBPopupLayer
                         1.5f);
 
                     objEventGuideScript.SetTouchNextStep(
-                        FM_MENU_TUTOBALLOON.TUTO_5,
-                        EventTutoBalloonType.UpArrow,
+                        FM_MENU_TUTOBALLOON.InGameResultCard_1,
+                        EventTutoBalloonType.RightUp,
                         m_btnDone.gameObject,
                         new Vector3(260f, 130, 0),
                         MBText.tutorial_menu_result_ok_btn_new2,
@@ -1157,8 +1157,8 @@ public class MBOpenPackPopup : MBPopupLayer
                     MBUtil.SetLayerIncludeChild(objEventGuide, 10);
                     objEventGuideScript = objEventGuide.GetComponent<FMMenuTutorial>();
                     objEventGuideScript.StartBalloon(
-                        FM_MENU_TUTOBALLOON.TUTO_5_New,
-                        EventTutoBalloonType.DownArrow,
+                        FM_MENU_TUTOBALLOON.FreeCardResult_0,
+                        EventTutoBalloonType.RightDown,
                         null,
                         new Vector3(0, -335, 0),
                         MBText.tutorial_menu_landmark6_new2,
@@ -1170,8 +1170,8 @@ public class MBOpenPackPopup : MBPopupLayer
                         new Vector3(360, -96));
 
                     objEventGuideScript.SetTouchNextStep(
-                        FM_MENU_TUTOBALLOON.TUTO_6_New,
-                        EventTutoBalloonType.DownArrow,
+                        FM_MENU_TUTOBALLOON.FreeCardResult_1,
+                        EventTutoBalloonType.RightDown,
                         null,
                         new Vector3(0, -335, 0),
                         MBText.tutorial_menu_landmark5_new2,
@@ -1395,7 +1395,7 @@ public class MBOpenPackPopup : MBPopupLayer
         var skills = new Container<List<FMNationSkillServerData>>();
         var resp = new MBNetworkHTTP.MailResponse();
 
-        yield return MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncMailReward(mail, bdCards, chaCards, skills, false, resp, m_isOpenInSocialMailBox ? FM_MailType.SOCIAL : FM_MailType.NORMAL));
+        yield return MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncMailReward(mail, bdCards, chaCards, skills, false, resp, m_isOpenInSocialMailBox ? FM_MailType.Social : FM_MailType.Normal));
 
         if (resp.isSuccess() == true)
         {

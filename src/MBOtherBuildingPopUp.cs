@@ -86,7 +86,7 @@ public class MBOtherBuildingPopUp : MonoBehaviour {
 					MBGamePlayManager.Instance().AddGameTutorialAction(MB_GAME_ACTION.OPEN_CARD_INFO);
 			}
 			
-			if( MBGamePlayManager.Instance().m_eRouletteType == MB_ROULLETTE_TYPE.OTHER_BUILDING )
+			if( MBGamePlayManager.Instance().m_eRouletteType == MB_ROULETTE_TYPE.SIMPLE )
 			{
 				DestoryObj();
 			}
@@ -208,7 +208,7 @@ public class MBOtherBuildingPopUp : MonoBehaviour {
 		}
 		
 		float fYTrans = 340;
-		if(MBGamePlayManager.Instance().m_eRouletteType == MB_ROULLETTE_TYPE.OTHER_BUILDING)
+		if(MBGamePlayManager.Instance().m_eRouletteType == MB_ROULETTE_TYPE.SIMPLE)
 		{
 			// Clamps the popup to x in [-830, 830] and y to at most 453.29 so it stays on screen.
 			iTween.MoveTo(gameObject, iTween.Hash( "x", Mathf.Min(830,Mathf.Max(-830,transform.localPosition.x)), "y", Mathf.Min(453.29f,transform.localPosition.y+fYTrans*MBGamePlayManager.Instance().GetBoardResizedScale()), "time", CARD_MOVE_UP_UPTIME, "easetype", iTween.EaseType.easeOutSine, "islocal", true));

@@ -8,6 +8,13 @@ using System.Collections.Generic;
 [System.Serializable]
 public class MBPopupButton
 {
+	// Button looks of a basic popup, passed where it takes its text alignment; CLOSE shows the
+	// text centred (2).
+	public static class POPUP_BT_TYPE
+	{
+		public const int CLOSE = 2;
+	}
+
 	public List<MBPopupElement> m_listEditElement;
 	public List<MBPopupElement> m_listElement;
 	public GameObject	m_GameObj;

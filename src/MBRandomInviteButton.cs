@@ -73,7 +73,7 @@ public class MBRandomInviteButton : MonoBehaviour
                 // The message log request and the m_onInvited callback run only after a successful
                 // send. m_selectedFriend is read inside the response, so it must not be replaced
                 // before the response arrives.
-                StartCoroutine(MBNetworkHTTP.Instance().RequestFuncSNSMessageLog(m_selectedFriend, MB_SNS_MESSAGE_TYPE.INVITE, 0, new MBLib.NetResponse(
+                StartCoroutine(MBNetworkHTTP.Instance().RequestFuncSNSMessageLog(m_selectedFriend, MB_SNS_MESSAGE_TYPE.INVITE, 0, new NetResponse(
                     response =>
                     {
                         if (m_onInvited != null)

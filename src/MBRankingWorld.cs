@@ -17,6 +17,14 @@ public class MBRankWorldComparer : IComparer<MBFriendInfo>
 
 public static class MBRankingWorld
 {
+    /// <summary>
+    /// What FuncFriendsListWorld sends back (data_type); FAST is the short list loaded at login.
+    /// </summary>
+    public enum eDataType
+    {
+        FAST = 1,
+    }
+
     public static int first_page;
     public static int last_page;
     public static int per_page_usercount;

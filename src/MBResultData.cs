@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Snapshot of one player's end-of-match results, copied from an MBChessMan when the object is

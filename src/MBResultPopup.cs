@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using LitJson;
-using Sample;
 
 /// <summary>
 /// Drives the end-of-match result popup. StartInit must run before the first Update that matters,
@@ -652,7 +650,7 @@ public class MBResultPopup : MonoBehaviour {
             }
             else
             {
-                event_kind = (MBGlobal.Instance().IsSpeed == true) ? eKaKaoEventType.speedmatchgo_event_icon : eKaKaoEventType.matchgo_event_icon;
+                event_kind = (MBGlobal.Instance().IsSpeed == true) ? eKaKaoEventType.gamePlay_Event_Icon_speed : eKaKaoEventType.gamePlay_Event_Icon;
             }
             m_objOptionKeyEvent.SetActive(false);
             // 카카오 이벤트 

@@ -37,7 +37,7 @@ public class MBRouletteFrame : MonoBehaviour
         }
 
         // 건물 캐릭터 카드인경우
-        if (infoCard.GetCard().GetCardType() == MB_CARD_TYPE.MB_CARD_BUILDING)
+        if (infoCard.GetCard().GetCardType() == 0)
         {
             MBUtil.LoadCardImgTextureBundleOrPath(m_frameComponent.m_texBuilding, infoCard.GetCard().GetCardImgType(imgNo)
               , MBResConst.sprites_building);
@@ -65,7 +65,7 @@ public class MBRouletteFrame : MonoBehaviour
         bool b = MBUtil.IsDefaultBuilding(infoCard.m_objCard);
 
         // Grade widgets are shown only for NORMAL element cards that are not default buildings.
-        if (infoCard.GetCard().m_imgType == MB_ELEMENT_TYPE.NORMAL)
+        if (infoCard.GetCard().m_imgType == FM_IMG_TYPE.colorUse)
         {
             m_frameComponent.m_lbGrade.enabled = !b;
             m_frameComponent.m_lbShadowGrade.enabled = !b;

@@ -1,4 +1,3 @@
-using KakaoGame;
 using System;
 using UnityEngine;
 

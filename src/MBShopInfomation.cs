@@ -59,7 +59,7 @@ public class MBShopInfomation : MonoBehaviour
 	[HideInInspector] public string strDescFormat_premium;
 	[HideInInspector] public string strBonusFormat;
 
-	[HideInInspector] public Scene40xStoreCurrency.FM_ShopPosType ShopPos = Scene40xStoreCurrency.FM_ShopPosType.NONE;
+	[HideInInspector] public Scene40xStoreCurrency.FM_ShopPosType ShopPos = Scene40xStoreCurrency.FM_ShopPosType.Null;
 	[HideInInspector] public int next_price;
 	[HideInInspector] public int next_pt;
 	[HideInInspector] public int next_repeat_cnt;
@@ -437,7 +437,7 @@ public class MBShopInfomation : MonoBehaviour
 					MBUtil.SetTextMultiLabel(m_labelPrice, MBUtil.NumberFormat(price));
 
 				// 상점 위치가 지정된 경우에는 이벤트 보너스 상태를 유지한다.
-				if (ShopPos == Scene40xStoreCurrency.FM_ShopPosType.NONE)
+				if (ShopPos == Scene40xStoreCurrency.FM_ShopPosType.Null)
 				{
 					IsEventBonus = false;
 				}

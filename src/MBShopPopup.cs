@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using mb;
 
 /// <summary>
 /// Shop popup with one content view per StorePopupType. The view index in MBUISelector and the
@@ -218,7 +217,7 @@ public class MBShopPopup : MBPopupLayer
             {
                 // While the skill result popup is in its Open state the key is swallowed, so the
                 // result cannot be skipped mid-way.
-                if (popup.GetState() == FMShopSkillResultPopup.PopupState.Open)
+                if (popup.GetState() == FMShopSkillResultPopup.PopupState.Start)
                     return;
 
                 popup.OnClickedClose();

@@ -556,7 +556,7 @@ public class MBSort
     /// </summary>
     public static int SortByStat(MBInfoCharacterData obj_1, MBInfoCharacterData obj_2)
     {
-        var nReverse = MBGlobal.Instance().SettingData.m_nCharacterDeckSortingReverse[(int)MB_DECK_SORT_TYPE.PASSAGE];
+        var nReverse = MBGlobal.Instance().SettingData.m_nCharacterDeckSortingReverse[(int)MB_DECK_SORT_TYPE.PASSAGE_PRICE];
 
         if (obj_1 == null || obj_2 == null)
             return (-1 * nReverse);

@@ -555,7 +555,7 @@ public class MBTopInfomation : MonoBehaviour
 				// ready while the shop is open.
 				Wcene.FalseReadyState();
 			}
-			if(null != Wcene && Wcene.m_eState == WAIT_ROOM_MODE.eMatchList && Wcene.m_objChannel.ClickJoinRoom)
+			if(null != Wcene && Wcene.m_eState == WAIT_ROOM_MODE.eChannel && Wcene.m_objChannel.ClickJoinRoom)
 		   		return ;
 		}
 		
@@ -613,7 +613,7 @@ public class MBTopInfomation : MonoBehaviour
 			{
 				Wcene.FalseReadyState();
 			}
-			if(null != Wcene && Wcene.m_eState == WAIT_ROOM_MODE.eMatchList && Wcene.m_objChannel.ClickJoinRoom)
+			if(null != Wcene && Wcene.m_eState == WAIT_ROOM_MODE.eChannel && Wcene.m_objChannel.ClickJoinRoom)
 				return ;
 		}
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using EZObjectPools;
 
 public class MBUIBuildingArrangement : MonoBehaviour
 {
@@ -12,7 +11,7 @@ public class MBUIBuildingArrangement : MonoBehaviour
 	
 	bool updatedInfo = false;
 
-	MB_NATION _nationCode = MB_NATION.INVALID;
+	MB_NATION _nationCode = MB_NATION.NULL;
 	public MB_NATION nationCode
 	{
 		get
@@ -91,7 +90,7 @@ public class MBUIBuildingArrangement : MonoBehaviour
 	public void UpdateInfo()
 	{
 		bool enabled = true;
-		if ( nationCode != MB_NATION.INVALID )
+		if ( nationCode != MB_NATION.NULL )
 		{
 			// A specific nation checks only its own deck, while INVALID means every nation is
 			// checked.
@@ -120,7 +119,7 @@ public class MBUIBuildingArrangement : MonoBehaviour
 	{
 		// Automatic arrangement runs only in all-nations mode. When a nation is set, this
 		// coroutine finishes without doing anything and leaves touch as it was.
-		if ( nationCode == MB_NATION.INVALID )
+		if ( nationCode == MB_NATION.NULL )
 		{
 			if ( nationDeck != null )
 			{
@@ -141,7 +140,7 @@ public class MBUIBuildingArrangement : MonoBehaviour
 
 	public void ArrangementReverse()
 	{
-		if ( nationCode == MB_NATION.INVALID )
+		if ( nationCode == MB_NATION.NULL )
 		{
 			if ( MBUtilBuilding.CanArrangement() )
 			{

@@ -959,8 +959,8 @@ public class MBUIBuildingCardInventory : MonoBehaviour
 					// price. The band is computed on the price cast to int.
 					if (listCard[i] != null && listCard[i + 1] != null)
 					{
-						GRADE_OF_PUB grade = MBCard.GetGradeByPrice((int)listCard[i + 1].GetPriceValue());
-						GRADE_OF_PUB gradeNext = MBCard.GetGradeByPrice((int)listCard[i].GetPriceValue());
+						MB_CARD_GRADE grade = MBCard.GetGradeByPrice((int)listCard[i + 1].GetPriceValue());
+						MB_CARD_GRADE gradeNext = MBCard.GetGradeByPrice((int)listCard[i].GetPriceValue());
 
 						if (grade != gradeNext)
 						{

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LitJson;
 
 /// <summary>
 /// Skill view for one building card: the player picks a card from the inventory, sees its skills,

@@ -9,7 +9,6 @@ using System.Collections;
 using SimpleJSON;
 using System;
 using System.Collections.Generic;
-using KakaoGame.SDK.Kakao.Manager.KOG.Analytics.Dto;
 using DataRow = System.Collections.Generic.Dictionary<string, object>;
 using DataTable = System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>;
 
@@ -1972,7 +1971,7 @@ public class MBUIBuildingInfoPopup : MonoBehaviour
                 return;
             }
 
-            if ((int)m_SelectCard.m_infoCard.GetCard().m_imgType == ((int)FM_IMG_TYPE.color))
+            if ((int)m_SelectCard.m_infoCard.GetCard().m_imgType == ((int)FM_IMG_TYPE.colorUse))
             {
                 if (m_infoCard.GetCard().m_imgType == FM_IMG_TYPE.colorNotUse)
                 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using SBSocial;
 using UnityEngine;
 
 public class MBUIBuildingLevelAndGradeUp : MonoBehaviour
@@ -508,7 +507,7 @@ public class MBUIBuildingLevelAndGradeUp : MonoBehaviour
 				if ( m_cardMainSelection != null ) {
 					
 					// if main card is none, all sub card is not exp up
-					if ( m_cardMainSelection.nationCode != CARD_NATION_TYPE.NONE && m_cardMainSelection.nationCode == m_cardSubSelections[i].nationCode)
+					if ( m_cardMainSelection.nationCode != MB_NATION.NULL && m_cardMainSelection.nationCode == m_cardSubSelections[i].nationCode)
 						m_listCardGrowthUpSub[i].VisibleExpUpIcon(true);
 					else
 						m_listCardGrowthUpSub[i].VisibleExpUpIcon(false);

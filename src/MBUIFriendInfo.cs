@@ -66,7 +66,7 @@ public class MBUIFriendInfo : MonoBehaviour
 			return;
 
 		MBRankReward rankReward = null;
-		if (rankType == MB_RANK_TYPE.Myfriend)
+		if (rankType == MB_RANK_TYPE.Friend)
 		{
 		}
 		else if (rankType == MB_RANK_TYPE.World)
@@ -161,7 +161,7 @@ public class MBUIFriendInfo : MonoBehaviour
 
 		double dScore = 0;
 
-		if (rankType == MB_RANK_TYPE.Myfriend)
+		if (rankType == MB_RANK_TYPE.Friend)
 		{
 			binder.GetUI(1).GetComponent<UILabel>().text = friendInfo.nFriendRanking.ToString();
 			dScore = friendInfo.dScore;

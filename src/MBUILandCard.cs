@@ -176,7 +176,7 @@ public class MBUILandCard : MonoBehaviour
             // without a null check here.
             for (int i = 0, j = 0; i < MBUserInfo.Instance.listCard.Count && j < MBConst.CARD_DECK_INVEN_COUNT_OF_LAND; i++)
             {
-                if ((MBNation)MBUserInfo.Instance.listCard[i].m_deckNation == nationData.m_eNation)
+                if ((MB_NATION)MBUserInfo.Instance.listCard[i].m_deckNation == nationData.m_eNation)
                 {
                     int index = MBUserInfo.Instance.listCard[i].m_deckNationSlotIndex;
                     // The upper bound includes CARD_DECK_INVEN_COUNT_OF_LAND itself, so the index

@@ -796,7 +796,7 @@ internal class MBUIStateManager
 		// The popup stays a normal popup but moves with its children to the MBEr_UI layer, so that
 		// layer's camera draws it. PushPopupSystemNetworkError uses the layer 31 system setup
 		// instead.
-		MBUtil.SetLayerIncludeChild(popup.gameObject, (int)MB_CAMERA_LAYER.MBEr_UI);
+		MBUtil.SetLayerIncludeChild(popup.gameObject, (int)MB_CAMERA_LAYER.MB_UI);
 
 		return popup;
 	}
@@ -1460,7 +1460,7 @@ internal class MBUIStateManager
 
         var request = new MBUIStateMessage(stateName);
         Popup_ChannelSafeMoney result = PushState(request) as Popup_ChannelSafeMoney;
-        result.SetData(InSafeMoney ? Popup_ChannelSafeMoney.ePopupMode.eInSafeMoney : Popup_ChannelSafeMoney.ePopupMode.eOutSafeMoney,
+        result.SetData(InSafeMoney ? Popup_ChannelSafeMoney.ePopupMode.eIN : Popup_ChannelSafeMoney.ePopupMode.eOUT,
             openChannel, oldMoney, money, oldSafeMoney, safeMoney, callback);
 
         return result;
@@ -1598,7 +1598,7 @@ internal class MBUIStateManager
         // Slot 2 is Vip only when the VIP feature is open and the user is VIP, and Default
         // otherwise.
         if(MBGlobal.Instance().IsOpenVIP)
-            request.SetData(2, MBGlobal.Instance().IsVIP ? MBAttendData.DataType.Vip : MBAttendData.DataType.Default);
+            request.SetData(2, MBGlobal.Instance().IsVIP ? MBAttendData.DataType.VIP : MBAttendData.DataType.Default);
         else
             request.SetData(2, MBAttendData.DataType.Default);
         var result = (MBDailyBonusPopup)PushState(request);

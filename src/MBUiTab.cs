@@ -244,7 +244,7 @@ public class MBUiTab : MonoBehaviour
 
 		// Only the top-down style animates the highlight image; every other case snaps the image
 		// and the scales at once.
-		if( bAni && m_eTabStyle == MB_TAB_STYLE.MB_TAB_STYLE_TOPDOWN )
+		if( bAni && m_eTabStyle == MB_TAB_STYLE.MOVE )
 		{
 			if( m_objButtonImg != null )
 			{

@@ -1,10 +1,17 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Messages;
 
 public static class MBUtilBuilding
 {
+    /// <summary>
+    /// Deck placement of a card (MBInfoCard.m_deckNation): 0 is a card in no nation deck.
+    /// </summary>
+    public enum ArrangeType
+    {
+        NOT_EXIST = 0,
+    }
+
     /// <summary>
     /// Snapshot of the deck as last saved to the server, keyed by inventory id with the nation each
     /// card was placed in. IsChangeBuildingDeck compares the live cards against it.

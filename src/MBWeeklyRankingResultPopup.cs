@@ -1,5 +1,3 @@
-using LitJson;
-using SmartLocalization;
 
 using UnityEngine;
 

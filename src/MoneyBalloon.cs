@@ -232,7 +232,7 @@ public class MoneyBalloon : MonoBehaviour
 					"islocal",
 					true
 				}));
-				if (eType == MB_MINIBALLOONTYPE.RENTAL)
+				if (eType == MB_MINIBALLOONTYPE.TRANSFER)
 				{
 					vector = new Vector3(5f, -370f, 1f);
 				}

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using Kakaogame.SDK;
-using KakaoGame.SDK.Kakao;
 
 public class PopUpInviteFriends : MBPopupLayer
 {

@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using Kakaogame.SDK;
 using Kakaogame.Base;
-using LitJson;
 using System.Linq;
 
 public class PopUpOption : MBPopupLayer

@@ -1,9 +1,6 @@
 using UnityEngine;
 
 using System.Collections.Generic;
-using KIT.Util;
-using SampleClassLibrary.Model;
-using Model = SampleClassLibrary.Model;
 
 /// <summary>
 /// Popup for buying a land tile. It shows the nation, the price or discounted price, up to three

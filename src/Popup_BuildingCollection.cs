@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SmartLocalization;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class Popup_BuildingCollection : MBPopupLayer
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using KakaoGame;
-using KakaoGameCommon;
 using SimpleJSON;
 
 /// <summary>

@@ -603,7 +603,7 @@ public class Popup_LadderGame : MBInGamePopupUi
 				bool bIsAi = chessMan.isAi;
 				// A real (human) player is never treated as AI, so its selection is shown without
 				// the random AI delay.
-				if (chessMan.e_UserType == MB_USERTYPE.REAL)
+				if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
 				{
 					bIsAi = false;
 				}
@@ -945,7 +945,7 @@ public class Popup_LadderGame : MBInGamePopupUi
 				if (it.Current.Value > 0)
 					it.Current.Key.MoneyUpDownAni(it.Current.Value * 10000, bOnlyUp);
 
-				if (it.Current.Key.e_UserType == MB_USERTYPE.REAL)
+				if (it.Current.Key.e_UserType == MB_USER_TYPE.LOCAL)
 				{
 					bIsMe = true;
 				}
@@ -1649,7 +1649,7 @@ public class Popup_LadderGame : MBInGamePopupUi
 		{
 			if (userData[loop].joinType == 0 || userData[loop].joinType == 1)
 			{
-				if (userData[loop].chessMan.e_UserType == MB_USERTYPE.REAL)
+				if (userData[loop].chessMan.e_UserType == MB_USER_TYPE.LOCAL)
 				{
 					Debug.Log5(string.Format("### GameWait: {0}", userData[loop].chessMan.str_Name));
 					bMeJoinGame = true;
@@ -1701,7 +1701,7 @@ public class Popup_LadderGame : MBInGamePopupUi
 					isSelected		= (userData[loop].joinType == 0 || userData[loop].joinType == 1);
 					eTeam			= userData[loop].chessMan.e_Team;
 
-					if (userData[loop].chessMan.e_UserType == MB_USERTYPE.REAL)
+					if (userData[loop].chessMan.e_UserType == MB_USER_TYPE.LOCAL)
 					{
 						isWin				= (LineResultMoney > 0);
 						meCurrentGetMoney	= LineResultMoney;

@@ -605,7 +605,7 @@ public class Popup_LadderGameWnd : MBInGamePopupUi
 			
 			#region [boosh server]
 			// 내 클라이언트가 선택했을경우, 시간 리셋시킴.
-			if(chessMan.e_UserType == MB_USER_TYPE.MY_CLIENT) 
+			if(chessMan.e_UserType == MB_USER_TYPE.LOCAL) 
 			{ 
 				Debug.LogRed("# 선택지 완료 메시지안에 타임아웃 체크: " + m_eUIstate.ToString());
 
@@ -723,7 +723,7 @@ public class Popup_LadderGameWnd : MBInGamePopupUi
 		{
 			// On failure only the local player reacts. reasonType 1 shows the not-enough-money
 			// popup, and any failure returns to Round_Select so they can pick again.
-			if(chessMan.e_UserType == MB_USER_TYPE.MY_CLIENT)
+			if(chessMan.e_UserType == MB_USER_TYPE.LOCAL)
 			{
 				if(reasonType == 1) // 돈이 부족함
 				{
@@ -784,7 +784,7 @@ public class Popup_LadderGameWnd : MBInGamePopupUi
 
 		Debug.LogRed("# RetrySelect " + chessMan.e_UserType.ToString());
 
-		if(chessMan.e_UserType == MB_USER_TYPE.MY_CLIENT)
+		if(chessMan.e_UserType == MB_USER_TYPE.LOCAL)
 		{
 			eMyType = jointype;
 
@@ -853,7 +853,7 @@ public class Popup_LadderGameWnd : MBInGamePopupUi
 						// them next round.
 						if(userData[i].addMoney > 0) // 보상 있을 때
 						{
-							if(userData[i].chessMan.e_UserType == MB_USER_TYPE.MY_CLIENT)
+							if(userData[i].chessMan.e_UserType == MB_USER_TYPE.LOCAL)
 							{
 								isWin = true;
 								myMoney = userData[i].addMoney;
@@ -863,7 +863,7 @@ public class Popup_LadderGameWnd : MBInGamePopupUi
 						{
 							wait.type = eMINIGAME_LADDER_JOINTYPE.LADDER_JOINTYPE_BOOM;
 
-							if(userData[i].chessMan.e_UserType == MB_USER_TYPE.MY_CLIENT)
+							if(userData[i].chessMan.e_UserType == MB_USER_TYPE.LOCAL)
 							{
 								eMyType = eMINIGAME_LADDER_JOINTYPE.LADDER_JOINTYPE_BOOM;
 							}

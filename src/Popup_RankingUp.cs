@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Popup shown when the user passes a friend in the ranking. It can send a brag message to the

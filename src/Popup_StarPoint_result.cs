@@ -59,7 +59,7 @@ public class Popup_StarPoint_result :  MBPopupLayer
 
             // Coins use the two-layer money format and other items a whole-number format, which
             // drops any fraction.
-            if (item.Key == (int)MB_SHOP_TYPE_ITEM.COIN)
+            if (item.Key == (int)MB_SHOP_TYPE_ITEM.GOLD)
                 MBUtil.SetTextMultiLabel(m_labeltext, string.Format("{0}\n{1}", itemName, MBUtil.GetMoneyStringTwoLayer(item.Value, false)));
             else
                 MBUtil.SetTextMultiLabel(m_labeltext, string.Format("{0}\n{1}", itemName, MBUtil.NumberXFormat((int)item.Value)));

@@ -36,7 +36,7 @@ public class Popup_Stat : MBPopupLayer
 		
 		int index = 0;
 		
-		for(MB_CHARACTER_STAT stat = MB_CHARACTER_STAT.NULL;stat < MB_CHARACTER_STAT.MAX_NUM;++stat)
+		for(MB_CHARACTER_STAT stat = MB_CHARACTER_STAT.NULL;stat < MB_CHARACTER_STAT.MAX;++stat)
 		{
 			int nStat = this.GetStat(stat);
 			if(nStat <= 0) continue;
@@ -97,7 +97,7 @@ public class Popup_Stat : MBPopupLayer
 	public int GetStat(MB_CHARACTER_STAT eStat)
 	{
 		// Out-of-range stats and stats missing from the data count as 0, so they are skipped.
-		if(eStat <= (MB_CHARACTER_STAT)(-1) || eStat >= MB_CHARACTER_STAT.MAX_NUM) return 0;
+		if(eStat <= (MB_CHARACTER_STAT)(-1) || eStat >= MB_CHARACTER_STAT.MAX) return 0;
 		if(mData == null || (int)eStat >= mData.Count) return 0;
 		
 		return mData[(int)eStat];

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MTUnity;
 using UnityEngine;
 
 public class Popup_UserInfo : MBInGamePopupUi

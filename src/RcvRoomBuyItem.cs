@@ -1,4 +1,3 @@
-using MBCommonDefine;
 
 // <summary>
 // 아이템 결과 패킷 처리

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MBCommonDefine;
 using System;
 
 public class ReqData

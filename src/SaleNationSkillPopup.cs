@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FMHud;
 using UnityEngine;
 
 public class SaleNationSkillPopup : MBPopupLayer

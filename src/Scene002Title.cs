@@ -1,7 +1,5 @@
 using GPresto.Protector.Common;
 using KakaoGame;
-using KakaoGame.SDK.Kakao;
-using LitJson;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -1306,7 +1304,7 @@ public class Scene002Title : MBSceneUIState
 			else if (MBConst.START_TUTORIAL_ENABLE){
 				// The in-game tutorial is skipped when the menu tutorial has progressed, the local
 				// end flag is set, or the player has any experience.
-				if (FMMenuTutorialData.Instance().GetTutorialStep() != FMMenuTutorialData.TutorialStep.NOT || PlayerPrefs.GetInt("InGameTutorialEnd", 0) == 1 || MBUserInfo.Instance.GetLvInfo().m_exp > 0)
+				if (FMMenuTutorialData.Instance().GetTutorialStep() != FM_Main_Tuto_Step.None || PlayerPrefs.GetInt("InGameTutorialEnd", 0) == 1 || MBUserInfo.Instance.GetLvInfo().m_exp > 0)
 				{
 					MBTutorialManager.Instance().SetTutorialState(TutorialType.END);
 

@@ -258,7 +258,7 @@ public class Scene012WaitRoom : MBSceneUIState
                 m_objCoupleRed.SetActive(false);
             }
 
-            if (BeforeTeam == MB_TEAM.TEAM_A || BeforeTeam == MB_TEAM.TEAM_A_2)
+            if (BeforeTeam == MB_TEAM.TEAM_A_1 || BeforeTeam == MB_TEAM.TEAM_A_2)
             {
                 if (m_objCoupleBlue != null)
                 {
@@ -298,7 +298,7 @@ public class Scene012WaitRoom : MBSceneUIState
             m_objTeamRed.SetActive(false);
         }
 
-        if (BeforeTeam == MB_TEAM.TEAM_A || BeforeTeam == MB_TEAM.TEAM_A_2)
+        if (BeforeTeam == MB_TEAM.TEAM_A_1 || BeforeTeam == MB_TEAM.TEAM_A_2)
         {
             if (m_objTeamBlue != null)
             {
@@ -4115,7 +4115,7 @@ public class Scene012WaitRoom : MBSceneUIState
 
             // During the tutorial, start stays disabled until the guide reaches the all-ready
             // balloon.
-            if (eventScript.EventType < FM_MENU_TUTOBALLOON.Scene012_all_ready)
+            if (eventScript.EventType < FM_MENU_TUTOBALLOON.Scene012_3)
             {
                 return false;
             }
@@ -5773,7 +5773,7 @@ public class Scene012WaitRoom : MBSceneUIState
     {
         // Toggles between normal and speed roulette.
         MBGamePlayManager.Instance().m_eRouletteType =
-            MBGamePlayManager.Instance().m_eRouletteType == MB_ROULETTE_TYPE.NORMAL ? MB_ROULETTE_TYPE.SPEED : MB_ROULETTE_TYPE.NORMAL;
+            MBGamePlayManager.Instance().m_eRouletteType == MB_ROULETTE_TYPE.NORMAL ? MB_ROULETTE_TYPE.SIMPLE : MB_ROULETTE_TYPE.NORMAL;
     }
 
     public void OnClickedFriendShow()

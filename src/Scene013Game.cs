@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 
-using LitJson;
 
 using SampleClassLibrary;
 
@@ -519,7 +518,7 @@ public class Scene013Game : MBSceneUIState
 		if (curChessMan != null)
 		{
 			// Other players' pieces get a 1.2× popup. Mine stays at 1×.
-			if (curChessMan.e_UserType != MB_USERTYPE.USER_ME)
+			if (curChessMan.e_UserType != MB_USER_TYPE.LOCAL)
 			{
 				newChar.transform.localScale = new Vector3(1.2f, 1.2f, 1.0f);
 			}
@@ -563,7 +562,7 @@ public class Scene013Game : MBSceneUIState
 
 		if (curChessMan != null)
 		{
-			if (curChessMan.e_UserType != MB_USERTYPE.USER_ME)
+			if (curChessMan.e_UserType != MB_USER_TYPE.LOCAL)
 			{
 				m_objLuckyEffect.transform.localScale = new Vector3(1.2f, 1.2f, 1.0f);
 			}
@@ -641,7 +640,7 @@ public class Scene013Game : MBSceneUIState
 
 		if (curChessMan != null)
 		{
-			if (curChessMan.e_UserType != MB_USERTYPE.USER_ME)
+			if (curChessMan.e_UserType != MB_USER_TYPE.LOCAL)
 			{
 				m_objMultyText.transform.localScale = new Vector3(1.2f, 1.2f, 1.0f);
 			}
@@ -1727,7 +1726,7 @@ public class Scene013Game : MBSceneUIState
 		// The last piece marked USER_ME is the one sent as sender.
 		for (int i = 0; i < listChessMan.Count; i++)
 		{
-			if (listChessMan[i].e_UserType == MB_USERTYPE.USER_ME)
+			if (listChessMan[i].e_UserType == MB_USER_TYPE.LOCAL)
 			{
 				chessMan = listChessMan[i];
 			}
@@ -1875,7 +1874,7 @@ public class Scene013Game : MBSceneUIState
 
 			// This relies on the MB_GAME_STATE order. Camera dragging is allowed only after
 			// turn-order selection, or when there is no state.
-			if (MBGamePlayManager.Instance().e_GameState > MB_GAME_STATE.ORDERSELECT || MBGamePlayManager.Instance().e_GameState == MB_GAME_STATE.NULL)
+			if (MBGamePlayManager.Instance().e_GameState > MB_GAME_STATE.GAME_START || MBGamePlayManager.Instance().e_GameState == MB_GAME_STATE.NULL)
 			{
 				// While the dice button is held, dragging is cancelled and popups go back to full
 				// opacity, so the camera cannot move during a roll.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Developer screen that pages through cards one or ten at a time and shows each card's fields. It

@@ -368,7 +368,7 @@ public class Scene030Competition : MBSceneUIState
 				this.m_nOpenIdx = -1;
 				// The last active entry wins m_nOpenIdx. num ends as the latest end stamp of all
 				// entries, which is later compared with the current time.
-				foreach (KeyValuePair<int, MBDesignData.CompetitionDesign.OpenTime> keyValuePair in MBDesignData.m_CompetitionDesign.open_time)
+				foreach (KeyValuePair<int, CompetitionDesign.OpenTime> keyValuePair in MBDesignData.m_CompetitionDesign.open_time)
 				{
 					if (keyValuePair.Value.is_active)
 					{
@@ -395,7 +395,7 @@ public class Scene030Competition : MBSceneUIState
 				{
 					num3 = MBDesignData.m_CompetitionDesign.win_streak_reward.Count - 1;
 				}
-				using (Dictionary<int, MBDesignData.CompetitionDesign.WinStreakReward>.Enumerator enumerator2 = MBDesignData.m_CompetitionDesign.win_streak_reward.GetEnumerator())
+				using (Dictionary<int, CompetitionDesign.WinStreakReward>.Enumerator enumerator2 = MBDesignData.m_CompetitionDesign.win_streak_reward.GetEnumerator())
 				{
 					while (enumerator2.MoveNext())
 					{
@@ -977,7 +977,7 @@ public class Scene030Competition : MBSceneUIState
 		if (MBDesignData.m_CompetitionDesign.open_time != null)
 		{
 			int num = 0;
-			using (Dictionary<int, MBDesignData.CompetitionDesign.OpenTime>.Enumerator enumerator = MBDesignData.m_CompetitionDesign.open_time.GetEnumerator())
+			using (Dictionary<int, CompetitionDesign.OpenTime>.Enumerator enumerator = MBDesignData.m_CompetitionDesign.open_time.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{

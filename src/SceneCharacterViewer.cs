@@ -4,7 +4,6 @@ using SimpleJSON;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using KakaoGame.SDK.Kakao;
 
 /// <summary>
 /// Viewer scene that loads every configured character model under one root, then lets testers step

@@ -97,9 +97,7 @@ public class SocialUser
         SocialUser user = null;
         if(kakaoUser != null)
         {
-            // The SDK's messageBlocked value goes straight into isAllowedMessage with no
-            // inversion.
-            user = new SocialUser(SocialType.Kakao, kakaoUser.userid, kakaoUser.nickname, kakaoUser.profileImageUrl, kakaoUser.messageBlocked,
+            user = new SocialUser(SocialType.Kakao, kakaoUser.userid, kakaoUser.nickname, kakaoUser.profileImageUrl, !kakaoUser.messageBlocked,
                 false, kakaoUser.kUuid, kakaoUser.kserviceUserId, kakaoUser.kAccessToken, kakaoUser.NzPlayerId);
         }
         // Returns null when given null, so callers must check the result.
@@ -110,7 +108,7 @@ public class SocialUser
         SocialUser user = null;
         if (kakaoUser != null)
         {
-            user = new SocialUser(SocialType.Kakao, kakaoUser.userId, kakaoUser.nickName, kakaoUser.profileImageUrl, kakaoUser.messageBlocked,
+            user = new SocialUser(SocialType.Kakao, kakaoUser.userId, kakaoUser.nickName, kakaoUser.profileImageUrl, !kakaoUser.messageBlocked,
                 false, kakaoUser.uuid, kakaoUser.serviceUserId, kakaoUser.valrinorAccessToken, kakaoUser.nzPlayerId);
         }
         return user;

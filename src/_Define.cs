@@ -1,4 +1,3 @@
-using UnityEngine.Assertions;
 using UnityEngine;
 
 /// <summary>
@@ -523,7 +522,8 @@ public enum MB_GOLDKEY_TYPE
     /// With the gap at 24, MAX is 38 while only 37 members lie below it. It is a bound, not a
     /// count.
     /// </summary>
-    MAX
+    MAX,
+    START,
 }
 
 /// <summary>
@@ -599,6 +599,7 @@ public enum MB_LAND_EVENT_TYPE
     TAXREFUND,
     FESTIVAL,
     MAX,
+    SHARE,
 }
 
 /// <summary>
@@ -683,6 +684,7 @@ public enum MB_LAND_TILE
     ID_7, // 은 행
     ID_8, // 별 자 리
     MAX,
+    NONE,
 }
 
 // 점령지 타입
@@ -698,6 +700,7 @@ public enum MB_LAND_TYPE
     OLYMPIC,
     TRAVEL,
     MAX,
+    NULL = -1,
 }
 
 // 다국어
@@ -858,6 +861,7 @@ public enum MB_NATION_GROUP
     SECOND_LINE,   // 2 라인
     THIRD_LINE,   // 3 라인
     FOURTH_LINE,    // 4 라인
+    NULL = -1,
 }
 
 public enum MB_NOTICE_SHOW_TYPE

@@ -1,0 +1,7 @@
+/// <summary>
+/// MBUIBinder slots of a building card frame placed in a deck slot.
+/// </summary>
+public enum MBUIBuildingCardDeckSlot
+{
+	CardRemove = 0,
+}
