@@ -22,6 +22,7 @@ public class CompetitionDesign
 		public bool is_active;			// 지금 열려있는 시간대
 		public string str_starttime;
 		public string str_endtime;
+		public double stmp_starttime;	// 시작 시각 (unix time)
 		public double stmp_endtime;		// 끝나는 시각 (unix time)
 	}
 
@@ -102,6 +103,7 @@ public class CompetitionDesign
 				openTime.is_active = arrOpenTime[i]["is_active"].AsBool;
 				openTime.str_starttime = arrOpenTime[i]["str_starttime"];
 				openTime.str_endtime = arrOpenTime[i]["str_endtime"];
+				openTime.stmp_starttime = arrOpenTime[i]["stmp_starttime"].AsDouble;
 				openTime.stmp_endtime = arrOpenTime[i]["stmp_endtime"].AsDouble;
 
 				open_time[openTime.idx] = openTime;

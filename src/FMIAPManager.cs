@@ -523,7 +523,7 @@ public class FMIAPManager : MonoBehaviour, IStoreListener
         BuyProduct(item.strProductID, item.nID);
     }
 
-    public void Buy(MBShopItem item, MBUIStoreGem storeGem, MBUIStorePackage storePackage)
+    public void Buy(MBShopItem item, MBUIStoreGem storeGem, MBUIStorePackage storePackage = null)
     {
         m_storeGem = storeGem;
         m_storePackage = storePackage;
@@ -537,7 +537,7 @@ public class FMIAPManager : MonoBehaviour, IStoreListener
         m_storePackage = null;
     }
 
-    public void CheckTransactionRemain(MBUIStoreGem storeGem, MBUIStorePackage storePackage)
+    public void CheckTransactionRemain(MBUIStoreGem storeGem, MBUIStorePackage storePackage = null)
     {
         // Keeps the UI handlers so purchases redelivered from earlier sessions can reach the
         // server.

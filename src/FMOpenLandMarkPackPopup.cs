@@ -371,7 +371,7 @@ public class FMOpenLandMarkPackPopup : MBPopupLayer
                     // 상점 팝업이 무조건 열려야함
                     MBMainFrame.s_bRebuy_Landmark = false;
                     CloseStart();
-                    Scene400Store1.SetVisibleShop(true, MBShopPopup.StorePopupType.BuildingPack, isOneDark: true);
+                    Scene400Store1.SetVisibleShop(true, MBShopPopup.StorePopupType.BuildingPack, isSelfClosePopup: true);
                 };
                 MBBasicBtn2Popup popupUI = MBUIStateManager.Instance.PushPopupBasic2BtnOkOrCancel(string.Empty, MBText.shop_landmark_alert_close);
                 popupUI.m_onBtn0 = okAction;
@@ -379,7 +379,7 @@ public class FMOpenLandMarkPackPopup : MBPopupLayer
             else
             {
                 CloseStart();
-                Scene400Store1.SetVisibleShop(true, MBShopPopup.StorePopupType.BuildingPack, isOneDark: true);
+                Scene400Store1.SetVisibleShop(true, MBShopPopup.StorePopupType.BuildingPack, isSelfClosePopup: true);
             }
         }
         else

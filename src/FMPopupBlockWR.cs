@@ -188,7 +188,7 @@ public class FMPopupBlockWR : MBPopupLayer
 		// completion message is pushed after the popup has been removed.
 		OnclickedBlockPlayer(true);	//  신고 시 차단을 자동으로 한다.
 		string strContent = string.Format(MBText.ingame_report_complete, suspectNickName);
-		MBUIStateManager.Instance.PushPopupBasic6BtnAutoClose_Ingame("", strContent);
+		MBUIStateManager.Instance.PushPopupBasic6BtnAutoClose_Ingame("", strContent, true);
 	}
 
 	public void OnclickedBlockPlayer(bool bReport=false)

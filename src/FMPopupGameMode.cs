@@ -202,7 +202,7 @@ public class FMPopupGameMode : MBPopupLayer {
                List<GameObject> gameobjs = new List<GameObject>();
                gameobjs.Add(m_obtutorialTarget);
                m_tutoguide.SetChangeLayer(gameobjs);
-               m_tutoguide.SetBalloon(FMTutorialGuide.FM_Event_BallonType.Left, vec, true, vec2, MBText.tutorial_force_main_mode_list_btn, callbackYes);
+               m_tutoguide.SetBalloon(FMTutorialGuide.FM_Event_BallonType.Left, vec, true, vec2, MBText.tutorial_force_main_mode_list_btn, callbackYes, false);
                
                m_tutoguide.SetBg(true);
                m_tutoguide.SetBackgroundColor(true);

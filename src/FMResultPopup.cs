@@ -99,10 +99,10 @@ public class FMResultPopup : MonoBehaviour {
 					if (reviewOption != null && reviewOption.bActive == true && MBUserInfo.Instance.nLevel.Val >= reviewOption.nLvMin && MBUserInfo.Instance.nLevel.Val <= reviewOption.nLvMax)
 					{
 						MBUIStateManager.Instance.PushReview (string.Empty, reviewOption.desc, 
-							onConfirm: () => {
+							onBtn0: () => {
 								Application.OpenURL(reviewOption.url);
 							},
-							onCancel: () => {
+							onBtn1: () => {
 							}
 						);
 						// The flag is set when the popup is pushed, not when it is confirmed, so

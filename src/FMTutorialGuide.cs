@@ -367,7 +367,7 @@ public class FMTutorialGuide : MonoBehaviour {
 	/// Hides all balloons now but fills and shows the chosen one after 0.1s; a tap inside that gap
 	/// still runs the previous m_clickAction.
 	/// </summary>
-	public void SetBalloon(FM_Event_BallonType _eType, Vector3 vPos, bool _bTouch , Vector3 vTouchvPos, string strText, Action _clickAction, bool _bTouchText, bool _bLast = false)
+	public void SetBalloon(FM_Event_BallonType _eType, Vector3 vPos, bool _bTouch , Vector3 vTouchvPos, string strText, Action _clickAction, bool _bTouchText = true, bool _bLast = false)
 	{
 		AllOffObj ();
 		// Title balloons play a different sound from the other types.

@@ -850,22 +850,22 @@ internal class Kakao3 : MonoBehaviour
             break;
 			case "DailyAchievement": 
 			{
-				MBUIStateManager.Instance.PushPopupTodayMission(false, (int)FMCommonRule.TodayMissionPopupType.EVERY, root: root, significant: true);
+				MBUIStateManager.Instance.PushPopupTodayMission(false, (int)FMCommonRule.TodayMissionPopupType.EVERY, parent: root, bDeepLink: true);
             }
             break;
 			case "WeeklyAchievement":
 			{
-				MBUIStateManager.Instance.PushPopupTodayMission(false, (int)FMCommonRule.TodayMissionPopupType.EVERY_WEEK, root: root, significant: true);
+				MBUIStateManager.Instance.PushPopupTodayMission(false, (int)FMCommonRule.TodayMissionPopupType.EVERY_WEEK, parent: root, bDeepLink: true);
 			}
 			break;
             case "Achivement": 
             {
-				MBUIStateManager.Instance.PushPopupTodayMission(false, (int)FMCommonRule.TodayMissionPopupType.ACHIVEMENT, root: root, significant: true);
+				MBUIStateManager.Instance.PushPopupTodayMission(false, (int)FMCommonRule.TodayMissionPopupType.ACHIVEMENT, parent: root, bDeepLink: true);
             }
             break;
             case "DailyBonus": 
 			{
-                MBUIStateManager.Instance.PushPopupTodayMission(false, (int)FMCommonRule.TodayMissionPopupType.DAYLIMISSION, root: root, significant: true);
+                MBUIStateManager.Instance.PushPopupTodayMission(false, (int)FMCommonRule.TodayMissionPopupType.DAYLIMISSION, parent: root, bDeepLink: true);
             }
             break;
             case "SelectChannel":

@@ -4,8 +4,10 @@ using UnityEngine;
 /// Screen shape against the 16:9 landscape screen the UI was laid out for.
 /// AspectRatio is height / width, so 16:9 gives 0.5625, 4:3 gives 0.75 and longer phones less
 /// than 0.5625.
+/// On a camera it widens the camera's view on squarer screens, so the 16:9 layout stays inside
+/// the screen.
 /// </summary>
-public class MBCameraScale
+public class MBCameraScale : MonoBehaviour
 {
 	// 기준 해상도 16:9
 	const float BASE_ASPECT_RATIO = 9.0f / 16.0f;
@@ -31,6 +33,15 @@ public class MBCameraScale
 	public static float Gap
 	{
 		get { return AspectRatio - BASE_ASPECT_RATIO; }
+	}
+
+	void Start()
+	{
+		Camera cam = GetComponent<Camera>();
+		if (cam != null && cam.orthographic)
+		{
+			cam.orthographicSize *= GetinGameSize();
+		}
 	}
 
 	/// <summary>

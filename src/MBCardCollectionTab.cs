@@ -92,7 +92,7 @@ public class MBCardCollectionTab : MonoBehaviour
             case 3: txtGroup = MBText.collection_group_3; break;
             case 4: txtGroup = MBText.collection_group_4; break;
         }
-        MBTextBinder.SetTextVertical(m_bookName, txtGroup);
+        MBTextBinder.SetTextVertical(m_bookName, txtGroup, true);
 
         // Clears the callback before RemoveAll so removal does not trigger updates on the previous
         // book.

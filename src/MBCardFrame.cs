@@ -714,7 +714,7 @@ public class MBCardFrame : MonoBehaviour
 		cardFrame.gameObject.SetActive(true);
 	}
 	
-    public void SetSubFrame(bool val)
+    public void SetSubFrame(bool val = false)
     {
         if (layerUsing != null)
         {

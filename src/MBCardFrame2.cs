@@ -979,7 +979,7 @@ public class MBCardFrame2 : MonoBehaviour
     /// <summary>
     /// The new tag takes priority, so a card never shows both the new and the use tag.
     /// </summary>
-    public void SetNewAndUseTag(bool bNew, bool bUse)
+    public void SetNewAndUseTag(bool bNew, bool bUse = false)
     {
         SetNewTag(bNew);
 

@@ -445,7 +445,7 @@ public class MBCardInfoPopupAdded : MBPopupLayer
 	/// The visibility toggles run before the index and null checks, so they always run. They read
 	/// m_infoCard directly and would throw if it is null.
 	/// </summary>
-	public void	SetSkillInfo( int nIdx)
+	public void	SetSkillInfo( int nIdx = 0)
 	{
 		if(m_objCardSkillSelector != null)
 		{

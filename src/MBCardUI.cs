@@ -296,7 +296,7 @@ public class MBCardUI : MonoBehaviour
 	/// 카드 1장 출력
 	/// </summary>
 	/// <param name="srcCardInfo">출력할 명함</param>
-	public void SetCard(int n_SrcLandId, MB_CHESSMAN e_ChessMan, MBInfoCard srcCardInfo, bool bCardLvUp, byte byAddExpvValue, double preBasePrice = 0)
+	public void SetCard(int n_SrcLandId, MB_CHESSMAN e_ChessMan, MBInfoCard srcCardInfo, bool bCardLvUp = false, byte byAddExpvValue = 0, double preBasePrice = 0)
 	{
 		if (srcCardInfo == null)
 		{

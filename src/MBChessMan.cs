@@ -1594,7 +1594,7 @@ public class MBChessMan: MonoBehaviour
 	/// proportion over MONEY_DISPLAY_ANI_TIME. Example: shown 1000, actual 400: delta -600, halfway
 	/// the display reads 700.
 	/// </summary>
-	public void CashMoneyAni(bool bln_AniEnable, bool _totlaAni = true)
+	public void CashMoneyAni(bool bln_AniEnable = true, bool _totlaAni = true)
 	{
 		if (bln_AniEnable)
 		{
@@ -1615,7 +1615,7 @@ public class MBChessMan: MonoBehaviour
 		bln_CashMoneyAni = bln_AniEnable;
 	}
 
-	public void TotalMoneyAni(bool bln_AniEnable)
+	public void TotalMoneyAni(bool bln_AniEnable = true)
 	{
 		if (bln_AniEnable)
 		{
@@ -2154,7 +2154,7 @@ public class MBChessMan: MonoBehaviour
 		}
 
 		MBGamePlayManager.Instance().obj_GameDiceButton.ShowLandMoveCount(false);
-		MBLandManager.Instance().SetMissionKeyUpAndDown(n_LandId);
+		MBLandManager.Instance().SetMissionKeyUpAndDown(n_LandId, false);
 
 		if(MBGamePlayManager.Instance().m_superkeyStructArr != null)
 		{

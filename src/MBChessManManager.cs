@@ -311,7 +311,7 @@ public class MBChessManManager {
     /// 모든 체스맨을 비활성화 시키는 메서드.
     /// </summary>
     /// <param name="bActive">체스맨의 활성화 여부</param>
-    public void SetChessManActiveAllOff(bool bActive) {
+    public void SetChessManActiveAllOff(bool bActive = false) {
         for (int i = 0; i < Instance().GetChessManCnt(); i++) {
             MBChessMan chessMan = Instance().GetChessManByOrder((MB_CHESSMAN)i);
             if(chessMan != null) {    // 대기실 방장의 강제 AI는 순서 입장이 꺼져있으면 null임

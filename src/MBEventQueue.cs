@@ -2420,7 +2420,7 @@ public class MBEventQueue : MonoBehaviour
 
         // The result is recorded as 'w' or 'l'. CanShowAppReview compares against the strings "w"
         // and "l".
-        appReview_gameRecord.Record(gameResult ? 'w' : 'l');
+        appReview_gameRecord.Record(gameResult ? "w" : "l");
         if (ePlayType == MB_TYPE_PLAY.SINGLE &&
             playerCount == 4 &&
             myRanking == MB_CHESSMAN.ORDER_0)

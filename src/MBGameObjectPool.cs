@@ -81,7 +81,7 @@ public class MBGameObjectPool
 		Origin = null;
 	}
 
-	public void Store(GameObject obj, bool isRecycle)
+	public void Store(GameObject obj, bool isRecycle = true)
 	{
 		if (obj == null)
 			return;
@@ -116,7 +116,7 @@ public class MBGameObjectPool
 		return obj;
 	}
 
-	public GameObject Get(Transform parent, bool isRecycle)
+	public GameObject Get(Transform parent, bool isRecycle = true)
 	{
         // A recycled object comes back as is, without the new parent or layer being applied.
         if (_stack.Count > 0 && isRecycle == true)

@@ -367,15 +367,15 @@ public partial class MBGamePlayManager : MonoBehaviour
             for (int i = 0; i < userCardInfo.listBdInfo.Count; i++)
             {
                 MBInGameOtherUserCardInfo.MBInGameOtherUserBdInfo bdInfo = userCardInfo.listBdInfo[i];
-                int nCardId = bdInfo.nCardID;
+                int nBdCardId = bdInfo.nCardID;
 
                 for (int j = 0; j < MBCard.s_listCard.Count; ++j)
                 {
                     // Only deck buildings of the land's own nation are kept. nDeckNum indexes a
                     // 3-slot array, so it must be 0..2.
-                    if (nCardId == MBCard.s_listCard[j].m_nId && MBCard.s_listCard[j].m_objNation.m_eNation == obj_Land.obj_LandData.m_objNation.m_eNation)
+                    if (nBdCardId == MBCard.s_listCard[j].m_nId && MBCard.s_listCard[j].m_objNation.m_eNation == obj_Land.obj_LandData.m_objNation.m_eNation)
                     {
-                        arrBdCardId[bdInfo.nDeckNum] = nCardId;
+                        arrBdCardId[bdInfo.nDeckNum] = nBdCardId;
                         arrBdCardGrade[bdInfo.nDeckNum] = bdInfo.nCardGrade;
                         break;
                     }

@@ -448,6 +448,101 @@ public partial class MBGamePlayManager
                 
     }
 
+    // 게임 모드 (매칭 디자인 데이터의 mode)
+    public enum MODE_PLAY
+    {
+        NORMAL_MODE = 1,
+    }
+
+    /// <summary>
+    /// Enters a game state: the state timer restarts and the entry work of the state runs; the
+    /// per-frame work is in Update. The in-game tutorial has its own states (TutoChangeGameState).
+    /// </summary>
+    public void ChangeGameState(MB_GAME_STATE e_srcState, MB_GAME_ACTION startType = MB_GAME_ACTION.NONE)
+    {
+        if (MBTutorialManager.Instance().IsIngameTutorial)
+        {
+            TutoChangeGameState(e_srcState, startType);
+            return;
+        }
+
+        Debug.Log1("--------- ChangeGameState : " + e_GameState + " -> " + e_srcState + " time : " + Time.realtimeSinceStartup);
+
+        e_GameState = e_srcState;
+        f_StateTimer = 0;
+        switch (e_srcState)
+        {
+            case MB_GAME_STATE.SCENE_LOAD:
+                if (GetObjCameraGame() != null)
+                {
+                    GetObjCameraGame().Enable(false);
+                }
+                n_LoadSceneDummy = 0;
+                MBChessManManager.Instance().LoadInGameChessMan();
+                break;
+            case MB_GAME_STATE.READY:
+            case MB_GAME_STATE.DIRECT_SCENE_READY:
+            case MB_GAME_STATE.RECONNECT_LOAD:
+                MBGlobal.Instance().DelayFunc(InitGameDatas(e_srcState));
+                break;
+            case MB_GAME_STATE.GAME_START:
+                // Update starts the order select once every player has loaded.
+                EnableLandDest(false);
+                e_ChessManCurrent = MB_CHESSMAN.NULL;
+                bReadyOrderselect = true;
+                break;
+            case MB_GAME_STATE.DICE:
+                StartDiceFlow();
+                break;
+            case MB_GAME_STATE.DICE_PRESSED:
+                obj_GameDiceButton.Enable(false, false);
+                break;
+            case MB_GAME_STATE.MOVING:
+                {
+                    MBChessMan c = GetCurrentChessMan();
+                    if (c != null)
+                    {
+                        c.MoveToLandByNumber(c.m_nMoveCount, startType);
+                        // The count is cleared once the move has started, so entering MOVING
+                        // again does not repeat the move.
+                        c.m_nMoveCount = 0;
+                    }
+                    if (obj_GameDiceButton != null)
+                    {
+                        obj_GameDiceButton.Enable(false, false);
+                    }
+                }
+                break;
+            case MB_GAME_STATE.RESULT:
+                Hide3DDice();
+                obj_GameDiceButton.Enable(false, false);
+                obj_Dice.PlayDiceUIAni(false);
+                break;
+            case MB_GAME_STATE.PRICE_RISE_EFFECT:   // 땅치기 이펙트
+                MBLandManager.Instance().ChangeLandColorExceptBirghtLand(false);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Plays the in-game actions from the server one at a time: the next one becomes the current
+    /// action once the current one has finished.
+    /// </summary>
+    public void UpdateGamePacket()
+    {
+        if (m_CurAction != null && m_CurAction.IsFinished() == false)
+            return;
+
+        MBAction action = m_ActionListNetwork.PopAction();
+        if (action == null)
+            return;
+
+        Debug.Log(MBDebug.TEXT_COLOR.BRIGET_BLUE, "+++++++ Play GameNetwork Packet : " + action.e_Type);
+
+        m_CurAction = action;
+        m_CurAction.InitActionFinished();
+    }
+
     public void Update()
     {
         if (fShowAnotherCardDelay > 0.0f)

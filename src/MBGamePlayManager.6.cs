@@ -532,7 +532,7 @@ public partial class MBGamePlayManager
         this.m_nSpeedCurCnt = 0;
         this.m_nSpeedTotalCnt = 0;
         Debug.Log("### m_bExitGameScene(0): false");
-        this.m_bExitGameScene = false;
+        m_bExitGameScene = false;
         this.IsMissionPlaying = false;
         this.m_bLastPang = false;
         this.m_conMissionOrder = MB_CHESSMAN.NULL;
@@ -739,7 +739,7 @@ public partial class MBGamePlayManager
         this.m_nSpeedCurCnt = 0;
         this.m_nSpeedTotalCnt = 0;
         Debug.Log("### m_bExitGameScene(1): false");
-        this.m_bExitGameScene = false;
+        m_bExitGameScene = false;
         this.IsMissionPlaying = false;
         this.m_bLastPang = false;
         this.m_conMissionOrder = MB_CHESSMAN.NULL;

@@ -1290,4 +1290,44 @@ public class MBGlobal
     }
 
     public int m_newsIndex = -1;
+
+    // 위에 띄우는 UI의 panel depth
+    public enum eDepthUI
+    {
+        _high_1 = 1000,
+        _top_orange = 2000,
+    }
+
+    /// <summary>
+    /// Checks a store purchase with the game server: the receipt goes with the item's buy request,
+    /// and the server gives the item when the store accepts the receipt.
+    /// </summary>
+    public class EvxController
+    {
+        public void RequestBuyResultValidation(BuyItemResponse response, Action<NetResponse> onDone, string receiptData, string publicKey)
+        {
+            MBShopItem item = Instance().mListShopDiamond.Find(i => i.nID == response.ItemId);
+            if (item == null)
+                item = Instance().mListPackageItem.Find(i => i.nID == response.ItemId);
+
+            if (item == null)
+            {
+                Debug.LogError("RequestBuyResultValidation : no shop item " + response.ItemId);
+                if (onDone != null)
+                    onDone(response);
+                return;
+            }
+
+            response.onDone = onDone;
+            IAPReceipt receipt = new IAPReceipt(string.Empty, InApp.ItemToProductId(item.nID), string.Empty, receiptData);
+            Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncBuyItemWithIAP(item, receipt, response));
+        }
+    }
+
+    private EvxController m_evxController = new EvxController();
+
+    public EvxController GetEvxController()
+    {
+        return m_evxController;
+    }
 }

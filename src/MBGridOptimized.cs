@@ -423,7 +423,7 @@ public class MBGridOptimized : MBGrid
 		resetPosAll();
 	}
 
-	public GameObject SetObject(int index, int type, int objIndex = -1, float gap = 0f)
+	public GameObject SetObject(int index, int type = 0, int objIndex = -1, float gap = 0f)
 	{
 		if (index < 0)
 		{
@@ -755,7 +755,7 @@ public class MBGridOptimized : MBGrid
 	#endregion
 
 	#region Public Method
-	public void SetScroll(int index, bool bCenter = false, bool bSmooth = false, float springStrength = 5.0f, System.Action onFinish = null)
+	public void SetScroll(int index = 0, bool bCenter = false, bool bSmooth = false, float springStrength = 5.0f, System.Action onFinish = null)
 	{
 		// The grid is resized to the current element count first, so the height or width used
 		// below matches the list.

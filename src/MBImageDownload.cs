@@ -68,7 +68,7 @@ public class MBImageDownload
 	public Texture2D GetDefaultProfile()
 	{
 		if (IsProfileCached(DEFAULT_PROFILE_KEY) == false)
-			AddProfileCache(DEFAULT_PROFILE_KEY, MBUtil.LoadTexture(MBResConst.BACK_IMG_PATH + "default_profile_user"));
+			AddProfileCache(DEFAULT_PROFILE_KEY, MBUtil.LoadTexture(MBResConst.BACK_IMG_PATH + "default_profile_user") as Texture2D);
 
 		return GetProfileCache(DEFAULT_PROFILE_KEY);
 	}
@@ -77,7 +77,7 @@ public class MBImageDownload
 	public Texture2D GetManagerProfile()
 	{
 		if (IsProfileCached(MANAGER_PROFILE_KEY) == false)
-			AddProfileCache(MANAGER_PROFILE_KEY, MBUtil.LoadTexture(MBResConst.BACK_IMG_PATH + "manager_profile"));
+			AddProfileCache(MANAGER_PROFILE_KEY, MBUtil.LoadTexture(MBResConst.BACK_IMG_PATH + "manager_profile") as Texture2D);
 
 		return GetProfileCache(MANAGER_PROFILE_KEY);
 	}

@@ -132,7 +132,7 @@ public class MBInGameMission : MonoBehaviour
         {
             MBGamePlayManager.Instance().m_objEventTutorial.SetActive(bShow);
             if (bShow)
-                fmEventTutorial.PlayAnim(MB_POPUP_TYPE.NULL, tutorialStep: 0);
+                fmEventTutorial.PlayAnim(MB_POPUP_TYPE.NULL, index: 0);
         }
     }
 

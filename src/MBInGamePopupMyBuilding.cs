@@ -82,7 +82,7 @@ public class MBInGamePopupMyBuilding : MonoBehaviour
         else
         {
             // Outside test mode the popup object itself is destroyed along with the cards.
-            MBGamePlayManager.Instance().SetRouletteState(state: true);
+            MBGamePlayManager.Instance().SetRouletteState(bShow: true);
             DestroyImmediate(gameObject);
             DestroyImmediate(m_objCard1);
             DestroyImmediate(m_objCard2);

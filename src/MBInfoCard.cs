@@ -156,7 +156,7 @@ public class MBInfoCard {
 
             _isLVUPTag = value;
             if (value == true) {
-                _TimeRecordLVUPTag.Record(m_i64InvenId);
+                _TimeRecordLVUPTag.Record("" + m_i64InvenId);
             }
             else {
                 _TimeRecordLVUPTag.Remove(m_i64InvenId);

@@ -1356,7 +1356,7 @@ public class MBIngameTutorialManager : MonoBehaviour
 			// therefore still does not bring the tip back.
 			SetCurrentEventEnd(m_emCurEventTuto);
 			ShowExplainOjbect(bShow: false);
-			MBLandManager.Instance().AllLandSetPlayAnimation(play: true);
+			MBLandManager.Instance().AllLandSetPlayAnimation(bPlay: true);
 			switch (m_emCurEventTuto)
 			{
 			case EVENT_TUTORIAL_TYPE.GETFIRST:
@@ -1453,7 +1453,7 @@ public class MBIngameTutorialManager : MonoBehaviour
 			return false;
 		}
 		MBSoundManager.Instance().PlayOneShot("point_tutorial");
-		MBLandManager.Instance().AllLandSetPlayAnimation(play: false);
+		MBLandManager.Instance().AllLandSetPlayAnimation(bPlay: false);
 		// The type, text index and end action are stored before the first text is set, because
 		// GetCurEventTutorialTextStartID and the balloon layout both read m_emCurEventTuto.
 		m_emCurEventTuto = emType;
@@ -1773,7 +1773,7 @@ public class MBIngameTutorialManager : MonoBehaviour
 			gameObject2.transform.localPosition = Vector3.zero;
 			gameObject2.layer = m_obj_CardBuilding.layer;
 			MBDeckRouletteCard mBDeckRouletteCard = gameObject2.gameObject.AddComponent<MBDeckRouletteCard>();
-			mBDeckRouletteCard.LoadDeckObject(enableCoordinate: false);
+			mBDeckRouletteCard.LoadDeckObject(bSetDepth: false);
 			mBDeckRouletteCard.FrontPanel.depth = 45;
 			num = 0;
 			// Picks the j-th card that is not a chance card. When fewer exist, card keeps the
@@ -1790,7 +1790,7 @@ public class MBIngameTutorialManager : MonoBehaviour
 					num++;
 				}
 			}
-			mBDeckRouletteCard.SetHandCard(card, j, count, is_tutorial: true);
+			mBDeckRouletteCard.SetHandCard(card, j, count, bBackCardSizeUp: true);
 			mBDeckRouletteCard.m_bFrontFlip = false;
 			mBDeckRouletteCard.UpdateCardFlipRotate(0f);
 			mBDeckRouletteCard.transform.localScale = Vector3.one;

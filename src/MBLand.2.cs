@@ -67,7 +67,7 @@ public partial class MBLand : MonoBehaviour
 
 	#region - [제 1회 재의회 ==> 제 2의 어쩌구...]
 
-	public void AddTravelBuff( int nCardCount, bool bBuff, bool bWarning = false )
+	public void AddTravelBuff( int nCardCount, bool bBuff = false, bool bWarning = false )
 	{
 		// Only one travel buff badge exists per land; the old one is destroyed before a new one is
 		// loaded.

@@ -910,7 +910,7 @@ public class MBMainFrame : MonoBehaviour
 		Restart();
 	}
 
-	public void SetNewTickerPos( float y ) {
+	public void SetNewTickerPos( float y = 0.0f ) {
 		m_BuffAlert.transform.localPosition = new Vector3( 0.0f, y );
 	}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// Small helpers over NGUI widgets. Each setter does nothing when the object, or the component it
@@ -15,6 +16,12 @@ public class MBNGUIUtil
 			return;
 
 		UILabel label = obj.GetComponent<UILabel>();
+		if (label != null)
+			label.text = text;
+	}
+
+	public static void SetLabelText(UILabel label, string text)
+	{
 		if (label != null)
 			label.text = text;
 	}
@@ -35,6 +42,12 @@ public class MBNGUIUtil
 			return;
 
 		UILabel label = obj.GetComponent<UILabel>();
+		if (label != null)
+			label.effectColor = color;
+	}
+
+	public static void SetOutlineColor(UILabel label, Color color)
+	{
 		if (label != null)
 			label.effectColor = color;
 	}
@@ -102,9 +115,36 @@ public class MBNGUIUtil
 		if (obj == null)
 			return;
 
-		UIButton button = obj.GetComponent<UIButton>();
+		SetButtonCallback(obj.GetComponent<UIButton>(), callback);
+	}
+
+	public static void SetButtonCallback(UIButton button, EventDelegate.Callback callback)
+	{
 		if (button != null)
 			EventDelegate.Set(button.onClick, callback);
+	}
+
+	/// <summary>
+	/// The button calls target's method of that name with param as its argument.
+	/// </summary>
+	public static void SetButtonCallback(GameObject obj, MonoBehaviour target, string methodName, Object param)
+	{
+		if (obj == null)
+			return;
+
+		SetButtonCallback(obj.GetComponent<UIButton>(), target, methodName, param);
+	}
+
+	public static void SetButtonCallback(UIButton button, MonoBehaviour target, string methodName, Object param)
+	{
+		if (button == null)
+			return;
+
+		EventDelegate del = new EventDelegate(target, methodName);
+		if (del.parameters.Length > 0)
+			del.parameters[0].obj = param;
+
+		EventDelegate.Set(button.onClick, del);
 	}
 
 	public static void AddButtonCallback(GameObject obj, EventDelegate.Callback callback)
@@ -112,7 +152,11 @@ public class MBNGUIUtil
 		if (obj == null)
 			return;
 
-		UIButton button = obj.GetComponent<UIButton>();
+		AddButtonCallback(obj.GetComponent<UIButton>(), callback);
+	}
+
+	public static void AddButtonCallback(UIButton button, EventDelegate.Callback callback)
+	{
 		if (button != null)
 			EventDelegate.Add(button.onClick, callback);
 	}
@@ -130,6 +174,12 @@ public class MBNGUIUtil
 			button = obj.AddComponent<UIButton>();
 
 		EventDelegate.Set(button.onClick, callback);
+	}
+
+	public static void SetButtonCallbackSafe(UIButton button, EventDelegate.Callback callback)
+	{
+		if (button != null)
+			EventDelegate.Set(button.onClick, callback);
 	}
 
 	public static int GetButtonCallbackCount(GameObject obj)

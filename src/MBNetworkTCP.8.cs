@@ -436,7 +436,7 @@ public partial class MBNetworkTCP
 			dictionary3.Add(string.Format("{0}x{1}", row, column), cellValue);
 		}
 		// The loading popup is shown only when no other popup state is active.
-		if (MBGlobal.Instance().m_MainFrame.m_curPopupState == MBGlobal.UI_STATE.NONE)
+		if (MBGlobal.Instance().m_MainFrame.m_curPopupState == FMINGAME_PACKET_ERROR.NULL)
 		{
 			MBGlobal.Instance().m_MainFrame.DisConnectLoadingPopup(true, FMINGAME_PACKET_ERROR.LADDERGAME_ING, ChangeEffect.None, false);
 		}

@@ -714,7 +714,7 @@ public class MBRankViewTab : MonoBehaviour {
             }
             else
             {
-                rankList[i].nGlobalRanking = rankList[i].nGlobalRankingCurrent = (double)currentRank;
+                rankList[i].nGlobalRanking = rankList[i].nGlobalRankingCurrent = (long)currentRank;
             }
         }
     }

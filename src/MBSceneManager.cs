@@ -297,6 +297,47 @@ public class MBSceneManager
 		}
 	}
 
+	/// <summary>
+	/// Loads a scene outside the scene stack (viewers, previews): after fDelay, with the background
+	/// faded out first when bFadeOut; onProgress gets 0 when the load starts and 1 when it is done,
+	/// and onLoaded runs when the scene is up.
+	/// </summary>
+	public IEnumerator LoadSceneAsync(string sceneName, bool bAdditive, Action onLoaded, float fDelay, Action<float> onProgress, bool bFadeOut)
+	{
+		if (fDelay > 0.0f)
+			yield return new WaitForSeconds(fDelay);
+
+		MBMainFrame mainFrame = MBGlobal.Instance().m_MainFrame;
+		if (bFadeOut && mainFrame != null && mainFrame.ObjBG != null)
+		{
+			bool bFadeOutDone = false;
+			mainFrame.StartFadeOut(() => { bFadeOutDone = true; });
+			while (bFadeOutDone == false)
+				yield return null;
+		}
+
+		AsyncOperation load = SceneManager.LoadSceneAsync(sceneName, bAdditive ? LoadSceneMode.Additive : LoadSceneMode.Single);
+		if (load == null)
+		{
+			Debug.LogError("MBSceneManager : cannot load " + sceneName);
+			yield break;
+		}
+
+		if (onProgress != null)
+			onProgress(0.0f);
+
+		while (load.isDone == false)
+		{
+			yield return null;
+		}
+
+		if (onProgress != null)
+			onProgress(1.0f);
+
+		if (onLoaded != null)
+			onLoaded();
+	}
+
 	// 마지막으로 닫은 씬을 다시 연다
 	public void PushCachedScene()
 	{

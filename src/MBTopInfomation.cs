@@ -213,7 +213,7 @@ public class MBTopInfomation : MonoBehaviour
         MBUserInfo.Instance.nExp.m_onChangeDelegate     -= RefreshExp;
         MBUserInfo.Instance.nLevel.m_onChangeDelegate   -= RefreshLevel;
     }
-	public void SetBackButton(bool enable)
+	public void SetBackButton(bool enable = true)
     {
         // GetBackButton returns the event back button, so only that button's presence is checked
         // here.
@@ -1111,7 +1111,7 @@ public class MBTopInfomation : MonoBehaviour
 		return bResult;
 	}
 
-	public void SetTopmenuControl (bool bLeft, bool bRight )
+	public void SetTopmenuControl (bool bLeft, bool bRight = false )
 	{
 		if(bLeft)
 		{
@@ -1137,7 +1137,7 @@ public class MBTopInfomation : MonoBehaviour
 		}
 	}
 
-	public void TopMenuControl(bool bLeft, bool bRight, int nSortingOrder = 0, bool isOpenBuildingUpgradePopup = false, bool bPresent = false)
+	public void TopMenuControl(bool bLeft, bool bRight = false, int nSortingOrder = 0, bool isOpenBuildingUpgradePopup = false, bool bPresent = false)
 	{
 		// With the building pack popup open and neither side requested, both menus and the close
 		// buttons are raised to 1300 so they stay above that popup.

@@ -585,7 +585,7 @@ public class MBUIBuildingCardGradeUp : MonoBehaviour
                                                             MBUIStateManager.Instance.PopState();
                                                             }
                                                         }
-                                                    }, objResult.add_point, isRouletteView : true);
+                                                    }, objResult.add_point);
 
 
         // The selection is cleared right after pushing the popup. The popup has already been given

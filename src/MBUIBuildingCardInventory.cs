@@ -268,7 +268,7 @@ public class MBUIBuildingCardInventory : MonoBehaviour
 		int count = 0;
 		for (int i = 0; i < MBUserInfo.Instance.listCard.Count; i++)
 		{
-			if (MBUserInfo.Instance.listCard[i].m_deckNation == MB_NATION.NULL)
+			if (MBUserInfo.Instance.listCard[i].m_deckNation == (int)MB_NATION.NULL)
 			{
 				count++;
 			}
@@ -771,7 +771,7 @@ public class MBUIBuildingCardInventory : MonoBehaviour
 				}
 				else
 				{
-					if (MBUserInfo.Instance.listCard[i].m_deckNation == MB_NATION.NULL && MBUserInfo.Instance.listCard[i] != m_cardMainSelection)
+					if (MBUserInfo.Instance.listCard[i].m_deckNation == (int)MB_NATION.NULL && MBUserInfo.Instance.listCard[i] != m_cardMainSelection)
 					{
 						listCard.Add(MBUserInfo.Instance.listCard[i]);
 					}
@@ -783,7 +783,7 @@ public class MBUIBuildingCardInventory : MonoBehaviour
 			listCard.Capacity = MBUserInfo.Instance.listCard.Count;
 			for (int i = 0; i < MBUserInfo.Instance.listCard.Count; i++)
 			{
-				if (MBUserInfo.Instance.listCard[i].m_deckNation == MB_NATION.NULL && MBUserInfo.Instance.listCard[i] != m_cardMainSelection)
+				if (MBUserInfo.Instance.listCard[i].m_deckNation == (int)MB_NATION.NULL && MBUserInfo.Instance.listCard[i] != m_cardMainSelection)
 				{
 					// A card matches when either side has no nation, or both nations are equal.
 					if (nationCode == MB_NATION.NULL || MBUserInfo.Instance.listCard[i].nationCode == MB_NATION.NULL || nationCode == MBUserInfo.Instance.listCard[i].nationCode)
@@ -803,7 +803,7 @@ public class MBUIBuildingCardInventory : MonoBehaviour
 			{
 				if (m_cardMainSelection != null)
 				{
-					if (MBUserInfo.Instance.listCard [i].m_deckNation == MB_NATION.NULL && MBUserInfo.Instance.listCard [i] != m_cardMainSelection)
+					if (MBUserInfo.Instance.listCard [i].m_deckNation == (int)MB_NATION.NULL && MBUserInfo.Instance.listCard [i] != m_cardMainSelection)
 					{
 						listCard.Add (MBUserInfo.Instance.listCard [i]);
 					}
@@ -831,7 +831,7 @@ public class MBUIBuildingCardInventory : MonoBehaviour
 			{
 				if (m_cardMainSelection != null)
 				{
-					if ((MBUserInfo.Instance.listCard [i].m_deckNation == MB_NATION.NULL && MBUserInfo.Instance.listCard [i] != m_cardMainSelection))
+					if ((MBUserInfo.Instance.listCard [i].m_deckNation == (int)MB_NATION.NULL && MBUserInfo.Instance.listCard [i] != m_cardMainSelection))
 					{
 						listCard.Add (MBUserInfo.Instance.listCard [i]);
 					}
@@ -861,7 +861,7 @@ public class MBUIBuildingCardInventory : MonoBehaviour
 				{
 					// With a main card chosen, only cards that CanGradeUp onto that main card are
 					// offered as material.
-					if (MBUserInfo.Instance.listCard [i].m_deckNation == MB_NATION.NULL && MBUserInfo.Instance.listCard [i] != m_cardMainSelection && MBUserInfo.Instance.listCard [i].CanGradeUp (m_cardMainSelection))
+					if (MBUserInfo.Instance.listCard [i].m_deckNation == (int)MB_NATION.NULL && MBUserInfo.Instance.listCard [i] != m_cardMainSelection && MBUserInfo.Instance.listCard [i].CanGradeUp (m_cardMainSelection))
 					{
 						listCard.Add (MBUserInfo.Instance.listCard [i]);
 					}
@@ -1118,7 +1118,7 @@ public class MBUIBuildingCardInventory : MonoBehaviour
 		inventoryGrid.RefreshScrollElement();
 	}
 
-	public void RefreshScrollElement(MBInfoCard mainSelection, List<MBInfoCard> subSelections)
+	public void RefreshScrollElement(MBInfoCard mainSelection, List<MBInfoCard> subSelections = null)
 	{
 		m_cardMainSelection = mainSelection;
 

@@ -1033,7 +1033,7 @@ public class MBUIBuildingInfoPopup : MonoBehaviour
     /// Opens from a result screen. Level-up results are copied back to the origin frame or the
     /// result list.
     /// </summary>
-    public void OpenOnResultScene(MBCardFrame2 card, List<FMResultCardFrame> listCard)
+    public void OpenOnResultScene(MBCardFrame2 card, List<FMResultCardFrame> listCard = null)
     {
         m_isOpenFromInvenPopup = false;
         m_origin = card;

@@ -780,9 +780,13 @@ internal class MBUIStateManager
 	}
 
 	public MBBasicBtn1Popup PushPopupBasic1BtnOk(string title, string desc, int alignment = (int)NGUIText.Alignment.Center,
-	                                             int fontSize = 34, bool enableVerticalScroll = false, bool isSystemPopup = false, bool isLargePopup = false)
+	                                             int fontSize = 34, bool enableVerticalScroll = false, bool isSystemPopup = false, bool isLargePopup = false, bool withClose = false)
     {
-		return PushPopupBasic1Btn(title, desc, MBText.button_Confirm, alignment, fontSize, enableVerticalScroll, isSystemPopup, isLargePopup);
+		MBBasicBtn1Popup result = PushPopupBasic1Btn(title, desc, MBText.button_Confirm, alignment, fontSize, enableVerticalScroll, isSystemPopup, isLargePopup);
+		// withClose: tapping the background closes it too.
+		if (withClose && result != null)
+			result.m_onClickBackground = result.CloseStart;
+		return result;
     }
 
 	public MBBasicBtn1Popup PushPopupBasic1BtnOk(string title, string desc, bool isSystemPopup)
@@ -1007,9 +1011,9 @@ internal class MBUIStateManager
 		return result;
 	}
 
-	public MBBasicBtn2Popup PushPopupBasic2BtnOkOrCancel(string title, string desc, bool isSystemPopup = false, bool isXButtonType = false)
+	public MBBasicBtn2Popup PushPopupBasic2BtnOkOrCancel(string title, string desc, bool isSystemPopup = false, bool showCloseBtn = false)
     {
-        return PushPopupBasic2Btn(title, desc, MBText.button_Confirm, MBText.button_Cancel, isSystemPopup, isXButtonType);
+        return PushPopupBasic2Btn(title, desc, MBText.button_Confirm, MBText.button_Cancel, isSystemPopup, showCloseBtn);
     }
 
 	public MBBasicBtn2Popup PushPopupBasic2BtnYesOrNo(string title, string desc, bool isSystemPopup = false)
@@ -1017,7 +1021,7 @@ internal class MBUIStateManager
 		return PushPopupBasic2Btn(title, desc, MBText.button_Yes, MBText.button_No, isSystemPopup, false);
     }
 
-	public MBBasicBtn6Popup PushPopupBasic6BtnAutoClose(string title, string desc, bool autoClose, float fTimer = 1.0f)
+	public MBBasicBtn6Popup PushPopupBasic6BtnAutoClose(string title, string desc, bool breakOut = true, float fTimer = 1.0f)
     {
         MBUIStateMessage requestData = new MBUIStateMessage(MBBasicBtn6Popup.StateName);
 
@@ -1025,14 +1029,14 @@ internal class MBUIStateManager
         requestData.SetData(1, desc);
 
 		MBBasicBtn6Popup result = (MBBasicBtn6Popup)PushState(requestData, FM_COMMON_POPUPTYPE.Null);
-        result.m_blnAutoClose = autoClose;
+        result.m_blnAutoClose = breakOut;
         result.m_fCloseTime = fTimer;
         // Tapping the background starts the close.
         result.m_onClickBackground = result.CloseStart;
         return result;
     }
 
-	public MBBasicBtn6Popup PushPopupBasic6BtnAutoClose_Ingame(string title, string desc, bool autoClose, float fTimer = 1.0f)
+	public MBBasicBtn6Popup PushPopupBasic6BtnAutoClose_Ingame(string title, string desc, bool autoClose = true, float fTimer = 1.0f)
 	{
 		// Refuses while the same variant is anywhere on the stack, not only on top, and returns
 		// null then.
@@ -1882,7 +1886,7 @@ internal class MBUIStateManager
 		return result;
 	}
 
-    public FMOpenLandMarkPackPopup PushOpenLandMarkPackPopup(PACK_TYPE packType, List<MBInfoCard> cards, Transform _parent, bool _bShop)
+    public FMOpenLandMarkPackPopup PushOpenLandMarkPackPopup(PACK_TYPE packType, List<MBInfoCard> cards, Transform _parent, bool _bShop = false)
     {
         string path = string.Format("{0}Popup_OpenPack", MBResConst.UI_POPUP_PATH);
         var request = new MBUIStateMessage(path);

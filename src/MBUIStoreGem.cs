@@ -462,15 +462,15 @@ public class MBUIStoreGem : Scene40xStoreCurrency, IAPDelegate
 			}
 			else if (result.retcode == 1226)
 			{
-				MBUIStateManager.Instance.PushPopupBasic1BtnOk(string.Empty, MBText.shop_Month_Error_buy_none, 2, 34, bShowClsBtn: false, bNeedBlockCollider: true, bCancelBtn: false);
+				MBUIStateManager.Instance.PushPopupBasic1BtnOk(string.Empty, MBText.shop_Month_Error_buy_none, 2, 34);
 			}
 			else if (result.retcode == 1227)
 			{
-				MBUIStateManager.Instance.PushPopupBasic1BtnOk(string.Empty, MBText.shop_Month_Error_over_30day, 2, 34, bShowClsBtn: false, bNeedBlockCollider: true, bCancelBtn: false);
+				MBUIStateManager.Instance.PushPopupBasic1BtnOk(string.Empty, MBText.shop_Month_Error_over_30day, 2, 34);
 			}
 			else if (result.retcode == 1228)
 			{
-				MBUIStateManager.Instance.PushPopupBasic1BtnOk(string.Empty, MBText.shop_Month_Error_received, 2, 34, bShowClsBtn: false, bNeedBlockCollider: true, bCancelBtn: false);
+				MBUIStateManager.Instance.PushPopupBasic1BtnOk(string.Empty, MBText.shop_Month_Error_received, 2, 34);
 			}
 		};
 		MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncMonthlyAmountBouns(m_listItemHistory[0].nID, buyItemResponse));

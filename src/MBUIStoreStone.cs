@@ -29,7 +29,7 @@ public class MBUIStoreStone : Scene40xStoreCurrency
         // left alone rather than indexed out of range.
         for (int i = 0; i < _ItemList.Count && i < m_shopGrid.Elements.Count; i++)
         {
-            Transform item_obj = m_shopGrid.Elements[i];
+            Transform item_obj = m_shopGrid.Elements[i].gameObject.transform;
             MBShopInfomation _info = item_obj.gameObject.GetComponent<MBShopInfomation>();
             _info.index = i;
             _info.UpdateShopInfo();
@@ -65,7 +65,7 @@ public class MBUIStoreStone : Scene40xStoreCurrency
     {
         for (int i = 0; i < _ItemList.Count && i < m_shopGrid.Elements.Count; i++)
         {
-            Transform item_obj = m_shopGrid.Elements[i];
+            Transform item_obj = m_shopGrid.Elements[i].gameObject.transform;
             MBShopInfomation _info = item_obj.gameObject.GetComponent<MBShopInfomation>();
             if (_info.shopItem == null)
             {

@@ -227,7 +227,7 @@ public class MBUiTab : MonoBehaviour
 	/// <summary>
 	/// m_iStartIndex is overwritten even when the call then returns false.
 	/// </summary>
-	public bool Set (int nIdx, bool bAni)
+	public bool Set (int nIdx, bool bAni = false)
 	{
 		m_iStartIndex = nIdx;
 		// Re-selecting the current tab returns false unless m_EnableClickAble is set. OnClicked

@@ -18,19 +18,10 @@ public static partial class MBUtil
 		Buy_0 = 0,
 	}
 
-	// 카드 등급 (MB_CARD_GRADE.LV_1 ~ LV_10 과 같은 순서)
+	// 카드 등급 (MB_CARD_GRADE 값)
 	public enum BuildingGrade
 	{
-		GRADE_1 = 0,
-		GRADE_2,
-		GRADE_3,
-		GRADE_4,
-		GRADE_5,
-		GRADE_6,
-		GRADE_7,
-		GRADE_8,
-		GRADE_9,
-		GRADE_10,
+		GRADE_6 = (int)MB_CARD_GRADE.LV_6,
 	}
 
 	#region Resource
@@ -293,10 +284,10 @@ public static partial class MBUtil
 		return obj;
 	}
 
-	// 도감용 : 분류의 기본 프레임에 등급 프레임 이미지를 입힌다.
+	// 도감용 : 분류의 프레임(Buy_0 은 구매 카드 기본 프레임)에 등급 프레임 이미지를 입힌다.
 	public static GameObject LoadCardPrefab<T>(GameObject objParent, bool bParentLayer, BuildingCategory eCategory, BuildingGrade eGrade) where T : Component
 	{
-		GameObject obj = LoadCardPrefab<T>(objParent, bParentLayer, (int)eCategory, 0);
+		GameObject obj = LoadCardPrefab<T>(objParent, bParentLayer);
 		if (obj != null)
 		{
 			obj.GetComponent<MBCardFrame2>().SetFrameImage((MB_CARD_GRADE)(int)eGrade);
@@ -435,16 +426,25 @@ public static partial class MBUtil
 		}
 	}
 
-	// 자식 포함 레이어 변경
-	public static void SetLayerIncludeChild(GameObject obj, int nLayer)
+	// 자식 포함 레이어 변경 (obj.SetLayerIncludeChild(n) 으로도 쓴다)
+	public static void SetLayerIncludeChild(this GameObject obj, int nLayer)
+	{
+		SetLayerIncludeChild(obj, nLayer, int.MaxValue);
+	}
+
+	// nMaxDepth 단계 아래 자식까지만
+	public static void SetLayerIncludeChild(GameObject obj, int nLayer, int nMaxDepth)
 	{
 		if (obj == null)
 			return;
 
 		obj.layer = nLayer;
+		if (nMaxDepth <= 0)
+			return;
+
 		for (int i = 0; i < obj.transform.childCount; ++i)
 		{
-			SetLayerIncludeChild(obj.transform.GetChild(i).gameObject, nLayer);
+			SetLayerIncludeChild(obj.transform.GetChild(i).gameObject, nLayer, nMaxDepth - 1);
 		}
 	}
 
@@ -493,7 +493,8 @@ public static partial class MBUtil
 		obj.transform.localScale = Vector3.one;
 	}
 
-	public static void SetColor(GameObject obj, Color color)
+	// 위젯 색 (obj.SetColor(c) 로도 쓴다)
+	public static void SetColor(this GameObject obj, Color color)
 	{
 		if (obj == null)
 			return;
@@ -501,6 +502,16 @@ public static partial class MBUtil
 		UIWidget widget = obj.GetComponent<UIWidget>();
 		if (widget != null)
 			widget.color = color;
+	}
+
+	// 위젯 색, 위젯이 없으면 흰색
+	public static Color GetColor(this GameObject obj)
+	{
+		if (obj == null)
+			return Color.white;
+
+		UIWidget widget = obj.GetComponent<UIWidget>();
+		return widget != null ? widget.color : Color.white;
 	}
 
 	// 0~255 값으로 색 만들기

@@ -21,12 +21,10 @@ public static partial class MBUtil
 	// Sort_Name 이 채우는 정렬된 친구 목록.
 	public static List<SocialUser> s_listSocialUserBuffer = new List<SocialUser>();
 
-	// 코드에서 이름으로 쓰는 레이어. 값은 Unity 레이어 번호.
+	// 이름으로 쓰는 레이어 (Unity 레이어 번호). P2DEx : 말 위에 붙는 2D (말 위 카메라)
 	public enum Layer
 	{
-		Default = 0,
-		UI = 5,
-		P2DEx = 29,
+		P2DEx = (int)MB_CAMERA_LAYER.CHESSMAN_OVER,
 	}
 
 	#region Byte (TCP body)
@@ -153,9 +151,10 @@ public static partial class MBUtil
 	const double MONEY_TRILLION		= MONEY_HUNDRED_MILLION * MONEY_TEN_THOUSAND;
 
 	/// <summary>
-	/// Money in at most two unit layers (조, 억, 만), e.g. 325000000 gives "3억 2500만" and
-	/// 1200000000000 gives "1조 2000억". The lower layer is left out when it is zero, and what lies
-	/// below it is dropped. Amounts under 10000 are written as plain numbers with commas.
+	/// Money in at most two unit layers (조, 억, 만, then the plain rest), e.g. 325000000 gives
+	/// "3억 2500만", 12345 gives "1만 2345" and 1200000000000 gives "1조 2000억". The lower layer is
+	/// left out when it is zero, and what lies below it is dropped. Amounts under 10000 are
+	/// written as plain numbers with commas.
 	/// bSpace puts a space between the two layers.
 	/// </summary>
 	public static string GetMoneyStringTwoLayer(double dMoney, bool bSpace = true)
@@ -192,13 +191,13 @@ public static partial class MBUtil
 			double dUpper = Math.Truncate(dAbs / arrUnit[i]);
 			string strOut = string.Format("{0}{1}{2}", strSign, dUpper, arrUnitName[i]);
 
-			if (i + 1 < arrUnit.Length)
+			// 아래 단 : 만 아래는 단위 없이
+			double dLowerUnit = (i + 1 < arrUnit.Length) ? arrUnit[i + 1] : 1d;
+			string strLowerName = (i + 1 < arrUnit.Length) ? arrUnitName[i + 1] : string.Empty;
+			double dLower = Math.Truncate((dAbs - dUpper * arrUnit[i]) / dLowerUnit);
+			if (dLower > 0)
 			{
-				double dLower = Math.Truncate((dAbs - dUpper * arrUnit[i]) / arrUnit[i + 1]);
-				if (dLower > 0)
-				{
-					strOut += string.Format("{0}{1}{2}", bSpace ? " " : string.Empty, dLower, arrUnitName[i + 1]);
-				}
+				strOut += string.Format("{0}{1}{2}", bSpace ? " " : string.Empty, dLower, strLowerName);
 			}
 			return strOut;
 		}
@@ -212,10 +211,6 @@ public static partial class MBUtil
 		return string.Format("{0:#,0}", nValue);
 	}
 
-	public static string NumberFormat(double dValue)
-	{
-		return string.Format("{0:#,0}", Math.Truncate(dValue));
-	}
 
 	public static string GetCommaNumber(long nValue)
 	{
@@ -226,6 +221,7 @@ public static partial class MBUtil
 	{
 		return Math.Truncate(dValue).ToString("#,0");
 	}
+
 
 	// 보상 수량 : 1500 -> "x1,500"
 	public static string NumberXFormat(long nValue)
@@ -422,7 +418,7 @@ public static partial class MBUtil
 		arrValue[3] = lRemain % 60;
 
 		int nLast = bSecond ? 3 : 2;
-		if (bSecond == false && lSecond < 60)
+		if (bSecond == false && lSecond > 0 && lSecond < 60)
 		{
 			arrValue[2] = 1;
 		}

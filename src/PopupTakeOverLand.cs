@@ -331,7 +331,7 @@ public class PopupTakeOverLand : MBInGamePopupUi
 			if (m_listObjIcon[slotIndex] != null)
 			{
 				m_listObjIcon[slotIndex].gameObject.SetActive(true);
-				m_listObjIcon[slotIndex].SetNationIcon(list[m].nLandItemGrade, list[m].nLanditemLev, skillDesign.img_num, list[m].nActiveCnt, list[m].nLanditemId, curLand.n_Id, tutorial: false, PopupLandInfo.FM_SkillState.MySkill);
+				m_listObjIcon[slotIndex].SetNationIcon(list[m].nLandItemGrade, list[m].nLanditemLev, skillDesign.img_num, list[m].nActiveCnt, list[m].nLanditemId, curLand.n_Id, bLandinfoPopup: false, PopupLandInfo.FM_SkillState.MySkill);
 			}
 		}
 	}
@@ -566,11 +566,11 @@ public class PopupTakeOverLand : MBInGamePopupUi
 				cardFrame.GetComponent<MBCardFrame2>().CardAnimator = false;
 				if (MBGlobal.Instance().IsCompetition)
 				{
-					cardFrame.SetCard(card, 441, flag: false, MB_CardFrame_Type.NULL, card.GetPriceValue(card.GetCard()) * MBGlobal.Instance().CompetitionCardBuffCnt);
+					cardFrame.SetCard(card, 441, showExp: false, MB_CardFrame_Type.NULL, card.GetPriceValue(card.GetCard()) * MBGlobal.Instance().CompetitionCardBuffCnt);
 				}
 				else
 				{
-					cardFrame.SetCard(card, 441, flag: false, MB_CardFrame_Type.NULL, card.GetPriceValue(card.GetCard()) * MBGlobal.Instance().CompetitionCardBuffCnt);
+					cardFrame.SetCard(card, 441, showExp: false, MB_CardFrame_Type.NULL, card.GetPriceValue(card.GetCard()) * MBGlobal.Instance().CompetitionCardBuffCnt);
 				}
 				cardFrame.GetComponent<MBCardFrame2>().RemoveNewTag();
 				// Cards whose id appears in the land's card buff list play the buff effect.

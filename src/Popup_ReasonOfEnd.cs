@@ -19,7 +19,7 @@ public class Popup_ReasonOfEnd : MBInGamePopupUi
 	/// for the result; every object in the other list is hidden. For example, eBankrupt with a loss
 	/// shows lose entry 2. The list order must follow the enum.
 	/// </summary>
-	public void SetData( eReasonOfEnd type, bool win )
+	public void SetData( eReasonOfEnd type, bool win = true )
 	{
 		int i_type = (int)type;
 

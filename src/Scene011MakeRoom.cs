@@ -254,6 +254,15 @@ public class Scene011MakeRoom : MonoBehaviour
     }
 
     /// <summary>
+    /// The buy-in (game money share) changed: the channel locks and the money flow are redone.
+    /// </summary>
+    public void OnBannedRefreshUserInfo()
+    {
+        UpdateChannelOpen();
+        StartCoroutine(FlowSafeMoney(false, false, false));
+    }
+
+    /// <summary>
     /// The buy-in settings are open: the note that the buy-in changed is read.
     /// </summary>
     public void OnClickedBuyInChangeMoneyNtf()

@@ -2485,7 +2485,7 @@ public class Scene013Game : MBSceneUIState
 		}
 	}
 
-	public void HideAutoOffButton(bool bHide)
+	public void HideAutoOffButton(bool bHide = true)
 	{
 		if (MBTutorialManager.Instance().IsIngameTutorial)
 		{

@@ -307,7 +307,7 @@ public class Scene400Store1 : MBSceneUIState
 
     #endregion Static Funtions
 
-    public static void SetVisibleShop(bool visible, MBShopPopup.StorePopupType popupType, bool isSelfClosePopup)
+    public static void SetVisibleShop(bool visible, MBShopPopup.StorePopupType popupType, bool isSelfClosePopup = true)
     {
         if (m_shopPop != null)
         {

@@ -305,12 +305,25 @@ public class SocialExtension
 		SendInviteMessage(friends, message, onResult);
 	}
 
+	// 친구들의 SNS 계정으로 보낸다
+	public void SendInviteMessage(List<MBFriendInfo> friendInfos, string message, Action<bool, bool> onResult)
+	{
+		List<SocialUser> friends = new List<SocialUser>();
+		foreach (MBFriendInfo info in friendInfos)
+		{
+			if (info != null && info.socialInfo != null)
+				friends.Add(info.socialInfo);
+		}
+
+		SendInviteMessage(friends, message, onResult);
+	}
+
 	/// <summary>
 	/// Sends the invitation (the SDK's invitation template; message is the text shown for it) to
 	/// every friend, and calls onResult(any sent, any failed) once all have answered. The results
 	/// per friend are in m_sendSuccessList and m_sendFailList1..4.
 	/// </summary>
-	public void SendInviteMessage(List<SocialUser> friends, string message, Action<bool, bool> onResult)
+	private void SendInviteMessage(List<SocialUser> friends, string message, Action<bool, bool> onResult)
 	{
 		m_sendSuccessList.Clear();
 		m_sendFailList1.Clear();

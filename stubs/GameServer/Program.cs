@@ -15,6 +15,8 @@ namespace GameServer
             string file = args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "settings.json");
             Settings settings = Settings.Load(file);
 
+            Catalog.Instance = new Catalog(settings, Path.Combine(Path.GetDirectoryName(Path.GetFullPath(file)), "catalog.json"));
+            Game.Instance = new Game(settings);
             HttpServer http = new HttpServer(settings);
             TcpServer tcp = new TcpServer(settings);
             http.Start();

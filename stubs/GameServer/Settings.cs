@@ -14,6 +14,11 @@ namespace GameServer
         public int assetBundleVersion { get; set; } = 1;
         public int tcpPort { get; set; } = 18090;
         public string tcpServerName { get; set; } = "local";
+        public int matchWaitSeconds { get; set; } = 2;      // a rank match waits this long for other players, then takes AI players
+        public double aiStepSeconds { get; set; } = 1.5;     // the pause between an AI player's steps
+        public int turnTimeoutSeconds { get; set; } = 30;    // a player who does not act is played for after this
+        public int startTimeoutSeconds { get; set; } = 5;    // the game starts after this when no client asks for it
+        public int gameTurns { get; set; } = 5;              // turns of each player in a game
 
         // A relative cdnRoot is taken from the settings file's folder.
         public static Settings Load(string file)

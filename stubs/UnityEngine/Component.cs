@@ -68,8 +68,6 @@ namespace UnityEngine
     {
         internal bool m_started;
 
-        public static void print(object message) { Debug.Log(message); }
-
         // ---- coroutines ----
         public Coroutine StartCoroutine(IEnumerator routine)
         {

@@ -1,0 +1,266 @@
+// Requests of sign-in, the player's profile and settings, and the design data sent at start-up.
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+
+namespace GameServer
+{
+    public partial class Game
+    {
+        // A new player: the start items of catalog.json; no nickname yet, so the client runs the
+        // intro and picks a character and a nickname (FuncChangeNickname).
+        void NewPlayer(Player p)
+        {
+            JsonObject start = Catalog.Instance.Design["start"].AsObject();
+            p.Gold = (int)start["gold"]; p.Diamond = (int)start["diamond"]; p.Energy = (int)start["energy"];
+            p.GameMoney = (double)start["game_money"];
+            foreach (JsonNode id in start["cards"].AsArray()) p.AddCard((int)id).New = false;
+            foreach (JsonNode id in start["dice"].AsArray()) p.AddDice((int)id).Deck = 1;
+            int order = 0;
+            foreach (JsonNode id in start["nation_items"].AsArray())
+                p.NationItems.Add(new NationItem { Idx = (int)p.NextId(), Id = (int)id, DeckNation = 1, DeckOrder = ++order });
+            foreach (CatalogMission m in Catalog.Instance.Daily) p.Daily.Add(Mission(m));
+            foreach (CatalogMission m in Catalog.Instance.Weekly) p.Weekly.Add(Mission(m));
+            foreach (CatalogMission m in Catalog.Instance.Achieve) p.Achieve.Add(Mission(m));
+            p.Mails.Add(new Mail { Id = p.NextId(), MailType = 0, Title = "Welcome", Message = "A gift to start with",
+                Reward = new Reward(1, 5000), Expire = J.Now() + 7 * 86400, Sender = "0" });
+        }
+
+        static MissionState Mission(CatalogMission m)
+        {
+            return new MissionState { Id = m.Id, Max = m.Max, RewardType = m.RewardType, RewardAmount = m.RewardAmount };
+        }
+
+        [Func("FuncAppVersionCheck", NoLogin = true)]
+        JsonObject AppVersionCheck(Request r)
+        {
+            // No update: the latest version is the one asked about.
+            return J.Obj(("notice_type", 0), ("assetbundle_version", m_settings.assetBundleVersion), ("download_link", ""),
+                ("latest_version", ""), ("emergency_list", new JsonArray()), ("notice_list", new JsonArray()));
+        }
+
+        [Func("FuncCharacterConfig", NoLogin = true)]
+        JsonObject CharacterConfig(Request r)
+        {
+            return J.Obj(("character_config", Catalog.Instance.Get("character_config")), ("max_skill_point", Catalog.Instance.Get("character_max_skill_point")));
+        }
+
+        [Func("FuncDiceConfig", NoLogin = true)]
+        JsonObject DiceConfig(Request r)
+        {
+            return J.Obj(("dice_config", Catalog.Instance.Get("dice_config")), ("max_skill_point", Catalog.Instance.Get("dice_max_skill_point")));
+        }
+
+        // Which building cards are open (MBCard.SetCardOpen): all of them.
+        [Func("FuncCardConfig", NoLogin = true)]
+        JsonObject CardConfig(Request r)
+        {
+            return J.Obj(("card_config", J.Arr(Catalog.Instance.Cards.Select(c => (JsonNode)J.Obj(("id", c.Id), ("is_open", 1))))));
+        }
+
+        [Func("FuncSNSLogin", NoLogin = true)]
+        JsonObject SNSLogin(Request r)
+        {
+            Player p = SignIn(r.P.Str("sns_uid"), r.P.Str("deviceid"));
+            p.SessionKey = Guid.NewGuid().ToString("N");
+            return J.Obj(("uid", p.Uid), ("sessionkey", p.SessionKey),
+                ("attend", J.Obj(("set", 1), ("day", p.AttendDay))), ("attend_2", J.Obj(("day", 0))),
+                // The TCP server is this stand-in, never the address the client was built with.
+                ("tcp_server_info", J.Obj(("server_domain", m_settings.host), ("server_port", m_settings.tcpPort), ("server_name", m_settings.tcpServerName))),
+                ("tcp_type", 0), ("dormant_reward_type", 0), ("freecardpack_info", new JsonArray()),
+                ("game_setting_info", J.Obj(("pic_onoff", p.PicOnOff), ("back_music", p.BackMusic))));
+        }
+
+        JsonObject UserInfoData(Player p)
+        {
+            return J.Obj(("uid", p.Uid), ("nickname", p.Nickname), ("user_lv", p.Level), ("exp", p.Exp), ("energy", p.Energy), ("energy_remind", 0),
+                ("gold", p.Gold), ("diamond", p.Diamond), ("fp", p.FriendPoint), ("event_money", p.EventMoney), ("glass_marble", p.Marble),
+                ("message_block", 0), ("channel_list", J.Ints(new[] { 1, 1, 1, 1 })), ("channel_list_speed", J.Ints(new[] { 1, 1, 1, 1 })),
+                ("rating_basic_pt", 1000), ("rating_matching_pt", 1000), ("tutorial", p.Tutorial), ("inven_item_list", new JsonArray()),
+                ("buff_list", J.Ints(p.Buffs)), ("package_info", new JsonArray()), ("game_setting_info", J.Ints(new[] { 1, 1, 0 })),
+                ("game_money", p.GameMoney), ("game_money_charge_cnt", 0), ("game_money_charge_update_time", "0"),
+                ("game_money_charge_reset_time", "0"), ("game_safe_money", p.SafeMoney), ("open_best_channel", 4), ("open_best_channel_speed", 4),
+                ("gender_type", p.GenderType), ("gender_catergy", p.BornYear), ("is_comebackUser", false), ("my_message_send_cnt", 0),
+                ("is_first_percent", p.KnowBuyIn), ("g_money_percent", p.MoneyPercent), ("is_vip_start", 0));
+        }
+
+        [Func("FuncUserInfo")]
+        JsonObject UserInfo(Request r) { return UserInfoData(r.Player); }
+
+        [Func("FuncDayEvent")]
+        JsonObject DayEvent(Request r) { return J.Obj(("event", new JsonArray())); }
+
+        [Func("FuncDesignData")]
+        JsonObject DesignData(Request r) { return Catalog.Instance.Get("design").AsObject(); }
+
+        [Func("FuncServerTime")]
+        JsonObject ServerTime(Request r) { return J.Obj(("server_time", J.Now())); }
+
+        [Func("FuncLobbyUiCount")]
+        JsonObject LobbyUiCount(Request r)
+        {
+            Player p = r.Player;
+            return J.Obj(("mail_count", p.Mails.Count), ("daily_mission_count", p.Daily.Count(m => m.Count >= m.Max && !m.Rewarded)),
+                ("achieve_count", p.Achieve.Count(m => m.Count >= m.Max && !m.Rewarded)), ("friend_request_count", 0));
+        }
+
+        [Func("FuncWeekTime")]
+        JsonObject WeekTime(Request r)
+        {
+            DateTime now = DateTime.UtcNow;
+            int toMonday = ((int)DayOfWeek.Monday - (int)now.DayOfWeek + 7) % 7;
+            long end = new DateTimeOffset(now.Date.AddDays(toMonday == 0 ? 7 : toMonday)).ToUnixTimeSeconds();
+            return J.Obj(("week_end_time", end), ("remain_time", end - J.Now()));
+        }
+
+        [Func("FuncClientOnlineCheck")]
+        JsonObject ClientOnlineCheck(Request r) { return J.Obj(("state", r.P.Int("state"))); }
+
+        [Func("FuncChangeNickname")]
+        JsonObject ChangeNickname(Request r)
+        {
+            Player p = r.Player;
+            string nick = r.P.Str("nickname").Trim();
+            CheckNickname(nick, p);
+            int charId = r.P.Int("selected_character");
+            if (p.Characters.Count == 0 || Catalog.Instance.Character(charId) != null && p.Characters.All(c => c.Id != charId))
+            {
+                foreach (Character c in p.Characters) c.Deck = 0;
+                p.AddCharacter(Catalog.Instance.Character(charId) != null ? charId : Catalog.Instance.Characters[0].Id).Deck = 1;
+            }
+            p.Nickname = nick;
+            return J.Obj(("nickname", p.Nickname), ("character_list", J.Arr(p.Characters.Select(c => (JsonNode)c.ToJson()))));
+        }
+
+        // 1100 length, 1101 symbols, 1102 taken, 1103 empty (ChangeNameError / NetwriteRetCode).
+        void CheckNickname(string nick, Player p)
+        {
+            if (nick.Length == 0) throw new Refuse(1103);
+            if (nick.Length > 12) throw new Refuse(1100);
+            if (!Regex.IsMatch(nick, @"^[\p{L}\p{Nd}]+$")) throw new Refuse(1101);
+            if (m_players.Values.Any(o => o != p && o.Nickname == nick)) throw new Refuse(1102);
+        }
+
+        // type HISTORY: the price of a change; type CHANGE_NICK: the change, paid with diamonds.
+        [Func("FuncChangeNickNameByItem")]
+        JsonObject ChangeNickNameByItem(Request r)
+        {
+            Player p = r.Player;
+            const int price = 50;
+            if (r.P.Str("type") == "CHANGE_NICK")
+            {
+                string nick = r.P.Str("new_nick").Trim();
+                CheckNickname(nick, p);
+                if (!p.Pay(2, price)) throw new Refuse(NOT_ENOUGH_MONEY);
+                p.Nickname = nick;
+                return J.Obj(("nickname", nick), ("price_type", 2), ("current_item_cnt", 0), ("diamond", p.Diamond));
+            }
+            return J.Obj(("is_free", 0), ("price_type", 2), ("price", price), ("current_item_cnt", 0));
+        }
+
+        [Func("FuncSaveGender")]
+        JsonObject SaveGender(Request r)
+        {
+            r.Player.GenderType = r.P.Int("type"); r.Player.BornYear = r.P.Int("category");
+            return J.Obj(("type", r.Player.GenderType), ("category", r.Player.BornYear), ("is_save", 1));
+        }
+
+        [Func("FuncSaveTutorial")]
+        JsonObject SaveTutorial(Request r)
+        {
+            int step;
+            if (int.TryParse(r.P.Str("tutorial"), out step)) r.Player.Tutorial = step;
+            return J.Obj(("tutorial", r.P.Str("tutorial")));
+        }
+
+        [Func("FuncUserGameSetting")]
+        JsonObject UserGameSetting(Request r)
+        {
+            r.Player.PicOnOff = r.P.Int("pic_onoff"); r.Player.BackMusic = r.P.Int("back_music");
+            return J.Obj(("pic_onoff", r.Player.PicOnOff), ("back_music", r.Player.BackMusic));
+        }
+
+        // Starts the player over (a new player of the same sign-in).
+        [Func("FuncUserDataReset")]
+        JsonObject UserDataReset(Request r)
+        {
+            Player old = r.Player;
+            Player p = new Player { Uid = old.Uid, SessionKey = old.SessionKey, DeviceId = old.DeviceId, SnsUid = old.SnsUid };
+            NewPlayer(p);
+            m_players[p.Uid] = p;
+            return new JsonObject();
+        }
+
+        [Func("FuncUnRegister")]
+        JsonObject UnRegister(Request r)
+        {
+            m_players.Remove(r.Player.Uid);
+            return new JsonObject();
+        }
+
+        // A coupon of catalog.json, once a player; its rewards go to the mail box.
+        [Func("FuncCoupon")]
+        JsonObject Coupon(Request r)
+        {
+            string code = r.P.Str("coupon").Trim().ToUpperInvariant();
+            JsonNode rewards = Catalog.Instance.Design["coupons"][code];
+            if (rewards == null || !r.Player.UsedCoupons.Add(code)) throw new Refuse(CONDITION_FAIL);
+            JsonArray list = new JsonArray();
+            foreach (JsonNode n in rewards.AsArray())
+            {
+                Reward rw = new Reward((int)n["type"], (double)n["count"]);
+                r.Player.Mails.Add(new Mail { Id = r.Player.NextId(), Title = "Coupon " + code, Reward = rw, Expire = J.Now() + 7 * 86400 });
+                list.Add(rw.ToJson());
+            }
+            return J.Obj(("reward", list));
+        }
+
+        [Func("FuncCompetitionDesign")]
+        JsonObject CompetitionDesign(Request r)
+        {
+            JsonObject o = Catalog.Instance.Get("competition_design").AsObject();
+            Player p = r.Player;
+            o["challenge_ticket"] = p.ChallengeTickets; o["win"] = p.Wins; o["defeat"] = p.Defeats; o["win_streak"] = p.WinStreak;
+            o["win_point"] = p.Wins * 10; o["high_win_point"] = p.Wins * 10; o["trophy"] = p.Trophy;
+            return o;
+        }
+
+        JsonObject SeasonData(Player p)
+        {
+            JsonObject o = J.Obj(("user_total_point", p.SeasonPoint), ("user_pass", p.SeasonPass ? 1 : 0), ("month", DateTime.UtcNow.Month));
+            JsonArray tiers = J.Copy(Catalog.Instance.Design["season"]["tier_info"]).AsArray();
+            foreach (JsonNode t in tiers)
+            {
+                int id = (int)t["tier_id"];
+                t["user_grade_reward"] = p.SeasonRewards.Contains(id * 10) ? 1 : 0;
+                t["user_speacial_reward"] = p.SeasonRewards.Contains(id * 10 + 1) ? 1 : 0;
+            }
+            o["tier_info"] = tiers;
+            o["iteminfo"] = J.Copy(Catalog.Instance.Design["shops"]["20"]);
+            return o;
+        }
+
+        [Func("FuncSeasonInfo")]
+        [Func("RequestFuncSeasonInfo")]
+        JsonObject SeasonInfo(Request r) { return SeasonData(r.Player); }
+
+        // target 0: the tier's reward, 1: the pass reward (needs the pass).
+        [Func("FuncSeasonReward")]
+        JsonObject SeasonReward(Request r)
+        {
+            Player p = r.Player;
+            int tier = r.P.Int("tier_id"), target = r.P.Int("target");
+            JsonNode t = Catalog.Instance.Design["season"]["tier_info"].AsArray().FirstOrDefault(n => (int)n["tier_id"] == tier);
+            if (t == null || p.SeasonPoint < (int)t["score"] || (target == 1 && !p.SeasonPass) || !p.SeasonRewards.Add(tier * 10 + target))
+                return J.Obj(("is_reward", 0));
+            JsonArray rewards = new JsonArray();
+            foreach (JsonNode n in t[target == 1 ? "speacial_reward" : "grade_reward"].AsArray())
+            {
+                p.Give((int)n["type"], (double)n["count"]);
+                rewards.Add(new Reward((int)n["type"], (double)n["count"]).ToJson());
+            }
+            return J.Obj(("is_reward", 1), ("reward", rewards), ("season", SeasonData(p)));
+        }
+    }
+}

@@ -1,0 +1,562 @@
+// Requests on what the player holds: building cards and their collections, characters and their
+// adventures, dice, nation items (skill stones).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public partial class Game
+    {
+        const int MAX_CARD_LEVEL = 5, MAX_GRADE = 6;
+
+        static JsonArray CardList(Player p) { return J.Arr(p.Cards.Select(c => (JsonNode)c.ToJson())); }
+        static JsonArray CharacterList(Player p) { return J.Arr(p.Characters.Select(c => (JsonNode)c.ToJson())); }
+        static JsonArray DiceList(Player p) { return J.Arr(p.DiceList.Select(d => (JsonNode)d.ToJson())); }
+
+        static Card FindCard(Player p, long id)
+        {
+            return p.Cards.FirstOrDefault(c => c.InvenId == id) ?? throw new Refuse(CONDITION_FAIL);
+        }
+
+        static Character FindCharacter(Player p, long id)
+        {
+            return p.Characters.FirstOrDefault(c => c.InvenId == id) ?? throw new Refuse(CONDITION_FAIL);
+        }
+
+        // Materials are taken out of the inventory; the ones that are not there are refused.
+        static List<Card> TakeCards(Player p, IEnumerable<long> ids, Card main)
+        {
+            List<Card> list = ids.Select(id => FindCard(p, id)).ToList();
+            if (list.Contains(main)) throw new Refuse(CONDITION_FAIL);
+            foreach (Card c in list) p.Cards.Remove(c);
+            return list;
+        }
+
+        static void LevelUp(Card c, int steps)
+        {
+            for (int i = 0; i < steps; i++)
+            {
+                if (c.Level < MAX_CARD_LEVEL) c.Level++;
+                else if (c.Grade < MAX_GRADE) { c.Grade++; c.Level = 1; }
+            }
+            c.Exp = 0;
+        }
+
+        #region Building cards
+
+        [Func("FuncBuildingInven")]
+        JsonObject BuildingInven(Request r)
+        {
+            Player p = r.Player;
+            int avg = p.Cards.Count == 0 ? 0 : (int)Math.Round(p.Cards.Average(c => c.Grade));
+            return J.Obj(("bdcard_avg_grade", avg), ("bd_cardlist", CardList(p)), ("bdinven_size", p.CardSlots), ("buff_bd", new JsonArray()));
+        }
+
+        // The deck: the listed cards, in that order.
+        [Func("FuncSaveDeck")]
+        JsonObject SaveDeck(Request r)
+        {
+            Player p = r.Player;
+            List<long> ids = r.P.Longs("deck");
+            foreach (Card c in p.Cards) c.Deck = ids.Contains(c.InvenId) ? 1 : 0;
+            return J.Obj(("deck_update", J.Arr(p.Cards.Where(c => c.Deck == 1).Select(c => (JsonNode)c.ToJson()))), ("bd_cardlist", CardList(p)));
+        }
+
+        // The best card of each nation goes into the deck.
+        [Func("FuncBDAutoDeck")]
+        JsonObject BDAutoDeck(Request r)
+        {
+            Player p = r.Player;
+            foreach (Card c in p.Cards) c.Deck = 0;
+            foreach (IGrouping<int, Card> g in p.Cards.GroupBy(c => Catalog.Instance.Card(c.Id)?.Nation ?? 0))
+                g.OrderByDescending(c => c.Grade * 100 + c.Level).First().Deck = 1;
+            return J.Obj(("deck_update", CardList(p)), ("bd_cardlist", CardList(p)));
+        }
+
+        [Func("FuncBDOnOffDeck")]
+        JsonObject BDOnOffDeck(Request r)
+        {
+            Player p = r.Player;
+            Card on = p.Cards.FirstOrDefault(c => c.InvenId == r.P.Long("on_bd_idx"));
+            Card off = p.Cards.FirstOrDefault(c => c.InvenId == r.P.Long("off_bd_idx"));
+            if (on == null && off == null) throw new Refuse(CONDITION_FAIL);
+            if (off != null) off.Deck = 0;
+            if (on != null) on.Deck = 1;
+            return J.Obj(("result_on_bd_idx", on?.InvenId ?? 0), ("result_off_bd_idx", off?.InvenId ?? 0),
+                ("deck_update", J.Arr(new[] { on, off }.Where(c => c != null).Select(c => (JsonNode)c.ToJson()))));
+        }
+
+        // One level a material (one level with none), paid in gold.
+        [Func("FuncCardLevelUp_v2")]
+        JsonObject CardLevelUp(Request r)
+        {
+            Player p = r.Player;
+            Card main = FindCard(p, r.P.Long("mycard_id"));
+            if (main.Level >= MAX_CARD_LEVEL && main.Grade >= MAX_GRADE) throw new Refuse(CONDITION_FAIL);
+            List<long> mats = r.P.Longs("material");
+            double price = LevelPrice(main.Level);
+            int priceType = r.P.Int("price_type", 1);
+            if (priceType != 5 && !p.Pay(priceType == 0 ? 1 : priceType, price)) throw new Refuse(NOT_ENOUGH_MONEY);
+            TakeCards(p, mats, main);
+            LevelUp(main, Math.Max(1, mats.Count));
+            main.New = false;
+            JsonObject o = main.ToJson();
+            o["card_info"] = main.ToJson();
+            o["excute_price"] = price; o["bonus"] = "1"; o["deck_update"] = new JsonArray();
+            o["delete_card_list"] = J.Arr(mats.Select(id => (JsonNode)id.ToString()));
+            return o;
+        }
+
+        static double LevelPrice(int level)
+        {
+            JsonArray prices = Catalog.Instance.Design["design"]["building_level_up_price"].AsArray();
+            return (double)prices[Math.Clamp(level - 1, 0, prices.Count - 1)];
+        }
+
+        static double GradePrice(int grade)
+        {
+            JsonArray prices = Catalog.Instance.Design["design"]["building_grade_up_price"].AsArray();
+            return (double)prices[Math.Clamp(grade - 1, 0, prices.Count - 1)];
+        }
+
+        // A new card of the next grade replaces the main card and the materials.
+        Card GradeUp(Request r, out double price)
+        {
+            Player p = r.Player;
+            Card main = FindCard(p, r.P.Long("mycard_id"));
+            if (main.Grade >= MAX_GRADE) throw new Refuse(CONDITION_FAIL);
+            price = GradePrice(main.Grade);
+            int priceType = r.P.Int("price_type", 1);
+            if (priceType != 5 && !p.Pay(priceType == 0 ? 1 : priceType, price)) throw new Refuse(NOT_ENOUGH_MONEY);
+            TakeCards(p, r.P.Longs("material"), main);
+            p.Cards.Remove(main);
+            Card up = new Card { InvenId = p.NextId(), Id = main.Id, Group = main.Group, Grade = main.Grade + 1, Level = 1, Price = main.Price,
+                Slot = Math.Min(5, main.Slot + 1), Deck = main.Deck, DeckNation = main.DeckNation, Skills = main.Skills, SkillLv = main.SkillLv };
+            p.Cards.Add(up);
+            return up;
+        }
+
+        [Func("FuncGradeUp")]
+        JsonObject CardGradeUp(Request r)
+        {
+            Card up = GradeUp(r, out double price);
+            JsonObject o = up.ToJson();
+            o["add_point"] = 10; o["excute_price"] = price;
+            return o;
+        }
+
+        [Func("FuncCardLevelAndGradeUp")]
+        JsonObject CardLevelAndGradeUp(Request r)
+        {
+            Card up = GradeUp(r, out double price);
+            return J.Obj(("card_info", up.ToJson()), ("excute_price", price), ("level_bouns", 1), ("grade_bouns", 1));
+        }
+
+        // The material's experience goes into the main card.
+        [Func("FuncCardMix")]
+        JsonObject CardMix(Request r)
+        {
+            Player p = r.Player;
+            Card main = FindCard(p, r.P.Long("main_inven_id"));
+            Card mat = FindCard(p, r.P.Long("material_inven_id"));
+            if (main == mat) throw new Refuse(CONDITION_FAIL);
+            p.Cards.Remove(mat);
+            int add = 10 * mat.Grade * mat.Level;
+            main.Exp += add;
+            while (main.Exp >= 100 && !(main.Level >= MAX_CARD_LEVEL && main.Grade >= MAX_GRADE)) { main.Exp -= 100; int e = main.Exp; LevelUp(main, 1); main.Exp = e; }
+            return J.Obj(("card_info", main.ToJson()), ("delete_card_idx", mat.InvenId), ("action_add_exp", add));
+        }
+
+        [Func("FuncCardSell")]
+        JsonObject CardSell(Request r)
+        {
+            Player p = r.Player;
+            List<long> ids = r.P.Longs("sell_list");
+            if (ids.Count == 0) throw new Refuse(CONDITION_FAIL);
+            List<Card> sold = ids.Select(id => FindCard(p, id)).ToList();
+            int gold = 0;
+            foreach (Card c in sold) { p.Cards.Remove(c); gold += 100 * c.Grade * c.Level; }
+            p.Gold += gold;
+            return J.Obj(("reward_type", 1), ("reward_price", gold), ("gold", p.Gold), ("sell_list", J.Arr(ids.Select(id => (JsonNode)id.ToString()))),
+                ("reward", J.Arr(new Reward(1, gold).ToJson())));
+        }
+
+        // New skills for the card's slots.
+        [Func("FuncCardSkillReset")]
+        JsonObject CardSkillReset(Request r)
+        {
+            Player p = r.Player;
+            Card c = FindCard(p, r.P.Long("inven_id"));
+            if (!p.Pay(r.P.Int("price_type", 1), r.P.Int("price"))) throw new Refuse(NOT_ENOUGH_MONEY);
+            for (int i = 0; i < c.Slot && i < 5; i++) { c.Skills[i] = Catalog.Instance.Random(1, 23); c.SkillLv[i] = 1; }
+            JsonObject o = c.ToJson();
+            o["card_info"] = c.ToJson(); o["excute_price"] = r.P.Int("price");
+            return o;
+        }
+
+        // The gold label collections (catalog.json) and whether their reward was taken.
+        [Func("FuncBDCollectionList")]
+        JsonObject BDCollectionList(Request r)
+        {
+            JsonArray list = Catalog.Instance.Get("gold_label_collections").AsArray();
+            foreach (JsonNode n in list) n["user_reward"] = r.Player.CollectionRewards.Contains(1000 + (int)n["idx"]) ? 1 : 0;
+            return J.Obj(("list", list));
+        }
+
+        // collect_idx: a gold label collection; collection_id: a card collection (collectionlist).
+        // The reward is given once, when the player holds the collection's cards.
+        [Func("FuncBDCollectionReward")]
+        JsonObject BDCollectionReward(Request r)
+        {
+            Player p = r.Player;
+            List<(int, double)> rewards = new List<(int, double)>();
+            int key;
+            bool ok;
+            if (r.P["collect_idx"] != null)
+            {
+                int idx = r.P.Int("collect_idx");
+                key = 1000 + idx;
+                JsonNode c = Catalog.Instance.Design["gold_label_collections"].AsArray().FirstOrDefault(n => (int)n["idx"] == idx);
+                ok = c != null && c["bd_list"].AsArray().All(b => p.Cards.Any(x => x.Id == (int)b["id"] && x.Grade >= (int)b["grade"] && x.Level >= (int)b["level"]));
+                if (ok) foreach (JsonNode n in c["reward_list"].AsArray()) rewards.Add(((int)n["type"], (double)n["count"]));
+            }
+            else
+            {
+                int id = r.P.Int("collection_id");
+                key = id;
+                ok = Catalog.Instance.Collections.TryGetValue(id, out JsonObject c)
+                    && c["card_list"].AsArray().All(n => p.Cards.Any(x => x.Id == (int)n));
+                if (ok) rewards.Add(((int)c["reward_type"], (double)c["reward_amount"]));
+            }
+            if (!ok || !p.CollectionRewards.Add(key)) return J.Obj(("is_reward", 0), ("result", J.Obj(("success", 0))));
+            foreach ((int t, double a) in rewards) p.Give(t, a);
+            return J.Obj(("is_reward", 1), ("result", J.Obj(("success", 1))), ("reward", J.Arr(rewards.Select(x => (JsonNode)new Reward(x.Item1, x.Item2).ToJson()))));
+        }
+
+        #endregion
+
+        #region Characters
+
+        [Func("FuncCharacterInven")]
+        JsonObject CharacterInven(Request r)
+        {
+            return J.Obj(("character_list", CharacterList(r.Player)), ("character_inven_size", r.Player.CharacterSlots));
+        }
+
+        [Func("FuncSaveCharacterDeck")]
+        JsonObject SaveCharacterDeck(Request r)
+        {
+            Player p = r.Player;
+            Character c = FindCharacter(p, r.P.Long("inven_id"));
+            foreach (Character o in p.Characters) o.Deck = 0;
+            c.Deck = 1;
+            return J.Obj(("character_info", c.ToJson()));
+        }
+
+        // Experience from the materials (100 each, 100 with none).
+        [Func("FuncCharacterLevelUp")]
+        JsonObject CharacterLevelUp(Request r)
+        {
+            Player p = r.Player;
+            Character main = FindCharacter(p, r.P.Long("inven_id"));
+            List<Character> mats = r.P.Longs("material_list").Select(id => FindCharacter(p, id)).ToList();
+            if (mats.Contains(main)) throw new Refuse(CONDITION_FAIL);
+            int priceType = r.P.Int("price_type", 1), price = r.P.Int("price");
+            if (priceType != 5 && !p.Pay(priceType, price)) throw new Refuse(NOT_ENOUGH_MONEY);
+            foreach (Character m in mats) p.Characters.Remove(m);
+            main.Exp += 100 * Math.Max(1, mats.Count);
+            return J.Obj(("character_info", main.ToJson()), ("excute_price", price),
+                ("delete_list", J.Arr(mats.Select(m => (JsonNode)m.InvenId.ToString()))), ("character_list", CharacterList(p)));
+        }
+
+        // The main character (first of the list) becomes a character of the next grade.
+        [Func("FuncCharacterGradeUp")]
+        JsonObject CharacterGradeUp(Request r)
+        {
+            Player p = r.Player;
+            List<Character> list = r.P.Longs("character_list").Select(id => FindCharacter(p, id)).ToList();
+            if (list.Count == 0) throw new Refuse(CONDITION_FAIL);
+            Character main = list[0];
+            int grade = Catalog.Instance.Character(main.Id)?.Grade ?? 1;
+            CatalogCharacter next = Catalog.Instance.Characters.Where(c => c.Grade == grade + 1).OrderBy(c => c.Id).FirstOrDefault();
+            if (next == null) throw new Refuse(CONDITION_FAIL);
+            int priceType = r.P.Int("price_type", 1), price = r.P.Int("price");
+            if (priceType != 5 && !p.Pay(priceType, price)) throw new Refuse(NOT_ENOUGH_MONEY);
+            foreach (Character c in list) p.Characters.Remove(c);
+            Character up = p.AddCharacter(next.Id);
+            up.Deck = main.Deck;
+            return J.Obj(("character_info", up.ToJson()), ("excute_price", price),
+                ("delete_list", J.Arr(list.Select(m => (JsonNode)m.InvenId.ToString()))), ("character_list", CharacterList(p)));
+        }
+
+        [Func("FuncCharacterIsMaterialLock")]
+        JsonObject CharacterIsMaterialLock(Request r)
+        {
+            Character c = FindCharacter(r.Player, r.P.Long("inven_id"));
+            c.Lock = r.P.Int("is_lock");
+            return J.Obj(("character_info", c.ToJson()));
+        }
+
+        [Func("FuncCharacterSell")]
+        JsonObject CharacterSell(Request r)
+        {
+            Player p = r.Player;
+            List<Character> list = r.P.Longs("sell_list").Select(id => FindCharacter(p, id)).ToList();
+            if (list.Count == 0 || list.Any(c => c.Deck == 1 || c.Lock == 1)) throw new Refuse(CONDITION_FAIL);
+            int gold = 0;
+            foreach (Character c in list) { p.Characters.Remove(c); gold += 500 * (Catalog.Instance.Character(c.Id)?.Grade ?? 1); }
+            p.Gold += gold;
+            return J.Obj(("reward_type", 1), ("reward_price", gold), ("gold", p.Gold), ("character_list", CharacterList(p)));
+        }
+
+        JsonObject Adventure(JsonNode design, Player p)
+        {
+            JsonObject a = J.Copy(design).AsObject();
+            int idx = (int)a["advt_idx"];
+            long now = J.Now();
+            a["open_end_time"] = 86400; a["start_time"] = now - 3600; a["end_time"] = now + 86400;
+            a["status"] = 0;
+            a["use_info"] = new JsonArray();
+            if (p.Adventures.TryGetValue(idx, out long end))
+            {
+                a["status"] = end > now ? 1 : 2;
+                a["use_info"] = J.Arr(J.Obj(("advt_start_time", end - (long)a["advt_time"]), ("advt_end_time", end),
+                    ("advt_remain_ticktime", Math.Max(0, end - now)), ("success_pct", (int)a["basic_pct"]),
+                    ("deck_list", J.Arr(p.AdventureChars[idx].Select(id => (JsonNode)id)))));
+            }
+            return a;
+        }
+
+        [Func("FuncCharacterAdvtList")]
+        JsonObject CharacterAdvtList(Request r)
+        {
+            return J.Obj(("add_pt_by_character_grade", J.Ints(new[] { 10, 20, 30, 40, 50, 60 })), ("add_pt_by_character_lv", J.Ints(new[] { 1, 2, 3, 4, 5 })),
+                ("add_pt_by_option", new JsonArray()),
+                ("advt_list", J.Arr(Catalog.Instance.Design["adventures"].AsArray().Select(a => (JsonNode)Adventure(a, r.Player)))));
+        }
+
+        static JsonNode AdventureDesign(int idx)
+        {
+            return Catalog.Instance.Design["adventures"].AsArray().FirstOrDefault(a => (int)a["advt_idx"] == idx) ?? throw new Refuse(CONDITION_FAIL);
+        }
+
+        [Func("FuncCharacterAdvtSet")]
+        JsonObject CharacterAdvtSet(Request r)
+        {
+            Player p = r.Player;
+            int idx = r.P.Int("advt_index");
+            JsonNode design = AdventureDesign(idx);
+            List<long> chars = r.P.Longs("list");
+            if (p.Adventures.ContainsKey(idx) || chars.Count < (int)design["deck_min_count"] || chars.Any(id => p.Characters.All(c => c.InvenId != id)))
+                throw new Refuse(CONDITION_FAIL);
+            long now = J.Now(), end = now + (long)design["advt_time"];
+            p.Adventures[idx] = end; p.AdventureChars[idx] = chars;
+            return J.Obj(("advt_index", idx), ("success_pct", (int)design["basic_pct"]), ("advt_start_time", now), ("advt_end_time", end),
+                ("deck_list", J.Arr(chars.Select(id => (JsonNode)id))));
+        }
+
+        // The reward of an ended adventure (quick_complete ends it at once for diamonds).
+        [Func("FuncCharacterAdvtReward")]
+        JsonObject CharacterAdvtReward(Request r)
+        {
+            Player p = r.Player;
+            int idx = r.P.Int("advt_index");
+            JsonNode design = AdventureDesign(idx);
+            if (!p.Adventures.TryGetValue(idx, out long end)) throw new Refuse(CONDITION_FAIL);
+            int ruby = 0;
+            if (end > J.Now())
+            {
+                if (r.P.Int("quick_complete") == 0) throw new Refuse(CONDITION_FAIL);
+                ruby = 10;
+                if (!p.Pay(2, ruby)) throw new Refuse(NOT_ENOUGH_MONEY);
+            }
+            bool success = Catalog.Instance.Random(0, 100) < (int)design["basic_pct"];
+            JsonArray rewards = new JsonArray();
+            foreach (JsonNode n in design[success ? "success_reward_list" : "fail_reward_list"].AsArray())
+            {
+                p.Give((int)n["type"], (double)n["count"]);
+                rewards.Add(new Reward((int)n["type"], (double)n["count"]).ToJson());
+            }
+            p.Adventures.Remove(idx); p.AdventureChars.Remove(idx);
+            return J.Obj(("advt_index", idx), ("is_success_reward", success ? 1 : 0), ("used_ruby_amount", ruby), ("reward", rewards));
+        }
+
+        [Func("FuncCharacterAdvtCancle")]
+        JsonObject CharacterAdvtCancle(Request r)
+        {
+            int idx = r.P.Int("advt_index");
+            bool cancel = r.Player.Adventures.Remove(idx);
+            r.Player.AdventureChars.Remove(idx);
+            return J.Obj(("advt_index", idx), ("is_cancle", cancel ? 1 : 0));
+        }
+
+        #endregion
+
+        #region Dice
+
+        [Func("FuncDiceInven")]
+        JsonObject DiceInven(Request r) { return J.Obj(("dice_list", DiceList(r.Player))); }
+
+        [Func("FuncDiceOpen")]
+        JsonObject DiceOpen(Request r)
+        {
+            Player p = r.Player;
+            int id = r.P.Int("dice_id");
+            if (!Catalog.Instance.DiceIds.Contains(id)) throw new Refuse(INVALID_ITEM);
+            int priceType = r.P.Int("price_type", 2), price = r.P.Int("price");
+            if (priceType == PRICE_CASH) throw new Refuse(NOT_ENOUGH_PARAM);
+            if (!p.Pay(priceType, price)) throw new Refuse(NOT_ENOUGH_MONEY);
+            Dice d = p.AddDice(id);
+            JsonObject o = d.ToJson();
+            o["dice_info"] = d.ToJson(); o["excute_price"] = price; o["dice_list"] = DiceList(p);
+            return o;
+        }
+
+        [Func("FuncDiceLevelUp")]
+        JsonObject DiceLevelUp(Request r)
+        {
+            Player p = r.Player;
+            Dice d = p.DiceList.FirstOrDefault(x => x.InvenId == r.P.Long("inven_id")) ?? throw new Refuse(CONDITION_FAIL);
+            if (d.Level >= 5) throw new Refuse(CONDITION_FAIL);
+            int priceType = r.P.Int("price_type", 1), price = r.P.Int("price");
+            if (priceType != 5 && !p.Pay(priceType, price)) throw new Refuse(NOT_ENOUGH_MONEY);
+            d.Level++;
+            JsonObject o = d.ToJson();
+            o["dice_info"] = d.ToJson(); o["excute_price"] = price;
+            return o;
+        }
+
+        [Func("FuncDiceSell")]
+        JsonObject DiceSell(Request r)
+        {
+            Player p = r.Player;
+            Dice d = p.DiceList.FirstOrDefault(x => x.InvenId == r.P.Long("inven_id")) ?? throw new Refuse(CONDITION_FAIL);
+            if (d.Deck == 1 || p.DiceList.Count == 1) throw new Refuse(CONDITION_FAIL);
+            p.DiceList.Remove(d);
+            int gold = 200 * d.Level;
+            p.Gold += gold;
+            return J.Obj(("reward_type", 1), ("reward_price", gold), ("gold", p.Gold), ("dice_list", DiceList(p)));
+        }
+
+        [Func("FuncSaveDiceDeck")]
+        JsonObject SaveDiceDeck(Request r)
+        {
+            Player p = r.Player;
+            Dice d = p.DiceList.FirstOrDefault(x => x.InvenId == r.P.Long("inven_id")) ?? throw new Refuse(CONDITION_FAIL);
+            foreach (Dice o in p.DiceList) o.Deck = 0;
+            d.Deck = 1;
+            return J.Obj(("inven_id", d.InvenId.ToString()), ("dice_list", DiceList(p)));
+        }
+
+        #endregion
+
+        #region Nation items (skill stones)
+
+        JsonArray NationSlots(Player p)
+        {
+            JsonArray a = new JsonArray();
+            for (int order = 1; order <= p.NationDeckSize; order++)
+            {
+                NationItem held = p.NationItems.FirstOrDefault(n => n.DeckNation == 1 && n.DeckOrder == order);
+                a.Add(J.Obj(("nation_code", 1), ("mission_id", 0), ("is_open", 1), ("name", "Slot " + order), ("max_count", 1),
+                    ("user_cnt", held == null ? 0 : 1), ("my_nation_item_idx", held?.Idx ?? 0), ("order_seq", order), ("is_active", 1)));
+            }
+            return a;
+        }
+
+        static NationItem FindNationItem(Player p, int idx)
+        {
+            return p.NationItems.FirstOrDefault(n => n.Idx == idx) ?? throw new Refuse(1210);
+        }
+
+        [Func("FuncNationItemDesignData")]
+        JsonObject NationItemDesignData(Request r) { return Catalog.Instance.Get("nation_item_design").AsObject(); }
+
+        [Func("FuncNationItemList")]
+        JsonObject NationItemList(Request r)
+        {
+            return J.Obj(("deck_size", r.Player.NationDeckSize), ("nation_item_list", J.Arr(r.Player.NationItems.Select(n => (JsonNode)n.ToJson()))));
+        }
+
+        [Func("FuncNationItemSlotInfo")]
+        JsonObject NationItemSlotInfo(Request r) { return J.Obj(("nation_item_slot_list", NationSlots(r.Player))); }
+
+        // Puts the item into the slot (nation_code, order_seq); item 0 empties the slot.
+        [Func("FuncNationItemSaveDeck")]
+        JsonObject NationItemSaveDeck(Request r)
+        {
+            Player p = r.Player;
+            int idx = r.P.Int("my_nation_item_idx"), nation = r.P.Int("nation_code"), order = r.P.Int("order_seq");
+            if (order < 1 || order > p.NationDeckSize) throw new Refuse(1308);
+            List<NationItem> changed = new List<NationItem>();
+            foreach (NationItem n in p.NationItems.Where(n => n.DeckNation == nation && n.DeckOrder == order)) { n.DeckNation = 0; n.DeckOrder = 0; changed.Add(n); }
+            if (idx != 0)
+            {
+                NationItem item = FindNationItem(p, idx);
+                item.DeckNation = nation; item.DeckOrder = order;
+                changed.Add(item);
+            }
+            return J.Obj(("req_deck_nation_item_list", J.Arr(changed.Distinct().Select(n => (JsonNode)n.ToJson()))),
+                ("req_nation_item_slot_list", J.Arr(NationSlots(p).Where(s => (int)s["order_seq"] == order).Select(J.Copy))));
+        }
+
+        [Func("FuncNationItemLevelUp")]
+        JsonObject NationItemLevelUp(Request r)
+        {
+            Player p = r.Player;
+            NationItem item = FindNationItem(p, r.P.Int("object_nation_item_idx"));
+            List<NationItem> mats = r.P.Longs("arr_material_nation_item_idx").Select(i => FindNationItem(p, (int)i)).ToList();
+            if (mats.Contains(item) || mats.Count == 0) throw new Refuse(1218);
+            if (item.Level >= 10) throw new Refuse(1216);
+            int price = 100 * item.Level;
+            if (!p.Pay(2, price)) throw new Refuse(1215);
+            foreach (NationItem m in mats) p.NationItems.Remove(m);
+            item.Level = Math.Min(10, item.Level + mats.Count);
+            return J.Obj(("is_level_up", 1), ("object_nation_item", J.Arr(item.ToJson())), ("delete_idx_list", J.Ints(mats.Select(m => m.Idx))),
+                ("result_price_type", 2), ("result_price", price));
+        }
+
+        [Func("FuncNationItemGradeUp")]
+        JsonObject NationItemGradeUp(Request r)
+        {
+            Player p = r.Player;
+            List<NationItem> mats = r.P.Longs("arr_material_nation_item_idx").Select(i => FindNationItem(p, (int)i)).ToList();
+            if (mats.Count < 2) throw new Refuse(1218);
+            if (mats.Any(m => m.Grade >= MAX_GRADE)) throw new Refuse(1220);
+            int price = 100 * mats[0].Grade;
+            if (!p.Pay(2, price)) throw new Refuse(1215);
+            foreach (NationItem m in mats) p.NationItems.Remove(m);
+            NationItem up = new NationItem { Idx = (int)p.NextId(), Id = mats[0].Id, Grade = mats[0].Grade + 1 };
+            p.NationItems.Add(up);
+            return J.Obj(("new_nation_item", J.Arr(up.ToJson())), ("delete_idx_list", J.Ints(mats.Select(m => m.Idx))),
+                ("result_price_type", 2), ("result_price", price));
+        }
+
+        [Func("FuncNationItemSell")]
+        JsonObject NationItemSell(Request r)
+        {
+            Player p = r.Player;
+            List<NationItem> list = r.P.Longs("arr_sell_idx").Select(i => FindNationItem(p, (int)i)).ToList();
+            if (list.Count == 0) throw new Refuse(1221);
+            int gold = list.Sum(n => 100 * n.Grade);
+            foreach (NationItem n in list) p.NationItems.Remove(n);
+            p.Gold += gold;
+            return J.Obj(("reward_type", 1), ("reward_price", gold), ("delete_idx_list", J.Ints(list.Select(n => n.Idx))));
+        }
+
+        [Func("FuncNationItemAddDeckSize")]
+        JsonObject NationItemAddDeckSize(Request r)
+        {
+            Player p = r.Player;
+            JsonObject d = Catalog.Instance.Design["nation_item_design"].AsObject();
+            if (p.NationDeckSize + (int)d["nation_item_add_size"] > (int)d["nation_item_max_size"]) throw new Refuse(1223);
+            if (!p.Pay((int)d["nation_item_price_type"], (int)d["nation_item_add_price"])) throw new Refuse(NOT_ENOUGH_MONEY);
+            p.NationDeckSize += (int)d["nation_item_add_size"];
+            return J.Obj(("deck_size", p.NationDeckSize), ("result_price_type", (int)d["nation_item_price_type"]), ("result_price", (int)d["nation_item_add_price"]));
+        }
+
+        #endregion
+    }
+}

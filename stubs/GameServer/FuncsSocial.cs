@@ -1,0 +1,284 @@
+// Mail, missions, events, friends and the room lookups. There are no other players but the ones
+// signed in to this server: friend lists and rankings hold only them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public partial class Game
+    {
+        #region Mail
+
+        static JsonArray MailList(Player p, Func<Mail, bool> which = null)
+        {
+            return J.Arr(p.Mails.Where(m => m.Expire > J.Now() && (which == null || which(m))).Select(m => (JsonNode)m.ToJson()));
+        }
+
+        [Func("FuncTotalMailCount")]
+        JsonObject TotalMailCount(Request r)
+        {
+            int n = r.Player.Mails.Count(m => m.Expire > J.Now());
+            return J.Obj(("total_count", n), ("mail_count", n), ("message_count", 0));
+        }
+
+        [Func("FuncMail")]
+        JsonObject MailBox(Request r) { return J.Obj(("mail_list", MailList(r.Player)), ("not_user_mail_cnt", 0)); }
+
+        [Func("FuncMailForEventQueue")]
+        JsonObject MailForEventQueue(Request r)
+        {
+            List<long> types = r.P.Longs("shop_type_list");
+            return J.Obj(("mail_list", MailList(r.Player, m => m.Reward != null && types.Contains(m.Reward.Type))));
+        }
+
+        // The listed mails (all with is_all) give their rewards and go.
+        [Func("FuncMailReward")]
+        JsonObject MailReward(Request r)
+        {
+            Player p = r.Player;
+            List<string> ids = r.P.Strs("mail_id_list");
+            List<Mail> mails = p.Mails.Where(m => m.Expire > J.Now() && (r.P.Int("is_all") == 1 || ids.Contains(m.Id.ToString()))).ToList();
+            JsonArray rewards = new JsonArray(), cards = new JsonArray(), chars = new JsonArray();
+            foreach (Mail m in mails)
+            {
+                p.Mails.Remove(m);
+                if (m.Reward == null) continue;
+                int t = m.Reward.Type;
+                if (IsBuildingPack(t) || t == 71) for (int i = 0; i < Math.Max(1, (int)m.Reward.Amount); i++) cards.Add(p.AddCard(Catalog.Instance.RandomCard()).ToJson());
+                else if (IsCharacterPack(t) || t == 61) for (int i = 0; i < Math.Max(1, (int)m.Reward.Amount); i++) chars.Add(p.AddCharacter(Catalog.Instance.RandomCharacter()).ToJson());
+                else p.Give(t, m.Reward.Amount);
+                JsonObject rw = m.Reward.ToJson();
+                rw["mail_id"] = m.Id.ToString();
+                rewards.Add(rw);
+            }
+            return J.Obj(("success_count", mails.Count), ("fail_count", ids.Count > mails.Count && r.P.Int("is_all") != 1 ? ids.Count - mails.Count : 0),
+                ("reward", rewards), ("new_bd_cardlist", cards), ("new_character_cardlist", chars), ("not_user_mail_cnt", 0),
+                ("gold", p.Gold), ("diamond", p.Diamond), ("energy", p.Energy), ("mail_list", MailList(p)));
+        }
+
+        [Func("FuncMailDelete")]
+        JsonObject MailDelete(Request r)
+        {
+            int n = r.Player.Mails.RemoveAll(m => m.Id.ToString() == r.P.Str("mail_id"));
+            if (n == 0) throw new Refuse(CONDITION_FAIL);
+            return J.Obj(("mail_id", r.P.Str("mail_id")));
+        }
+
+        [Func("FuncMessage")]
+        JsonObject MessageBox(Request r) { return J.Obj(("message_list", new JsonArray())); }
+
+        #endregion
+
+        #region Missions and events
+
+        static JsonObject MissionList(List<MissionState> list) { return J.Obj(("mission_list", J.Arr(list.Select(m => (JsonNode)m.ToJson())))); }
+
+        [Func("FuncDailyMissionList")]
+        JsonObject DailyMissionList(Request r) { return MissionList(r.Player.Daily); }
+
+        [Func("FuncWeekMissionList")]
+        JsonObject WeekMissionList(Request r) { return MissionList(r.Player.Weekly); }
+
+        [Func("FuncAchieveList")]
+        JsonObject AchieveList(Request r) { return MissionList(r.Player.Achieve); }
+
+        // A done mission's reward, once; "result.success" 0 otherwise.
+        JsonObject MissionReward(Player p, List<MissionState> list, int id, bool achievement)
+        {
+            MissionState m = list.FirstOrDefault(x => x.Id == id);
+            if (m == null || m.Rewarded || m.Count < m.Max)
+                return J.Obj(("result", J.Obj(("success", 0), ("id", id))), ("send_reward_mail", 0));
+            m.Rewarded = true;
+            p.Give(m.RewardType, m.RewardAmount);
+            JsonObject o = J.Obj(("result", J.Obj(("success", 1), ("id", id), ("reward_type", m.RewardType), ("reward_amount", m.RewardAmount))),
+                ("send_reward_mail", 0), ("reward", J.Arr(new Reward(m.RewardType, m.RewardAmount).ToJson())));
+            if (achievement) o["achievement_ticker"] = J.Ints(new[] { id });
+            return o;
+        }
+
+        [Func("FuncDailyMissionReward")]
+        JsonObject DailyMissionReward(Request r) { return MissionReward(r.Player, r.Player.Daily, r.P.Int("mission_id"), false); }
+
+        [Func("FuncWeekMissionReward")]
+        JsonObject WeekMissionReward(Request r) { return MissionReward(r.Player, r.Player.Weekly, r.P.Int("mission_id"), false); }
+
+        [Func("FuncAchieveReward")]
+        JsonObject AchieveReward(Request r) { return MissionReward(r.Player, r.Player.Achieve, r.P.Int("mission_id"), true); }
+
+        // Progress that a finished game makes (TCP GAME_RESULT): games played and won, dice rolled, lands bought.
+        public void GameEnded(string uid, bool won, int rolls, int lands)
+        {
+            lock (m_lock)
+            {
+                Player p = FindPlayer(uid);
+                if (p == null) return;
+                if (won) { p.Wins++; p.WinStreak++; } else { p.Defeats++; p.WinStreak = 0; }
+                p.SeasonPoint += won ? 50 : 10;
+                p.Exp += won ? 30 : 10;
+                Progress(p.Daily, 101, 1); Progress(p.Daily, 102, rolls); Progress(p.Daily, 103, lands);
+                Progress(p.Weekly, 201, 1); if (won) { Progress(p.Weekly, 202, 1); Progress(p.Achieve, 301, 1); }
+            }
+        }
+
+        static void Progress(List<MissionState> list, int id, int add)
+        {
+            MissionState m = list.FirstOrDefault(x => x.Id == id);
+            if (m != null) m.Count = Math.Min(m.Max, m.Count + add);
+        }
+
+        [Func("FuncDiceMission")]
+        JsonObject DiceMission(Request r) { return J.Obj(("mission_list", new JsonArray())); }
+
+        [Func("FuncFriendMission")]
+        JsonObject FriendMission(Request r) { return J.Obj(("mission_list", new JsonArray()), ("friend_list", new JsonArray())); }
+
+        [Func("FuncFriendMissionReset")]
+        JsonObject FriendMissionReset(Request r) { return J.Obj(("mission_list", new JsonArray())); }
+
+        // A friend mission needs a registered friend: there are none.
+        [Func("FuncFriendMissionReward")]
+        [Func("FuncFriendMissionRegister")]
+        [Func("FuncFriendMissionLastRegister")]
+        JsonObject FriendMissionRefused(Request r) { throw new Refuse(CONDITION_FAIL); }
+
+        [Func("FuncInGameTutorialReward")]
+        JsonObject InGameTutorialReward(Request r)
+        {
+            Player p = r.Player;
+            if (!p.UsedCoupons.Add("#ingame_tutorial")) return J.Obj(("reward", new JsonArray()));
+            p.Give(1, 1000);
+            return J.Obj(("reward", J.Arr(new Reward(1, 1000).ToJson())));
+        }
+
+        // The player is no returning player: no comeback event.
+        [Func("FuncComebackEvent")]
+        JsonObject ComebackEvent(Request r)
+        {
+            return J.Obj(("is_reward", "Y"), ("evt_type", 0), ("evt_idx", 0), ("evt_count", 0), ("evt_info", new JsonObject()));
+        }
+
+        [Func("FuncComebackReward")]
+        JsonObject ComebackReward(Request r) { return J.Obj(("success", false)); }
+
+        [Func("FuncComebackMsg")]
+        JsonObject ComebackMsg(Request r) { return J.Obj(("uid_list", new JsonArray())); }
+
+        [Func("FuncKaKaoEmotion_V3")]
+        JsonObject KakaoEmotion(Request r) { return J.Obj(("is_reward", 0)); }
+
+        #endregion
+
+        #region Friends and ranking
+
+        static JsonObject FriendInfo(Player p)
+        {
+            return J.Obj(("uid", p.Uid), ("nickname", p.Nickname), ("sns_uid", p.SnsUid ?? ""), ("profile_url", ""), ("score", p.Wins * 10),
+                ("user_lv", p.Level), ("energy_send_time", "0"), ("help_send_time", "0"), ("wake_send_time", "0"), ("dormant", 0),
+                ("character_id", p.UsingCharacter?.Id ?? 0));
+        }
+
+        IEnumerable<Player> Others(Player p) { return m_players.Values.Where(o => o != p && o.Nickname.Length > 0); }
+
+        [Func("FuncSNSFriend")]
+        JsonObject SNSFriend(Request r) { return J.Obj(("friendlist", new JsonArray())); }
+
+        [Func("FuncSNSMessageLog")]
+        JsonObject SNSMessageLog(Request r)
+        {
+            return J.Obj(("msgtime", J.Now().ToString()), ("total_invite_count", "0"), ("reward", new JsonArray()), ("send_result", 2),
+                ("day_energy_send_max_cnt", 0), ("day_remain_energy_send_cnt", 0), ("is_send_emoticon", 0));
+        }
+
+        [Func("FuncSNSFriendInviteInfo")]
+        JsonObject SNSFriendInviteInfo(Request r) { return J.Obj(("total_invite_count", 0), ("reward_cnt", 0), ("invite_list", new JsonArray())); }
+
+        // The world ranking: the players of this server by score.
+        [Func("FuncFriendsListWorld")]
+        JsonObject FriendsListWorld(Request r)
+        {
+            List<Player> all = m_players.Values.Where(p => p.Nickname.Length > 0).OrderByDescending(p => p.Wins).ToList();
+            JsonArray list = new JsonArray();
+            for (int i = 0; i < all.Count; i++) { JsonObject f = FriendInfo(all[i]); f["rank"] = i + 1; list.Add(f); }
+            int mine = all.IndexOf(r.Player) + 1;
+            return J.Obj(("list", list), ("my_rank", mine), ("my_score", r.Player.Wins * 10), ("total_count", all.Count));
+        }
+
+        [Func("FuncFriendAction")]
+        JsonObject FriendAction(Request r)
+        {
+            if (FindPlayer(r.P.Str("friend_uid")) == null) throw new Refuse(CONDITION_FAIL);
+            return J.Obj(("friend_uid", r.P.Str("friend_uid")), ("action", r.P.Str("action")), ("exceed", 0));
+        }
+
+        [Func("FuncFriendRecommend")]
+        JsonObject FriendRecommend(Request r) { return J.Obj(("list", J.Arr(Others(r.Player).Take(10).Select(p => (JsonNode)FriendInfo(p))))); }
+
+        [Func("FuncFriendRequestList")]
+        JsonObject FriendRequestList(Request r) { return J.Obj(("list", new JsonArray()), ("total_count", 0)); }
+
+        [Func("FuncFriendSearch")]
+        JsonObject FriendSearch(Request r)
+        {
+            Player f = Others(r.Player).FirstOrDefault(p => p.Nickname == r.P.Str("nickname"));
+            if (f == null) throw new Refuse(CONDITION_FAIL);
+            return J.Obj(("friend_info", FriendInfo(f)));
+        }
+
+        [Func("FuncFriendUserInfoInMenu")]
+        JsonObject FriendUserInfoInMenu(Request r)
+        {
+            Player f = FindPlayer(r.P.Str("friend_uid")) ?? r.Player;
+            return J.Obj(("uid", f.Uid), ("nickname", f.Nickname), ("user_lv", f.Level), ("profile_url", ""),
+                ("character_info", f.UsingCharacter?.ToJson() ?? J.Obj(("character_id", 0))), ("dice_info", f.UsingDice?.ToJson() ?? new JsonObject()),
+                ("history_score", f.Wins * 10), ("week_score", f.Wins * 10), ("total_win_cnt", f.Wins), ("total_defeat_cnt", f.Defeats),
+                ("landmark_deck_cnt", f.Cards.Count(c => c.Deck == 1)), ("landmark_deck_price", f.Cards.Where(c => c.Deck == 1).Sum(c => c.Price)),
+                ("landmark_total_cnt", f.Cards.Count));
+        }
+
+        [Func("FuncOverTake")]
+        JsonObject OverTake(Request r) { return new JsonObject(); }
+
+        [Func("FuncInGameInviteCheck")]
+        JsonObject InGameInviteCheck(Request r) { return J.Obj(("invite_list", new JsonArray())); }
+
+        [Func("FuncRejectInvite")]
+        JsonObject RejectInvite(Request r) { return new JsonObject(); }
+
+        // A couple invite needs the other player signed in here.
+        [Func("FuncCoupleInviteMsgSend")]
+        JsonObject CoupleInviteMsgSend(Request r)
+        {
+            return J.Obj(("invite_success", FindPlayer(r.P.Str("receiver_uid")) != null ? 1 : 0));
+        }
+
+        [Func("FuncCoupleInviteMsgRecv")]
+        JsonObject CoupleInviteMsgRecv(Request r) { return J.Obj(("accept", r.P.Int("accept"))); }
+
+        [Func("FuncChatReport")]
+        JsonObject ChatReport(Request r) { return new JsonObject(); }
+
+        #endregion
+
+        #region Rooms
+
+        [Func("FuncRoomServerChk")]
+        JsonObject RoomServerChk(Request r) { return Catalog.Instance.Get("room_design").AsObject(); }
+
+        // The room server is this stand-in's TCP port; no game is left running (tcp_type 0).
+        JsonObject RoomServer()
+        {
+            return J.Obj(("tcp_type", 0), ("server_domain", m_settings.host), ("server_ip", m_settings.host), ("server_port", m_settings.tcpPort),
+                ("server_name", m_settings.tcpServerName));
+        }
+
+        [Func("FuncRoomServerInfoS2")]
+        JsonObject RoomServerInfoS2(Request r) { return RoomServer(); }
+
+        [Func("FuncRoomServerInfo")]
+        JsonObject RoomServerInfo(Request r) { return RoomServer(); }
+
+        #endregion
+    }
+}

@@ -1,0 +1,472 @@
+// Rooms and games of the room server. A rank request waits settings.matchWaitSeconds for other
+// players asking for the same room size, then fills the room with AI players; a friendly room is
+// its owner and one AI player. A room starts with the board size echo (BLOCK_NUMBER) and
+// COMM_ROOM_GAMESTART, and the game goes on from what the clients send.
+//
+// No game rules beyond moving round the board are applied: the dice are random numbers, a
+// player's choice is sent back to every client as done, and the turn passes on. In-game actions
+// go in room echo packets (COMM_ROOM_DATA_ECHO) as MBActionList data; byte 0 of each action is the
+// chess man order (seat). The ones the stand-in writes:
+//   BLOCK_NUMBER        [0, board size 9]
+//   LOAD_FINISHED       [seat]                      for each AI seat, once the players have loaded
+//   SELECT_ORDER        [seat, card]                for each AI seat, once a player has picked
+//   LAND_DATA           [land data index per land]  answer to GAME_ALL_LANDINFO (32 lands, index = land id)
+//   LAND_OPEN_FINISHED  [seat]                      for each player seat, with COMM_ROOM_INGAME_START
+//   TURN_START          [seat]
+//   DICE_ROLL           [seat, die 1, die 2, land id reached, 1 if it passed the start]
+//   LAND_ARRIVAL        [seat, land id, MB_LAND_TYPE of the land]
+//   TURN_FINISHED       [seat, turns played by the seat]
+//   GAME_RESULT         [seat count, then per seat: seat, rank (1 first), lands moved (int32)]
+// Actions from the clients (LOAD_FINISHED, SELECT_ORDER, ORDER_SHUFFLE_FINISHED, the choices) are
+// sent back to every client of the room.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace GameServer
+{
+    public class Seat
+    {
+        public Session S;          // null: an AI player
+        public string Uid, Nick; public int ServerId, CharId, DiceId, DiceLevel = 1, Nation;
+        public double Money;
+        public bool Ready, Loaded, Picked, Shuffled, StartReady, Auto;
+        public int Pos, Turns, Moved;
+        public bool AI { get { return S == null; } }
+    }
+
+    public class Rooms
+    {
+        readonly Settings m_settings;
+        readonly List<Room> m_rooms = new List<Room>();
+        int m_nextRoom = 1;
+
+        public Rooms(Settings settings) { m_settings = settings; }
+
+        // A rank room of that size: joins a room still matching, or opens one.
+        public void Rank(Session s, int size, List<int> channels, int mode, bool competition)
+        {
+            Leave(s, true);
+            int channel = channels.Count > 0 ? channels[0] : 1;
+            s.Send(Msg.COMM_MATCHING_ROOM, new Body().U8(0).U8(size).U8(1).U8(channels.Count).Bytes(channels.Select(c => (byte)c).ToArray())
+                .U8(1).U8(mode).I32(m_settings.matchWaitSeconds).ToArray());
+            lock (m_rooms)
+            {
+                Room r = m_rooms.FirstOrDefault(x => x.Kind == RoomKind.Rank && x.Matching && x.Size == size && x.Competition == competition && x.Humans < size);
+                if (r == null)
+                {
+                    r = new Room(this, m_settings, m_nextRoom++, RoomKind.Rank, size, channel, mode) { Competition = competition };
+                    m_rooms.Add(r);
+                    r.Join(s);
+                    r.After(m_settings.matchWaitSeconds, r.MatchFound);
+                }
+                else r.Join(s);
+                if (r.Humans == size) r.After(0, r.MatchFound);
+            }
+        }
+
+        // A friendly room: the owner and one AI player, started when the owner is ready.
+        public void Friendly(Session s, int size, int channel, int mode)
+        {
+            Leave(s, true);
+            s.Send(Msg.COMM_FRIENDLY_ROOM, new byte[] { 0 });
+            Room r;
+            lock (m_rooms)
+            {
+                r = new Room(this, m_settings, m_nextRoom++, RoomKind.Friendly, 2, channel, mode);
+                m_rooms.Add(r);
+            }
+            r.Join(s);
+            r.FillWithAI();
+            r.SendRoomInfo();
+        }
+
+        public void Leave(Session s, bool keepConnection)
+        {
+            Room r = s.Room;
+            if (r == null) return;
+            r.Leave(s);
+            if (r.Humans == 0) lock (m_rooms) m_rooms.Remove(r);
+        }
+    }
+
+    public enum RoomKind { Rank, Friendly }
+
+    public class Room
+    {
+        const int BOARD_SIZE = 9, LANDS = 32;
+        static readonly string[] AI_NAMES = { "Bot Ari", "Bot Bomi", "Bot Chan" };
+
+        readonly Rooms m_rooms;
+        readonly Settings m_settings;
+        readonly List<Seat> m_seats = new List<Seat>();
+        readonly Random m_rand = new Random();
+        public readonly int Id, Size, Channel, Mode;
+        public readonly RoomKind Kind;
+        public bool Competition;
+        public bool Matching = true;
+        bool m_started, m_playing, m_ended, m_ingameStart;
+        int m_turnSeat = -1, m_step;
+        string m_phase = "";
+
+        public Room(Rooms rooms, Settings settings, int id, RoomKind kind, int size, int channel, int mode)
+        {
+            m_rooms = rooms; m_settings = settings; Id = id; Kind = kind; Size = Math.Clamp(size, 2, 4); Channel = channel; Mode = mode;
+        }
+
+        public int Humans { get { lock (this) return m_seats.Count(x => !x.AI); } }
+
+        // Runs a step later, unless the room has gone on to another step meanwhile.
+        public void After(double seconds, Action step)
+        {
+            int token;
+            lock (this) token = m_step;
+            Task.Delay(TimeSpan.FromSeconds(Math.Max(0, seconds))).ContinueWith(_ =>
+            {
+                lock (this)
+                {
+                    if (token != m_step || m_ended) return;
+                    try { step(); } catch (Exception e) { Console.WriteLine("room {0}: {1}", Id, e); }
+                }
+            });
+        }
+
+        void Next() { m_step++; }
+
+        public void Join(Session s)
+        {
+            lock (this)
+            {
+                Player p = s.Player;
+                Character c = p?.UsingCharacter;
+                Dice d = p?.UsingDice;
+                m_seats.Add(new Seat { S = s, Uid = s.Uid, Nick = p?.Nickname ?? s.Nick, ServerId = s.ServerId, CharId = c?.Id ?? 0,
+                    DiceId = d?.Id ?? 0, DiceLevel = d?.Level ?? 1, Nation = c?.Nation ?? 0, Money = p?.GameMoney ?? 1000000 });
+                s.Room = this;
+            }
+        }
+
+        public void FillWithAI()
+        {
+            lock (this)
+            {
+                int n = 0;
+                while (m_seats.Count < Size)
+                {
+                    CatalogCharacter c = Catalog.Instance.Characters[m_rand.Next(Catalog.Instance.Characters.Count)];
+                    m_seats.Add(new Seat { Uid = "AI", Nick = AI_NAMES[n++ % AI_NAMES.Length], ServerId = 1000000 + Id * 10 + m_seats.Count,
+                        CharId = c.Id, Nation = c.Nation, DiceId = Catalog.Instance.DiceIds[0], Money = 1000000, Ready = true });
+                }
+            }
+        }
+
+        public void MatchFound()
+        {
+            if (!Matching) return;
+            Matching = false;
+            Next();
+            FillWithAI();
+            SendRoomInfo();
+            foreach (Seat s in m_seats) s.Ready = true;
+            After(1, BeginStart);
+        }
+
+        public void Leave(Session s)
+        {
+            lock (this)
+            {
+                int i = m_seats.FindIndex(x => x.S == s);
+                s.Room = null;
+                if (i < 0) return;
+                Seat seat = m_seats[i];
+                if (!m_started) { m_seats.RemoveAt(i); if (!Matching) SendRoomInfo(); return; }
+                // In a game the seat goes on as an AI player.
+                seat.S = null;
+                seat.Auto = true;
+                Broadcast(Msg.COMM_ROOM_EXIT_OTHER, new Body().Text(seat.Nick, Wire.NAME).ToArray());
+                if (m_playing && m_turnSeat == i) { Next(); After(m_settings.aiStepSeconds, () => Roll(i)); }
+                if (m_seats.All(x => x.AI)) { m_ended = true; Next(); }
+            }
+        }
+
+        void Broadcast(Msg type, byte[] body)
+        {
+            foreach (Seat s in m_seats) if (s.S != null) s.S.Send(type, body);
+        }
+
+        void Echo(params (byte, byte[])[] actions) { Broadcast(Msg.COMM_ROOM_DATA_ECHO, Wire.Actions(actions)); }
+
+        int SeatOf(Session s) { return m_seats.FindIndex(x => x.S == s); }
+
+        #region Wait room
+
+        // COMM_ROOM_INFOV2 to each player of the room.
+        public void SendRoomInfo()
+        {
+            foreach (Seat to in m_seats.Where(x => x.S != null)) to.S.Send(Msg.COMM_ROOM_INFOV2, RoomInfo(to));
+        }
+
+        byte[] RoomInfo(Seat to)
+        {
+            Body b = new Body().I32(Id).U8(1).U8(Size).U8(Channel).U8(Mode == 2 ? 1 : 0).U8(m_seats.Count);
+            for (int i = 0; i < m_seats.Count; i++)
+            {
+                Seat s = m_seats[i];
+                b.U8(i).I32(s.ServerId).U8(i == OwnerSeat ? 1 : 2).Text(s.Uid, Wire.UID).Text("", Wire.PICURL).Text(s.Nick, Wire.NAME)
+                    .U8(i).U8(4).I32(s.CharId).I32(s.DiceId).U8(i).U8(s.AI ? 1 : 0)
+                    .U8(0).U8(Catalog.Instance.Character(s.CharId)?.Grade ?? 1).U8(10).U8(s.Nation).U8(0)
+                    .I64((long)s.Money).I32(1000);
+            }
+            b.U8(0);                                   // invited players
+            b.U8(to == m_seats[OwnerSeat] ? 1 : 0);    // is owner
+            b.U8(Kind == RoomKind.Rank ? 1 : 0);       // rank match
+            b.U8(Competition ? 1 : 0);
+            b.U8(m_seats.Count);
+            foreach (Seat s in m_seats) b.I32(0).I32(10).I32(5);
+            b.I32(0);                                  // competition card buff
+            b.U8(Kind == RoomKind.Friendly ? 1 : 0);   // private room
+            b.U8(1).U8(0).U8(0).U8(0);                 // AI level, unlimited friends, co-op, continue
+            return b.ToArray();
+        }
+
+        int OwnerSeat { get { int i = m_seats.FindIndex(x => !x.AI); return i < 0 ? 0 : i; } }
+
+        public void Handle(Session s, Msg type, byte[] b)
+        {
+            lock (this)
+            {
+                int seat = SeatOf(s);
+                if (seat < 0) return;
+                switch (type)
+                {
+                    case Msg.READY:
+                    case Msg.ROOM_WAITING_RES:
+                        m_seats[seat].Ready = !m_seats[seat].Ready || Kind == RoomKind.Rank;
+                        if (!m_started && m_seats.All(x => x.Ready)) BeginStart();
+                        break;
+                    case Msg.MEMBER_RULE_CHANGE:
+                        break;
+                    case Msg.ROOM_START:
+                        if (!m_playing && m_started) StartGame();
+                        break;
+                    case Msg.CMD_USER_INFO_IN_ROOM:
+                        if (b.Length > 0 && b[0] < m_seats.Count) s.Send(Msg.COMM_WAITROOM_USER_INFO_V2, UserInfo(b[0], true));
+                        break;
+                    case Msg.CMD_USER_INFO:
+                        if (b.Length > 0 && b[0] < m_seats.Count) s.Send(Msg.COMM_GAME_USER_INFO_V2, UserInfo(b[0], false));
+                        break;
+                    case Msg.GAME_AUTOPLAY:
+                        if (b.Length > 1 && b[0] < m_seats.Count)
+                        {
+                            m_seats[b[0]].Auto = b[1] == 1;
+                            Broadcast(Msg.COMM_GAME_AUTOPLAY_CHANGE, new byte[] { b[0], b[1] });
+                        }
+                        break;
+                    case Msg.GAME_ALL_LANDINFO:
+                    case Msg.GAME_RE_ALL_LANDINFO:
+                        s.Send(Msg.COMM_ROOM_DATA_ECHO, Wire.Actions((Act.LAND_DATA, Enumerable.Range(0, LANDS).Select(i => (byte)i).ToArray())));
+                        break;
+                    case Msg.GAME_START_READY:
+                        m_seats[seat].StartReady = true;
+                        if (m_playing && m_turnSeat < 0 && m_seats.All(x => x.AI || x.StartReady)) { Next(); After(1, () => Turn(0)); }
+                        break;
+                    case Msg.GAME_DICE:
+                        if (m_playing && seat == m_turnSeat && m_phase == "dice") { Next(); Roll(seat); }
+                        break;
+                    case Msg.COMM_ROOM_DATA_ECHO:
+                    case Msg.MSG_CLIENT_ECHO:
+                        foreach ((byte act, byte[] data) in Wire.ReadActions(b)) Action(seat, act, data);
+                        break;
+                }
+            }
+        }
+
+        // COMM_WAITROOM_USER_INFO_V2 / COMM_GAME_USER_INFO_V2 of a seat: character, dice, record,
+        // deck (the card deck by nation) and uid; 20 character stats (the client reads that many).
+        byte[] UserInfo(int i, bool waitRoom)
+        {
+            Seat s = m_seats[i];
+            Player p = s.AI ? null : Game.Instance.FindPlayer(s.Uid);
+            Body b = new Body().U8(i).I32(s.CharId).U8(1).U8(0).U8(20);
+            for (int k = 0; k < 20; k++) b.I32(0);
+            b.I32(s.DiceId).U8(s.DiceLevel).U8(3).I32(0).I32(0).I32(0);
+            b.Text("", Wire.PICURL).U8(waitRoom ? Catalog.Instance.Character(s.CharId)?.Grade ?? 1 : p?.Level ?? 1);
+            b.I64(0).I64(0).I32(p?.Wins ?? 0).I32(p?.Defeats ?? 0);
+            List<Card> deck = p?.Cards.Where(c => c.Deck == 1).ToList() ?? new List<Card>();
+            b.U8(deck.Count == 0 ? 0 : (int)deck.Average(c => c.Grade)).I32(p?.Cards.Count ?? 0).I32(deck.Count);
+            List<IGrouping<int, Card>> nations = deck.GroupBy(c => Catalog.Instance.Card(c.Id)?.Nation ?? 0).ToList();
+            b.U8(nations.Count);
+            foreach (IGrouping<int, Card> g in nations)
+            {
+                b.U8(g.Key).U8(g.Count());
+                foreach (Card c in g) b.I32(c.Id).U8(c.Grade).U8(c.Level).I64((long)c.Price);
+            }
+            b.I64((long)deck.Sum(c => c.Price)).Text(s.AI ? "AI" : s.Uid, Wire.UID);
+            b.I32(p?.Wins ?? 0).I32(p?.Defeats ?? 0).I32(0).I32(0).I32(p?.WinStreak ?? 0);
+            b.U8(s.Nation).U8(0);
+            return b.ToArray();
+        }
+
+        // The owner's client answers the board size with ROOM_START; the game starts then, or
+        // after settings.startTimeoutSeconds.
+        void BeginStart()
+        {
+            if (m_started) return;
+            m_started = true;
+            Matching = false;
+            Next();
+            Echo((Act.BLOCK_NUMBER, new byte[] { 0, BOARD_SIZE }));
+            After(m_settings.startTimeoutSeconds, StartGame);
+        }
+
+        #endregion
+
+        #region Game
+
+        // COMM_ROOM_GAMESTART: the first turn, then per seat its server id, order, start dice, AI
+        // flag, card count, cash and total money, character, dice, team, name, picture, first-play
+        // flag; then the start money.
+        void StartGame()
+        {
+            if (m_playing) return;
+            m_playing = true;
+            Next();
+            foreach (Seat s in m_seats.Where(x => x.AI)) { s.Loaded = s.Picked = s.Shuffled = s.StartReady = true; }
+            Body b = new Body().U8(0);
+            for (int i = 0; i < m_seats.Count; i++)
+            {
+                Seat s = m_seats[i];
+                int cards = s.AI ? 0 : Game.Instance.FindPlayer(s.Uid)?.Cards.Count(c => c.Deck == 1) ?? 0;
+                b.I32(s.ServerId).U8(i).U8(1 + m_rand.Next(6)).U8(s.AI ? 1 : 0).U8(cards).I64((long)s.Money).I64((long)s.Money)
+                    .I32(s.CharId).I32(s.DiceId).U8(s.DiceLevel).U8(i).Text(s.Nick, Wire.NAME).Text("", Wire.PICURL).U8(0).Text("", Wire.PICURL);
+            }
+            b.I64((long)m_seats[0].Money);
+            Broadcast(Msg.COMM_ROOM_GAMESTART, b.ToArray());
+            Broadcast(Msg.COMM_USER_CARD_DECK, new byte[0]);
+            // A client that sends nothing more is played for.
+            After(m_settings.turnTimeoutSeconds, () => Turn(0));
+        }
+
+        void Action(int seat, byte act, byte[] data)
+        {
+            Seat s = m_seats[seat];
+            switch (act)
+            {
+                case Act.BLOCK_NUMBER:
+                    if (!m_started) BeginStart();
+                    return;
+                case Act.TURN_PING:
+                    return;
+                case Act.TURN_START:
+                    return;   // turns are given by the server
+                case Act.LOAD_FINISHED:
+                    s.Loaded = true;
+                    Echo((act, data));
+                    if (m_seats.All(x => x.Loaded))
+                        foreach (int i in AiSeats()) Echo((Act.LOAD_FINISHED, new[] { (byte)i }));
+                    return;
+                case Act.SELECT_ORDER:
+                    bool first = m_seats.All(x => x.AI || !x.Picked);
+                    s.Picked = true;
+                    Echo((act, data));
+                    if (first) foreach (int i in AiSeats()) Echo((Act.SELECT_ORDER, new[] { (byte)i, (byte)(i + 1) }));
+                    return;
+                case Act.ORDER_SHUFFLE_FINISHED:
+                    s.Shuffled = true;
+                    Echo((act, data));
+                    if (!m_ingameStart && m_seats.All(x => x.Shuffled))
+                    {
+                        m_ingameStart = true;
+                        Broadcast(Msg.COMM_ROOM_INGAME_START, new byte[0]);
+                        foreach (int i in Enumerable.Range(0, m_seats.Count).Where(i => !m_seats[i].AI)) Echo((Act.LAND_OPEN_FINISHED, new[] { (byte)i }));
+                        Next();
+                        After(m_settings.turnTimeoutSeconds, () => Turn(0));
+                    }
+                    return;
+                case Act.TURN_FINISHED:
+                case Act.TURN_FINISHED_AND_NEXTPLAY:
+                    if (seat == m_turnSeat && m_phase == "arrived") { Next(); EndTurn(seat); }
+                    return;
+                default:
+                    // A choice: sent back to everyone as done; the choice of the player whose
+                    // turn it is ends the turn.
+                    Echo((act, data));
+                    if (m_playing && seat == m_turnSeat && m_phase == "arrived") { Next(); After(m_settings.aiStepSeconds, () => EndTurn(seat)); }
+                    return;
+            }
+        }
+
+        IEnumerable<int> AiSeats() { return Enumerable.Range(0, m_seats.Count).Where(i => m_seats[i].AI); }
+
+        void Turn(int seat)
+        {
+            if (!m_playing || m_ended) return;
+            Next();
+            m_turnSeat = seat;
+            m_phase = "dice";
+            Echo((Act.TURN_START, new[] { (byte)seat }));
+            Seat s = m_seats[seat];
+            After(s.AI || s.Auto ? m_settings.aiStepSeconds : m_settings.turnTimeoutSeconds, () => Roll(seat));
+        }
+
+        // Two random dice; the seat moves that far round the board.
+        void Roll(int seat)
+        {
+            Next();
+            Seat s = m_seats[seat];
+            int d1 = 1 + m_rand.Next(6), d2 = 1 + m_rand.Next(6);
+            int to = (s.Pos + d1 + d2) % LANDS;
+            bool passedStart = s.Pos + d1 + d2 >= LANDS;
+            s.Pos = to; s.Moved += d1 + d2;
+            m_phase = "rolled";
+            Echo((Act.DICE_ROLL, new[] { (byte)seat, (byte)d1, (byte)d2, (byte)to, (byte)(passedStart ? 1 : 0) }));
+            After(1, () =>
+            {
+                m_phase = "arrived";
+                Echo((Act.LAND_ARRIVAL, new[] { (byte)seat, (byte)to, LandType(to) }));
+                After(s.AI || s.Auto ? m_settings.aiStepSeconds : m_settings.turnTimeoutSeconds, () => EndTurn(seat));
+            });
+        }
+
+        static byte LandType(int land)
+        {
+            CatalogLand l = Catalog.Instance.Lands.FirstOrDefault(x => x.Id == land);
+            switch (l?.Type)
+            {
+                case "START": return 0;
+                case "PRISON": return 3;
+                case "OLYMPIC": return 4;
+                case "TRAVEL": return 5;
+                default: return 1;
+            }
+        }
+
+        void EndTurn(int seat)
+        {
+            Next();
+            Seat s = m_seats[seat];
+            s.Turns++;
+            m_phase = "";
+            Echo((Act.TURN_FINISHED, new[] { (byte)seat, (byte)s.Turns }));
+            if (m_seats.All(x => x.Turns >= m_settings.gameTurns)) { EndGame(); return; }
+            After(0.5, () => Turn((seat + 1) % m_seats.Count));
+        }
+
+        // The ranks go by the lands moved; the players' missions and records are updated.
+        void EndGame()
+        {
+            List<int> order = Enumerable.Range(0, m_seats.Count).OrderByDescending(i => m_seats[i].Moved).ThenBy(i => i).ToList();
+            Body b = new Body().U8(m_seats.Count);
+            for (int i = 0; i < m_seats.Count; i++) b.U8(i).U8(order.IndexOf(i) + 1).I32(m_seats[i].Moved);
+            Echo((Act.GAME_RESULT, b.ToArray()));
+            foreach (Seat s in m_seats.Where(x => !x.AI))
+                Game.Instance.GameEnded(s.Uid, order[0] == m_seats.IndexOf(s), s.Turns, 0);
+            m_playing = false;
+            Next();
+            After(1, () => { Broadcast(Msg.COMM_ROOM_GAME_END, new byte[0]); m_ended = true; });
+        }
+
+        #endregion
+    }
+}
