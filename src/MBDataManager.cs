@@ -13,7 +13,7 @@ public class MBFtpMananger
 
 
     private Stream ftpStream;
-    public string FTPHost = @"ftp://203.0.113.10/";
+    public string FTPHost = @"ftp://127.0.0.1/";
     public string FTPUserName = "YOUR_FTP_USER";
     public string FTPPassword = "YOUR_FTP_PASSWORD";
     private FtpWebRequest ftpRequest;
