@@ -1,5 +1,5 @@
-// Stands in for UnityEngine.Transform: the hierarchy (parent, children, Find, GetChild, SetParent,
-// sibling order) and local/world position, rotation and scale.
+// Stands in for UnityEngine.Transform: the hierarchy (parent, children, Find, GetChild, SetParent)
+// and local/world position, rotation and scale.
 using System;
 using System.Collections;
 using System.Collections.Generic;
