@@ -88,7 +88,8 @@ namespace Kakaogame.SDK
 
         private static string MachineId()
         {
-            byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName));
+            // One player a device: the machine, the user and the game's data folder (an install).
+            byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName + "/" + UnityEngine.Application.persistentDataPath));
             return Convert.ToHexString(hash, 0, 8).ToLowerInvariant();
         }
     }
