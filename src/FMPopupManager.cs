@@ -1217,6 +1217,12 @@ public class MBPopupManager
 
         if (MBGamePlayManager.Instance().m_CurAction != null)
             MBGamePlayManager.Instance().m_CurAction.ActionFinished(MB_GAME_ACTION.GAME_RESULT);
+        else if (MBTutorialManager.Instance().IsIngameTutorial && MBGamePlayManager.Instance().m_objTutorialManager != null)
+        {
+            // The tutorial game has no server result: its reward, then on to the menu tutorial.
+            MBGamePlayManager.Instance().m_objTutorialManager.GetTutorialRewardCard();
+            MBGamePlayManager.Instance().m_objTutorialManager.Skipbtn();
+        }
     }
 
     public MBInGamePopupUi AddPopup_LastPang()

@@ -49,6 +49,19 @@ public class LeftMenu : MonoBehaviour
 		StartCoroutine(MBUIStateManager.Instance.PushPopupInviteFriends(parent, callback, page, bDeepLink));
 	}
 
+	/// <summary>
+	/// The mail and mission buttons open their popup scenes over the main menu.
+	/// </summary>
+	public void OnClickMail()
+	{
+		MBSceneManager.Instance().AddScene(MB_SCENE._500_MAILBOX);
+	}
+
+	public void OnClickMission()
+	{
+		MBSceneManager.Instance().AddScene(MB_SCENE._520_MISSION_TODAY);
+	}
+
 	void SetBadge(GameObject objBadge, UILabel labelCount, int nCount)
 	{
 		if (objBadge == null)

@@ -142,9 +142,9 @@ public class MBChessManManager {
     /// <param name="e_Order">체스맨 순서 번호</param>
     /// <returns></returns>
     public MBChessMan GetChessManByOrder(MB_CHESSMAN e_Order) {
-        // MB_CHESSMAN.NULL marks the end of the order range. It and anything outside the range
+        // MB_CHESSMAN.MAX marks the end of the order range. It and anything outside the range
         // return null without scanning.
-        if (e_Order < MB_CHESSMAN.ORDER_0 || e_Order >= MB_CHESSMAN.NULL)
+        if (e_Order < MB_CHESSMAN.ORDER_0 || e_Order >= MB_CHESSMAN.MAX)
             return null;
         for (int i = 0; i < l_ChessMan.Count; i++) {
             // The scan stops at the first null entry and returns null, so pieces stored after it
@@ -163,7 +163,7 @@ public class MBChessManManager {
     /// <param name="e_Order">MB_CHESSMAN_USERINFO</param>
     /// <returns></returns>
     public MBChessMan GetChessManByUserInfoOrder(MB_CHESSMAN_USERINFO e_Order) {
-        if (e_Order < MB_CHESSMAN_USERINFO.ORDER_0 || e_Order >= MB_CHESSMAN_USERINFO.NULL)
+        if (e_Order < MB_CHESSMAN_USERINFO.ORDER_0 || e_Order >= MB_CHESSMAN_USERINFO.MAX)
             return null;
         for (int i = 0; i < GetChessManCnt(); i++) {
             if (l_ChessMan[i].e_UserInfoOrder == e_Order)
@@ -175,7 +175,7 @@ public class MBChessManManager {
     public MBChessMan GetChessManByResultRank(MB_CHESSMAN e_Order) {
         // Result ranks use the MB_CHESSMAN range, so the same bounds check as order lookups
         // applies.
-        if (e_Order < MB_CHESSMAN.ORDER_0 || e_Order >= MB_CHESSMAN.NULL)
+        if (e_Order < MB_CHESSMAN.ORDER_0 || e_Order >= MB_CHESSMAN.MAX)
             return null;
         for (int i = 0; i < GetChessManCnt(); i++) {
             if (l_ChessMan[i].GetMyRank() == e_Order)
@@ -185,7 +185,7 @@ public class MBChessManManager {
     }
 
     public MBUserBundle GetUserBundleByUiInfoOrder(MB_CHESSMAN_USERINFO e_Order) {
-        if (e_Order < MB_CHESSMAN_USERINFO.ORDER_0 || e_Order >= MB_CHESSMAN_USERINFO.NULL)
+        if (e_Order < MB_CHESSMAN_USERINFO.ORDER_0 || e_Order >= MB_CHESSMAN_USERINFO.MAX)
             return null;
         for (int i = 0; i < GetChessManCnt(); i++) {
             if (l_ChessMan[i].e_UserInfoOrder == e_Order)
@@ -195,7 +195,7 @@ public class MBChessManManager {
     }
 
     public MBUserBundle GetUserBundleByOrder(MB_CHESSMAN e_Order) {
-        if (e_Order < MB_CHESSMAN.ORDER_0 || e_Order >= MB_CHESSMAN.NULL)
+        if (e_Order < MB_CHESSMAN.ORDER_0 || e_Order >= MB_CHESSMAN.MAX)
             return null;
         for (int i = 0; i < GetChessManCnt(); i++) {
             if (l_ChessMan[i].e_Order == e_Order)

@@ -490,6 +490,12 @@ public partial class MBGamePlayManager
                 EnableLandDest(false);
                 e_ChessManCurrent = MB_CHESSMAN.NULL;
                 bReadyOrderselect = true;
+                // The room learns that this player has loaded; the order select waits for all.
+                MBNetworkTCP.Send_RoomEcho_LoadFinished();
+                break;
+            case MB_GAME_STATE.SHOW_OPEN_LAND:
+                // The order select is over here; the lands open once every player has reported.
+                MBNetworkTCP.Send_RoomEcho_LandOpenFinished();
                 break;
             case MB_GAME_STATE.DICE:
                 StartDiceFlow();
@@ -512,6 +518,11 @@ public partial class MBGamePlayManager
                         obj_GameDiceButton.Enable(false, false);
                     }
                 }
+                break;
+            case MB_GAME_STATE.MOVE_FINISHED:
+                // The chess man has arrived: the action that moved it is over.
+                if (m_CurAction != null)
+                    m_CurAction.ActionFinished(startType);
                 break;
             case MB_GAME_STATE.RESULT:
                 Hide3DDice();
@@ -541,6 +552,71 @@ public partial class MBGamePlayManager
 
         m_CurAction = action;
         m_CurAction.InitActionFinished();
+        PlayGameAction(m_CurAction);
+    }
+
+    /// <summary>
+    /// Plays one action from the server, as AddGameTutorialAction plays the tutorial's. Byte 0 is
+    /// the order of the chess man it belongs to. TURN_START [order, prison turns left + 1 (0:
+    /// free)] starts the dice step, DICE_ROLL [order, die 1, die 2] shows the dice, LAND_ARRIVAL
+    /// [order] moves the chess man
+    /// the dice total, TURN_FINISHED [order, remaining turns] ends the turn, GAME_RESULT [count,
+    /// then order and rank (1 first) each] ends the game. The action finishes when its state does.
+    /// </summary>
+    private void PlayGameAction(MBAction action)
+    {
+        MBChessMan chessMan = action.GetCurrentChessMan();
+        switch (action.e_Type)
+        {
+            case MB_GAME_ACTION.TURN_START:
+                e_ChessManCurrent = (MB_CHESSMAN)action.byte_Data[0];
+                chessMan.SetPrisonDiceNum(action.byte_Data[1] - 1);
+                for (int i = 0; i < n_ChessManNumber; i++)
+                {
+                    MBChessMan objChessMan = MBChessManManager.Instance().GetChessManByOrder((MB_CHESSMAN)i);
+                    if (objChessMan != null)
+                        objChessMan.obj_UserInfo.SetCurrent(objChessMan.e_Order == e_ChessManCurrent);
+                }
+                ChangeGameState(MB_GAME_STATE.DICE_START, MB_GAME_ACTION.TURN_START);
+                action.ActionFinished(MB_GAME_ACTION.TURN_START);
+                break;
+            case MB_GAME_ACTION.DICE_ROLL:
+                n_Dice[0] = action.byte_Data[1];
+                n_Dice[1] = action.byte_Data[2];
+                chessMan.m_nMoveCount = n_Dice[0] + n_Dice[1];
+                chessMan.SetDiceNumber(n_Dice[0], n_Dice[1]);
+                m_CurrentDice3D = chessMan.Get3DDice();
+                if (m_CurrentDice3D != null)
+                    m_CurrentDice3D.ShowDice(GetDice(0), GetDice(1));
+                ChangeGameState(MB_GAME_STATE.DICE_ROLL, MB_GAME_ACTION.DICE_ROLL);
+                break;
+            case MB_GAME_ACTION.LAND_ARRIVAL:
+                ChangeGameState(MB_GAME_STATE.MOVING, MB_GAME_ACTION.LAND_ARRIVAL);
+                break;
+            case MB_GAME_ACTION.TURN_FINISHED:
+                m_SceneGame.SetRemainTurn(action.byte_Data[1]);
+                ChangeGameState(MB_GAME_STATE.TURN_OVER, MB_GAME_ACTION.TURN_FINISHED);
+                action.ActionFinished(MB_GAME_ACTION.TURN_FINISHED);
+                break;
+            case MB_GAME_ACTION.GAME_RESULT:
+                for (int i = 0; i < action.byte_Data[0]; i++)
+                {
+                    MBChessMan objChessMan = MBChessManManager.Instance().GetChessManByOrder((MB_CHESSMAN)action.byte_Data[1 + i * 2]);
+                    int nRank = action.byte_Data[2 + i * 2];
+                    objChessMan.SetMyRank((MB_CHESSMAN)(nRank - 1));
+                    objChessMan.SetRank(nRank);
+                    objChessMan.obj_UserInfo.SetRank(nRank);
+                }
+                m_SceneGame.SetExitBtn(false);
+                ChangeGameState(MB_GAME_STATE.RESULT, MB_GAME_ACTION.GAME_RESULT);
+                MBGlobal.Instance().DelayFunc(FMGamePlayAction.Instance().Result_Normal(eGAME_RESULT_TYPE.GAME_RESULT_TYPE_TURN_END,
+                    MBChessManManager.Instance().GetLocalUser().GetMyRank() == MB_CHESSMAN.ORDER_0));
+                break;
+            default:
+                // An action this client does not play is passed over.
+                action.ActionFinished(action.e_Type);
+                break;
+        }
     }
 
     public void Update()

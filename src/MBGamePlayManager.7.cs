@@ -138,7 +138,7 @@ public partial class MBGamePlayManager
         }
 
         // 게임 상태가 생성된 후가 아닌 경우
-        if (this.e_GameState != MB_GAME_STATE.NULL && this.e_GameState != MB_GAME_STATE.STOP)
+        if (this.e_GameState == MB_GAME_STATE.NULL || this.e_GameState == MB_GAME_STATE.STOP)
         {
             MBLogFileManager.Instance().SetAddFileList("Stop_Action", "3");
             return (false);

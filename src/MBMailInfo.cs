@@ -20,6 +20,31 @@ public class MBMailInfo
     [Key(10)]   public bool tagEventQueue = false;
     [Key(11)]   public LastGameResultInfo LastGameReault;
 
+    /// <summary>
+    /// One mail of the server's mail lists; a last game result mail carries the game in "game_result".
+    /// </summary>
+    public static MBMailInfo Create(JSONNode node)
+    {
+        MBMailInfo mail = new MBMailInfo
+        {
+            mailID = (string)node["mail_id"],
+            mail_type = (MAIL_TYPE)node["mail_type"].AsInt,
+            title = (string)node["title"],
+            message = (string)node["message"],
+            reward = MBRewardInfo.Create(node["reward"]),
+            expire_time = node["expire_time"].AsLong,
+            expire_check = node["expire_check"].AsInt,
+            remain_time = node["remain_time"].AsLong,
+            sender_profile_url = (string)node["sender_profile_url"],
+            senderUID = (string)node["sender_uid"],
+        };
+        if (mail.mail_type == MAIL_TYPE.Last_Game_Result)
+        {
+            mail.LastGameReault = LastGameResultInfo.ConvertFromJson(node["game_result"]);
+        }
+        return mail;
+    }
+
     public bool RewardResult
     {
         get { return (reward != null)?reward.rewardResult:false; }

@@ -99,7 +99,7 @@ public partial class MBNetworkHTTP : MonoBehaviour {
                     // Beads from FRIEND_BEAD_SEND rewards are also added straight to BeadCount, on
                     // top of what RewardArray applied.
                     for(int i = 0; i < itemList.Count; i++) {
-                        if(itemList[i]["type"].AsInt == (int)MB_ITEM_TYPE.FRIEND_BEAD_SEND ) {
+                        if(itemList[i]["type"].AsInt == (int)MB_SHOP_TYPE_ITEM.MAGIC_BEAD ) {
                             MBUserInfo.Instance.BeadCount += itemList[i]["cnt"].AsInt;
                         }
                     }

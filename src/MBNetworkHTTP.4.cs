@@ -203,7 +203,15 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestFuncCardConfig(NetResponse result)
     {
-        return CallFunc("FuncCardConfig", result);
+        return CallFunc("FuncCardConfig", result, null, ret =>
+        {
+            // Which building cards are open; the card table (MBCard.LoadData) reads it next.
+            MBCard.s_dicIsOpen.Clear();
+            foreach (JSONNode node in ret.retdata["card_config"].AsArray)
+            {
+                MBCard.SetCardOpen(node["id"].AsInt, node["is_open"].AsInt == 1);
+            }
+        });
     }
 
     public IEnumerator RequestFuncDayEvent(NetResponse result = null)
@@ -223,7 +231,8 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestFuncWeekTime(NetResponse result = null)
     {
-        return CallFunc("FuncWeekTime", result);
+        // The end of this ranking week: the main menu counts down to it.
+        return CallFunc("FuncWeekTime", result, null, ret => MBGlobal.Instance().rankResetTime = ret.retdata["week_end_time"].AsLong);
     }
 
     public IEnumerator RequestFuncClientOnlineCheck(int nState, NetResponse result = null)
@@ -247,7 +256,25 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestFuncCoupon(string strCouponCode, NetResponse result = null)
     {
-        return CallFunc("FuncCoupon", result, w => w.WritePair("coupon", strCouponCode));
+        return CallFunc("FuncCoupon", result, w => w.WritePair("coupon", strCouponCode), ret =>
+        {
+            // A used or unknown code answers is_reward 0; the rewards of a good one go to the mail box.
+            CouponResponse coupon = ret as CouponResponse;
+            if (coupon == null)
+            {
+                return;
+            }
+            coupon.isReward = ret.retdata["is_reward"].AsInt == 1;
+            coupon.counponCode = strCouponCode;
+            foreach (JSONNode node in ret.retdata["reward"].AsArray)
+            {
+                coupon.listRewardInfo.Add(MBRewardInfo.Create(node));
+            }
+            if (coupon.isReward)
+            {
+                MBUserInfo.Instance.consumeCouponList.Add(strCouponCode);
+            }
+        });
     }
 
     #endregion
@@ -282,32 +309,64 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestFuncDailyMissionList(bool bInit, NetResponse result = null)
     {
-        return CallFunc("FuncDailyMissionList", result, w => w.WritePair("is_init", bInit ? 1 : 0));
+        return CallFunc("FuncDailyMissionList", result, w => w.WritePair("is_init", bInit ? 1 : 0),
+            ret => LoadMissionList(ret, MBUserInfo.Instance.listDailyMission, node => new MBInfoDailyMission(node), MBUserInfo.Instance.iRewardCountDaily));
     }
 
     public IEnumerator RequestFuncWeekMissionList(bool bInit, NetResponse result = null)
     {
-        return CallFunc("FuncWeekMissionList", result, w => w.WritePair("is_init", bInit ? 1 : 0));
+        return CallFunc("FuncWeekMissionList", result, w => w.WritePair("is_init", bInit ? 1 : 0),
+            ret => LoadMissionList(ret, MBUserInfo.Instance.listWeeklyMission, node => new MBInfoWeeklyMission(node), MBUserInfo.Instance.iRewardCountWeeklyMission));
     }
 
     public IEnumerator RequestFuncAchieveList(bool bInit, NetResponse result = null)
     {
-        return CallFunc("FuncAchieveList", result, w => w.WritePair("is_init", bInit ? 1 : 0));
+        return CallFunc("FuncAchieveList", result, w => w.WritePair("is_init", bInit ? 1 : 0),
+            ret => LoadMissionList(ret, MBUserInfo.Instance.listAchievement, node => new MBInfoAchievement(node), MBUserInfo.Instance.iRewardCountAchievement));
+    }
+
+    /// <summary>
+    /// The answer's "mission_list" replaces list; count gets the number of missions done and not
+    /// yet rewarded (the mission badges).
+    /// </summary>
+    static void LoadMissionList<T>(NetResponse ret, List<T> list, Func<JSONNode, T> create, MBInt count) where T : MBInfoMission
+    {
+        list.Clear();
+        foreach (JSONNode node in ret.retdata["mission_list"].AsArray)
+        {
+            list.Add(create(node));
+        }
+        count.Val = list.FindAll(mission => mission.IsComplete && !mission.m_isRewarded).Count;
+    }
+
+    /// <summary>
+    /// A reward the answer grants ("result.success" 1) marks the mission rewarded and is added to
+    /// the player's goods.
+    /// </summary>
+    static void ApplyMissionReward(MBInfoMission mission, NetResponse ret, MBInt count)
+    {
+        if (ret.retdata["result"]["success"].AsInt != 1)
+        {
+            return;
+        }
+        mission.m_isRewarded = true;
+        count.Val = Math.Max(0, count.Val - 1);
+        MBRewardInfo.RewardArray(ret.retdata["reward"].AsArray);
     }
 
     public IEnumerator RequestFuncDailyMissionReward(MBInfoMission mission, NetResponse result)
     {
-        return CallFunc("FuncDailyMissionReward", result, w => w.WritePair("mission_id", mission.m_dataId));
+        return CallFunc("FuncDailyMissionReward", result, w => w.WritePair("mission_id", mission.m_dataId), ret => ApplyMissionReward(mission, ret, MBUserInfo.Instance.iRewardCountDaily));
     }
 
     public IEnumerator RequestFuncWeekMissionReward(MBInfoMission mission, NetResponse result)
     {
-        return CallFunc("FuncWeekMissionReward", result, w => w.WritePair("mission_id", mission.m_dataId));
+        return CallFunc("FuncWeekMissionReward", result, w => w.WritePair("mission_id", mission.m_dataId), ret => ApplyMissionReward(mission, ret, MBUserInfo.Instance.iRewardCountWeeklyMission));
     }
 
     public IEnumerator RequestFuncAchieveReward(MBInfoMission mission, NetResponse result)
     {
-        return CallFunc("FuncAchieveReward", result, w => w.WritePair("mission_id", mission.m_dataId));
+        return CallFunc("FuncAchieveReward", result, w => w.WritePair("mission_id", mission.m_dataId), ret => ApplyMissionReward(mission, ret, MBUserInfo.Instance.iRewardCountAchievement));
     }
 
     /// <summary>
@@ -333,7 +392,12 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestDiceMission(NetResponse result = null)
     {
-        return CallFunc("FuncDiceMission", result);
+        return CallFunc("FuncDiceMission", result, null, ret =>
+        {
+            // The first answer only records the missions; later ones announce the newly done.
+            MBGlobal.Instance().CompareDiceMissionList(ret.retdata["mission_list"].AsArray, null);
+            MBUserInfo.Instance.alreadyMissionCheck = true;
+        });
     }
 
     /// <summary>
@@ -346,7 +410,20 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestFuncFriendMission(NetResponse result)
     {
-        return CallFunc("FuncFriendMission", result);
+        return CallFunc("FuncFriendMission", result, null, ret =>
+        {
+            // The missions run with one friend ("friend"); without one there is no mission friend.
+            MBUserInfo user = MBUserInfo.Instance;
+            user.listFriendMission.Clear();
+            foreach (JSONNode node in ret.retdata["mission_list"].AsArray)
+            {
+                MBInfoFriendMission mission = new MBInfoFriendMission(node["id"].AsInt, node["step"].AsInt, node["count"].AsInt);
+                mission.endtime = node["end_time"].AsLong;
+                user.listFriendMission.Add(mission);
+            }
+            JSONNode friend = ret.retdata["friend"];
+            user.missionFriend = friend == null ? null : new MBFriendInfo { strUID = friend["uid"], strNickname = friend["nickname"], strProfileUrl = friend["profile_url"] };
+        });
     }
 
     public IEnumerator RequestFuncFriendMissionReset(NetResponse result)
@@ -385,9 +462,58 @@ public partial class MBNetworkHTTP : MonoBehaviour
         return CallFunc("FuncComebackEvent", result, w => w.WritePair("is_popup", bShowPopup ? 1 : 0));
     }
 
+    /// <summary>
+    /// The dormant friends' wake-up of the lucky box event. Without uids it asks for the event (the
+    /// lobby's lucky box icon): its dates, counts and dormant friends (uid_list) fill SocialExtension
+    /// and the lucky box popup opens. With uids it wakes those friends: the uids the server took
+    /// (uid_list) go to ComebackFriendKs_succeeded_uid and to the open lucky box popup's friend list.
+    /// </summary>
     public IEnumerator RequestFuncComebackMsg(List<string> listUid, NetResponse result = null)
     {
-        return CallFunc("FuncComebackMsg", result, w => WriteArray(w, "uid_list", listUid, uid => w.Write(uid)));
+        return CallFunc("FuncComebackMsg", result, w => WriteArray(w, "uid_list", listUid, uid => w.Write(uid)), ret => ApplyComebackMsg(listUid == null, ret.retdata));
+    }
+
+    static void ApplyComebackMsg(bool bEventInfo, JSONNode data)
+    {
+        SocialExtension social = SocialExtension.Instance;
+        List<string> listUid = new List<string>();
+        for (int i = 0; i < data["uid_list"].Count; i++)
+        {
+            listUid.Add(data["uid_list"][i]);
+        }
+
+        string path = string.Format("{0}Popup_Event_07", MBResConst.UI_POPUP_PATH);
+        FMLuckyBoxEventPopup popup = MBUIStateManager.Instance.GetLoadedPopup(path) as FMLuckyBoxEventPopup;
+        if (!bEventInfo)
+        {
+            SocialExtension.ComebackFriendKs_succeeded_uid.Clear();
+            SocialExtension.ComebackFriendKs_succeeded_uid.AddRange(listUid);
+            if (popup != null)
+            {
+                popup.FriendList.SendKakaoMessage(listUid, data["box_cnt"].AsInt);
+            }
+            return;
+        }
+
+        social.LuckyBoxStartDate = MBUtil.ToDateTimeFromEpoch(data["start_time"].AsLong).ToLocalTime();
+        social.LuckyBoxEndDate = MBUtil.ToDateTimeFromEpoch(data["end_time"].AsLong).ToLocalTime();
+        social.LuckyBoxKeyCount = data["key_cnt"].AsInt;
+        social.LuckyBoxCount = data["box_cnt"].AsInt;
+        social.RewardKeyPerFriend = data["reward_key_per_friend"].AsInt;
+        social.RewardBoxBaseCount = data["reward_box_base_cnt"].AsInt;
+        social.RewardBoxProvideCount = data["reward_box_provide_cnt"].AsInt;
+        social.ComebackMsgTodaySendCount_Cur = data["today_send_cnt"].AsInt;
+        social.ComebackMsgTodaySendCount_Max = data["today_send_max"].AsInt;
+        social.ComebackMsgTotalSendCount_Cur = data["total_send_cnt"].AsInt;
+        social.ComebackMsgTotalSendCount_Max = data["total_send_max"].AsInt;
+        // The dormant friends are the game friends whose uid the server lists (uid_list).
+        social.ComebackFriendList = social.IngameSocialFriends.FindAll(friend => listUid.Contains(friend.UID));
+
+        Scene010MainMenu scene = MBUtil.GetScene010MainMenu();
+        if (popup == null && scene != null)
+        {
+            MBUIStateManager.Instance.PushLuckyBoxPopup(scene.m_objRoot.transform);
+        }
     }
 
     public IEnumerator RequestFuncComebackReward(int nEventIdx, int nDay, NetResponse result)
@@ -414,9 +540,27 @@ public partial class MBNetworkHTTP : MonoBehaviour
         return CallFunc("FuncKaKaoEmotion_V3", result, w => w.WritePair("kakao_playerid", strKakaoPlayerId));
     }
 
+    /// <summary>
+    /// Opens a lucky box with a key; the open lucky box popup shows the reward (its confirm adds it).
+    /// </summary>
     public IEnumerator RequestFuncOpenLuckyBox(NetResponse result = null)
     {
-        return CallFunc("FuncOpenLuckyBox", result);
+        return CallFunc("FuncOpenLuckyBox", result, null, ret =>
+        {
+            SocialExtension.Instance.LuckyBoxKeyCount = ret.retdata["key_cnt"].AsInt;
+            SocialExtension.Instance.LuckyBoxCount = ret.retdata["box_cnt"].AsInt;
+            Dictionary<MB_SHOP_TYPE_ITEM, int> rewards = new Dictionary<MB_SHOP_TYPE_ITEM, int>();
+            for (int i = 0; i < ret.retdata["reward"].Count; i++)
+            {
+                MB_SHOP_TYPE_ITEM type = (MB_SHOP_TYPE_ITEM)ret.retdata["reward"][i]["type"].AsInt;
+                rewards[type] = (rewards.ContainsKey(type) ? rewards[type] : 0) + ret.retdata["reward"][i]["count"].AsInt;
+            }
+            FMLuckyBoxEventPopup popup = MBUIStateManager.Instance.GetLoadedPopup(string.Format("{0}Popup_Event_07", MBResConst.UI_POPUP_PATH)) as FMLuckyBoxEventPopup;
+            if (popup != null)
+            {
+                popup.EventInfo.SetReward(rewards, ret.retdata);
+            }
+        });
     }
 
     /// <summary>
@@ -440,12 +584,30 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestFuncTotalMailCount(NetResponse result = null)
     {
-        return CallFunc("FuncTotalMailCount", result);
+        return CallFunc("FuncTotalMailCount", result, null, ret =>
+        {
+            // The total counts the mails and the unread messages (the main menu's mail badge).
+            MBUserInfo.Instance.iMailCount.Val = ret.retdata["total_count"].AsInt;
+            MBUserInfo.Instance.iMessageCnt = ret.retdata["message_count"].AsInt;
+        });
     }
 
     public IEnumerator RequestFuncMail(MB_LANGUAGE eLanguage, NetResponse result)
     {
-        return CallFunc("FuncMail", result, w => w.WritePair("language", (int)eLanguage));
+        return CallFunc("FuncMail", result, w => w.WritePair("language", (int)eLanguage), ret =>
+        {
+            // Mails from other players go to the social tab, the rest to the normal tab.
+            MBUserInfo user = MBUserInfo.Instance;
+            user.nowMailList.Clear();
+            user.socialList.Clear();
+            foreach (JSONNode node in ret.retdata["mail_list"].AsArray)
+            {
+                MBMailInfo mail = MBMailInfo.Create(node);
+                (mail.mail_type == MAIL_TYPE.USER || mail.mail_type == MAIL_TYPE.KAKAO_MAIL ? user.socialList : user.nowMailList).Add(mail);
+            }
+            user.iNorMailCnt = user.nowMailList.Count;
+            user.iSocialCnt = user.socialList.Count;
+        });
     }
 
     public IEnumerator RequestFuncMailForEventQueue(MB_LANGUAGE eLanguage, List<MB_SHOP_TYPE_ITEM> listShopType, NetResponse result, bool bEventQueue)
@@ -455,6 +617,16 @@ public partial class MBNetworkHTTP : MonoBehaviour
             w.WritePair("language", (int)eLanguage);
             WriteArray(w, "shop_type_list", listShopType, type => w.Write((int)type));
             w.WritePair("is_event_queue", bEventQueue ? 1 : 0);
+        }, ret =>
+        {
+            List<MBMailInfo> list = MBUserInfo.Instance.listMailForEventQueue;
+            list.Clear();
+            foreach (JSONNode node in ret.retdata["mail_list"].AsArray)
+            {
+                MBMailInfo mail = MBMailInfo.Create(node);
+                mail.tagEventQueue = bEventQueue;
+                list.Add(mail);
+            }
         });
     }
 
@@ -470,7 +642,72 @@ public partial class MBNetworkHTTP : MonoBehaviour
             WriteArray(w, "mail_id_list", listMail, mail => w.Write(mail.mailID));
             w.WritePair("is_all", bAll ? 1 : 0);
             w.WritePair("mail_type", (int)eMailType);
-        });
+        }, ret => ApplyMailReward(listMail, bdCards, chaCards, skills, result));
+    }
+
+    /// <summary>
+    /// A mail is rewarded when the answer's "reward" list names it; rewarded mails leave the mail
+    /// lists and give their reward. New cards, characters and skills go to the inventory and to
+    /// the containers the caller gave.
+    /// </summary>
+    static void ApplyMailReward(List<MBMailInfo> listMail, Container<List<MBInfoCard>> bdCards, Container<List<MBInfoCharacterData>> chaCards, Container<List<FMNationSkillServerData>> skills, MailResponse result)
+    {
+        MBUserInfo user = MBUserInfo.Instance;
+        JSONNode data = result.retdata;
+        result.m_iSuccessCount = data["success_count"].AsInt;
+        result.m_iFailCount = data["fail_count"].AsInt;
+        result.m_not_user_mail_cnt = data["not_user_mail_cnt"].AsInt;
+        result.m_max_gamemoney_mail = data["max_gamemoney_mail"].AsInt == 1;
+        result.IsStarPoint = data["star_reward"] != null;
+        if (result.IsStarPoint)
+        {
+            MBGlobal.m_starPointInfo = new StarPointInfo(data["star_reward"]);
+        }
+        HashSet<string> rewarded = new HashSet<string>();
+        foreach (JSONNode node in data["reward"].AsArray)
+        {
+            rewarded.Add((string)node["mail_id"]);
+        }
+        foreach (MBMailInfo mail in listMail)
+        {
+            mail.RewardResult = rewarded.Contains(mail.mailID);
+            result.m_listMailInfo.Add(mail);
+            result.m_listRewarded.Add(mail.RewardResult);
+            if (mail.RewardResult)
+            {
+                user.nowMailList.Remove(mail);
+                user.socialList.Remove(mail);
+                mail.reward.Reward();
+            }
+        }
+        List<MBInfoCard> cards = new List<MBInfoCard>();
+        foreach (JSONNode node in data["new_bd_cardlist"].AsArray)
+        {
+            MBInfoCard card = new MBInfoCard(node);
+            card.tagEventQueueArrangement = true;
+            user.AddBDCard(card);
+            cards.Add(card);
+        }
+        result.m_listBuilding.AddRange(cards);
+        List<MBInfoCharacterData> chars = new List<MBInfoCharacterData>();
+        foreach (JSONNode node in data["new_character_cardlist"].AsArray)
+        {
+            MBInfoCharacterData character = new MBInfoCharacterData(node);
+            character.isNewTag = true;
+            user.listCharacter.Add(character);
+            chars.Add(character);
+        }
+        List<FMNationSkillServerData> listSkill = new List<FMNationSkillServerData>();
+        foreach (JSONNode node in data["new_nation_item_list"].AsArray)
+        {
+            FMNationSkillServerData skill = new FMNationSkillServerData(node);
+            user.m_listNationSkillSeverData.Add(skill);
+            listSkill.Add(skill);
+        }
+        if (bdCards != null) bdCards.contents = cards;
+        if (chaCards != null) chaCards.contents = chars;
+        if (skills != null) skills.contents = listSkill;
+        user.CheckCollectionCount();
     }
 
     public IEnumerator RequestFuncMailDelete(string strMailId, FM_MailType eMailType, NetResponse result = null)
@@ -484,7 +721,23 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestFuncMessage(NetResponse result)
     {
-        return CallFunc("FuncMessage", result);
+        return CallFunc("FuncMessage", result, null, ret =>
+        {
+            List<MessageInfo> list = MBUserInfo.Instance.messageList;
+            list.Clear();
+            foreach (JSONNode node in ret.retdata["message_list"].AsArray)
+            {
+                MessageInfo msg = new MessageInfo();
+                msg.m_idx = node["idx"].AsInt;
+                msg.m_sendUid = node["send_uid"];
+                msg.m_playerID = node["player_id"];
+                msg.m_senderName = node["sender_name"];
+                msg.m_message = node["message"];
+                msg.m_sendTime = MBUtil.ConvertDateToKoreaTime(node["send_time"].AsLong);
+                list.Add(msg);
+            }
+            MBUserInfo.Instance.iMessageCnt = list.Count;
+        });
     }
 
     #endregion
@@ -493,7 +746,21 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestFuncFriendsListWorld(MBRankingWorld.eDataType eDataType = 0, NetResponse result = null)
     {
-        return CallFunc("FuncFriendsListWorld", result, w => w.WritePair("data_type", (int)eDataType));
+        return CallFunc("FuncFriendsListWorld", result, w => w.WritePair("data_type", (int)eDataType), ret =>
+        {
+            // The friends' ranks and weekly scores from the game server, keyed by SNS player id
+            // (the friend ranking of the main menu; the leaderboard updates them by that key).
+            Dictionary<string, MBFriendInfo> ranks = new Dictionary<string, MBFriendInfo>();
+            foreach (JSONNode node in ret.retdata["list"].AsArray)
+            {
+                MBFriendInfo friend = ParseFriend(node);
+                friend.nFriendRanking = node["rank"].AsInt;
+                friend.dScore = node["score"].AsDouble;
+                friend.bPlayThisWeek = node["play_this_week"].AsInt == 1;
+                ranks[string.IsNullOrEmpty(node["sns_uid"]) ? friend.strUID : (string)node["sns_uid"]] = friend;
+            }
+            LeaderBoardForKakao.FriendRanksGameServer = ranks;
+        });
     }
 
     public IEnumerator RequestFuncFriendAction(string strUid, FRIEND_ACTION_TYPE eAction, Container<int> exceed, NetResponse result)
@@ -502,12 +769,43 @@ public partial class MBNetworkHTTP : MonoBehaviour
         {
             w.WritePair("friend_uid", strUid);
             w.WritePair("action", eAction.strcode);
+        }, ret =>
+        {
+            if (exceed != null)
+            {
+                exceed.contents = ret.retdata["exceed"].AsInt;
+            }
         });
+    }
+
+    /// <summary>
+    /// A player of the friend lists, the recommendations and the search.
+    /// </summary>
+    static MBFriendInfo ParseFriend(JSONNode node)
+    {
+        MBFriendInfo friend = new MBFriendInfo();
+        friend.strUID = node["uid"];
+        friend.strNickname = node["nickname"];
+        friend.strProfileUrl = node["profile_url"];
+        friend.dScore = node["score"].AsDouble;
+        friend.nLevel.Val = node["user_lv"].AsInt;
+        friend.lLastLoginTimeStamp = node["last_login_time"].AsLong;
+        friend.usingCharacter = new MBInfoCharacterData(node["character_id"].AsInt);
+        return friend;
+    }
+
+    static void LoadFriendList(JSONNode array, List<MBFriendInfo> list)
+    {
+        list.Clear();
+        foreach (JSONNode node in array.AsArray)
+        {
+            list.Add(ParseFriend(node));
+        }
     }
 
     public IEnumerator RequestFuncFriendRecommend(NetResponse result)
     {
-        return CallFunc("FuncFriendRecommend", result);
+        return CallFunc("FuncFriendRecommend", result, null, ret => LoadFriendList(ret.retdata["list"], MBUserInfo.Instance.listRecommendFriends));
     }
 
     public IEnumerator RequestFuncFriendRequestList(int nPage, int nCount, NetResponse result)
@@ -516,17 +814,25 @@ public partial class MBNetworkHTTP : MonoBehaviour
         {
             w.WritePair("page", nPage);
             w.WritePair("count", nCount);
+        }, ret =>
+        {
+            // The requests other players sent: the friend badge counts them.
+            LoadFriendList(ret.retdata["list"], MBUserInfo.Instance.listPendingFriends);
+            MBUserInfo.Instance.iFriendCount.Val = MBUserInfo.Instance.listPendingFriends.Count;
+            MBUserInfo.Instance.iFriendMenuCount.Val = MBUserInfo.Instance.listPendingFriends.Count;
         });
     }
 
     public IEnumerator RequestFuncFriendSearch(string strNickname, Container<MBFriendInfo> friend, NetResponse result)
     {
-        return CallFunc("FuncFriendSearch", result, w => w.WritePair("nickname", strNickname));
+        return CallFunc("FuncFriendSearch", result, w => w.WritePair("nickname", strNickname),
+            ret => friend.contents = ret.retdata["friend_info"] == null ? null : ParseFriend(ret.retdata["friend_info"]));
     }
 
     public IEnumerator RequestFuncFriendUserInfoInMenu(MBFriendInfo user, Popup_UserInfo popup, NetResponse result, bool bMe, bool bFriendRanking, bool bOpen = false)
     {
-        return CallFunc("FuncFriendUserInfoInMenu", result, w => w.WritePair("friend_uid", user.strUID));
+        return CallFunc("FuncFriendUserInfoInMenu", result, w => w.WritePair("friend_uid", user.strUID),
+            ret => popup.SetInRank(ret.retdata, user, bMe, bFriendRanking, bOpen));
     }
 
     public IEnumerator RequestFuncOverTake(MBFriendInfo infoUp, MBFriendInfo infoDown, NetResponse result)
@@ -540,7 +846,7 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestFuncSNSFriendInviteInfo(NetResponse result)
     {
-        return CallFunc("FuncSNSFriendInviteInfo", result);
+        return CallFunc("FuncSNSFriendInviteInfo", result, null, ret => MBUserInfo.Instance.iCountInvite.Val = ret.retdata["total_invite_count"].AsInt);
     }
 
     /// <summary>
@@ -660,7 +966,14 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestFuncSaveDeck(List<MBInfoCard> listCard, NetResponse result)
     {
-        return CallFunc("FuncSaveDeck", result, w => WriteArray(w, "deck", listCard, card => w.Write(card.m_i64InvenId)));
+        // Each card with the nation whose deck holds it.
+        return CallFunc("FuncSaveDeck", result, w => WriteArray(w, "deck", listCard, card =>
+        {
+            w.WriteObjectStart();
+            w.WritePair("inven_id", card.m_i64InvenId);
+            w.WritePair("deck_nation", card.m_deckNation);
+            w.WriteObjectEnd();
+        }));
     }
 
     public IEnumerator RequestFuncBDAutoDeck(NetResponse result)
@@ -698,7 +1011,16 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestFuncCardSell(List<MBInfoCard> listCard, NetResponse result)
     {
-        return CallFunc("FuncCardSell", result, w => WriteArray(w, "sell_list", listCard, card => w.Write(card.m_i64InvenId)));
+        return CallFunc("FuncCardSell", result, w => WriteArray(w, "sell_list", listCard, card => w.Write(card.m_i64InvenId)), ret =>
+        {
+            // The sold cards leave the inventory; gold is the server's new total.
+            listCard.ForEach(card =>
+            {
+                MBUserInfo.Instance.listCard.Remove(card);
+                MBUserInfo.Instance.listBuildingParts.Remove(card);
+            });
+            MBRewardInfo.SetReward(MB_SHOP_TYPE_ITEM.GOLD, ret.retdata["gold"].AsDouble);
+        });
     }
 
     public IEnumerator RequestFuncCardSkillReset(MBInfoCard card, MB_SHOP_TYPE_PRICE ePriceType, int nPrice, MB_CARD_SKILL_RESET_TYPE eResetType, NetResponse result)
@@ -709,6 +1031,11 @@ public partial class MBNetworkHTTP : MonoBehaviour
             w.WritePair("price_type", (int)ePriceType);
             w.WritePair("price", nPrice);
             w.WritePair("reset_type", (int)eResetType);
+        }, ret =>
+        {
+            // The card takes its new skills.
+            MBUserInfo.Instance.PayCost(ePriceType, nPrice);
+            card.SetData(ret.retdata);
         });
     }
 
@@ -718,7 +1045,23 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestFuncCharacterInven(NetResponse result = null, int nListType = 1)
     {
-        return CallFunc("FuncCharacterInven", result, w => w.WritePair("list_type", nListType));
+        return CallFunc("FuncCharacterInven", result, w => w.WritePair("list_type", nListType), ret =>
+        {
+            // The server's list replaces the inventory; the one in the deck is the character in use.
+            MBUserInfo user = MBUserInfo.Instance;
+            user.listCharacter.Clear();
+            foreach (JSONNode node in ret.retdata["character_list"].AsArray)
+            {
+                MBInfoCharacterData character = new MBInfoCharacterData(node);
+                character.CheckTagsTime();
+                if (character.GetCharacterData() != null)
+                {
+                    user.listCharacter.Add(character);
+                }
+            }
+            user.usingCharacter = user.listCharacter.Find(c => c.m_nDeck > 0);
+            user.m_nCharacterSlotNumber = ret.retdata["character_inven_size"].AsInt;
+        });
     }
 
     public IEnumerator RequestFuncSaveCharacterDeck(NetResponse result)
@@ -735,13 +1078,23 @@ public partial class MBNetworkHTTP : MonoBehaviour
             w.WritePair("price_type", (int)ePriceType);
             w.WritePair("price", nPrice);
             WriteArray(w, "friend_uid_list", listFriend, friend => w.Write(friend.strUID));
+        }, ret =>
+        {
+            // The main character takes the server's exp; the materials leave the inventory.
+            MBUserInfo.Instance.PayCost(ePriceType, nPrice);
+            main.SetData(ret.retdata["character_info"]);
+            if (listSub != null)
+            {
+                listSub.ForEach(sub => MBUserInfo.Instance.listCharacter.Remove(sub));
+            }
         });
     }
 
     /// <summary>
-    /// listCharacter holds the main character first, then the materials.
+    /// listCharacter holds the main character first, then the materials. On success they leave the
+    /// inventory and the new character (result.m_infoCard) joins it.
     /// </summary>
-    public IEnumerator RequestFuncCharacterGradeUp(List<MBInfoCharacterData> listCharacter, MB_SHOP_TYPE_PRICE ePriceType, int nPrice, List<MBFriendInfo> listFriend, NetResponse result)
+    public IEnumerator RequestFuncCharacterGradeUp(List<MBInfoCharacterData> listCharacter, MB_SHOP_TYPE_PRICE ePriceType, int nPrice, List<MBFriendInfo> listFriend, MBCharacterInfoNetworkResult result)
     {
         return CallFunc("FuncCharacterGradeUp", result, w =>
         {
@@ -749,6 +1102,13 @@ public partial class MBNetworkHTTP : MonoBehaviour
             w.WritePair("price_type", (int)ePriceType);
             w.WritePair("price", nPrice);
             WriteArray(w, "friend_uid_list", listFriend, friend => w.Write(friend.strUID));
+        }, ret =>
+        {
+            MBUserInfo.Instance.PayCost(ePriceType, nPrice);
+            listCharacter.ForEach(character => MBUserInfo.Instance.listCharacter.Remove(character));
+            result.m_infoCard = new MBInfoCharacterData(ret.retdata["character_info"]);
+            result.m_infoCard.isNewTag = true;
+            MBUserInfo.Instance.listCharacter.Add(result.m_infoCard);
         });
     }
 
@@ -763,7 +1123,12 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestFuncCharacterSell(List<MBInfoCharacterData> listCharacter, NetResponse result)
     {
-        return CallFunc("FuncCharacterSell", result, w => WriteArray(w, "sell_list", listCharacter, character => w.Write(character.m_i64InvenId)));
+        return CallFunc("FuncCharacterSell", result, w => WriteArray(w, "sell_list", listCharacter, character => w.Write(character.m_i64InvenId)), ret =>
+        {
+            // The sold characters leave the inventory; gold is the server's new total.
+            listCharacter.ForEach(character => MBUserInfo.Instance.listCharacter.Remove(character));
+            MBRewardInfo.SetReward(MB_SHOP_TYPE_ITEM.GOLD, ret.retdata["gold"].AsDouble);
+        });
     }
 
     #endregion
@@ -775,7 +1140,24 @@ public partial class MBNetworkHTTP : MonoBehaviour
     /// </summary>
     public IEnumerator RequestFuncDiceInven(bool bSetupIssueList, Action onDone, NetResponse result)
     {
-        yield return StartCoroutine(CallFunc("FuncDiceInven", result, w => w.WritePair("setup_issue_list", bSetupIssueList ? 1 : 0)));
+        yield return StartCoroutine(CallFunc("FuncDiceInven", result, w => w.WritePair("setup_issue_list", bSetupIssueList ? 1 : 0), ret =>
+        {
+            // The owned dice replace the list; the one in the deck is the dice in use.
+            MBUserInfo.Instance.listDice.Clear();
+            foreach (JSONNode node in ret.retdata["dice_list"].AsArray)
+            {
+                MBUserInfo.Instance.listDice.Add(new MBInfoDiceData(node));
+            }
+            // The open dice not held stay listed from the table (no inventory id), to be bought.
+            foreach (MBDiceData data in MBDiceData.s_listDice)
+            {
+                if (data.m_isOpen && MBUserInfo.Instance.FindDiceInfoByDataId(data.m_nId) == null)
+                {
+                    MBUserInfo.Instance.listDice.Add(new MBInfoDiceData(data.m_nId));
+                }
+            }
+            MBUserInfo.Instance.usingDice = MBUserInfo.Instance.listDice.Find(d => d.m_nDeck > 0);
+        }));
         if (onDone != null)
         {
             onDone();
@@ -789,6 +1171,17 @@ public partial class MBNetworkHTTP : MonoBehaviour
             w.WritePair("dice_id", nDiceId);
             w.WritePair("price_type", (int)ePriceType);
             w.WritePair("price", nPrice);
+        }, ret =>
+        {
+            // The bought dice fills its table entry in the list.
+            MBUserInfo.Instance.PayCost(ePriceType, nPrice);
+            MBInfoDiceData dice = MBUserInfo.Instance.listDice.Find(d => d.m_dataId == nDiceId && !d.IsRetain);
+            if (dice == null)
+            {
+                dice = new MBInfoDiceData(nDiceId);
+                MBUserInfo.Instance.listDice.Add(dice);
+            }
+            dice.SetData(ret.retdata["dice_info"]);
         });
     }
 
@@ -800,16 +1193,22 @@ public partial class MBNetworkHTTP : MonoBehaviour
             w.WritePair("price_type", (int)ePriceType);
             w.WritePair("price", nPrice);
             WriteArray(w, "friend_uid_list", listFriend, friend => w.Write(friend.strUID));
+        }, ret =>
+        {
+            MBUserInfo.Instance.PayCost(ePriceType, nPrice);
+            dice.SetData(ret.retdata["dice_info"]);
         });
     }
 
     public IEnumerator RequestFuncDiceSell(long lInvenId, NetResponse result)
     {
-        return CallFunc("FuncDiceSell", result, w => w.WritePair("inven_id", lInvenId));
+        // The caller keeps the dice's entry as not held; gold is the server's new total.
+        return CallFunc("FuncDiceSell", result, w => w.WritePair("inven_id", lInvenId), ret => MBRewardInfo.SetReward(MB_SHOP_TYPE_ITEM.GOLD, ret.retdata["gold"].AsDouble));
     }
 
     /// <summary>
-    /// onSuccess gets the inventory id of the dice now in use.
+    /// The dice of lInvenId becomes the one in use; onSuccess gets the inventory id of the dice taken
+    /// out (lOldInvenId).
     /// </summary>
     public IEnumerator RequestFuncSaveDiceDeck(long lInvenId, long lOldInvenId, Action<long> onSuccess, NetResponse result = null)
     {
@@ -819,9 +1218,12 @@ public partial class MBNetworkHTTP : MonoBehaviour
             w.WritePair("old_inven_id", lOldInvenId);
         }, ret =>
         {
+            MBUserInfo.Instance.listDice.ForEach(d => d.m_nDeck = 0);
+            MBUserInfo.Instance.usingDice = MBUserInfo.Instance.FindDiceInfoByInvenId(lInvenId);
+            MBUserInfo.Instance.usingDice.m_nDeck = 1;
             if (onSuccess != null)
             {
-                onSuccess(lInvenId);
+                onSuccess(lOldInvenId);
             }
         });
     }

@@ -45,11 +45,18 @@ public class MBTutorialManager
 	}
 
 	/// <summary>
-	/// Moves to a tutorial. Ending the tutorials also ends a practice game's connection state.
+	/// Moves to a tutorial. Leaving the in-game tutorial marks it done on the device
+	/// (InGameTutorialEnd); ending the tutorials also ends a practice game's connection state.
 	/// </summary>
 	public void SetTutorialState(TutorialType eType)
 	{
 		Debug.Log1("MBTutorialManager.SetTutorialState : " + m_eTutorialType + " -> " + eType);
+
+		// The in-game tutorial is done: the title skips it from now on (a new nickname clears it).
+		if (m_eTutorialType == TutorialType.INGAME && eType != TutorialType.INGAME)
+		{
+			PlayerPrefs.SetInt("InGameTutorialEnd", 1);
+		}
 
 		m_eTutorialType = eType;
 		CompleteAction = false;

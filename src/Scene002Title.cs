@@ -1219,6 +1219,7 @@ public class Scene002Title : MBSceneUIState
                 m_bLoginCoroutine = false;
                 yield break;
             }
+            yield return MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncDiceInven(false, null, result));
         }
         if (null != m_DownloadCDNPopup)
         {

@@ -542,7 +542,7 @@ public class Scene010MainMenu : MBSceneUIState
     public void CreateSlot()
     {
         FMGiftSlot pEvent = MBUIStateManager.Instance.PushSlotEventPopup();
-        MBUtil.SetLayerIncludeChild( pEvent.gameObject, (int)eLAYER.UI_POPUP);
+        MBUtil.SetLayerIncludeChild( pEvent.gameObject, (int)MB_CAMERA_LAYER.MB_UI);
     }
 
     public void SetSlotEventBtn()
@@ -561,7 +561,7 @@ public class Scene010MainMenu : MBSceneUIState
 	        if (ret.isSuccess())
 	        {
 	            FMReturnPopup pEvent = MBUIStateManager.Instance.PushReturnEventPopup();
-	            MBUtil.SetLayerIncludeChild(pEvent.gameObject, (int)eLAYER.UI_POPUP);
+	            MBUtil.SetLayerIncludeChild(pEvent.gameObject, (int)MB_CAMERA_LAYER.MB_UI);
 	            pEvent.SetData(ret);
             }
 	    });
@@ -582,7 +582,7 @@ public class Scene010MainMenu : MBSceneUIState
                 if( Popup_StarPoint.IsStarPoint(ret))
                 {
                     Popup_StarPoint pEvent = MBUIStateManager.Instance.PushStarPointEventPopup();
-                    MBUtil.SetLayerIncludeChild(pEvent.gameObject, (int)eLAYER.UI_POPUP);
+                    MBUtil.SetLayerIncludeChild(pEvent.gameObject, (int)MB_CAMERA_LAYER.MB_UI);
                     pEvent.SetData(ret);
                 }
                 else
@@ -597,7 +597,7 @@ public class Scene010MainMenu : MBSceneUIState
                 if( 1063 == ret.retcode )
                 {
                     Popup_StarPoint pEvent = MBUIStateManager.Instance.PushStarPointEventPopup();
-                    MBUtil.SetLayerIncludeChild(pEvent.gameObject, (int)eLAYER.UI_POPUP);
+                    MBUtil.SetLayerIncludeChild(pEvent.gameObject, (int)MB_CAMERA_LAYER.MB_UI);
                     pEvent.PopupSetEnd();
                 }
                 else if( 1062 == ret.retcode )
@@ -718,6 +718,8 @@ public class Scene010MainMenu : MBSceneUIState
         }
 
         base.Start();
+        // The lobby shows the top bar (level, gold, gems), which its Start hid.
+        MBTopInfomation.Instance.SetType(MBTopInfomation.eType.kDefault);
         MBNetworkTCP.m_bTcpChangeScene = false;
 
         m_objTutorialEffect.SetActive(false);
@@ -1231,7 +1233,7 @@ public class Scene010MainMenu : MBSceneUIState
         FMMenuTutorialData.Instance().SaveToTuto(FM_Main_Tuto_Step.Shop);
 
         objEventGuide = MBUtil.LoadPrefabOrigTransform(MBResConst.UI_COMMON_PATH + "FMMenuTutoGuide_new", m_objRoot, true);
-        MBUtil.SetLayerIncludeChild(objEventGuide, (int)eLAYER.UI_POPUP);
+        MBUtil.SetLayerIncludeChild(objEventGuide, (int)MB_CAMERA_LAYER.MB_UI);
 
         FMMenuTutorial pTuto = objEventGuide.GetComponent<FMMenuTutorial>();
         pTuto.StartBalloon(FM_MENU_TUTOBALLOON.shop_0, EventTutoBalloonType.RightDown, MBUtil.GetScene010MainMenu().BottomBtnGroup.ShopButton.gameObject, new Vector3(260, 450 - 262), MBText.tutorial_menu_main_store_btn_new2, true, false);
@@ -1240,7 +1242,7 @@ public class Scene010MainMenu : MBSceneUIState
     public void ShopTutorial()
     {
         objEventGuide = MBUtil.LoadPrefabOrigTransform(MBResConst.UI_COMMON_PATH + "FMMenuTutoGuide_new", m_objRoot, true);
-        MBUtil.SetLayerIncludeChild(objEventGuide, (int)eLAYER.UI_POPUP);
+        MBUtil.SetLayerIncludeChild(objEventGuide, (int)MB_CAMERA_LAYER.MB_UI);
 
         FMMenuTutorial pTuto = objEventGuide.GetComponent<FMMenuTutorial>();
         pTuto.StartBalloon(FM_MENU_TUTOBALLOON.shop_0, EventTutoBalloonType.RightDown, MBUtil.GetScene010MainMenu().BottomBtnGroup.ShopButton.gameObject, new Vector3(239, 678 - 450), MBText.tutorial_force_main_land_btn, true, true, 3.0f, UIBasicSprite.Flip.Nothing, 0.5f, new Vector3(-70, -205, 0));
@@ -1762,7 +1764,7 @@ public class Scene010MainMenu : MBSceneUIState
     public void PlayEvent2Popup()
     {
         FMPopupEvent2 pEvent = MBUIStateManager.Instance.PushEvent2Popup();
-        MBUtil.SetLayerIncludeChild(pEvent.gameObject, (int)eLAYER.UI_POPUP);
+        MBUtil.SetLayerIncludeChild(pEvent.gameObject, (int)MB_CAMERA_LAYER.MB_UI);
     }
     #endregion TEST 
 
@@ -1822,7 +1824,7 @@ public class Scene010MainMenu : MBSceneUIState
             }
         }
 
-        MBUtil.SetLayerIncludeChild(objEventGuide, (int)eLAYER.UI_POPUP);
+        MBUtil.SetLayerIncludeChild(objEventGuide, (int)MB_CAMERA_LAYER.MB_UI);
 
         m_beginTuto = objEventGuide.GetComponent<FMMenuTutorial>();
 

@@ -17,6 +17,10 @@ namespace Start
 
 			RegisterScenes();
 			RegisterPopups();
+			StorePopup.Register();
+			PopupParts.Register();
+			ManageParts.Register();
+			MatchParts.Register();
 			SceneManager.LoadScene(MBSceneManager.Instance().GetSceneName(MB_SCENE._000_COMMON));
 
 			// The game's network threads would keep the process up: quitting ends them too.
@@ -30,10 +34,10 @@ namespace Start
 		{
 			MBSceneManager sm = MBSceneManager.Instance();
 			UnityHost.RegisterScene(sm.GetSceneName(MB_SCENE._000_COMMON), BuildCommonScene);
-			Register(MB_SCENE._002_TITLE, typeof(Scene002Title));
+			UnityHost.RegisterScene(sm.GetSceneName(MB_SCENE._002_TITLE), BuildTitleScene);
 			Register(MB_SCENE._010_MAIN_MENU, typeof(Scene010MainMenu));
 			Register(MB_SCENE._012_WAIT_ROOM, typeof(Scene012WaitRoom));
-			Register(MB_SCENE._013_GAME, typeof(Scene013Game));
+			UnityHost.RegisterScene(sm.GetSceneName(MB_SCENE._013_GAME), GameScene.Build);
 			Register(MB_SCENE._014_CARD_VIEW, typeof(Scene014CardView));
 			Register(MB_SCENE._016_CARD_INFO, typeof(Scene016CardInfo));
 			Register(MB_SCENE._021_CARD_DECK, typeof(Scene021CardDeck));
@@ -67,6 +71,9 @@ namespace Start
 		// class's StateName_xx variant of the same prefab.
 		static void RegisterPopups()
 		{
+			// A popup whose path the code builds in place (no StateName) is the prefab named after its class.
+			foreach (Type type in typeof(MBUIState).Assembly.GetTypes())
+				if (typeof(MBUIState).IsAssignableFrom(type) && !type.IsAbstract) UnityHost.RegisterPrefab(type.Name, type);
 			for (int pass = 0; pass < 2; pass++)
 			{
 				foreach (Type type in typeof(MBUIState).Assembly.GetTypes())
@@ -114,7 +121,12 @@ namespace Start
 			// The serialized fields (TopUIPanel, the logos and their sound, ...) get blank parts; the top
 			// panel holds the top menu.
 			MBMainFrame mainFrame = frame.AddComponent<MBMainFrame>();
-			mainFrame.TopUIPanel.gameObject.AddComponent<MBTopInfomation>();
+			MBTopInfomation top = mainFrame.TopUIPanel.gameObject.AddComponent<MBTopInfomation>();
+			// The profile popup of the top bar is loaded on the first tap (OpenUserInfoView, when the
+			// field is null), from its prefab: the blank part goes.
+			top.m_userInfo.gameObject.SetActive(false);
+			UnityEngine.Object.Destroy(top.m_userInfo.gameObject);
+			top.m_userInfo = null;
 			frame.SetActive(true);
 
 			GameObject ticker = UnityHost.CreatePlaceholder("MBMissionTickerManager");
@@ -122,6 +134,14 @@ namespace Start
 			MBMissionTickerManager tickerManager = ticker.AddComponent<MBMissionTickerManager>();
 			tickerManager.objTicker.AddComponent<TweenPosition>();
 			ticker.SetActive(true);
+		}
+
+		// The title: its "touch to start" prompt shows only once the login is done (DONE_TOUCH).
+		static void BuildTitleScene(GameObject sceneRoot)
+		{
+			sceneRoot.SetActive(false);
+			sceneRoot.AddComponent<Scene002Title>().m_goTouchBtn.SetActive(false);
+			sceneRoot.SetActive(true);
 		}
 
 		// The part at that path below root (made if missing), with the components it lacks.

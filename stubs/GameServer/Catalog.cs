@@ -25,6 +25,7 @@ namespace GameServer
         public readonly List<CatalogMission> Weekly = new List<CatalogMission>();
         public readonly List<CatalogMission> Achieve = new List<CatalogMission>();
         public readonly Dictionary<int, JsonObject> Collections = new Dictionary<int, JsonObject>();
+        public readonly Dictionary<int, JsonArray> CardLevelPrices = new Dictionary<int, JsonArray>();   // grade -> price of each level
         public JsonObject Design;   // catalog.json
         readonly Random m_rand = new Random();
 
@@ -33,6 +34,7 @@ namespace GameServer
             string data = Path.Combine(settings.cdnRoot, "data");
             foreach (JsonNode n in Read(data, "bdcardlist")["bdcardlist"].AsArray())
                 Cards.Add(new CatalogCard { Id = (int)n["id"], Group = (int)n["card_group"], Grade = (int)n["grade"], Nation = (int)n["nation_code"], Price = (double)n["price"] });
+            foreach (JsonNode n in Read(data, "bdcardlist")["bdcard_grade_info"].AsArray()) CardLevelPrices[(int)n["grade"]] = n["price_data"].AsArray();
             foreach (JsonNode n in Read(data, "characterlist")["chracterlist"].AsArray())
                 Characters.Add(new CatalogCharacter { Id = (int)n["id"], Grade = (int)n["grade"], Nation = (int)n["nation_code"] });
             foreach (JsonNode n in Read(data, "dicelist")["dicelist"].AsArray()) DiceIds.Add((int)n["id"]);

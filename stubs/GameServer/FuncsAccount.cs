@@ -15,7 +15,8 @@ namespace GameServer
             JsonObject start = Catalog.Instance.Design["start"].AsObject();
             p.Gold = (int)start["gold"]; p.Diamond = (int)start["diamond"]; p.Energy = (int)start["energy"];
             p.GameMoney = (double)start["game_money"];
-            foreach (JsonNode id in start["cards"].AsArray()) p.AddCard((int)id).New = false;
+            foreach (JsonNode id in start["cards"].AsArray()) { Card c = p.AddCard((int)id); c.New = false; c.Exp = (int)start["card_exp"]; }
+            foreach (JsonNode id in start["characters"].AsArray()) p.AddCharacter((int)id);
             foreach (JsonNode id in start["dice"].AsArray()) p.AddDice((int)id).Deck = 1;
             int order = 0;
             foreach (JsonNode id in start["nation_items"].AsArray())
@@ -64,7 +65,12 @@ namespace GameServer
         {
             Player p = SignIn(r.P.Str("sns_uid"), r.P.Str("deviceid"));
             p.SessionKey = Guid.NewGuid().ToString("N");
-            return J.Obj(("uid", p.Uid), ("sessionkey", p.SessionKey),
+            // Last week's ranking rewards are given and announced once.
+            JsonObject world = p.RankingReward, friend = p.FriendRankingReward;
+            foreach (JsonObject w in new[] { world, friend })
+                if (w != null) p.Give((int)w["reward_type"], (double)w["reward_amount"]);
+            p.RankingReward = p.FriendRankingReward = null;
+            return J.Obj(("ranking_reward", world), ("friend_ranking_reward", friend), ("uid", p.Uid), ("sessionkey", p.SessionKey),
                 ("attend", J.Obj(("set", 1), ("day", p.AttendDay))), ("attend_2", J.Obj(("day", 0))),
                 // The TCP server is this stand-in, never the address the client was built with.
                 ("tcp_server_info", J.Obj(("server_domain", m_settings.host), ("server_port", m_settings.tcpPort), ("server_name", m_settings.tcpServerName))),
@@ -124,7 +130,7 @@ namespace GameServer
             string nick = r.P.Str("nickname").Trim();
             CheckNickname(nick, p);
             int charId = r.P.Int("selected_character");
-            if (p.Characters.Count == 0 || Catalog.Instance.Character(charId) != null && p.Characters.All(c => c.Id != charId))
+            if (p.Characters.All(c => c.Deck == 0) || Catalog.Instance.Character(charId) != null && p.Characters.All(c => c.Id != charId))
             {
                 foreach (Character c in p.Characters) c.Deck = 0;
                 p.AddCharacter(Catalog.Instance.Character(charId) != null ? charId : Catalog.Instance.Characters[0].Id).Deck = 1;
@@ -205,7 +211,7 @@ namespace GameServer
         {
             string code = r.P.Str("coupon").Trim().ToUpperInvariant();
             JsonNode rewards = Catalog.Instance.Design["coupons"][code];
-            if (rewards == null || !r.Player.UsedCoupons.Add(code)) throw new Refuse(CONDITION_FAIL);
+            if (rewards == null || !r.Player.UsedCoupons.Add(code)) return J.Obj(("is_reward", 0), ("reward", new JsonArray()));
             JsonArray list = new JsonArray();
             foreach (JsonNode n in rewards.AsArray())
             {
@@ -213,7 +219,7 @@ namespace GameServer
                 r.Player.Mails.Add(new Mail { Id = r.Player.NextId(), Title = "Coupon " + code, Reward = rw, Expire = J.Now() + 7 * 86400 });
                 list.Add(rw.ToJson());
             }
-            return J.Obj(("reward", list));
+            return J.Obj(("is_reward", 1), ("reward", list));
         }
 
         [Func("FuncCompetitionDesign")]

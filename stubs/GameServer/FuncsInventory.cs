@@ -9,7 +9,7 @@ namespace GameServer
 {
     public partial class Game
     {
-        const int MAX_CARD_LEVEL = 5, MAX_GRADE = 6;
+        const int MAX_CARD_LEVEL = 4, MAX_GRADE = 6, MAX_DICE_LEVEL = 4;   // the top level (levels count from 0)
 
         static JsonArray CardList(Player p) { return J.Arr(p.Cards.Select(c => (JsonNode)c.ToJson())); }
         static JsonArray CharacterList(Player p) { return J.Arr(p.Characters.Select(c => (JsonNode)c.ToJson())); }
@@ -34,14 +34,14 @@ namespace GameServer
             return list;
         }
 
+        // Experience counts up over the levels (the client reads a level's start from its table).
         static void LevelUp(Card c, int steps)
         {
             for (int i = 0; i < steps; i++)
             {
                 if (c.Level < MAX_CARD_LEVEL) c.Level++;
-                else if (c.Grade < MAX_GRADE) { c.Grade++; c.Level = 1; }
+                else if (c.Grade < MAX_GRADE) { c.Grade++; c.Level = 0; }
             }
-            c.Exp = 0;
         }
 
         #region Building cards
@@ -54,25 +54,23 @@ namespace GameServer
             return J.Obj(("bdcard_avg_grade", avg), ("bd_cardlist", CardList(p)), ("bdinven_size", p.CardSlots), ("buff_bd", new JsonArray()));
         }
 
-        // The deck: the listed cards, in that order.
+        // The deck: the listed cards ({inven_id, deck_nation}), each in its nation's deck.
         [Func("FuncSaveDeck")]
         JsonObject SaveDeck(Request r)
         {
             Player p = r.Player;
-            List<long> ids = r.P.Longs("deck");
-            foreach (Card c in p.Cards) c.Deck = ids.Contains(c.InvenId) ? 1 : 0;
+            Dictionary<long, int> deck = (r.P["deck"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().ToDictionary(n => n.Long("inven_id"), n => n.Int("deck_nation"));
+            foreach (Card c in p.Cards) { c.Deck = deck.ContainsKey(c.InvenId) ? 1 : 0; c.DeckNation = deck.GetValueOrDefault(c.InvenId); }
             return J.Obj(("deck_update", J.Arr(p.Cards.Where(c => c.Deck == 1).Select(c => (JsonNode)c.ToJson()))), ("bd_cardlist", CardList(p)));
         }
 
-        // The best card of each nation goes into the deck.
+        // The client asks for it right after saving its deck (MBUtilBuilding.PlayBuildingMission): the
+        // deck stays as saved, and the answer lists it.
         [Func("FuncBDAutoDeck")]
         JsonObject BDAutoDeck(Request r)
         {
             Player p = r.Player;
-            foreach (Card c in p.Cards) c.Deck = 0;
-            foreach (IGrouping<int, Card> g in p.Cards.GroupBy(c => Catalog.Instance.Card(c.Id)?.Nation ?? 0))
-                g.OrderByDescending(c => c.Grade * 100 + c.Level).First().Deck = 1;
-            return J.Obj(("deck_update", CardList(p)), ("bd_cardlist", CardList(p)));
+            return J.Obj(("deck_update", J.Arr(p.Cards.Where(c => c.Deck == 1).Select(c => (JsonNode)c.ToJson()))), ("bd_cardlist", CardList(p)));
         }
 
         [Func("FuncBDOnOffDeck")]
@@ -82,8 +80,8 @@ namespace GameServer
             Card on = p.Cards.FirstOrDefault(c => c.InvenId == r.P.Long("on_bd_idx"));
             Card off = p.Cards.FirstOrDefault(c => c.InvenId == r.P.Long("off_bd_idx"));
             if (on == null && off == null) throw new Refuse(CONDITION_FAIL);
-            if (off != null) off.Deck = 0;
-            if (on != null) on.Deck = 1;
+            if (on != null) { on.Deck = 1; on.DeckNation = off?.DeckNation ?? on.DeckNation; }
+            if (off != null) { off.Deck = 0; off.DeckNation = 0; }
             return J.Obj(("result_on_bd_idx", on?.InvenId ?? 0), ("result_off_bd_idx", off?.InvenId ?? 0),
                 ("deck_update", J.Arr(new[] { on, off }.Where(c => c != null).Select(c => (JsonNode)c.ToJson()))));
         }
@@ -96,7 +94,7 @@ namespace GameServer
             Card main = FindCard(p, r.P.Long("mycard_id"));
             if (main.Level >= MAX_CARD_LEVEL && main.Grade >= MAX_GRADE) throw new Refuse(CONDITION_FAIL);
             List<long> mats = r.P.Longs("material");
-            double price = LevelPrice(main.Level);
+            double price = LevelPrice(main);
             int priceType = r.P.Int("price_type", 1);
             if (priceType != 5 && !p.Pay(priceType == 0 ? 1 : priceType, price)) throw new Refuse(NOT_ENOUGH_MONEY);
             TakeCards(p, mats, main);
@@ -109,10 +107,11 @@ namespace GameServer
             return o;
         }
 
-        static double LevelPrice(int level)
+        // The price of the card's next level in the game data (bdcard_grade_info), as the client shows it.
+        static double LevelPrice(Card c)
         {
-            JsonArray prices = Catalog.Instance.Design["design"]["building_level_up_price"].AsArray();
-            return (double)prices[Math.Clamp(level - 1, 0, prices.Count - 1)];
+            JsonArray prices = Catalog.Instance.CardLevelPrices.GetValueOrDefault(c.Grade);
+            return prices != null && c.Level + 1 <= MAX_CARD_LEVEL && c.Level + 1 < prices.Count ? (double)prices[c.Level + 1] : 0;
         }
 
         static double GradePrice(int grade)
@@ -132,7 +131,7 @@ namespace GameServer
             if (priceType != 5 && !p.Pay(priceType == 0 ? 1 : priceType, price)) throw new Refuse(NOT_ENOUGH_MONEY);
             TakeCards(p, r.P.Longs("material"), main);
             p.Cards.Remove(main);
-            Card up = new Card { InvenId = p.NextId(), Id = main.Id, Group = main.Group, Grade = main.Grade + 1, Level = 1, Price = main.Price,
+            Card up = new Card { InvenId = p.NextId(), Id = main.Id, Group = main.Group, Grade = main.Grade + 1, Level = 0, Price = main.Price,
                 Slot = Math.Min(5, main.Slot + 1), Deck = main.Deck, DeckNation = main.DeckNation, Skills = main.Skills, SkillLv = main.SkillLv };
             p.Cards.Add(up);
             return up;
@@ -163,9 +162,8 @@ namespace GameServer
             Card mat = FindCard(p, r.P.Long("material_inven_id"));
             if (main == mat) throw new Refuse(CONDITION_FAIL);
             p.Cards.Remove(mat);
-            int add = 10 * mat.Grade * mat.Level;
+            int add = 10 * mat.Grade * (mat.Level + 1);
             main.Exp += add;
-            while (main.Exp >= 100 && !(main.Level >= MAX_CARD_LEVEL && main.Grade >= MAX_GRADE)) { main.Exp -= 100; int e = main.Exp; LevelUp(main, 1); main.Exp = e; }
             return J.Obj(("card_info", main.ToJson()), ("delete_card_idx", mat.InvenId), ("action_add_exp", add));
         }
 
@@ -177,7 +175,7 @@ namespace GameServer
             if (ids.Count == 0) throw new Refuse(CONDITION_FAIL);
             List<Card> sold = ids.Select(id => FindCard(p, id)).ToList();
             int gold = 0;
-            foreach (Card c in sold) { p.Cards.Remove(c); gold += 100 * c.Grade * c.Level; }
+            foreach (Card c in sold) { p.Cards.Remove(c); gold += 100 * c.Grade * (c.Level + 1); }
             p.Gold += gold;
             return J.Obj(("reward_type", 1), ("reward_price", gold), ("gold", p.Gold), ("sell_list", J.Arr(ids.Select(id => (JsonNode)id.ToString()))),
                 ("reward", J.Arr(new Reward(1, gold).ToJson())));
@@ -255,7 +253,7 @@ namespace GameServer
             return J.Obj(("character_info", c.ToJson()));
         }
 
-        // Experience from the materials (100 each, 100 with none).
+        // Experience from the materials.
         [Func("FuncCharacterLevelUp")]
         JsonObject CharacterLevelUp(Request r)
         {
@@ -266,7 +264,8 @@ namespace GameServer
             int priceType = r.P.Int("price_type", 1), price = r.P.Int("price");
             if (priceType != 5 && !p.Pay(priceType, price)) throw new Refuse(NOT_ENOUGH_MONEY);
             foreach (Character m in mats) p.Characters.Remove(m);
-            main.Exp += 100 * Math.Max(1, mats.Count);
+            // What the client shows: a material gives its grade to the 4th power and half its experience.
+            main.Exp += mats.Sum(m => (int)Math.Pow(Catalog.Instance.Character(m.Id)?.Grade ?? 1, 4) + m.Exp / 2);
             return J.Obj(("character_info", main.ToJson()), ("excute_price", price),
                 ("delete_list", J.Arr(mats.Select(m => (JsonNode)m.InvenId.ToString()))), ("character_list", CharacterList(p)));
         }
@@ -316,7 +315,8 @@ namespace GameServer
             JsonObject a = J.Copy(design).AsObject();
             int idx = (int)a["advt_idx"];
             long now = J.Now();
-            a["open_end_time"] = 86400; a["start_time"] = now - 3600; a["end_time"] = now + 86400;
+            // The client reads the times in Korean time against the device's clock: a day's margin each side.
+            a["open_end_time"] = 86400; a["start_time"] = now - 86400; a["end_time"] = now + 2 * 86400;
             a["status"] = 0;
             a["use_info"] = new JsonArray();
             if (p.Adventures.TryGetValue(idx, out long end))
@@ -419,7 +419,7 @@ namespace GameServer
         {
             Player p = r.Player;
             Dice d = p.DiceList.FirstOrDefault(x => x.InvenId == r.P.Long("inven_id")) ?? throw new Refuse(CONDITION_FAIL);
-            if (d.Level >= 5) throw new Refuse(CONDITION_FAIL);
+            if (d.Level >= MAX_DICE_LEVEL) throw new Refuse(CONDITION_FAIL);
             int priceType = r.P.Int("price_type", 1), price = r.P.Int("price");
             if (priceType != 5 && !p.Pay(priceType, price)) throw new Refuse(NOT_ENOUGH_MONEY);
             d.Level++;
@@ -435,7 +435,7 @@ namespace GameServer
             Dice d = p.DiceList.FirstOrDefault(x => x.InvenId == r.P.Long("inven_id")) ?? throw new Refuse(CONDITION_FAIL);
             if (d.Deck == 1 || p.DiceList.Count == 1) throw new Refuse(CONDITION_FAIL);
             p.DiceList.Remove(d);
-            int gold = 200 * d.Level;
+            int gold = 200 * (d.Level + 1);
             p.Gold += gold;
             return J.Obj(("reward_type", 1), ("reward_price", gold), ("gold", p.Gold), ("dice_list", DiceList(p)));
         }
@@ -453,6 +453,9 @@ namespace GameServer
         #endregion
 
         #region Nation items (skill stones)
+
+        // result_price and reward_price are the balance after the request: the client sets its
+        // gold or diamonds (result_price_type, reward_type) to them.
 
         JsonArray NationSlots(Player p)
         {
@@ -515,7 +518,7 @@ namespace GameServer
             foreach (NationItem m in mats) p.NationItems.Remove(m);
             item.Level = Math.Min(10, item.Level + mats.Count);
             return J.Obj(("is_level_up", 1), ("object_nation_item", J.Arr(item.ToJson())), ("delete_idx_list", J.Ints(mats.Select(m => m.Idx))),
-                ("result_price_type", 2), ("result_price", price));
+                ("result_price_type", 2), ("result_price", p.Diamond));
         }
 
         [Func("FuncNationItemGradeUp")]
@@ -531,7 +534,7 @@ namespace GameServer
             NationItem up = new NationItem { Idx = (int)p.NextId(), Id = mats[0].Id, Grade = mats[0].Grade + 1 };
             p.NationItems.Add(up);
             return J.Obj(("new_nation_item", J.Arr(up.ToJson())), ("delete_idx_list", J.Ints(mats.Select(m => m.Idx))),
-                ("result_price_type", 2), ("result_price", price));
+                ("result_price_type", 2), ("result_price", p.Diamond));
         }
 
         [Func("FuncNationItemSell")]
@@ -543,7 +546,7 @@ namespace GameServer
             int gold = list.Sum(n => 100 * n.Grade);
             foreach (NationItem n in list) p.NationItems.Remove(n);
             p.Gold += gold;
-            return J.Obj(("reward_type", 1), ("reward_price", gold), ("delete_idx_list", J.Ints(list.Select(n => n.Idx))));
+            return J.Obj(("reward_type", 1), ("reward_price", p.Gold), ("delete_idx_list", J.Ints(list.Select(n => n.Idx))));
         }
 
         [Func("FuncNationItemAddDeckSize")]
@@ -554,7 +557,8 @@ namespace GameServer
             if (p.NationDeckSize + (int)d["nation_item_add_size"] > (int)d["nation_item_max_size"]) throw new Refuse(1223);
             if (!p.Pay((int)d["nation_item_price_type"], (int)d["nation_item_add_price"])) throw new Refuse(NOT_ENOUGH_MONEY);
             p.NationDeckSize += (int)d["nation_item_add_size"];
-            return J.Obj(("deck_size", p.NationDeckSize), ("result_price_type", (int)d["nation_item_price_type"]), ("result_price", (int)d["nation_item_add_price"]));
+            int type = (int)d["nation_item_price_type"];
+            return J.Obj(("deck_size", p.NationDeckSize), ("result_price_type", type), ("result_price", type == 1 ? p.Gold : p.Diamond));
         }
 
         #endregion

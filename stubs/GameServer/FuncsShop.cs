@@ -138,15 +138,18 @@ namespace GameServer
             return J.Obj(("uid", p.Uid), ("g_money_percent", p.MoneyPercent), ("g_money", p.GameMoney), ("g_safe_money", p.SafeMoney));
         }
 
+        // A lucky box opens with a key: one of the event's rewards, at random.
         [Func("FuncOpenLuckyBox")]
         JsonObject OpenLuckyBox(Request r)
         {
             Player p = r.Player;
-            if (p.Marble <= 0) throw new Refuse(CONDITION_FAIL);
-            p.Marble--;
-            Reward rw = new Reward(1, 1000 * Catalog.Instance.Random(1, 6));
-            p.Give(rw.Type, rw.Amount);
-            return J.Obj(("reward", J.Arr(rw.ToJson())), ("glass_marble", p.Marble));
+            if (p.LuckyBoxes <= 0 || p.LuckyKeys <= 0) throw new Refuse(CONDITION_FAIL);
+            p.LuckyBoxes--; p.LuckyKeys--;
+            JsonArray rewards = Catalog.Instance.Design["lucky_box"]["rewards"].AsArray();
+            JsonNode n = rewards[Catalog.Instance.Random(0, rewards.Count)];
+            p.Give((int)n["type"], (double)n["count"]);
+            return J.Obj(("reward", J.Arr(J.Obj(("type", (int)n["type"]), ("count", (int)n["count"])))), ("is_send_mail", 0),
+                ("key_cnt", p.LuckyKeys), ("box_cnt", p.LuckyBoxes));
         }
 
         JsonObject StarPointData(Player p)
@@ -158,8 +161,12 @@ namespace GameServer
                     ("reward_items", J.Arr(J.Obj(("item_type", (int)n["type"]), ("COUNT", (double)n["count"]))))));
             JsonArray got = new JsonArray();
             for (int i = 1; i <= p.StarRewardStep; i++) got.Add(i);
+            // The points an item bought gives; a round of the gauge ends at the last tier's points.
+            JsonArray perItem = J.Arr(sp["points_per_item"].AsArray().Select(n => (JsonNode)J.Obj(("item_type", (int)n["type"]), ("point", (int)n["point"]),
+                ("min", (int)n["point"]), ("max", (int)n["point"]))));
+            int round = sp["reward_info"].AsArray().Max(n => (int)n["point"]);
             return J.Obj(("start_date", (J.Now() - 86400).ToString()), ("end_date", (J.Now() + 7 * 86400).ToString()),
-                ("max_count", (int)sp["max_count"]), ("points_per_item", new JsonArray()), ("total_reward_point", 0),
+                ("max_count", (int)sp["max_count"]), ("points_per_item", perItem), ("total_reward_point", round * (int)sp["max_count"]),
                 ("my_star_point", p.StarPoint), ("reward_cnt", p.StarRewardStep), ("recive_info", got), ("reward_info", rewards), ("type", "landmark"));
         }
 

@@ -54,7 +54,7 @@ namespace GameServer
                 rewards.Add(rw);
             }
             return J.Obj(("success_count", mails.Count), ("fail_count", ids.Count > mails.Count && r.P.Int("is_all") != 1 ? ids.Count - mails.Count : 0),
-                ("reward", rewards), ("new_bd_cardlist", cards), ("new_character_cardlist", chars), ("not_user_mail_cnt", 0),
+                ("reward", rewards), ("new_bd_cardlist", cards), ("new_character_cardlist", chars), ("new_nation_item_list", new JsonArray()), ("not_user_mail_cnt", 0),
                 ("gold", p.Gold), ("diamond", p.Diamond), ("energy", p.Energy), ("mail_list", MailList(p)));
         }
 
@@ -162,8 +162,20 @@ namespace GameServer
         [Func("FuncComebackReward")]
         JsonObject ComebackReward(Request r) { return J.Obj(("success", false)); }
 
+        // The lucky box event, whose boxes come from waking dormant friends: its window and counts.
+        // The player has no dormant friends, so uid_list (the dormant friends, or those woken) is
+        // empty. The first visit gives the event's welcome box and key.
         [Func("FuncComebackMsg")]
-        JsonObject ComebackMsg(Request r) { return J.Obj(("uid_list", new JsonArray())); }
+        JsonObject ComebackMsg(Request r)
+        {
+            Player p = r.Player;
+            JsonNode ev = Catalog.Instance.Design["lucky_box"];
+            if (p.UsedCoupons.Add("#lucky_box")) { p.LuckyBoxes += (int)ev["welcome_box"]; p.LuckyKeys += (int)ev["welcome_key"]; }
+            return J.Obj(("uid_list", new JsonArray()), ("start_time", J.Now() - 86400), ("end_time", J.Now() + (int)ev["days_left"] * 86400),
+                ("key_cnt", p.LuckyKeys), ("box_cnt", p.LuckyBoxes), ("reward_key_per_friend", (int)ev["reward_key_per_friend"]),
+                ("reward_box_base_cnt", (int)ev["reward_box_base_cnt"]), ("reward_box_provide_cnt", (int)ev["reward_box_provide_cnt"]),
+                ("today_send_cnt", 0), ("today_send_max", (int)ev["today_send_max"]), ("total_send_cnt", 0), ("total_send_max", (int)ev["total_send_max"]));
+        }
 
         [Func("FuncKaKaoEmotion_V3")]
         JsonObject KakaoEmotion(Request r) { return J.Obj(("is_reward", 0)); }
@@ -181,8 +193,11 @@ namespace GameServer
 
         IEnumerable<Player> Others(Player p) { return m_players.Values.Where(o => o != p && o.Nickname.Length > 0); }
 
+        JsonArray FriendList(IEnumerable<string> uids) { return J.Arr(uids.Select(FindPlayer).Where(f => f != null).Select(f => (JsonNode)FriendInfo(f))); }
+
+        // The game friends: players who accepted a request (FuncFriendAction).
         [Func("FuncSNSFriend")]
-        JsonObject SNSFriend(Request r) { return J.Obj(("friendlist", new JsonArray())); }
+        JsonObject SNSFriend(Request r) { return J.Obj(("friendlist", FriendList(r.Player.Friends))); }
 
         [Func("FuncSNSMessageLog")]
         JsonObject SNSMessageLog(Request r)
@@ -194,36 +209,58 @@ namespace GameServer
         [Func("FuncSNSFriendInviteInfo")]
         JsonObject SNSFriendInviteInfo(Request r) { return J.Obj(("total_invite_count", 0), ("reward_cnt", 0), ("invite_list", new JsonArray())); }
 
-        // The world ranking: the players of this server by score.
+        // The friends by this week's score, ranked with the player (the main menu's friend ranking);
+        // play_this_week when the score is above 0.
         [Func("FuncFriendsListWorld")]
         JsonObject FriendsListWorld(Request r)
         {
-            List<Player> all = m_players.Values.Where(p => p.Nickname.Length > 0).OrderByDescending(p => p.Wins).ToList();
+            Player me = r.Player;
+            List<Player> all = me.Friends.Select(FindPlayer).Where(f => f != null).Append(me).OrderByDescending(p => p.Wins).ToList();
             JsonArray list = new JsonArray();
-            for (int i = 0; i < all.Count; i++) { JsonObject f = FriendInfo(all[i]); f["rank"] = i + 1; list.Add(f); }
-            int mine = all.IndexOf(r.Player) + 1;
-            return J.Obj(("list", list), ("my_rank", mine), ("my_score", r.Player.Wins * 10), ("total_count", all.Count));
+            for (int i = 0; i < all.Count; i++)
+            {
+                if (all[i] == me) continue;
+                JsonObject f = FriendInfo(all[i]); f["rank"] = i + 1; f["play_this_week"] = all[i].Wins > 0 ? 1 : 0; list.Add(f);
+            }
+            return J.Obj(("list", list), ("my_rank", all.IndexOf(me) + 1), ("my_score", me.Wins * 10), ("total_count", all.Count));
         }
 
+        // R asks the other player, A accepts a request (both are friends then), B refuses one,
+        // D ends a friendship.
         [Func("FuncFriendAction")]
         JsonObject FriendAction(Request r)
         {
-            if (FindPlayer(r.P.Str("friend_uid")) == null) throw new Refuse(CONDITION_FAIL);
-            return J.Obj(("friend_uid", r.P.Str("friend_uid")), ("action", r.P.Str("action")), ("exceed", 0));
+            Player p = r.Player, f = FindPlayer(r.P.Str("friend_uid"));
+            if (f == null || f == p) throw new Refuse(CONDITION_FAIL);
+            switch (r.P.Str("action"))
+            {
+                case "R": if (p.Friends.Contains(f.Uid)) throw new Refuse(CONDITION_FAIL); f.FriendRequests.Add(p.Uid); break;
+                case "A": if (!p.FriendRequests.Remove(f.Uid)) throw new Refuse(CONDITION_FAIL); p.Friends.Add(f.Uid); f.Friends.Add(p.Uid); break;
+                case "B": p.FriendRequests.Remove(f.Uid); break;
+                case "D": p.Friends.Remove(f.Uid); f.Friends.Remove(p.Uid); break;
+                default: throw new Refuse(CONDITION_FAIL);
+            }
+            return J.Obj(("friend_uid", f.Uid), ("action", r.P.Str("action")), ("exceed", 0));
         }
 
+        // Players who are no friend yet and have no request from or to the player.
         [Func("FuncFriendRecommend")]
-        JsonObject FriendRecommend(Request r) { return J.Obj(("list", J.Arr(Others(r.Player).Take(10).Select(p => (JsonNode)FriendInfo(p))))); }
+        JsonObject FriendRecommend(Request r)
+        {
+            Player me = r.Player;
+            IEnumerable<Player> list = Others(me).Where(p => !me.Friends.Contains(p.Uid) && !me.FriendRequests.Contains(p.Uid) && !p.FriendRequests.Contains(me.Uid));
+            return J.Obj(("list", J.Arr(list.Take(10).Select(p => (JsonNode)FriendInfo(p)))));
+        }
 
         [Func("FuncFriendRequestList")]
-        JsonObject FriendRequestList(Request r) { return J.Obj(("list", new JsonArray()), ("total_count", 0)); }
+        JsonObject FriendRequestList(Request r) { return J.Obj(("list", FriendList(r.Player.FriendRequests)), ("total_count", r.Player.FriendRequests.Count)); }
 
+        // No "friend_info" when no player has that nickname.
         [Func("FuncFriendSearch")]
         JsonObject FriendSearch(Request r)
         {
             Player f = Others(r.Player).FirstOrDefault(p => p.Nickname == r.P.Str("nickname"));
-            if (f == null) throw new Refuse(CONDITION_FAIL);
-            return J.Obj(("friend_info", FriendInfo(f)));
+            return f == null ? new JsonObject() : J.Obj(("friend_info", FriendInfo(f)));
         }
 
         [Func("FuncFriendUserInfoInMenu")]

@@ -49,6 +49,19 @@ namespace GameServer
             foreach (MethodInfo m in typeof(Game).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
                 foreach (FuncAttribute f in m.GetCustomAttributes<FuncAttribute>())
                     m_funcs[f.Name] = (m, f);
+            foreach (KnownPlayer k in settings.players)
+            {
+                Player p = SignIn(k.snsUid, "");
+                p.AddCharacter(k.character).Deck = 1;
+                p.Nickname = k.nickname; p.Level = k.level; p.Exp = k.exp; p.Tutorial = k.tutorial;
+                p.RankingReward = k.rankingReward; p.FriendRankingReward = k.friendRankingReward;
+            }
+            foreach (KnownPlayer k in settings.players)
+            {
+                Player p = SignIn(k.snsUid, "");
+                foreach (string to in k.friendRequests) SignIn(to, "").FriendRequests.Add(p.Uid);
+                foreach (string to in k.friends) { Player f = SignIn(to, ""); f.Friends.Add(p.Uid); p.Friends.Add(f.Uid); }
+            }
         }
 
         public object Lock { get { return m_lock; } }

@@ -9,7 +9,7 @@ namespace GameServer
 {
     public class Card
     {
-        public long InvenId; public int Id; public int Level = 1; public int Exp; public int Grade = 1;
+        public long InvenId; public int Id; public int Level; public int Exp; public int Grade = 1;   // levels count from 0, grades from 1
         public int Group; public int Slot = 1; public int[] Skills = new int[5]; public int[] SkillLv = new int[5];
         public int Deck; public int DeckNation; public double Price; public bool New = true;
 
@@ -40,12 +40,12 @@ namespace GameServer
 
     public class Dice
     {
-        public long InvenId; public int Id; public int Level = 1; public int Deck;
+        public long InvenId; public int Id; public int Level; public int Deck;   // levels count from 0
 
         public JsonObject ToJson()
         {
             return J.Obj(("mydice_id", InvenId.ToString()), ("dice_id", Id), ("level", Level), ("deck", Deck),
-                ("skill1", Level), ("skill2", 0), ("skill3", 0));
+                ("skill1", Level + 1), ("skill2", 0), ("skill3", 0));
         }
     }
 
@@ -76,7 +76,7 @@ namespace GameServer
         public JsonObject ToJson()
         {
             return J.Obj(("mail_id", Id.ToString()), ("mail_type", MailType), ("title", Title), ("message", Message),
-                ("reward", Reward?.ToJson()), ("expire_time", Expire), ("remain_time", Math.Max(0, Expire - J.Now())),
+                ("reward", Reward?.ToJson()), ("expire_time", Expire), ("expire_check", 1), ("remain_time", Math.Max(0, Expire - J.Now())),
                 ("sender_uid", Sender), ("sender_profile_url", ""));
         }
     }
@@ -97,7 +97,7 @@ namespace GameServer
     {
         public string Uid; public string SessionKey; public string DeviceId; public string SnsUid;
         public string Nickname = ""; public int Level = 1; public int Exp; public int Energy = 5;
-        public int Gold = 10000; public int Diamond = 100; public int FriendPoint; public int EventMoney; public int Marble;
+        public int Gold = 10000; public int Diamond = 100; public int FriendPoint; public int EventMoney; public int Marble; public int LuckyBoxes, LuckyKeys;
         public double GameMoney = 1000000; public double SafeMoney; public int MoneyPercent = 100; public int KnowBuyIn;
         public int Tutorial; public int GenderType; public int BornYear; public int PicOnOff = 1; public int BackMusic = 1;
         public int AttendDay = 1; public int CardSlots = 100; public int CharacterSlots = 100; public int NationDeckSize = 4;
@@ -106,7 +106,9 @@ namespace GameServer
         public int SeasonPoint; public bool SeasonPass; public HashSet<int> SeasonRewards = new HashSet<int>();
         public HashSet<int> CollectionRewards = new HashSet<int>();
         public HashSet<string> UsedCoupons = new HashSet<string>();
+        public HashSet<string> Friends = new HashSet<string>(), FriendRequests = new HashSet<string>();   // uids: friends, and who asked to be one
         public List<int> Buffs = new List<int> { 0, 0, 0, 0, 0 };
+        public JsonObject RankingReward, FriendRankingReward;   // last week's, announced at the next sign-in
 
         public List<Card> Cards = new List<Card>();
         public List<Character> Characters = new List<Character>();
@@ -183,6 +185,8 @@ namespace GameServer
                 case 17: Trophy += (int)amount; break;
                 case 18: ChallengeTickets += (int)amount; break;
                 case 21: Marble += (int)amount; break;
+                case 22: LuckyBoxes += (int)amount; break;
+                case 23: LuckyKeys += (int)amount; break;
                 case 83: EventMoney += (int)amount; break;
                 case 9: for (int i = 0; i < Math.Max(1, (int)amount); i++) AddDice(Catalog.Instance.DiceIds[0]); break;
                 case 61: case 10: for (int i = 0; i < Math.Max(1, (int)amount); i++) AddCharacter(Catalog.Instance.RandomCharacter()); break;

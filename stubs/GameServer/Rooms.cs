@@ -10,15 +10,14 @@
 //   BLOCK_NUMBER        [0, board size 9]
 //   LOAD_FINISHED       [seat]                      for each AI seat, once the players have loaded
 //   SELECT_ORDER        [seat, card]                for each AI seat, once a player has picked
-//   LAND_DATA           [land data index per land]  answer to GAME_ALL_LANDINFO (32 lands, index = land id)
-//   LAND_OPEN_FINISHED  [seat]                      for each player seat, with COMM_ROOM_INGAME_START
-//   TURN_START          [seat]
-//   DICE_ROLL           [seat, die 1, die 2, land id reached, 1 if it passed the start]
-//   LAND_ARRIVAL        [seat, land id, MB_LAND_TYPE of the land]
-//   TURN_FINISHED       [seat, turns played by the seat]
-//   GAME_RESULT         [seat count, then per seat: seat, rank (1 first), lands moved (int32)]
-// Actions from the clients (LOAD_FINISHED, SELECT_ORDER, ORDER_SHUFFLE_FINISHED, the choices) are
-// sent back to every client of the room.
+//   TURN_START          [seat, prison turns left + 1: 0, a seat is never kept in prison]
+//   DICE_ROLL           [seat, die 1, die 2]
+//   LAND_ARRIVAL        [seat]                      the chess man moves the dice total
+//   TURN_FINISHED       [seat, remaining turns of the game]
+//   GAME_RESULT         [seat count, then per seat: seat, rank (1 first)]
+// Actions from the clients (LOAD_FINISHED, SELECT_ORDER, LAND_OPEN_FINISHED, the choices) are sent
+// back to every client of the room. COMM_ROOM_INGAME_START and the first turn follow once every
+// player has sent GAME_START_READY (the lands are shown).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,8 +30,9 @@ namespace GameServer
         public Session S;          // null: an AI player
         public string Uid, Nick; public int ServerId, CharId, DiceId, DiceLevel = 1, Nation;
         public double Money;
-        public bool Ready, Loaded, Picked, Shuffled, StartReady, Auto;
+        public bool Ready, Loaded, Picked, StartReady, Auto;
         public int Pos, Turns, Moved;
+        public List<Card> AiDeck = new List<Card>();   // an AI player's landmark deck
         public bool AI { get { return S == null; } }
     }
 
@@ -156,7 +156,9 @@ namespace GameServer
                 {
                     CatalogCharacter c = Catalog.Instance.Characters[m_rand.Next(Catalog.Instance.Characters.Count)];
                     m_seats.Add(new Seat { Uid = "AI", Nick = AI_NAMES[n++ % AI_NAMES.Length], ServerId = 1000000 + Id * 10 + m_seats.Count,
-                        CharId = c.Id, Nation = c.Nation, DiceId = Catalog.Instance.DiceIds[0], Money = 1000000, Ready = true });
+                        CharId = c.Id, Nation = c.Nation, DiceId = Catalog.Instance.DiceIds[0], Money = 1000000, Ready = true,
+                        AiDeck = Catalog.Instance.Cards.OrderBy(x => x.Nation == c.Nation ? 0 : 1).Take(3)
+                            .Select(x => new Card { Id = x.Id, Grade = x.Grade, Price = x.Price, Deck = 1 }).ToList() });
                 }
             }
         }
@@ -264,15 +266,24 @@ namespace GameServer
                         }
                         break;
                     case Msg.GAME_ALL_LANDINFO:
-                    case Msg.GAME_RE_ALL_LANDINFO:
-                        s.Send(Msg.COMM_ROOM_DATA_ECHO, Wire.Actions((Act.LAND_DATA, Enumerable.Range(0, LANDS).Select(i => (byte)i).ToArray())));
+                        s.Send(Msg.COMM_GAME_LAND_INFO, LandInfo());
                         break;
                     case Msg.GAME_START_READY:
                         m_seats[seat].StartReady = true;
-                        if (m_playing && m_turnSeat < 0 && m_seats.All(x => x.AI || x.StartReady)) { Next(); After(1, () => Turn(0)); }
+                        if (m_playing && !m_ingameStart && m_seats.All(x => x.AI || x.StartReady))
+                        {
+                            m_ingameStart = true;
+                            Broadcast(Msg.COMM_ROOM_INGAME_START, new byte[0]);
+                            Next();
+                            After(1, () => Turn(0));
+                        }
                         break;
                     case Msg.GAME_DICE:
                         if (m_playing && seat == m_turnSeat && m_phase == "dice") { Next(); Roll(seat); }
+                        break;
+                    case Msg.CMD_CHAT_INGAME:
+                        // A chat line or an emoticon, to everyone in the room as it came.
+                        Broadcast(Msg.COMM_ECHO, b);
                         break;
                     case Msg.COMM_ROOM_DATA_ECHO:
                     case Msg.MSG_CLIENT_ECHO:
@@ -293,8 +304,8 @@ namespace GameServer
             b.I32(s.DiceId).U8(s.DiceLevel).U8(3).I32(0).I32(0).I32(0);
             b.Text("", Wire.PICURL).U8(waitRoom ? Catalog.Instance.Character(s.CharId)?.Grade ?? 1 : p?.Level ?? 1);
             b.I64(0).I64(0).I32(p?.Wins ?? 0).I32(p?.Defeats ?? 0);
-            List<Card> deck = p?.Cards.Where(c => c.Deck == 1).ToList() ?? new List<Card>();
-            b.U8(deck.Count == 0 ? 0 : (int)deck.Average(c => c.Grade)).I32(p?.Cards.Count ?? 0).I32(deck.Count);
+            List<Card> deck = s.AI ? s.AiDeck : p?.Cards.Where(c => c.Deck == 1).ToList() ?? new List<Card>();
+            b.U8(deck.Count == 0 ? 0 : (int)deck.Average(c => c.Grade)).I32(p?.Cards.Count ?? deck.Count).I32(deck.Count);
             List<IGrouping<int, Card>> nations = deck.GroupBy(c => Catalog.Instance.Card(c.Id)?.Nation ?? 0).ToList();
             b.U8(nations.Count);
             foreach (IGrouping<int, Card> g in nations)
@@ -305,6 +316,20 @@ namespace GameServer
             b.I64((long)deck.Sum(c => c.Price)).Text(s.AI ? "AI" : s.Uid, Wire.UID);
             b.I32(p?.Wins ?? 0).I32(p?.Defeats ?? 0).I32(0).I32(0).I32(p?.WinStreak ?? 0);
             b.U8(s.Nation).U8(0);
+            return b.ToArray();
+        }
+
+        // COMM_GAME_LAND_INFO (MBNetworkTCP.ReceiveGameLandInfo): the land count, the gold key count,
+        // then per land its land data id, land id, building state, opened flag, buy price, toll,
+        // multiplier (hundredths) and event type.
+        byte[] LandInfo()
+        {
+            Body b = new Body().U8(LANDS).U8(0);
+            for (int i = 0; i < LANDS; i++)
+            {
+                long price = (long)(Catalog.Instance.Lands.FirstOrDefault(x => x.Id == i)?.Price ?? 0);
+                b.U8(i).U8(i).U8(0).U8(0).I64(price).I64(price / 10).I32(100).U8(0);
+            }
             return b.ToArray();
         }
 
@@ -324,7 +349,7 @@ namespace GameServer
 
         #region Game
 
-        // COMM_ROOM_GAMESTART: the first turn, then per seat its server id, order, start dice, AI
+        // COMM_ROOM_GAMESTART: the turns of the game, then per seat its server id, order, start dice, AI
         // flag, card count, cash and total money, character, dice, team, name, picture, first-play
         // flag; then the start money.
         void StartGame()
@@ -332,12 +357,12 @@ namespace GameServer
             if (m_playing) return;
             m_playing = true;
             Next();
-            foreach (Seat s in m_seats.Where(x => x.AI)) { s.Loaded = s.Picked = s.Shuffled = s.StartReady = true; }
-            Body b = new Body().U8(0);
+            foreach (Seat s in m_seats.Where(x => x.AI)) { s.Loaded = s.Picked = s.StartReady = true; }
+            Body b = new Body().U8(m_settings.gameTurns);
             for (int i = 0; i < m_seats.Count; i++)
             {
                 Seat s = m_seats[i];
-                int cards = s.AI ? 0 : Game.Instance.FindPlayer(s.Uid)?.Cards.Count(c => c.Deck == 1) ?? 0;
+                int cards = s.AI ? s.AiDeck.Count : Game.Instance.FindPlayer(s.Uid)?.Cards.Count(c => c.Deck == 1) ?? 0;
                 b.I32(s.ServerId).U8(i).U8(1 + m_rand.Next(6)).U8(s.AI ? 1 : 0).U8(cards).I64((long)s.Money).I64((long)s.Money)
                     .I32(s.CharId).I32(s.DiceId).U8(s.DiceLevel).U8(i).Text(s.Nick, Wire.NAME).Text("", Wire.PICURL).U8(0).Text("", Wire.PICURL);
             }
@@ -372,18 +397,6 @@ namespace GameServer
                     Echo((act, data));
                     if (first) foreach (int i in AiSeats()) Echo((Act.SELECT_ORDER, new[] { (byte)i, (byte)(i + 1) }));
                     return;
-                case Act.ORDER_SHUFFLE_FINISHED:
-                    s.Shuffled = true;
-                    Echo((act, data));
-                    if (!m_ingameStart && m_seats.All(x => x.Shuffled))
-                    {
-                        m_ingameStart = true;
-                        Broadcast(Msg.COMM_ROOM_INGAME_START, new byte[0]);
-                        foreach (int i in Enumerable.Range(0, m_seats.Count).Where(i => !m_seats[i].AI)) Echo((Act.LAND_OPEN_FINISHED, new[] { (byte)i }));
-                        Next();
-                        After(m_settings.turnTimeoutSeconds, () => Turn(0));
-                    }
-                    return;
                 case Act.TURN_FINISHED:
                 case Act.TURN_FINISHED_AND_NEXTPLAY:
                     if (seat == m_turnSeat && m_phase == "arrived") { Next(); EndTurn(seat); }
@@ -405,7 +418,7 @@ namespace GameServer
             Next();
             m_turnSeat = seat;
             m_phase = "dice";
-            Echo((Act.TURN_START, new[] { (byte)seat }));
+            Echo((Act.TURN_START, new[] { (byte)seat, (byte)0 }));
             Seat s = m_seats[seat];
             After(s.AI || s.Auto ? m_settings.aiStepSeconds : m_settings.turnTimeoutSeconds, () => Roll(seat));
         }
@@ -416,30 +429,16 @@ namespace GameServer
             Next();
             Seat s = m_seats[seat];
             int d1 = 1 + m_rand.Next(6), d2 = 1 + m_rand.Next(6);
-            int to = (s.Pos + d1 + d2) % LANDS;
-            bool passedStart = s.Pos + d1 + d2 >= LANDS;
-            s.Pos = to; s.Moved += d1 + d2;
+            s.Pos = (s.Pos + d1 + d2) % LANDS; s.Moved += d1 + d2;
             m_phase = "rolled";
-            Echo((Act.DICE_ROLL, new[] { (byte)seat, (byte)d1, (byte)d2, (byte)to, (byte)(passedStart ? 1 : 0) }));
+            Echo((Act.DICE_ROLL, new[] { (byte)seat, (byte)d1, (byte)d2 }));
             After(1, () =>
             {
                 m_phase = "arrived";
-                Echo((Act.LAND_ARRIVAL, new[] { (byte)seat, (byte)to, LandType(to) }));
-                After(s.AI || s.Auto ? m_settings.aiStepSeconds : m_settings.turnTimeoutSeconds, () => EndTurn(seat));
+                Echo((Act.LAND_ARRIVAL, new[] { (byte)seat }));
+                // No choice is asked of anyone on arrival: the turn ends.
+                After(m_settings.aiStepSeconds, () => EndTurn(seat));
             });
-        }
-
-        static byte LandType(int land)
-        {
-            CatalogLand l = Catalog.Instance.Lands.FirstOrDefault(x => x.Id == land);
-            switch (l?.Type)
-            {
-                case "START": return 0;
-                case "PRISON": return 3;
-                case "OLYMPIC": return 4;
-                case "TRAVEL": return 5;
-                default: return 1;
-            }
         }
 
         void EndTurn(int seat)
@@ -448,7 +447,7 @@ namespace GameServer
             Seat s = m_seats[seat];
             s.Turns++;
             m_phase = "";
-            Echo((Act.TURN_FINISHED, new[] { (byte)seat, (byte)s.Turns }));
+            Echo((Act.TURN_FINISHED, new[] { (byte)seat, (byte)(m_settings.gameTurns - m_seats.Min(x => x.Turns)) }));
             if (m_seats.All(x => x.Turns >= m_settings.gameTurns)) { EndGame(); return; }
             After(0.5, () => Turn((seat + 1) % m_seats.Count));
         }
@@ -458,7 +457,7 @@ namespace GameServer
         {
             List<int> order = Enumerable.Range(0, m_seats.Count).OrderByDescending(i => m_seats[i].Moved).ThenBy(i => i).ToList();
             Body b = new Body().U8(m_seats.Count);
-            for (int i = 0; i < m_seats.Count; i++) b.U8(i).U8(order.IndexOf(i) + 1).I32(m_seats[i].Moved);
+            for (int i = 0; i < m_seats.Count; i++) b.U8(i).U8(order.IndexOf(i) + 1);
             Echo((Act.GAME_RESULT, b.ToArray()));
             foreach (Seat s in m_seats.Where(x => !x.AI))
                 Game.Instance.GameEnded(s.Uid, order[0] == m_seats.IndexOf(s), s.Turns, 0);

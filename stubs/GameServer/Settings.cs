@@ -2,9 +2,28 @@
 using System;
 using System.IO;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 
 namespace GameServer
 {
+    // A player who played before: a later sign-in with the same SNS id is this player, with a nickname,
+    // a character, the experience and the menu tutorial step reached.
+    public class KnownPlayer
+    {
+        public string snsUid { get; set; }
+        public string nickname { get; set; }
+        public int character { get; set; }
+        public int level { get; set; } = 1;
+        public int exp { get; set; }
+        public int tutorial { get; set; }
+        // Last week's ranking rewards not yet announced: {"ranking", "score", "reward_type", "reward_amount"}.
+        public JsonObject rankingReward { get; set; }
+        public JsonObject friendRankingReward { get; set; }
+        // The players (SNS ids) this player is friends with, and those it asked to be, waiting for their answer.
+        public string[] friends { get; set; } = new string[0];
+        public string[] friendRequests { get; set; } = new string[0];
+    }
+
     public class Settings
     {
         public string host { get; set; } = "127.0.0.1";
@@ -19,6 +38,7 @@ namespace GameServer
         public int turnTimeoutSeconds { get; set; } = 30;    // a player who does not act is played for after this
         public int startTimeoutSeconds { get; set; } = 5;    // the game starts after this when no client asks for it
         public int gameTurns { get; set; } = 5;              // turns of each player in a game
+        public KnownPlayer[] players { get; set; } = new KnownPlayer[0];   // players who signed in before this start
 
         // A relative cdnRoot is taken from the settings file's folder.
         public static Settings Load(string file)

@@ -88,10 +88,18 @@ namespace Kakaogame.SDK
 
         private static string MachineId()
         {
-            // One player a device: the machine, the user and the game's data folder (an install).
+            // One player a device: the machine, the user and the game's data folder (an install),
+            // kept in the install's saved settings after its first sign-in.
+            string saved = UnityEngine.PlayerPrefs.GetString(SavedIdKey, string.Empty);
+            if (saved.Length > 0)
+                return saved;
             byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName + "/" + UnityEngine.Application.persistentDataPath));
-            return Convert.ToHexString(hash, 0, 8).ToLowerInvariant();
+            string id = Convert.ToHexString(hash, 0, 8).ToLowerInvariant();
+            UnityEngine.PlayerPrefs.SetString(SavedIdKey, id);
+            return id;
         }
+
+        private const string SavedIdKey = "KGLocalPlayerId";
     }
 
     public class KGKakaoProfile : KGIdpProfile

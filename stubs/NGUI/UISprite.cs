@@ -52,7 +52,7 @@ public abstract class UIBasicSprite : UIWidget
 public class UISprite : UIBasicSprite
 {
 	[SerializeField] UIAtlas mAtlas;
-	[SerializeField] string mSpriteName;
+	[SerializeField] string mSpriteName = "";
 	bool mGray;
 
 	/// <summary>The atlas entry of spriteName, looked up when first needed.</summary>

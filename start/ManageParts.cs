@@ -1,0 +1,151 @@
+// The parts of the management screens' prefabs and scenes (cards, characters, dice, nation skills,
+// adventure) that the prefab data would hold: the popup class a prefab path carries, and the row
+// models of their grids, which the blank placeholder leaves empty.
+using System.Reflection;
+using UnityEngine;
+
+namespace Start
+{
+	public static class ManageParts
+	{
+		public static void Register()
+		{
+			MBSceneManager sm = MBSceneManager.Instance();
+			// The characters: the three tabs (owned, level-up, grade-up), whose choice the scene
+			// takes, and a card row of the inventory grid.
+			UnityHost.RegisterScene(sm.GetSceneName(MB_SCENE._100_CHARACTER_MANAGE), root =>
+			{
+				root.SetActive(false);
+				Scene100CharacterManageNew scene = root.AddComponent<Scene100CharacterManageNew>();
+				// The tab panels: their m_parent is the scene; the level-up panel's material grid holds
+				// card rows and empty rows.
+				Part<MBCharacterInfoTapNew>(root, "UIRoot/Tab0_NewCharacterInfo");
+				MBLevelUpPopupNew levelUp = Part<MBLevelUpPopupNew>(root, "UIRoot/Tab1_NewLevelup");
+				Link(levelUp, "m_parent", scene);
+				Link(Part<MBGradeUpPopupNew>(root, "UIRoot/Tab2_NewGradeup"), "m_parent", scene);
+				MBGridOptimized materials = (MBGridOptimized)Field(levelUp, "m_gridCharacter").GetValue(levelUp);
+				for (int i = 0; i < 2; i++)
+					Part<CharacterIcon>(Model<Transform>(root, materials, "MaterialRow" + i).gameObject, "N_CardCharacter_Small_0518").gameObject.AddComponent<UIButton>();
+				// The grade choice of the auto pick: a toggle a grade, all ticked.
+				for (int i = 0; i < 6; i++)
+				{
+					UIToggle grade = Part<UIToggle>(levelUp.m_selectGradePop.gameObject, "Grade" + i);
+					grade.value = true;
+					levelUp.m_selectGradePop.m_listGradeToggle.Add(grade);
+				}
+				// The cards deep in the panels get their parts too.
+				foreach (CharacterIcon icon in root.GetComponentsInChildren<CharacterIcon>(true))
+					Fill(icon);
+				MBUiTab tab = Part<MBUiTab>(root, "UIRoot/Tab/TabElement");
+				for (int i = 0; i < 3; i++)
+					tab.m_listElement.Add(root.transform.Find("UIRoot/Tab/TabElement/Tab" + i).gameObject);
+				tab.onSelect.Add(new EventDelegate(scene, "OnClickedTab"));
+				Model<CharacterIcon>(root, Part<MBGridOptimized>(root, "UIRoot/Inven/ScrollView/Grid"), "CharacterIcon").gameObject.AddComponent<UIButton>();
+				root.SetActive(true);
+			});
+
+			// The adventure list: a row for an adventure that can start (type 0) and one that runs or
+			// has ended (type 1).
+			UnityHost.RegisterPrefab("Popup_Adventure", go =>
+			{
+				FMAdventurePopup popup = go.AddComponent<FMAdventurePopup>();
+				foreach (string name in new[] { "AdventureItem", "AdventureItemRunning" })
+				{
+					FMAdventureListItemInfo row = Model<FMAdventureListItemInfo>(go, popup.ListControl.AdventureGrid, name);
+					row.RewardIconList.Add(Part<FMAdventureRewardItemInfo>(row.gameObject, "RewardIcon"));
+					for (int i = 0; i < 5; i++)
+						row.DifficultyList.Add(Part<UISprite>(row.gameObject, "Difficulty" + i));
+					for (int i = 0; i < 3; i++)
+						row.DetailInfo.IconParentList.Add(Slot(row.DetailInfo.gameObject, "CharSlot" + i));
+				}
+			});
+
+			// The party of an adventure: the player's characters (a card each) and the party's slots.
+			UnityHost.RegisterPrefab("Popup_Adventure_Friends", go =>
+			{
+				FMAdventureReadyPopup popup = go.AddComponent<FMAdventureReadyPopup>();
+				Model<CharacterIcon>(go, popup.CharControl.CharacterGrid, "CharacterIcon").gameObject.AddComponent<UIButton>();
+				for (int i = 0; i < 3; i++)
+					popup.EquipControl.CharParentList.Add(Slot(go, "CharSlot" + i));
+			});
+			UnityHost.RegisterPrefab("popup_Adventure_result", typeof(FMAdventureRewardPopup));
+
+			// The gold label collections: a row a collection, with places for its rewards.
+			UnityHost.RegisterPrefab("Popup_GoldLabelCollection", go =>
+			{
+				FMGoldLabelCollectionPopup popup = go.AddComponent<FMGoldLabelCollectionPopup>();
+				FMGoldLabelCollectionItem row = Model<FMGoldLabelCollectionItem>(go, popup.CollectionGrid, "CollectionItem");
+				for (int i = 0; i < 3; i++)
+					row.RewardItemList.Add(Part<FMGoldLabelCollectionRewardItem>(row.gameObject, "Reward" + i));
+			});
+			// A building card: the four corners of its frame.
+			UnityHost.RegisterPrefab("MBCardFrame2", go =>
+			{
+				MBCardFrame2 card = go.AddComponent<MBCardFrame2>();
+				for (int i = 0; i < card.m_sprFrameCorner.Length; i++)
+					card.m_sprFrameCorner[i] = Part<UISprite>(go, "Corner" + i);
+			});
+			// A small character card.
+			UnityHost.RegisterPrefab("N_CardCharacter_Small_0518", go =>
+			{
+				go.AddComponent<CharacterIcon>();
+				go.AddComponent<UIButton>();
+			});
+		}
+
+		// The part at that path below root (made if missing), with the component.
+		static T Part<T>(GameObject root, string path) where T : Component
+		{
+			GameObject go = root.transform.Find(path).gameObject;
+			T c = go.GetComponent<T>();
+			return c != null ? c : go.AddComponent<T>();
+		}
+
+		static FieldInfo Field(Component c, string name)
+		{
+			return c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		}
+
+		// Points a serialized reference at the object the prefab links, in place of the blank part
+		// made for it.
+		static void Link(Component c, string name, Component value)
+		{
+			FieldInfo f = Field(c, name);
+			Component blank = f.GetValue(c) as Component;
+			f.SetValue(c, value);
+			if (blank != null && blank != value) UnityEngine.Object.DestroyImmediate(blank.gameObject);
+		}
+
+		// Blank parts for the serialized object fields of a component that the placeholder left
+		// empty (it makes them only near the root).
+		static void Fill(Component c)
+		{
+			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+				if (f.FieldType == typeof(GameObject)) f.SetValue(c, c.transform.Find(f.Name).gameObject);
+				else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+					f.SetValue(c, c.transform.Find(f.Name).gameObject.AddComponent(f.FieldType));
+			}
+		}
+
+		// A plain object under root, where a card is put: the card a slot holds is looked up in its
+		// children, which a blank placeholder would make up.
+		static Transform Slot(GameObject root, string name)
+		{
+			GameObject slot = new GameObject(name);
+			slot.transform.SetParent(root.transform, false);
+			return slot.transform;
+		}
+
+		// A grid's row model, kept inactive right under the root (the blank parts of a row are made
+		// only near the root); the grid shows copies of it.
+		static T Model<T>(GameObject root, MBGrid grid, string name) where T : Component
+		{
+			T model = Part<T>(root, name);
+			model.gameObject.SetActive(false);
+			grid.m_objModels.Add(model.gameObject);
+			return model;
+		}
+	}
+}

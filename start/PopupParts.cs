@@ -1,0 +1,160 @@
+// The parts of popup prefabs that the prefab data would put in their lists (tab toggles, the row
+// model of a grid): the blank placeholder leaves such lists empty, and the popups index them.
+using System;
+using UnityEngine;
+
+namespace Start
+{
+	public static class PopupParts
+	{
+		public static void Register()
+		{
+			// The mail box: the tabs Normal, Social and Message (FM_MailType order) and a mail row.
+			UnityHost.RegisterPrefab("PopUpMailBox", go =>
+			{
+				PopUpMailBox box = go.AddComponent<PopUpMailBox>();
+				for (int i = 0; i < 3; i++)
+				{
+					box.TabButtonList.Add(Part<UIToggle>(go, "Tab" + i));
+					box.TabTogTitleList.Add(Part<UILabel>(go, "Tab" + i + "/Title"));
+				}
+				Model<ElementMail>(go, box.m_grid, "ElementMail");
+			});
+
+			// The attendance popup (its path is a property, which RegisterPopups does not read): the
+			// days of the set, every seventh in the second grid; a day shows its number, the reward
+			// icon and amount, and the stamp.
+			Action<GameObject> dailyBonus = go =>
+			{
+				go.AddComponent<MBDailyBonusPopup>();
+				GameObject day = Binder(go, "DayCell", "Day", "Icon", "Reward", "Stamp", "StampEffect");
+				foreach (string grid in new[] { "UIRoot/Root/Grid1", "UIRoot/Root/Grid2" })
+					Part<MBGrid>(go, grid).m_objModels.Add(day);
+			};
+			UnityHost.RegisterPrefab("Popup_DailyBonus2_180802", dailyBonus);
+			UnityHost.RegisterPrefab("Popup_DailyBonus2_181224", dailyBonus);
+
+			// The star point event: the gauge's background, along which the reward tiers are placed.
+			UnityHost.RegisterPrefab("Popup_StarPoint", go =>
+			{
+				Popup_StarPoint star = go.AddComponent<Popup_StarPoint>();
+				star.m_slider.backgroundWidget = Part<UISprite>(star.m_slider.gameObject, "Background");
+			});
+
+			// The options: a tap on the button of option i (Root/Lgrid/0-4, Root/Lgrid2/5-8, its
+			// ButtonOn) switches the option.
+			UnityHost.RegisterPrefab("PopUpOption_190514", go =>
+			{
+				PopUpOption option = go.AddComponent<PopUpOption>();
+				for (int i = 0; i < 9; i++)
+				{
+					GameObject toggle = Part<UIToggle>(go, (i < 5 ? "Root/Lgrid/" : "Root/Lgrid2/") + i).gameObject;
+					EventDelegate tap = new EventDelegate(option, "OnclickedOptionOn");
+					tap.parameters[0].obj = toggle;
+					Part<UIButton>(toggle, "ButtonOn").onClick.Add(tap);
+				}
+			});
+
+			// A player's profile (both prefabs): the three main nations, each a button with its flag,
+			// name and arrow, and the slots of their card frames (made by the popup).
+			Action<GameObject> userInfo = go =>
+			{
+				Popup_UserInfo info = go.AddComponent<Popup_UserInfo>();
+				for (int i = 0; i < 3; i++)
+				{
+					UIButton nation = Part<UIButton>(go, "Nation" + i);
+					EventDelegate tap = new EventDelegate(info, "OnClickNation");
+					tap.parameters[0].obj = nation.gameObject;
+					nation.onClick.Add(tap);
+					info.nationBT.Add(nation);
+					info.nationImg.Add(Part<UISprite>(go, "Nation" + i + "/Flag"));
+					info.labelNationName.Add(Part<UILabel>(go, "Nation" + i + "/Name"));
+					info.m_listNationArrow.Add(Part<UISprite>(go, "Nation" + i + "/Arrow"));
+					info.listMBCardFrame.Add(null);
+				}
+			};
+			UnityHost.RegisterPrefab("Popup_UserInfo_new", userInfo);
+			UnityHost.RegisterPrefab("Popup_UserInfo_0516", userInfo);
+
+			// The main menu's ranking view: the tabs Friends and World, a row of the ranking (the
+			// player's own, a login and an invite row use it too) and the friend point gauge. It loads
+			// the profile popup on the first tap (its field is null till then): the blank part goes.
+			// Built inactive, so the parts are there when it wakes.
+			UnityHost.RegisterScene(MBSceneManager.Instance().GetSceneName(MB_SCENE._010_MAIN_MENU), root =>
+			{
+				root.SetActive(false);
+				MBRankViewTab rank = root.AddComponent<Scene010MainMenu>().m_viewRank;
+				rank.m_userInfo.gameObject.SetActive(false);
+				UnityEngine.Object.Destroy(rank.m_userInfo.gameObject);
+				rank.m_userInfo = null;
+				Tabs(rank.m_uiTabRank, rank, "OnRankSelect", "Friends", "World");
+				GameObject row = Part<ElementRankUser>(rank.gameObject, "RankRow").gameObject;
+				row.SetActive(false);
+				for (int i = 0; i < 3; i++)
+					rank.m_gridRanking.m_objModels.Add(row);
+				GameObject points = Binder(rank.gameObject, "FriendPoint", "Point", "Gauge", "Boxes");
+				points.SetActive(true);
+				rank.m_UiBinderFriendPoint = points.GetComponent<MBUIBinder>();
+				root.SetActive(true);
+			});
+
+			// The friends: the tabs Invite (SNS friends) and Search (requests and recommendations),
+			// and the rows of their lists.
+			UnityHost.RegisterPrefab("PopUpInviteFriends", go =>
+			{
+				PopUpInviteFriends friends = go.AddComponent<PopUpInviteFriends>();
+				Tabs(friends.m_tabObj, friends, "OnSelectTab", "Invite", "Search");
+				GameObject reward = Binder(go, "RewardRow", "Title", "Icon", "Count", "Button", "Done");
+				friends.m_RewardGrid.m_objModels.Add(reward);
+				Model<SelectInviteFriendElement>(go, friends.m_InvitabelFriendsGrid, "InvitableRow");
+				friends.m_InvitabelAcceptFriendsGrid.m_objModels.Add(friends.m_InvitabelFriendsGrid.m_objModels[0]);
+				Model<InviteFriendElement>(go, friends.m_RecommendFriendsGrid, "FriendRow");
+				friends.m_PendingFriendsGrid.m_objModels.Add(friends.m_RecommendFriendsGrid.m_objModels[0]);
+			});
+
+			// The missions: the list of missions and achievements, a row each.
+			UnityHost.RegisterPrefab("PopupMission_170706", go =>
+			{
+				PopUpMission mission = go.AddComponent<PopUpMission>();
+				Tabs(Part<MBUiTab>(go, "UIRoot/PopupRoot/1 SwitchTab"), mission, "OnTab", "Daily", "Weekly", "Achievement", "Attendance");
+				Model<ElementAchieve>(go, Part<MBGridOptimized>(go, "UIRoot/PopupRoot/Scroll/ScrollView/Grid"), "ElementAchieve");
+			});
+		}
+
+		// The part at that path below root (made if missing; "" is root itself), with the component.
+		static T Part<T>(GameObject root, string path) where T : Component
+		{
+			GameObject go = path.Length == 0 ? root : root.transform.Find(path).gameObject;
+			T c = go.GetComponent<T>();
+			return c != null ? c : go.AddComponent<T>();
+		}
+
+		// An inactive row model right under root whose MBUIBinder holds the named children, in order.
+		static GameObject Binder(GameObject root, string name, params string[] parts)
+		{
+			MBUIBinder binder = Part<MBUIBinder>(root, name);
+			binder.m_UIElements = new MBUIBinder.UIElement[parts.Length];
+			for (int i = 0; i < parts.Length; i++)
+				binder.m_UIElements[i] = new MBUIBinder.UIElement { uiKey = parts[i], obj = binder.transform.Find(parts[i]).gameObject };
+			binder.gameObject.SetActive(false);
+			return binder.gameObject;
+		}
+
+		// The tab buttons of an MBUiTab, in order; choosing one calls handler on target.
+		static void Tabs(MBUiTab tab, MonoBehaviour target, string handler, params string[] names)
+		{
+			foreach (string name in names)
+				tab.m_listElement.Add(tab.transform.Find(name).gameObject);
+			tab.onSelect.Add(new EventDelegate(target, handler));
+		}
+
+		// A grid's row model, kept inactive right under the prefab's root (the blank parts of a row
+		// are made only near the root); the grid shows copies of it.
+		static void Model<T>(GameObject root, MBGrid grid, string name) where T : Component
+		{
+			GameObject model = Part<T>(root, name).gameObject;
+			model.SetActive(false);
+			grid.m_objModels.Add(model);
+		}
+	}
+}

@@ -1,0 +1,109 @@
+// The store's popups. The store (Popup_Shop): the root with MBShopPopup, and what the prefab holds
+// besides the fields of its classes: the MBUISelector with one view a MBShopPopup.StorePopupType, in
+// the enum's order (gold, gems, character packs, building packs, packages, skill stones, luxury
+// building packs), each view with its grid of item cards (MBShopInfomation with its collider, one
+// model card for all grids), laid out in the prefab as a fixed number of slots; the views start
+// hidden and the selector shows one. The pack, season pass and lucky box popups: their class (the
+// code builds their path in place) and the parts of their prefab the code indexes.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Start
+{
+	public static class StorePopup
+	{
+		const int Slots = 6, BoardSquares = 32;
+
+		static readonly Type[] s_views = { typeof(MBUIStoreGold), typeof(MBUIStoreGem), typeof(MBUIStoreCharacter), typeof(MBUIStoreBuilding),
+			typeof(MBUIStorePackage), typeof(MBUIStoreStone), typeof(MBUIStoreBuilding) };
+		static readonly string[] s_names = { "shop_gold", "shop_gem", "shop_friends", "shop_landmark", "shop_package", "shop_stone", "shop_landmark_new" };
+
+		public static void Register()
+		{
+			string path = MBShopPopup.StateName;
+			UnityHost.RegisterPrefab(path.Substring(path.LastIndexOf('/') + 1), Build);
+			// The landmark pack popup's board: one tile a square, where the new buildings stand.
+			UnityHost.RegisterPrefab("Popup_OpenPack", go =>
+			{
+				FMPackNationControl board = go.AddComponent<FMOpenLandMarkPackPopup>().NationControl;
+				for (int i = 0; i < BoardSquares; i++)
+					board.NationList.Add(board.transform.Find("Nation" + i).gameObject.AddComponent<FMPackNationInfo>());
+			});
+			// The character pack popup: the two floor sprites the character stands on.
+			UnityHost.RegisterPrefab("Popup_OpenPackCharacter3", go =>
+			{
+				MBOpenPackCharacterPopup popup = go.AddComponent<MBOpenPackCharacterPopup>();
+				for (int i = 0; i < popup.m_floor.Length; i++)
+					popup.m_floor[i] = go.transform.Find("Floor" + i).gameObject.AddComponent<UISprite>();
+			});
+			// The card a pack (or a result) deals: its four frame corners.
+			UnityHost.RegisterPrefab("Building_Card_01_reward", go =>
+			{
+				FMResultCardFrame frame = go.AddComponent<FMResultCardFrame>();
+				for (int i = 0; i < frame.m_sprFrameCorner.Length; i++)
+					frame.m_sprFrameCorner[i] = go.transform.Find("Corner" + i).gameObject.AddComponent<UISprite>();
+			});
+			// The season pass: its score bar's fill, whose width places the tiers, and the thumb; the
+			// grade effects (ruby, sapphire, diamond).
+			UnityHost.RegisterPrefab("Popup_SeasonPass2", go =>
+			{
+				FMSeasonPassListControl list = go.AddComponent<FMSeasonPassPopup>().ListControl;
+				list.ScoreProg.foregroundWidget = list.ScoreProg.transform.Find("Foreground").gameObject.AddComponent<UISprite>();
+				list.ScoreProg.thumb = list.ScoreProg.transform.Find("Thumb");
+				for (int i = 0; i < 3; i++)
+					list.GradeEffList.Add(list.transform.Find("GradeEff" + i).gameObject);
+			});
+			UnityHost.RegisterPrefab("Popup_SeasonPass_Buy", typeof(FMSeasonPassBuyPopup));
+			UnityHost.RegisterPrefab("Popup_SeasonPassGuide", typeof(FMSeasonPassGuidePopup));
+			UnityHost.RegisterPrefab("Popup_SeasonGradeUpPassGuide", typeof(FMSeasonGradeUpPassGuidePopup));
+			UnityHost.RegisterPrefab("Popup_SeasonPassRewardGuide", typeof(FMSeasonGradeUpPassGuidePopup));
+			UnityHost.RegisterPrefab("Popup_Guide_Season2", typeof(FMSeasonGuidePopup));
+			UnityHost.RegisterPrefab("Popup_Event_07", typeof(FMLuckyBoxEventPopup));
+		}
+
+		static void Build(GameObject root)
+		{
+			// The slots are there before any view wakes, as the prefab's are.
+			StoreGridSlots slots = root.AddComponent<StoreGridSlots>();
+			slots.m_nSlots = Slots;
+			MBUISelector selector = root.AddComponent<MBUISelector>();
+			selector.m_listUI = new List<GameObject>();
+			GameObject card = root.transform.Find("ShopItem").gameObject;
+			card.SetActive(false);
+			card.AddComponent<BoxCollider>();
+			// The rebuy banners hold their labels (the card shows or hides a banner through its label's parent).
+			UILabel rebuy = card.transform.Find("RebuyBanner/labelRebuyPriceSale").gameObject.AddComponent<UILabel>();
+			UILabel rebuyNew = card.transform.Find("RebuyBannerNew/labelRebuyPriceSale_new").gameObject.AddComponent<UILabel>();
+			MBShopInfomation info = card.AddComponent<MBShopInfomation>();
+			info.labelRebuyPriceSale = rebuy;
+			info.labelRebuyPriceSale_new = rebuyNew;
+			UnityEngine.Object.DestroyImmediate(card.transform.Find("labelRebuyPriceSale").gameObject);
+			UnityEngine.Object.DestroyImmediate(card.transform.Find("labelRebuyPriceSale_new").gameObject);
+			for (int i = 0; i < s_views.Length; i++)
+			{
+				GameObject view = root.transform.Find("UIRoot/Stretch/" + s_names[i]).gameObject;
+				view.SetActive(false);
+				Scene40xStoreCurrency store = (Scene40xStoreCurrency)view.AddComponent(s_views[i]);
+				store.m_shopGrid.m_objModels = new List<GameObject> { card };
+				slots.m_grids.Add(store.m_shopGrid);
+				selector.m_listUI.Add(view);
+			}
+			root.AddComponent<MBShopPopup>();
+		}
+	}
+
+	// The cards the prefab lays out in each grid: ShopItem0, ShopItem1, ... from the grid's model.
+	public class StoreGridSlots : MonoBehaviour
+	{
+		public int m_nSlots;
+		public List<MBGrid> m_grids = new List<MBGrid>();
+
+		void Awake()
+		{
+			foreach (MBGrid grid in m_grids)
+				for (int i = 0; i < m_nSlots; i++)
+					grid.InsertObject(i, 0, false).name = "ShopItem" + i;
+		}
+	}
+}

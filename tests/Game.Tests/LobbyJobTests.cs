@@ -1,0 +1,158 @@
+using Xunit;
+
+// The route of a returning player to the main menu. The install signed in before (its sign-in id,
+// "returning", is one the server stand-in knows from settings.json, uid 100001: nickname set,
+// experience, menu tutorial done), finished the in-game tutorial and has seen the screens' first-visit
+// guides, tooltips and event tutorials; so the title goes from the sign-in through the touch prompt
+// straight to Scene_010_MainMenu. Use: GameRun.Play(LobbyRoute.ToLobby + "...", LobbyRoute.Prefs).
+public static class LobbyRoute
+{
+    public const string Prefs = @"s KGLocalPlayerId returning
+i InGameTutorialEnd 1
+i 100001TUTORIAL_0 1
+i 100001TUTORIAL_1 1
+i 100001TUTORIAL_2 1
+i 100001TUTORIAL_3 1
+i 100001TUTORIAL_4 1
+i 100001TUTORIAL_5 1
+i 100001TUTORIAL_6 1
+i 100001TUTORIAL_7 1
+i 100001TUTORIAL_8 1
+i 100001TUTORIAL_9 1
+i 100001TUTORIAL_10 1
+i 100001TUTORIAL_11 1
+i 100001TUTORIAL_12 1
+i 100001TUTORIAL_13 1
+i 100001TUTORIAL_14 1
+i 100001TUTORIAL_15 1
+i 100001TUTORIAL_16 1
+i 100001TUTORIAL_17 1
+i 100001TUTORIAL_18 1
+i 100001TUTORIAL_19 1
+i 100001TUTORIAL_20 1
+i 100001TUTORIAL_21 1
+i 100001TUTORIAL_22 1
+i 100001TUTORIAL_23 1
+i 100001TUTORIAL_24 1
+i 100001TUTORIAL_25 1
+i 100001TUTORIAL_26 1
+i 100001TUTORIAL_27 1
+i 100001TUTORIAL_28 1
+i 100001TUTORIAL_29 1
+i 100001TUTORIAL_30 1
+i 100001TUTORIAL_31 1
+i 100001TUTORIAL_32 1
+i 100001_FM_TOOL_TIP_0 1
+i 100001_FM_TOOL_TIP_1 1
+i 100001_FM_TOOL_TIP_2 1
+i 100001_FM_TOOL_TIP_3 1
+i 100001_FM_EVENT_TUTORIAL_0 1
+i 100001_FM_EVENT_TUTORIAL_1 1
+i 100001_FM_EVENT_TUTORIAL_2 1
+i 100001_FM_EVENT_TUTORIAL_3 1
+i 100001_FM_EVENT_TUTORIAL_4 1
+i 100001_FM_EVENT_TUTORIAL_5 1
+i 100001_FM_EVENT_TUTORIAL_6 1
+i 100001_FM_EVENT_TUTORIAL_7 1
+i 100001_FM_EVENT_TUTORIAL_8 1
+i 100001_FM_EVENT_TUTORIAL_9 1
+i 100001_FM_EVENT_TUTORIAL_10 1
+i 100001_FM_EVENT_TUTORIAL_11 1
+i 100001_FM_EVENT_TUTORIAL_12 1
+i 100001_FM_EVENT_GUIDE_0 1
+";
+
+    // The touch prompt comes up once the login is done.
+    public const string ToLobby = @"
+wait 30 Scene_002_Title/m_layerSocial
+wait 3
+click Scene_002_Title/m_goKakaoBtn:OnClickedStartSocial
+wait 60 Scene_002_Title/m_goTouchBtn
+click Scene_002_Title/m_goTouchBtn:OnClickedTouchTheScreen
+wait 30 Scene_010_MainMenu
+wait 3
+";
+}
+
+// Job 2, the main menu (lobby).
+[Collection(GameRun.Collection)]
+public class LobbyJobTests
+{
+    [Fact]
+    public void ReturningPlayerReachesTheMainMenu()
+    {
+        string output = GameRun.Play(LobbyRoute.ToLobby + "list\n", LobbyRoute.Prefs);
+
+        Assert.DoesNotContain("Game_Tutorial_Intro", output);
+        // The top bar: level, gold, gems and game money (1,000,000 in the Korean units).
+        Assert.Contains("TopUIPanel/m_lableLevel  label \"3\"", output);
+        Assert.Contains("TopUIPanel/m_lableGold  label \"10,000\"", output);
+        Assert.Contains("TopUIPanel/m_lableDiamond  label \"100\"", output);
+        Assert.Contains("TopUIPanel/m_lableMoney  label \"100만\"", output);
+        // The welcome mail, the player's character and dice, the countdown to the ranking week's end.
+        Assert.Contains("Scene_010_MainMenu/LeftBtnGroup/MailNewCount  label \"1\"", output);
+        Assert.Contains("Scene_010_MainMenu/CharacterUI/m_objRootCharacter/M07(Clone)", output);
+        Assert.Contains("Scene_010_MainMenu/CharacterUI/m_DiceRoot/ready(Clone)", output);
+        Assert.Contains("Scene_010_MainMenu/m_viewRank/m_RankResetTime  label \"", output);
+        Assert.DoesNotContain("m_RankResetTime  label \"0분\"", output);
+    }
+
+    [Fact]
+    public void BottomMenuOpensItsScreensAndBackReturnsToTheMainMenu()
+    {
+        string script = LobbyRoute.ToLobby + @"
+click Scene_010_MainMenu/BottomBtnGroup/FriendsButton:OnClickFriends
+wait 10 Scene_100_CharacterManage
+click Scene_100_CharacterManage:OnClickedBackKey
+wait 10 Scene_010_MainMenu
+click Scene_010_MainMenu/BottomBtnGroup/DiceButton:OnClickDice
+wait 10 Scene_200_DiceManage
+click Scene_200_DiceManage:OnClickedBackKey
+wait 10 Scene_010_MainMenu
+click Scene_010_MainMenu/BottomBtnGroup/LandmarkButton:OnClickLandmark
+wait 10 Scene_021_CardDeck
+click Scene_021_CardDeck:OnClickedBackKey
+wait 10 Scene_010_MainMenu
+click Scene_010_MainMenu/BottomBtnGroup/SkillButton:OnClickSkill
+wait 10 Scene_300_SkillManage
+click Scene_300_SkillManage:OnClickedBackKey
+wait 10 Scene_010_MainMenu
+click Scene_010_MainMenu/BottomBtnGroup/GoldLabelCollectionButton:OnClickGoldLabelCollection
+wait 10 Popup_GoldLabelCollection
+click Scene_010_MainMenu/BottomBtnGroup/ShopButton:OnClickStore
+wait 10 MBMainFrame/GlobalUI/Popup_Shop(Clone)
+";
+        string output = GameRun.Play(script, LobbyRoute.Prefs);
+        string menu = output.Substring(output.IndexOf("> click Scene_010_MainMenu/BottomBtnGroup/FriendsButton"));
+
+        Assert.DoesNotContain("not on screen", menu);
+        Assert.Equal(10, System.Text.RegularExpressions.Regex.Matches(menu, "on screen after").Count);
+    }
+
+    // The main menu's event queue: last week's world and friend ranking results, one popup after the
+    // other, with the rewards the server gave (another known player, "ranked", uid 100002).
+    [Fact]
+    public void EventQueueShowsLastWeeksRankingResults()
+    {
+        string script = LobbyRoute.ToLobby + @"
+list Popup_WeeklyRankingResult/m_label
+click Popup_WeeklyRankingResult/m_objBGCloseButton:CloseStart
+wait 3
+list Popup_WeeklyRankingResult/m_label
+click Popup_WeeklyRankingResult/m_objBGCloseButton:CloseStart
+wait 3
+list Popup_WeeklyRankingResult
+list TopUIPanel/m_lable
+";
+        string output = GameRun.Play(script, LobbyRoute.Prefs.Replace("returning", "ranked").Replace("100001", "100002"));
+        string[] parts = output.Split("> list Popup_WeeklyRankingResult");
+
+        Assert.Contains("m_labelRanking  label \"3\"", parts[1]);
+        Assert.Contains("m_labelRewardAmount  label \"x50\"", parts[1]);
+        Assert.Contains("m_labelRanking  label \"1\"", parts[2]);
+        Assert.Contains("m_labelRewardAmount  label \"x3000\"", parts[2]);
+        Assert.DoesNotContain("Popup_WeeklyRankingResult/", parts[3]);
+        Assert.Contains("TopUIPanel/m_lableGold  label \"13,000\"", parts[3]);
+        Assert.Contains("TopUIPanel/m_lableDiamond  label \"150\"", parts[3]);
+    }
+}

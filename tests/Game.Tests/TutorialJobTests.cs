@@ -1,0 +1,48 @@
+using Xunit;
+
+// Job 28, the in-game tutorial, and the end of job 1 (issue 12): a first-time player goes from the
+// title through the sign-in, the intro and the nickname into the scripted tutorial game (roll the
+// dice, the friend's turn, the friend goes bankrupt) and on to the main menu.
+[Collection(GameRun.Collection)]
+public class TutorialJobTests
+{
+    const string TutorialGame = @"
+type Popup_InputName/m_inputText:OnTextChange Hero
+list Popup_InputName
+click Popup_InputName/m_lBtn0:OnBtn0
+wait 60 Scene_013_Game/m_objGameUI
+wait 9
+list Game_Tutorial_InGame_new(Clone)/m_label_TutoText2
+click Game_Tutorial_InGame_new(Clone)/m_obj_ExplainObject:OnBalloonClick
+wait 30 m_objGameUI/DiceButton
+wait 2
+click m_objGameUI/DiceButton:OnPress
+wait 1
+click m_objGameUI/DiceButton:OnRelease
+wait 12
+list Scene_013_Game/m_objGameChessMan
+list Game_Tutorial_InGame_new(Clone)/m_label_TutoText2
+click Game_Tutorial_InGame_new(Clone)/m_obj_ExplainObject:OnBalloonClick
+wait 40 Scene_010_MainMenu
+wait 3
+list Scene_010_MainMenu
+list TopUIPanel/m_lableGold
+";
+
+    [Fact]
+    public void FirstGameTutorialEndsInTheMainMenu()
+    {
+        string output = GameRun.Play(GameRun.ToNickname + TutorialGame);
+
+        // The title and the nickname on the way.
+        Assert.Contains("Scene_002_Title/m_lableVersion  label", output);
+        Assert.Contains("Popup_InputName/m_inputText holds \"Hero\"", output);
+        // The tutorial game: its balloons, the rolled dice and the two players.
+        Assert.Contains("m_label_TutoText2  label \"Tap the dice button to roll.\"", output);
+        Assert.Contains("m_label_TutoText2  label \"Now it is your friend's turn.\"", output);
+        Assert.Contains("Turn_name/Label  label \"Hero\"", output);
+        // The main menu: the player by the nickname, with the tutorial's reward of 1,000 gold.
+        Assert.Contains("Scene_010_MainMenu/m_viewRank/m_gridRanking/Me/m_labelName  label \"Hero\"", output);
+        Assert.Contains("TopUIPanel/m_lableGold  label \"11,000\"", output);
+    }
+}
