@@ -2839,7 +2839,7 @@ public class MBPopupManager
         switch (eInfo)
         {
             case MB_POPUP_INFO.TRAVEL_INFO:
-                // A human current chessman, meaning any user type except NONE, gets the plain INFO
+                // A human current chessman, meaning any user type except DEVICE_AI, gets the plain INFO
                 // popup. An AI chessman, or no current chessman, gets the TRAVEL_ENTER notice.
                 if (obj_ChessMan != null && obj_ChessMan.e_UserType != MB_USER_TYPE.DEVICE_AI)
                 {

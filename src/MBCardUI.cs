@@ -629,7 +629,7 @@ public class MBCardUI : MonoBehaviour
 
 		}
 
-		// Relies on the MB_CARD_GRADE ordering: grades at or above MULTI_3 also get a camera
+		// Relies on the MB_CARD_GRADE ordering: grades at or above LV_3 also get a camera
 		// flash.
 		if((int)m_CardInfoCurrent.grade >= (int)MB_CARD_GRADE.LV_3)
 		{

@@ -238,7 +238,7 @@ public class MBLogFileManager
             // 접속이 끊어졌을 때는 다시 커넥션을 만든다.
             MBNetworkTcpManager.Instance().Init();
             MBNetworkTcpManager.Instance().m_blnPingDisconnected = true;
-            // Fade in only for game states up to END. Disconnect and restart run in every case.
+            // Fade in only for game states up to READY. Disconnect and restart run in every case.
             if (MBGamePlayManager.Instance().e_GameState <= MB_GAME_STATE.READY)
                 MBGlobal.Instance().StartFadeIn();
             MBNetworkTcpManager.Instance().Disconnect();

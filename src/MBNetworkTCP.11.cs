@@ -394,7 +394,7 @@ public partial class MBNetworkTCP
         MBAction objPacketAction    = new MBAction(2);
         objPacketAction.e_Type      = MB_GAME_ACTION.CHANGE_AI;
         objPacketAction.byte_Data[0] = (byte)objChessMan.e_Order;
-        // The byte asks for the state the user is switching to. A NORMAL user sends 1, and any
+        // The byte asks for the state the user is switching to. A LOCAL user sends 1, and any
         // other user type sends 0.
         if (MB_USER_TYPE.LOCAL == objChessMan.e_UserType)
             objPacketAction.byte_Data[1] = 1;

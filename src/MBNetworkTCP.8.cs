@@ -402,7 +402,7 @@ public partial class MBNetworkTCP
 			MBChessMan chessManByOrder = MBChessManManager.Instance().GetChessManByOrder((MB_CHESSMAN)order);
 			list.Add(new Popup_LadderGameWnd.LadderUserData(chessManByOrder, startLine, endLine, userValue));
 			// Each chess man must exist for its order, because its user type is read right away.
-			if (chessManByOrder.e_UserType == MB_PLAYER_TYPE.HUMAN)
+			if (chessManByOrder.e_UserType == MB_USER_TYPE.LOCAL)
 			{
 				myOrder = chessManByOrder.e_Order;
 			}

@@ -782,11 +782,7 @@ internal class MBUIStateManager
 	public MBBasicBtn1Popup PushPopupBasic1BtnOk(string title, string desc, int alignment = (int)NGUIText.Alignment.Center,
 	                                             int fontSize = 34, bool enableVerticalScroll = false, bool isSystemPopup = false, bool isLargePopup = false, bool withClose = false)
     {
-		MBBasicBtn1Popup result = PushPopupBasic1Btn(title, desc, MBText.button_Confirm, alignment, fontSize, enableVerticalScroll, isSystemPopup, isLargePopup);
-		// withClose: tapping the background closes it too.
-		if (withClose && result != null)
-			result.m_onClickBackground = result.CloseStart;
-		return result;
+		return PushPopupBasic1Btn(title, desc, MBText.button_Confirm, alignment, fontSize, enableVerticalScroll, isSystemPopup, isLargePopup);
     }
 
 	public MBBasicBtn1Popup PushPopupBasic1BtnOk(string title, string desc, bool isSystemPopup)
@@ -797,7 +793,7 @@ internal class MBUIStateManager
 	public MBBasicBtn1Popup PushPopupNetworkError(string desc)
 	{
 		MBBasicBtn1Popup popup = Instance.PushPopupBasic1BtnOk(MBText.popup_error_network_title, desc, isSystemPopup : false);
-		// The popup stays a normal popup but moves with its children to the MBEr_UI layer, so that
+		// The popup stays a normal popup but moves with its children to the MB_UI layer, so that
 		// layer's camera draws it. PushPopupSystemNetworkError uses the layer 31 system setup
 		// instead.
 		MBUtil.SetLayerIncludeChild(popup.gameObject, (int)MB_CAMERA_LAYER.MB_UI);

@@ -1723,7 +1723,7 @@ public class Scene013Game : MBSceneUIState
 		List<MBChessMan> listChessMan = MBChessManManager.Instance().GetChessManList();
 		MBChessMan chessMan = null;
 
-		// The last piece marked USER_ME is the one sent as sender.
+		// The last piece marked LOCAL is the one sent as sender.
 		for (int i = 0; i < listChessMan.Count; i++)
 		{
 			if (listChessMan[i].e_UserType == MB_USER_TYPE.LOCAL)

@@ -1,5 +1,6 @@
-// The parts of the match wait room's scene (Scene_040_WaitRoom) that the scene data would hold: the
-// players' slots of m_listRankWaitUi, one a wait position (the room shows as many as it has players).
+// The parts of the match scenes that the scene data would hold: the players' slots of the wait room
+// (Scene_040_WaitRoom, m_listRankWaitUi, one a wait position: the room shows as many as it has
+// players), and the animation the competition's start button plays (Scene_030_Competition).
 using UnityEngine;
 
 namespace Start
@@ -19,6 +20,14 @@ namespace Start
 					slot.m_waitPos = i;
 					room.m_listRankWaitUi.Add(slot);
 				}
+				sceneRoot.SetActive(true);
+			});
+			UnityHost.RegisterScene(MBSceneManager.Instance().GetSceneName(MB_SCENE._030_COMPETITION), sceneRoot =>
+			{
+				sceneRoot.SetActive(false);
+				Scene030Competition competition = sceneRoot.AddComponent<Scene030Competition>();
+				UIPlayAnimation start = competition.m_objNormalStart.AddComponent<UIPlayAnimation>();
+				start.animator = competition.m_objNormalStart.AddComponent<Animator>();
 				sceneRoot.SetActive(true);
 			});
 		}

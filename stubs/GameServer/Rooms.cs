@@ -49,8 +49,10 @@ namespace GameServer
         {
             Leave(s, true);
             int channel = channels.Count > 0 ? channels[0] : 1;
-            s.Send(Msg.COMM_MATCHING_ROOM, new Body().U8(0).U8(size).U8(1).U8(channels.Count).Bytes(channels.Select(c => (byte)c).ToArray())
-                .U8(1).U8(mode).I32(m_settings.matchWaitSeconds).ToArray());
+            // A competition match is announced with COMM_COMPETITION_ROOM instead.
+            if (!competition)
+                s.Send(Msg.COMM_MATCHING_ROOM, new Body().U8(0).U8(size).U8(1).U8(channels.Count).Bytes(channels.Select(c => (byte)c).ToArray())
+                    .U8(1).U8(mode).I32(m_settings.matchWaitSeconds).ToArray());
             lock (m_rooms)
             {
                 Room r = m_rooms.FirstOrDefault(x => x.Kind == RoomKind.Rank && x.Matching && x.Size == size && x.Competition == competition && x.Humans < size);

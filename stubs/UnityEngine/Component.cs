@@ -1,5 +1,5 @@
 // Stands in for UnityEngine.Component, Behaviour and MonoBehaviour: components on a GameObject;
-// enabled/OnEnable/OnDisable; coroutines, Invoke/InvokeRepeating/CancelInvoke; the message methods
+// enabled/OnEnable/OnDisable; coroutines, Invoke/CancelInvoke; the message methods
 // (Awake, Start, Update, ...) are found by name and called by the player loop (PlayerLoop.cs).
 using System;
 using System.Collections;
@@ -88,7 +88,6 @@ namespace UnityEngine
 
         // ---- invoke ----
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
     }

@@ -16,8 +16,6 @@ namespace UnityEngine
         public static float FrameTime { get; set; } = 1f / 30f;
         /// <summary>When set, a frame never runs ahead of the wall clock (sleeps the difference).</summary>
         public static bool RealTimePacing { get; set; }
-        /// <summary>When set, an exception thrown by game code in a message or coroutine is rethrown to the host.</summary>
-        public static bool ThrowOnException { get; set; }
         /// <summary>Where Debug output goes (null: nowhere).</summary>
         public static TextWriter LogWriter { get; set; } = Console.Error;
         /// <summary>Folder Resources.Load reads from.</summary>
@@ -43,7 +41,6 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) { Input.s_next.Add(key); }
 
         public static void RunFrame() { Engine.RunFrame(); }
-        public static void RunFrames(int count) { for (int i = 0; i < count; i++) Engine.RunFrame(); }
         /// <summary>Runs frames until the condition holds (checked before each frame); false if maxFrames ran out first.</summary>
         public static bool RunUntil(Func<bool> condition, int maxFrames = 100000)
         {
@@ -55,7 +52,6 @@ namespace UnityEngine
             return condition();
         }
         /// <summary>Runs frames for the given seconds of unscaled time.</summary>
-        public static void RunSeconds(float seconds) { RunFrames(Mathf.CeilToInt(seconds / FrameTime)); }
 
         /// <summary>Loading scene 'name' creates a root object of that name holding a component of rootComponent.</summary>
         public static void RegisterScene(string name, Type rootComponent)
@@ -264,7 +260,6 @@ namespace UnityEngine
         internal static void ReportException(Exception e)
         {
             Debug.LogException(e);
-            if (UnityHost.ThrowOnException) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e).Throw();
         }
 
         // ---- the frame ----
