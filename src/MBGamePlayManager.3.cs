@@ -504,20 +504,7 @@ public partial class MBGamePlayManager
                 obj_GameDiceButton.Enable(false, false);
                 break;
             case MB_GAME_STATE.MOVING:
-                {
-                    MBChessMan c = GetCurrentChessMan();
-                    if (c != null)
-                    {
-                        c.MoveToLandByNumber(c.m_nMoveCount, startType);
-                        // The count is cleared once the move has started, so entering MOVING
-                        // again does not repeat the move.
-                        c.m_nMoveCount = 0;
-                    }
-                    if (obj_GameDiceButton != null)
-                    {
-                        obj_GameDiceButton.Enable(false, false);
-                    }
-                }
+                StartMoving(startType);
                 break;
             case MB_GAME_STATE.MOVE_FINISHED:
                 // The chess man has arrived: the action that moved it is over.

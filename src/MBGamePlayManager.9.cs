@@ -7,6 +7,23 @@ public partial class MBGamePlayManager
 {
     public static bool m_bExitGameScene = false;
 
+    // MOVING: the current chess man moves by its count.
+    private void StartMoving(MB_GAME_ACTION startType)
+    {
+        MBChessMan c = GetCurrentChessMan();
+        if (c != null)
+        {
+            c.MoveToLandByNumber(c.m_nMoveCount, startType);
+            // The count is cleared right after the move starts, so entering MOVING
+            // again does not repeat the same move.
+            c.m_nMoveCount = 0;
+        }
+        if (obj_GameDiceButton != null)
+        {
+            obj_GameDiceButton.Enable(false, false);
+        }
+    }
+
     private void TutoChangeGameState(MB_GAME_STATE e_srcState, MB_GAME_ACTION startType = MB_GAME_ACTION.NONE)
     {
         Debug.Log1("--------- TutoChangeGameState : " + e_srcState + " : TutorialIndex : " + m_tutoInfo.nTutorialIndex + " time : "+Time.realtimeSinceStartup);
@@ -95,20 +112,7 @@ public partial class MBGamePlayManager
             case MB_GAME_STATE.DICE_ROLL:
                 break;
             case MB_GAME_STATE.MOVING:
-                {
-                    MBChessMan c = GetCurrentChessMan();
-                    if (c != null)
-                    {
-                        c.MoveToLandByNumber(c.m_nMoveCount, startType);
-                        // The count is cleared right after the move starts, so entering MOVING
-                        // again does not repeat the same move.
-                        c.m_nMoveCount = 0;
-                    }
-                    if (obj_GameDiceButton != null)
-                    {
-                        obj_GameDiceButton.Enable(false, false);
-                    }
-                }
+                StartMoving(startType);
                 break;
             case MB_GAME_STATE.SHOW_ROULETTE_CARD:
                 break;
