@@ -1,15 +1,15 @@
 namespace KakaoGame
 {
     /// <summary>
-    /// Results of FuncChangeNickname: the success retcode (1) and the nickname errors 1100 to 1103
-    /// (NetwriteRetCode LEGTH, TYPO, BLACK and NULL are the same numbers).
+    /// Results of FuncChangeNickname: the success retcode (1) and the nickname errors, the retcodes
+    /// that NetwriteRetCode names.
     /// </summary>
     public enum ChangeNameError
     {
         ALL_COMPLETE = 1,
-        KOR_ENG_SMALL_32 = 1100,
-        SPECIAL_KEY_ENG = 1101,
-        ALREADY_EXISTS = 1102,
-        BAN = 1103,
+        KOR_ENG_SMALL_32 = (int)NetwriteRetCode.LEGTH,
+        SPECIAL_KEY_ENG = (int)NetwriteRetCode.TYPO,
+        ALREADY_EXISTS = (int)NetwriteRetCode.BLACK,
+        BAN = (int)NetwriteRetCode.NULL,
     }
 }

@@ -149,7 +149,7 @@ public class FMMatchingInfo : Singleton<FMMatchingInfo>
 
     public List<FMMatchUserInfo> listMatachUserinfo;
 
-    public List<FMChannelDesignData> m_listMatchDesignData;
+    public List<FMChannelDesignData> m_listMatchDesignData = new List<FMChannelDesignData>();
     public List<FMMemberDesignData> m_listMemberDesignData;
     public List<FMModeDesignData> m_listModeDesignData;
     public List<FMInfinityInfo> m_listInfinityDesignData;

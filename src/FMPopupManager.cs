@@ -1717,6 +1717,7 @@ public class MBPopupManager
         }
 
         obj_Popup.NoOwnerBtn(MB_AUTOPLAYTYPE.BUY_NO_ONWER ,true);
+        obj_Popup.m_nLandId = objLand.n_Id;
         
         if (m_popupBuyLand == null)
         {

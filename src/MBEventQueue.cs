@@ -13,7 +13,7 @@ public class MBEventQueue : MonoBehaviour
         MB_SHOP_TYPE_ITEM.BUILDING_CARD_BY_PARTS,
         MB_SHOP_TYPE_ITEM.BUILDING_PARTS, };
     public static List<MBInfoCard> listIssueGradeUp = new List<MBInfoCard>();
-    public static bool enableEventQueue_mainMenuFirst = false;
+    public static bool enableEventQueue_mainMenuFirst = true;
     public static bool lockedEventQueueMainMenu = false;
     public static bool visibleShopPackageList = true;
     public static MBInfoCharacterData usingCharacterBefore = new MBInfoCharacterData();

@@ -547,8 +547,14 @@ public partial class MBGamePlayManager
     /// the order of the chess man it belongs to. TURN_START [order, prison turns left + 1 (0:
     /// free)] starts the dice step, DICE_ROLL [order, die 1, die 2] shows the dice, LAND_ARRIVAL
     /// [order] moves the chess man
-    /// the dice total, TURN_FINISHED [order, remaining turns] ends the turn, GAME_RESULT [count,
-    /// then order and rank (1 first) each] ends the game. The action finishes when its state does.
+    /// the dice total, LAND_ARRIVAL_NO_OWNER_SELECTING [order, land id] offers the local player the
+    /// land to buy, LAND_ARRIVAL_NO_OWNER_SELECT [order, land id, 1: bought] is a player's choice
+    /// done, LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT [order, land id, owner, toll (8)] moves the toll to
+    /// the owner, TURN_FINISHED [order, remaining turns] ends the turn, GAME_RESULT [count,
+    /// then order and rank (1 first) each] ends the game; GAME_RESULT_RANK [order, win, rank, total
+    /// exp (4), con (4), money (8), result type, rank score (4)] gives a player's rank match result,
+    /// and GAME_RESULT_FINISH opens the local player's result popup. The action finishes when its
+    /// state does.
     /// </summary>
     private void PlayGameAction(MBAction action)
     {
@@ -580,6 +586,33 @@ public partial class MBGamePlayManager
             case MB_GAME_ACTION.LAND_ARRIVAL:
                 ChangeGameState(MB_GAME_STATE.MOVING, MB_GAME_ACTION.LAND_ARRIVAL);
                 break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_NO_OWNER_SELECTING:
+                if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                {
+                    MBLand objLand = MBLandManager.Instance().GetLandById(action.byte_Data[1]);
+                    MBPopupManager.Instance().AddPopup_Buy_Land(chessMan, objLand, objLand.GetPrice(), objLand.GetPrice(), 0, 0);
+                }
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_NO_OWNER_SELECT:
+                if (action.byte_Data[2] == 1)
+                {
+                    MBLand objLand = MBLandManager.Instance().GetLandById(action.byte_Data[1]);
+                    objLand.ChangeOwner(chessMan.e_Order);
+                    FMMoneyFlow.Instance().SetMoney(chessMan.e_Order, chessMan.GetMoneyCash() - objLand.GetPrice(), chessMan.GetMoneyTotal(), false);
+                }
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT:
+                {
+                    int nOffset = 2;
+                    MBChessMan objOwner = MBChessManManager.Instance().GetChessManByOrder((MB_CHESSMAN)MBUtil.GetUInt8(action.byte_Data, ref nOffset));
+                    double dToll = MBUtil.GetInt64(action.byte_Data, ref nOffset);
+                    FMMoneyFlow.Instance().SetMoney(chessMan.e_Order, chessMan.GetMoneyCash() - dToll, chessMan.GetMoneyTotal() - dToll, false);
+                    FMMoneyFlow.Instance().SetMoney(objOwner.e_Order, objOwner.GetMoneyCash() + dToll, objOwner.GetMoneyTotal() + dToll, false);
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
             case MB_GAME_ACTION.TURN_FINISHED:
                 m_SceneGame.SetRemainTurn(action.byte_Data[1]);
                 ChangeGameState(MB_GAME_STATE.TURN_OVER, MB_GAME_ACTION.TURN_FINISHED);
@@ -598,6 +631,38 @@ public partial class MBGamePlayManager
                 ChangeGameState(MB_GAME_STATE.RESULT, MB_GAME_ACTION.GAME_RESULT);
                 MBGlobal.Instance().DelayFunc(FMGamePlayAction.Instance().Result_Normal(eGAME_RESULT_TYPE.GAME_RESULT_TYPE_TURN_END,
                     MBChessManManager.Instance().GetLocalUser().GetMyRank() == MB_CHESSMAN.ORDER_0));
+                break;
+            case MB_GAME_ACTION.GAME_RESULT_RANK:
+                {
+                    int nOffset = 0;
+                    FMResultRank rankData = new FMResultRank();
+                    rankData.SetData(MBUtil.GetUInt8(action.byte_Data, ref nOffset), MBUtil.GetUInt8(action.byte_Data, ref nOffset), MBUtil.GetUInt8(action.byte_Data, ref nOffset),
+                        MBUtil.GetInt32(action.byte_Data, ref nOffset), MBUtil.GetInt32(action.byte_Data, ref nOffset), 0, 0, 0, 0, 0, 0, 0, MBUtil.GetInt64(action.byte_Data, ref nOffset),
+                        0, 0, 0, 0, 0, 0, new List<FMScoreData>(), MBUtil.GetUInt8(action.byte_Data, ref nOffset), MBUtil.GetInt32(action.byte_Data, ref nOffset), false, false);
+                    chessMan.SetMyRank((MB_CHESSMAN)(rankData.m_nRank - 1));
+                    chessMan.SetRank(rankData.m_nRank);
+                    chessMan.obj_UserInfo.SetRank(rankData.m_nRank);
+                    if (chessMan != MBChessManManager.Instance().GetLocalUser())
+                    {
+                        action.ActionFinished(action.e_Type);
+                        break;
+                    }
+                    m_rankResultData = rankData;
+                    m_SceneGame.SetExitBtn(false);
+                    ChangeGameState(MB_GAME_STATE.RESULT, MB_GAME_ACTION.GAME_RESULT_RANK);
+                    MBGlobal.Instance().DelayFunc(FMGamePlayAction.Instance().Result_Rank(rankData));
+                }
+                break;
+            case MB_GAME_ACTION.GAME_RESULT_FINISH:
+                {
+                    FMResultPopup resultPopup = MBUtil.LoadPrefabOrigTransform(MBResConst.UI_POPUP_PATH + "Popup_Result", m_SceneGame.m_objGameUIPopup, true, 1).GetComponent<FMResultPopup>();
+                    resultPopup.Init();
+                    resultPopup.SetData(m_rankResultData, 0, 0, 0);
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.GAME_RESULT_COMPETITION:
+                MBGlobal.Instance().DelayFunc(ComGameResult(action));
                 break;
             default:
                 // An action this client does not play is passed over.

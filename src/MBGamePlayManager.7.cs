@@ -697,6 +697,37 @@ public partial class MBGamePlayManager
 
         yield return (null);
     }
+
+    /// <summary>
+    /// GAME_RESULT_COMPETITION: per chess man its order, rank (0 first), end type, total win point,
+    /// win point won, exp, bonus exp, trophies and bonus trophies; then the reason of the end and
+    /// the competition's result popup.
+    /// </summary>
+    private IEnumerator ComGameResult(MBAction action)
+    {
+        int nOffset = 0;
+        int nCount = MBUtil.GetUInt8(action.byte_Data, ref nOffset);
+        for (int i = 0; i < nCount; i++)
+        {
+            MBChessMan chessman = MBChessManManager.Instance().GetChessManByOrder((MB_CHESSMAN)MBUtil.GetUInt8(action.byte_Data, ref nOffset));
+            int nRank = MBUtil.GetUInt8(action.byte_Data, ref nOffset);
+            eGAME_RESULT_TYPE eType = (eGAME_RESULT_TYPE)MBUtil.GetUInt8(action.byte_Data, ref nOffset);
+            chessman.SetComResultData(nRank, MBUtil.GetInt32(action.byte_Data, ref nOffset), MBUtil.GetInt32(action.byte_Data, ref nOffset),
+                MBUtil.GetInt32(action.byte_Data, ref nOffset), MBUtil.GetInt32(action.byte_Data, ref nOffset),
+                MBUtil.GetInt32(action.byte_Data, ref nOffset), MBUtil.GetInt32(action.byte_Data, ref nOffset), eType);
+            chessman.SetMyRank((MB_CHESSMAN)nRank);
+            chessman.SetRank(nRank + 1);
+            chessman.obj_UserInfo.SetRank(nRank + 1);
+        }
+        m_SceneGame.SetExitBtn(false);
+        ChangeGameState(MB_GAME_STATE.RESULT, MB_GAME_ACTION.GAME_RESULT_COMPETITION);
+        yield return MBGlobal.Instance().DelayFunc(InGameResult());
+
+        m_SceneGame.m_resultPop.SetActive(true);
+        m_SceneGame.m_scriptComResult.Init();
+        m_SceneGame.m_scriptComResult.StartInitData();
+        action.ActionFinished(MB_GAME_ACTION.GAME_RESULT_COMPETITION);
+    }
     #endregion
 
 

@@ -174,6 +174,13 @@ public partial class MBNetworkHTTP : MonoBehaviour
             result.m_nAssetBundleVersion = result.retdata["assetbundle_version"].AsInt;
             result.m_downloadLink = result.retdata["download_link"];
             result.m_latest_version = result.retdata["latest_version"];
+            // The image notices shown on entering their scene (MBEventQueue.EventQueueNoticeEvent).
+            foreach (JSONNode node in result.retdata["notice_list"].AsArray)
+            {
+                result.m_notices.Add(new MBNoticeInfo { id = node["id"], type = (MB_NOTICE_SHOW_TYPE)node["type"].AsInt, imageUrl = node["img_url"],
+                    url = node["url"], timelimit = node["time_limit"].AsLong, showScene = (MB_SCENE_SERVER)node["show_scene"].AsInt,
+                    linkAction = node["link_action"].AsInt, sceneLink = (MB_SCENE_SERVER)node["scene_link"].AsInt, openType = node["open_type"].AsInt });
+            }
         });
     }
 
@@ -226,7 +233,7 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestFuncCompetitionDesign(NetResponse result)
     {
-        return CallFunc("FuncCompetitionDesign", result);
+        return CallFunc("FuncCompetitionDesign", result, null, ret => MBDesignData.m_CompetitionDesign.SetData(ret.retdata));
     }
 
     public IEnumerator RequestFuncWeekTime(NetResponse result = null)
@@ -850,11 +857,25 @@ public partial class MBNetworkHTTP : MonoBehaviour
     }
 
     /// <summary>
-    /// Refreshes the SNS friends (RequestFuncSNSFriend) before an invite from a wait room.
+    /// Refreshes the SNS friends (RequestFuncSNSFriend) before an invite from a wait room, and where
+    /// each is (listInviteFriendUids), which the invite list reads.
     /// </summary>
     public IEnumerator RequestFuncSNSFriendAtWaitRoom(Action onSuccess, Action onFail = null)
     {
-        return RequestFuncSNSFriend(SocialExtension.Instance.IngameSocialFriends, SocialExtension.Instance.InvitableFriends, ResultActions(onSuccess, onFail));
+        return RequestFuncSNSFriend(SocialExtension.Instance.IngameSocialFriends, SocialExtension.Instance.InvitableFriends, new NetResponse(ret =>
+        {
+            if (ret.isSuccess())
+            {
+                MBUserInfo.Instance.listInviteFriendUids.Clear();
+                JSONArray rows = ret.retdata["friendlist"].AsArray;
+                for (int i = 0; i < rows.Count; i++)
+                {
+                    MBUserInfo.Instance.listInviteFriendUids.Add(new InviteFriendUID { uid = rows[i]["uid"], game_money = rows[i]["game_money"].AsDouble,
+                        game_safe_money = rows[i]["game_safe_money"].AsDouble, location = (InviteFriendUID.eOnlineInfo)rows[i]["location"].AsInt });
+                }
+            }
+            ResultActions(onSuccess, onFail).onDone(ret);
+        }));
     }
 
     public IEnumerator RequestFuncInGameInviteCheck(List<SocialUser> appFriends, List<SocialUser> socialUsers, NetResponse result = null)

@@ -547,6 +547,12 @@ public partial class MBNetworkTCP
                     }
                     break;
 
+                // Every player has shuffled the cards: they may be picked.
+                case MB_GAME_ACTION.ORDER_CHOICE_CARD_GO:
+                    MBGamePlayManager.Instance().m_objGameOrderSelect.orderSelectCard.SetDelayText(false);
+                    MBGamePlayManager.Instance().m_objGameOrderSelect.orderSelectCard.TouchStart();
+                    break;
+
                 case MB_GAME_ACTION.LAND_DATA:
                     {
                         int nLandId     = 0;

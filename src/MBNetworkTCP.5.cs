@@ -93,7 +93,7 @@ public partial class MBNetworkTCP
             MBChessManManager.Instance().l_ChessManRoomInfo[l].str_uid = MBUtil.GetString(obj_Packet.byte_Body, ref nIdx, (int)MBConst.NETWORK_UID_LENGTH);
             if (MBUserInfo.Instance.strUID == MBChessManManager.Instance().l_ChessManRoomInfo[l].str_uid)
             {
-                FMMatchingInfo.Instance().m_eWaitUserType = ((userType == 1) ? Scene040WaitRoom.FM_WAIT_USER_TYPE.Guest : Scene040WaitRoom.FM_WAIT_USER_TYPE.Owner);
+                FMMatchingInfo.Instance().m_eWaitUserType = ((userType == 1) ? Scene040WaitRoom.FM_WAIT_USER_TYPE.Owner : Scene040WaitRoom.FM_WAIT_USER_TYPE.Guest);
             }
             MBChessManManager.Instance().l_ChessManRoomInfo[tem_Idx].cUserPicUrl = MBUtil.GetString(obj_Packet.byte_Body, ref nIdx, (int)MBConst.NETWORK_PICURL_LENGTH);
             byte[] array = new byte[MBConst.NETWORK_UERNAME_LENGTH + 1];

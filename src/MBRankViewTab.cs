@@ -94,6 +94,10 @@ public class MBRankViewTab : MonoBehaviour {
         LeaderBoardForKakao.SetInfo("nickName", MBUserInfo.Instance.strNickname);
         LeaderBoardForKakao.SetInfo("profileURL", MBUserInfo.Instance.ProfileURL);
         LeaderBoardForKakao.SetInfo("profileOption", MBGlobal.Instance().SettingData.m_bIsOpenProfile == true ? "1" : "0");        
+
+        // 카카오 친구, 월드 랭킹 불러옴 (월드 탭은 TopRankers를 보여줌)
+        LeaderBoardForKakao.GetFriendsRank();
+        LeaderBoardForKakao.GetTopRank();
 	}
 
     int tick = 0;

@@ -12,18 +12,23 @@ public class SPSecurity
 	public static readonly byte[] COMMON_KEY = Encoding.ASCII.GetBytes("SPRecordCommKey1");
 	public static readonly byte[] COMMON_IV = Encoding.ASCII.GetBytes("SPRecordCommIV01");
 
+	static Aes CreateAes(byte[] key, byte[] iv)
+	{
+		Aes aes = Aes.Create();
+		aes.Key = key;
+		aes.IV = iv;
+		aes.Mode = CipherMode.CBC;
+		aes.Padding = PaddingMode.PKCS7;
+		return aes;
+	}
+
 	public static byte[] EncryptBytes(byte[] data, byte[] key, byte[] iv)
 	{
 		if (data == null)
 			return null;
 
-		using (Aes aes = Aes.Create())
+		using (Aes aes = CreateAes(key, iv))
 		{
-			aes.Key = key;
-			aes.IV = iv;
-			aes.Mode = CipherMode.CBC;
-			aes.Padding = PaddingMode.PKCS7;
-
 			using (ICryptoTransform encryptor = aes.CreateEncryptor())
 			{
 				return encryptor.TransformFinalBlock(data, 0, data.Length);
@@ -39,13 +44,8 @@ public class SPSecurity
 		if (data == null)
 			return null;
 
-		using (Aes aes = Aes.Create())
+		using (Aes aes = CreateAes(key, iv))
 		{
-			aes.Key = key;
-			aes.IV = iv;
-			aes.Mode = CipherMode.CBC;
-			aes.Padding = PaddingMode.PKCS7;
-
 			try
 			{
 				using (ICryptoTransform decryptor = aes.CreateDecryptor())

@@ -365,7 +365,7 @@ public class Scene002Title : MBSceneUIState
                         _SetActiveWaitInfo();
                         m_strAssetBundleURL = Kakao3.CDN_URL;
                         m_nAssetBundleVersion = versionInfo.m_nAssetBundleVersion;
-                        m_notices = versionInfo.m_notices;
+                        m_notices = MBGlobal.Instance().mListNoticeInfo = versionInfo.m_notices;
                         StartCoroutine(PopupUpdate(versionInfo.m_eNoticeType, versionInfo.m_downloadLink, versionInfo.m_latest_version, versionInfo.m_emergencies));
                     }
                     else { Application.Quit(); }

@@ -10,7 +10,8 @@
 // A path is the object's full path or the end of one ("Popup_InputName/m_inputText"); the last one
 // listed wins. A path with spaces is written in double quotes. A handler names the method that the
 // button's onClick or the input's onChange calls, the wiring the missing prefab data would hold: it
-// is found on the object or the nearest object above that has it. Lines starting with # are comments.
+// is found on the object or the nearest object above that has it; one that takes a game object is
+// given the tapped one. Lines starting with # are comments.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -102,7 +103,10 @@ namespace Start
 			}
 			foreach (EventDelegate d in onEvent)
 				if (d.target == target && d.methodName == handler) return true;
-			onEvent.Add(new EventDelegate(target, handler));
+			EventDelegate call = new EventDelegate(target, handler);
+			// A handler that takes a game object is given the tapped one, as the prefab's wiring does.
+			if (call.parameters.Length == 1 && call.parameters[0].expectedType == typeof(GameObject)) call.parameters[0].obj = go;
+			onEvent.Add(call);
 			return true;
 		}
 

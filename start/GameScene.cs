@@ -86,15 +86,19 @@ namespace Start
 				money.m_objMoneyBundleUp.Add(Part(money.gameObject, "Up" + i + "/Bundle"));
 				money.m_objMoneyBundleDown.Add(Part(money.gameObject, "Down" + i + "/Bundle"));
 			}
-			// A player's panel a corner, shown when the players are placed.
+			// A player's panel a corner: it hides itself when the scene wakes and shows when the
+			// players are placed.
 			foreach (string corner in new[] { "left_top", "right_bottom", "right_top", "left_bottom" })
 			{
 				GameObject panel = Part(game.m_objGameUI, "UI_InGame/UserInfo_" + corner, typeof(BoxCollider));
-				panel.SetActive(false);
 				panel.AddComponent<MBGameUserInfo>();
 			}
 			// The tutorial's focus ring shows only while a step points at something.
 			Part(sceneRoot, "Game_ScreenShot/targetFocus").SetActive(false);
+			// The order select holds a player's frame a corner (ORDERSELECT_UI_POS order).
+			Transform frames = game.m_objOrderSelect.m_userFrameNewParent;
+			for (int i = 0; i < (int)MBGameOrderSelect.ORDERSELECT_UI_POS.MAX_COUNT; i++)
+				frames.Find("Frame" + i).gameObject.AddComponent<MBOrderSelectUserFrame>();
 			sceneRoot.SetActive(true);
 		}
 

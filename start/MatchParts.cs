@@ -1,6 +1,7 @@
 // The parts of the match scenes that the scene data would hold: the players' slots of the wait room
 // (Scene_040_WaitRoom, m_listRankWaitUi, one a wait position: the room shows as many as it has
-// players), and the animation the competition's start button plays (Scene_030_Competition).
+// players), the animation the competition's start button plays (Scene_030_Competition), the popup
+// offering a land to buy and the rank match's result popup.
 using UnityEngine;
 
 namespace Start
@@ -20,6 +21,12 @@ namespace Start
 					slot.m_waitPos = i;
 					room.m_listRankWaitUi.Add(slot);
 				}
+				// The room has no profile popup of its own (a player's slot loads one on the first tap
+				// and hands it to the scene) and holds its money setting for unlimited channels hidden
+				// until its button opens it.
+				Object.DestroyImmediate(room.m_userInfoPopup.gameObject);
+				room.m_userInfoPopup = null;
+				room.m_objGuestInfiSetting.gameObject.SetActive(false);
 				sceneRoot.SetActive(true);
 			});
 			UnityHost.RegisterScene(MBSceneManager.Instance().GetSceneName(MB_SCENE._030_COMPETITION), sceneRoot =>
@@ -28,7 +35,17 @@ namespace Start
 				Scene030Competition competition = sceneRoot.AddComponent<Scene030Competition>();
 				UIPlayAnimation start = competition.m_objNormalStart.AddComponent<UIPlayAnimation>();
 				start.animator = competition.m_objNormalStart.AddComponent<Animator>();
+				CompetitionParts.Scene(competition);
 				sceneRoot.SetActive(true);
+			});
+			// The popup offering the land arrived on (Scene_013_Game).
+			UnityHost.RegisterPrefab("Popup_Buy_Land_skill", go => go.AddComponent<PopupBuyLand>().m_eType = MB_POPUP_TYPE.BUY_LAND);
+			// The rank match's result popup (Scene_013_Game) with its 8 score lines.
+			UnityHost.RegisterPrefab("Popup_Result", go =>
+			{
+				FMResultPopup result = go.AddComponent<FMResultPopup>();
+				for (int i = 0; i < 8; i++)
+					result.m_listScoreLabel.Add(result.m_objScoreParent.transform.Find("Score" + i).gameObject.AddComponent<UILabel>());
 			});
 		}
 	}

@@ -112,10 +112,11 @@ namespace Start
 				friends.m_PendingFriendsGrid.m_objModels.Add(friends.m_RecommendFriendsGrid.m_objModels[0]);
 			});
 
-			// The missions: the list of missions and achievements, a row each.
+			// The missions: the list of missions and achievements, a row each; the reward notice closed.
 			UnityHost.RegisterPrefab("PopupMission_170706", go =>
 			{
 				PopUpMission mission = go.AddComponent<PopUpMission>();
+				mission.completPopup.gameObject.SetActive(false);
 				Tabs(Part<MBUiTab>(go, "UIRoot/PopupRoot/1 SwitchTab"), mission, "OnTab", "Daily", "Weekly", "Achievement", "Attendance");
 				Model<ElementAchieve>(go, Part<MBGridOptimized>(go, "UIRoot/PopupRoot/Scroll/ScrollView/Grid"), "ElementAchieve");
 			});

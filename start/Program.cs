@@ -19,8 +19,11 @@ namespace Start
 			RegisterPopups();
 			StorePopup.Register();
 			PopupParts.Register();
+			LobbyParts.Register();
 			ManageParts.Register();
 			MatchParts.Register();
+			CompetitionParts.Register();
+			RoomParts.Register();
 			SceneManager.LoadScene(MBSceneManager.Instance().GetSceneName(MB_SCENE._000_COMMON));
 
 			// The game's network threads would keep the process up: quitting ends them too.

@@ -36,9 +36,12 @@ namespace GameServer
         [Func("FuncAppVersionCheck", NoLogin = true)]
         JsonObject AppVersionCheck(Request r)
         {
-            // No update: the latest version is the one asked about.
+            // No update: the latest version is the one asked about. One image notice for the main menu
+            // (show_scene 2), shown once a day, for a week; its image is not served.
+            JsonObject notice = J.Obj(("id", "notice1"), ("type", 3), ("img_url", "http://" + m_settings.host + ":" + m_settings.httpPort + m_settings.cdnPath + "notice1.png"),
+                ("url", ""), ("time_limit", J.Now() + 7 * 86400), ("show_scene", 2), ("link_action", 0), ("scene_link", 0), ("open_type", 0));
             return J.Obj(("notice_type", 0), ("assetbundle_version", m_settings.assetBundleVersion), ("download_link", ""),
-                ("latest_version", ""), ("emergency_list", new JsonArray()), ("notice_list", new JsonArray()));
+                ("latest_version", ""), ("emergency_list", new JsonArray()), ("notice_list", J.Arr(notice)));
         }
 
         [Func("FuncCharacterConfig", NoLogin = true)]

@@ -195,9 +195,16 @@ namespace GameServer
 
         JsonArray FriendList(IEnumerable<string> uids) { return J.Arr(uids.Select(FindPlayer).Where(f => f != null).Select(f => (JsonNode)FriendInfo(f))); }
 
-        // The game friends: players who accepted a request (FuncFriendAction).
+        // The game friends: players who accepted a request (FuncFriendAction), with their money and
+        // where they are (the wait room's invite list reads them): every friend is in the menu.
         [Func("FuncSNSFriend")]
-        JsonObject SNSFriend(Request r) { return J.Obj(("friendlist", FriendList(r.Player.Friends))); }
+        JsonObject SNSFriend(Request r)
+        {
+            return J.Obj(("friendlist", J.Arr(r.Player.Friends.Select(FindPlayer).Where(f => f != null).Select(f =>
+            {
+                JsonObject o = FriendInfo(f); o["game_money"] = f.GameMoney; o["game_safe_money"] = f.SafeMoney; o["location"] = 1; return (JsonNode)o;
+            }))));
+        }
 
         [Func("FuncSNSMessageLog")]
         JsonObject SNSMessageLog(Request r)

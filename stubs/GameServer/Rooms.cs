@@ -13,8 +13,13 @@
 //   TURN_START          [seat, prison turns left + 1: 0, a seat is never kept in prison]
 //   DICE_ROLL           [seat, die 1, die 2]
 //   LAND_ARRIVAL        [seat]                      the chess man moves the dice total
+//   LAND_ARRIVAL_NO_OWNER_SELECTING [seat, land]    a player arrived on a land nobody owns: buy it?
+//   LAND_ARRIVAL_NO_OWNER_SELECT    [seat, land, 1, 0]   an AI player bought it (a player's choice is sent back)
+//   LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT [seat, land, owner seat, toll (8)]   a player on another's land paid the toll
 //   TURN_FINISHED       [seat, remaining turns of the game]
-//   GAME_RESULT         [seat count, then per seat: seat, rank (1 first)]
+//   GAME_RESULT         [seat count, then per seat: seat, rank (1 first)]     friendly and competition rooms
+//   GAME_RESULT_RANK    [seat, win, rank, total exp, con, money, result type, season points]   rank rooms, a seat each
+//   GAME_RESULT_FINISH  [0]                         rank rooms: the result popup
 // Actions from the clients (LOAD_FINISHED, SELECT_ORDER, LAND_OPEN_FINISHED, the choices) are sent
 // back to every client of the room. COMM_ROOM_INGAME_START and the first turn follow once every
 // player has sent GAME_START_READY (the lands are shown).
@@ -95,7 +100,7 @@ namespace GameServer
 
     public enum RoomKind { Rank, Friendly }
 
-    public class Room
+    public partial class Room
     {
         const int BOARD_SIZE = 9, LANDS = 32;
         static readonly string[] AI_NAMES = { "Bot Ari", "Bot Bomi", "Bot Chan" };
@@ -110,6 +115,7 @@ namespace GameServer
         public bool Matching = true;
         bool m_started, m_playing, m_ended, m_ingameStart;
         int m_turnSeat = -1, m_step;
+        readonly Dictionary<int, int> m_owners = new Dictionary<int, int>();   // land id: the seat owning it
         string m_phase = "";
 
         public Room(Rooms rooms, Settings settings, int id, RoomKind kind, int size, int channel, int mode)
@@ -378,6 +384,7 @@ namespace GameServer
         void Action(int seat, byte act, byte[] data)
         {
             Seat s = m_seats[seat];
+            if (Competition && CompetitionAction(seat, act)) return;
             switch (act)
             {
                 case Act.BLOCK_NUMBER:
@@ -399,6 +406,14 @@ namespace GameServer
                     Echo((act, data));
                     if (first) foreach (int i in AiSeats()) Echo((Act.SELECT_ORDER, new[] { (byte)i, (byte)(i + 1) }));
                     return;
+                case Act.LAND_ARRIVAL_NO_OWNER_SELECT:
+                    // [seat, land, 1: bought, extension ticket]
+                    if (seat == m_turnSeat && m_phase == "arrived" && data.Length > 2 && data[2] == 1)
+                    {
+                        m_owners[data[1]] = seat;
+                        s.Money -= Catalog.Instance.Lands.FirstOrDefault(x => x.Id == data[1])?.Price ?? 0;
+                    }
+                    goto default;
                 case Act.TURN_FINISHED:
                 case Act.TURN_FINISHED_AND_NEXTPLAY:
                     if (seat == m_turnSeat && m_phase == "arrived") { Next(); EndTurn(seat); }
@@ -438,9 +453,36 @@ namespace GameServer
             {
                 m_phase = "arrived";
                 Echo((Act.LAND_ARRIVAL, new[] { (byte)seat }));
-                // No choice is asked of anyone on arrival: the turn ends.
-                After(m_settings.aiStepSeconds, () => EndTurn(seat));
+                Arrived(seat);
             });
+        }
+
+        // On a land nobody owns the player is offered it (an AI player buys it); the choice ends
+        // the turn. On another's land the toll (the one LandInfo gave) is paid. Elsewhere no choice
+        // is asked: the turn ends.
+        void Arrived(int seat)
+        {
+            Seat s = m_seats[seat];
+            CatalogLand land = Catalog.Instance.Lands.FirstOrDefault(x => x.Id == s.Pos);
+            if (m_owners.TryGetValue(s.Pos, out int owner) && owner != seat)
+            {
+                long toll = (long)land.Price / 10;
+                s.Money -= toll; m_seats[owner].Money += toll;
+                Echo((Act.LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT, new Body().U8(seat).U8(s.Pos).U8(owner).I64(toll).ToArray()));
+            }
+            else if (land?.Type == "NORMAL" && !m_owners.ContainsKey(s.Pos))
+            {
+                if (!s.AI && !s.Auto)
+                {
+                    Echo((Act.LAND_ARRIVAL_NO_OWNER_SELECTING, new[] { (byte)seat, (byte)s.Pos }));
+                    After(m_settings.turnTimeoutSeconds, () => EndTurn(seat));
+                    return;
+                }
+                m_owners[s.Pos] = seat;
+                s.Money -= land.Price;
+                Echo((Act.LAND_ARRIVAL_NO_OWNER_SELECT, new byte[] { (byte)seat, (byte)s.Pos, 1, 0 }));
+            }
+            After(m_settings.aiStepSeconds, () => EndTurn(seat));
         }
 
         void EndTurn(int seat)
@@ -458,11 +500,26 @@ namespace GameServer
         void EndGame()
         {
             List<int> order = Enumerable.Range(0, m_seats.Count).OrderByDescending(i => m_seats[i].Moved).ThenBy(i => i).ToList();
-            Body b = new Body().U8(m_seats.Count);
-            for (int i = 0; i < m_seats.Count; i++) b.U8(i).U8(order.IndexOf(i) + 1);
-            Echo((Act.GAME_RESULT, b.ToArray()));
             foreach (Seat s in m_seats.Where(x => !x.AI))
                 Game.Instance.GameEnded(s.Uid, order[0] == m_seats.IndexOf(s), s.Turns, 0);
+            if (Kind == RoomKind.Rank && !Competition)
+            {
+                // A player's result each (what GameEnded gave), then the result popup.
+                for (int i = 0; i < m_seats.Count; i++)
+                {
+                    Player p = m_seats[i].AI ? null : Game.Instance.FindPlayer(m_seats[i].Uid);
+                    int rank = order.IndexOf(i) + 1;
+                    Echo((Act.GAME_RESULT_RANK, new Body().U8(i).U8(rank == 1 ? 1 : 0).U8(rank).I32(p?.Exp ?? 0).I32(0)
+                        .I64(0).U8(0).I32(p?.SeasonPoint ?? 0).ToArray()));
+                }
+                Echo((Act.GAME_RESULT_FINISH, new byte[] { 0 }));
+            }
+            else
+            {
+                Body b = new Body().U8(m_seats.Count);
+                for (int i = 0; i < m_seats.Count; i++) b.U8(i).U8(order.IndexOf(i) + 1);
+                if (Competition) CompetitionResult(order); else Echo((Act.GAME_RESULT, b.ToArray()));
+            }
             m_playing = false;
             Next();
             After(1, () => { Broadcast(Msg.COMM_ROOM_GAME_END, new byte[0]); m_ended = true; });

@@ -153,6 +153,9 @@ namespace GameServer
                     s.Send(Msg.COMM_COMPETITION_ROOM, new Body().I32(m_settings.matchWaitSeconds).ToArray());
                     m_rooms.Rank(s, 2, new List<int> { 1 }, 1, true);
                     break;
+                case Msg.CMD_ORDER_SELECT_CARD_INFO:
+                    s.Room?.PickCard(s, b);
+                    break;
                 case Msg.ROOM_WAITING_CANCEL:
                     m_rooms.Leave(s, true);
                     s.Send(Msg.COMM_MATCHING_CANCEL, new byte[] { 0, 1 });

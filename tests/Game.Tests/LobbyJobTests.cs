@@ -63,13 +63,23 @@ i 100001_FM_EVENT_GUIDE_0 1
 ";
 
     // The touch prompt comes up once the login is done.
-    public const string ToLobby = @"
+    public const string ToMainMenu = @"
 wait 30 Scene_002_Title/m_layerSocial
 wait 3
 click Scene_002_Title/m_goKakaoBtn:OnClickedStartSocial
 wait 60 Scene_002_Title/m_goTouchBtn
 click Scene_002_Title/m_goTouchBtn:OnClickedTouchTheScreen
 wait 30 Scene_010_MainMenu
+";
+
+    // The first visit of the main menu shows the server's image notice, then the day's attendance
+    // (its day popup over the missions popup): closed here.
+    public const string ToLobby = ToMainMenu + @"
+wait 10 Popup_ImageNotice
+click Popup_ImageNotice/m_objBGCloseButton:CloseStart
+wait 10 Popup_DailyBonus2_180802
+click Popup_DailyBonus2_180802/m_objBGCloseButton:CloseStart
+click PopupMission_170706/m_objBGCloseButton:CloseStart
 wait 3
 ";
 }
@@ -154,5 +164,49 @@ list TopUIPanel/m_lable
         Assert.DoesNotContain("Popup_WeeklyRankingResult/", parts[3]);
         Assert.Contains("TopUIPanel/m_lableGold  label \"13,000\"", parts[3]);
         Assert.Contains("TopUIPanel/m_lableDiamond  label \"150\"", parts[3]);
+    }
+
+    // Job 2: the first visit of the main menu shows the server's image notice (shown once a day,
+    // for a week), then the attendance.
+    [Fact]
+    public void MainMenuShowsTheServersImageNoticeThenTheAttendance()
+    {
+        string output = GameRun.Play(LobbyRoute.ToMainMenu + @"
+wait 10 Popup_ImageNotice
+list Popup_ImageNotice/m_lable
+click Popup_ImageNotice/m_objBGCloseButton:CloseStart
+wait 10 Popup_DailyBonus2_180802
+list Popup_ImageNotice
+", LobbyRoute.Prefs);
+        string closed = output.Substring(output.LastIndexOf("> list Popup_ImageNotice"));
+
+        Assert.Contains("Popup_ImageNotice/m_lableShowNext  label \"오늘 하루 보지 않기\"", output);
+        Assert.Contains("Popup_ImageNotice/m_lableTime  label \"167시간", output);
+        Assert.Contains("> wait 10 Popup_DailyBonus2_180802\non screen after", output);
+        Assert.DoesNotContain("Popup_ImageNotice/", closed);
+    }
+
+    // Job 28: a player who has not seen the friends screen's guide gets its balloons there, one
+    // after the other on taps; the last tap ends the guide.
+    [Fact]
+    public void FriendsScreenGuideShowsItsBalloonsToTheEnd()
+    {
+        string tap = "wait 1\nclick EventGuide_new(Clone)/m_objTouchBg:OnClickedBg\n";
+        string output = GameRun.Play(LobbyRoute.ToLobby + @"
+click Scene_010_MainMenu/BottomBtnGroup/FriendsButton:OnClickFriends
+wait 10 EventGuide_new(Clone)/Title
+list EventGuide_new(Clone)/Title/Text
+wait 10 EventGuide_new(Clone)/RightDown
+" + tap + tap + tap + tap + @"wait 1
+list EventGuide_new(Clone)/RightDown/
+" + tap + @"wait 1
+list EventGuide_new
+", LobbyRoute.Prefs.Replace("i 100001TUTORIAL_6 1\n", ""));
+        string end = output.Substring(output.LastIndexOf("> list EventGuide_new"));
+
+        Assert.Contains("EventGuide_new(Clone)/Title/Text  label \"프렌즈 관리\"", output);
+        Assert.Contains("EventGuide_new(Clone)/RightDown/Text  label \"새 프렌즈는 상점에서 만나요.\"", output);
+        Assert.Contains("EventGuide_new(Clone)/RightDown/TouchIcon/Text  label \"터치하면 닫기\"", output);
+        Assert.DoesNotContain("EventGuide_new(Clone)", end);
     }
 }

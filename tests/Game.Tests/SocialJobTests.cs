@@ -160,6 +160,25 @@ list Popup_UserInfo_0516(Clone)/m_user
         Assert.Contains("Popup_UserInfo_0516(Clone)/m_userName  label \"Buddy\"", output);
     }
 
+    // Job 22: the world tab lists the sign-in service's world leaderboard, which holds no other
+    // players: the player's row alone, first, with no score this week.
+    [Fact]
+    public void WorldRankingListsThePlayersRow()
+    {
+        string output = GameRun.Play(LobbyRoute.ToLobby + @"
+click ""m_viewRank/m_uiTabRank/World""
+wait 2
+list m_gridRanking
+list m_myScore
+", LobbyRoute.Prefs);
+        string world = output.Substring(output.LastIndexOf("> list m_gridRanking"));
+
+        Assert.Contains("m_gridRanking/Me/m_labelName  label \"Returning\"", world);
+        Assert.Contains("m_gridRanking/Me/m_labelRank  label \"1\"", world);
+        Assert.DoesNotContain("m_gridRanking/Friend", world);
+        Assert.Contains("m_viewRank/m_myScore  label \"이번 주 기록 없음\"", world);
+    }
+
     // Job 29: the push options go to the sign-in service: switching the mystery box pushes off
     // switches the night ones off too, and on again agrees.
     [Fact]

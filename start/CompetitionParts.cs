@@ -1,0 +1,60 @@
+// The competition's parts that the scene and prefab data hold: the row models of the competition
+// scene's grids (open times, top 100, trophy shop); the guide's pages (Tutorial_Competition); the
+// popup offering a land (Popup_Buy_Land_com); in the game scene (Scene_013_Game) the order select's
+// card picker (FMOrderSelectCard on its competition frame) with its three cards, each with its
+// animator, face, pick mark, check and shade, and its button calling OnClickedSelectCard with the card.
+using UnityEngine;
+
+namespace Start
+{
+	public static class CompetitionParts
+	{
+		public static void Register()
+		{
+			// The competition's popup offering the land arrived on.
+			UnityHost.RegisterPrefab("Popup_Buy_Land_com", go => go.AddComponent<PopupBuyLand>().m_eType = MB_POPUP_TYPE.BUY_LAND);
+			UnityHost.RegisterPrefab("Tutorial_Competition", go =>
+			{
+				FMCompetitionGuide guide = go.AddComponent<FMCompetitionGuide>();
+				for (int i = 0; i < 2; i++)
+					guide.m_pageList.Add(go.transform.Find("Page" + i).gameObject);
+			});
+			UnityHost.RegisterScene(MBSceneManager.Instance().GetSceneName(MB_SCENE._013_GAME), sceneRoot =>
+			{
+				GameScene.Build(sceneRoot);
+				Transform frame = sceneRoot.GetComponent<Scene013Game>().m_objOrderSelect.m_userFrameCompetition;
+				FMOrderSelectCard picker = frame.gameObject.AddComponent<FMOrderSelectCard>();
+				for (int i = 0; i < 3; i++)
+				{
+					GameObject card = frame.Find("Card" + i).gameObject;
+					picker.objCard.Add(card);
+					picker.objCardAni.Add(card.AddComponent<Animator>());
+					picker.listCardSprite.Add(card.transform.Find("Face").gameObject.AddComponent<UISprite>());
+					picker.listSelectSprite.Add(card.transform.Find("Select").gameObject.AddComponent<UISprite>());
+					picker.listSelectCheck.Add(card.transform.Find("Check").gameObject.AddComponent<UISprite>());
+					picker.listObjBlack.Add(card.transform.Find("Black").gameObject);
+					EventDelegate click = new EventDelegate(picker, "OnClickedSelectCard");
+					click.parameters[0].obj = card;
+					card.AddComponent<UIButton>().onClick.Add(click);
+				}
+			});
+		}
+
+		// Scene_030_Competition, before the scene is switched on.
+		public static void Scene(Scene030Competition competition)
+		{
+			Model<ElementCompetitionOpenTime>(competition, competition.m_gridOpenTime, "OpenTimeRow");
+			Model<ElementCompetitionRanker>(competition, competition.m_gridTop100, "RankerRow");
+			Model<ElementCompetitionTrophyItem>(competition, competition.m_gridTrophyItem, "TrophyItemRow");
+		}
+
+		// A grid's row model, kept inactive under the scene root; the grid shows copies of it.
+		static void Model<T>(Component root, MBGrid grid, string name) where T : Component
+		{
+			GameObject model = root.transform.Find(name).gameObject;
+			model.AddComponent<T>();
+			model.SetActive(false);
+			grid.m_objModels.Add(model);
+		}
+	}
+}
