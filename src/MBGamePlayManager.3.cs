@@ -522,12 +522,21 @@ public partial class MBGamePlayManager
         }
     }
 
+    private MBAction m_PlayedAction;
+
     /// <summary>
     /// Plays the in-game actions from the server one at a time: the next one becomes the current
-    /// action once the current one has finished.
+    /// action once the current one has finished. An action made current elsewhere (the gold key
+    /// card hands on the next one) is played here.
     /// </summary>
     public void UpdateGamePacket()
     {
+        if (m_CurAction != null && m_CurAction != m_PlayedAction)
+        {
+            m_PlayedAction = m_CurAction;
+            PlayGameAction(m_CurAction);
+            return;
+        }
         if (m_CurAction != null && m_CurAction.IsFinished() == false)
             return;
 
@@ -537,7 +546,7 @@ public partial class MBGamePlayManager
 
         Debug.Log(MBDebug.TEXT_COLOR.BRIGET_BLUE, "+++++++ Play GameNetwork Packet : " + action.e_Type);
 
-        m_CurAction = action;
+        m_CurAction = m_PlayedAction = action;
         m_CurAction.InitActionFinished();
         PlayGameAction(m_CurAction);
     }
@@ -553,8 +562,8 @@ public partial class MBGamePlayManager
     /// the owner, TURN_FINISHED [order, remaining turns] ends the turn, GAME_RESULT [count,
     /// then order and rank (1 first) each] ends the game; GAME_RESULT_RANK [order, win, rank, total
     /// exp (4), con (4), money (8), result type, rank score (4)] gives a player's rank match result,
-    /// and GAME_RESULT_FINISH opens the local player's result popup. The action finishes when its
-    /// state does.
+    /// and GAME_RESULT_FINISH opens the local player's result popup; GOLDKEY_START [order, gold key
+    /// id] shows the card drawn. The action finishes when its state does.
     /// </summary>
     private void PlayGameAction(MBAction action)
     {
@@ -612,6 +621,15 @@ public partial class MBGamePlayManager
                     FMMoneyFlow.Instance().SetMoney(objOwner.e_Order, objOwner.GetMoneyCash() + dToll, objOwner.GetMoneyTotal() + dToll, false);
                     action.ActionFinished(action.e_Type);
                 }
+                break;
+            case MB_GAME_ACTION.GOLDKEY_START:
+                chessMan.SetGoldKey(MBGoldKey.l_GoldKey.Find(obj => obj.n_Id == action.byte_Data[1]));
+                MBLandManager.Instance().obj_ChessmanGoldKey = chessMan;
+                MBCardGoldkeyUI.Instance().m_nGoldKeyIdx = action.byte_Data[1];
+                MBCardGoldkeyUI.Instance().EnableBefore(true);
+                MBCardGoldkeyUI.Instance().EnableInfo(false);
+                MBCardGoldkeyUI.Instance().SetCardInfo();
+                ChangeGameState(MB_GAME_STATE.GOLDKEY, MB_GAME_ACTION.GOLDKEY_START);
                 break;
             case MB_GAME_ACTION.TURN_FINISHED:
                 m_SceneGame.SetRemainTurn(action.byte_Data[1]);

@@ -370,13 +370,14 @@ public static partial class MBUtil
 		return obj;
 	}
 
-	// 복사본을 만들어 부모 아래 같은 로컬 위치에 둔다.
+	// 복사본을 만들어 부모 아래 같은 로컬 위치에 켜 둔다 (모델은 꺼져 있어도 된다).
 	public static GameObject CopyObj(GameObject objModel, Transform parent)
 	{
 		if (objModel == null)
 			return null;
 
 		GameObject obj = UnityEngine.Object.Instantiate(objModel) as GameObject;
+		obj.SetActive(true);
 		obj.name = objModel.name;
 		obj.transform.parent = parent;
 		obj.transform.localPosition = objModel.transform.localPosition;

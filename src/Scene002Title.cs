@@ -1182,6 +1182,20 @@ public class Scene002Title : MBSceneUIState
             }
         }
 
+        if (MBGlobal.Instance().m_isShopDataOnChallengeTicket == false)
+        {
+            NetResponse result = new NetResponse();
+            yield return StartCoroutine(MBNetworkHTTP.Instance().RequestFuncShopInfo(MB_SHOP_POSITION.CHALLENGE_TICKET_SHOP, result));
+
+            if (!result.isSuccess())
+            {
+                LoginError();
+
+                m_bLoginCoroutine = false;
+                yield break;
+            }
+        }
+
         if (null != m_DownloadCDNPopup)
         {
             m_DownloadCDNPopup.SetDescrition(MBText.state_call_landmark_info);

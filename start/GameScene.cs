@@ -65,6 +65,11 @@ namespace Start
 			Part(game.m_objDiceFeverRoot, "DiceFever", typeof(FMGameDiceFever));
 			Part(game.m_objGameCard, "CardUI", typeof(MBCardUI));
 			Part(game.m_objGameCard, "Card_GoldKey");
+			// The gold key card's front: its title and text, a frame and a picture a card (Goldkey data).
+			foreach (string name in new[] { "Edit_1", "Edit_2" })
+				Part(game.m_objGameCard, "Card_GoldKey/Front/" + name, typeof(UILabel));
+			foreach (string name in new[] { "Frame/gk_frame", "Info/gk_01", "Info/gk_02", "Info/gk_03" })
+				Part(game.m_objGameCard, "Card_GoldKey/Front/" + name, typeof(UISprite));
 			// The order select's dice, one a player, each part an object of its own.
 			MBGameOrderSelect orderSelect = game.m_objOrderSelect;
 			orderSelect.listDiceObjData = new MBGameOrderSelect.DiceObjectData[MBConst.CHESSMAN_NUMBER];

@@ -16,6 +16,7 @@
 //   LAND_ARRIVAL_NO_OWNER_SELECTING [seat, land]    a player arrived on a land nobody owns: buy it?
 //   LAND_ARRIVAL_NO_OWNER_SELECT    [seat, land, 1, 0]   an AI player bought it (a player's choice is sent back)
 //   LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT [seat, land, owner seat, toll (8)]   a player on another's land paid the toll
+//   GOLDKEY_START       [seat, gold key id]         a player on a gold key land (CHANCE) draws a card of the client's Goldkey table
 //   TURN_FINISHED       [seat, remaining turns of the game]
 //   GAME_RESULT         [seat count, then per seat: seat, rank (1 first)]     friendly and competition rooms
 //   GAME_RESULT_RANK    [seat, win, rank, total exp, con, money, result type, season points]   rank rooms, a seat each
@@ -257,6 +258,9 @@ namespace GameServer
                         break;
                     case Msg.MEMBER_RULE_CHANGE:
                         break;
+                    case Msg.ROOM_USER_KICK:
+                        Kick(seat, b);
+                        break;
                     case Msg.ROOM_START:
                         if (!m_playing && m_started) StartGame();
                         break;
@@ -329,14 +333,14 @@ namespace GameServer
 
         // COMM_GAME_LAND_INFO (MBNetworkTCP.ReceiveGameLandInfo): the land count, the gold key count,
         // then per land its land data id, land id, building state, opened flag, buy price, toll,
-        // multiplier (hundredths) and event type.
+        // multiplier (hundredths) and event type (2: a gold key land).
         byte[] LandInfo()
         {
             Body b = new Body().U8(LANDS).U8(0);
             for (int i = 0; i < LANDS; i++)
             {
                 long price = (long)(Catalog.Instance.Lands.FirstOrDefault(x => x.Id == i)?.Price ?? 0);
-                b.U8(i).U8(i).U8(0).U8(0).I64(price).I64(price / 10).I32(100).U8(0);
+                b.U8(i).U8(i).U8(0).U8(0).I64(price).I64(price / 10).I32(100).U8(Catalog.Instance.Lands.FirstOrDefault(x => x.Id == i)?.Type == "CHANCE" ? 2 : 0);
             }
             return b.ToArray();
         }
@@ -459,7 +463,7 @@ namespace GameServer
 
         // On a land nobody owns the player is offered it (an AI player buys it); the choice ends
         // the turn. On another's land the toll (the one LandInfo gave) is paid. Elsewhere no choice
-        // is asked: the turn ends.
+        // is asked: the turn ends. On a gold key land a card is drawn.
         void Arrived(int seat)
         {
             Seat s = m_seats[seat];
@@ -481,6 +485,12 @@ namespace GameServer
                 m_owners[s.Pos] = seat;
                 s.Money -= land.Price;
                 Echo((Act.LAND_ARRIVAL_NO_OWNER_SELECT, new byte[] { (byte)seat, (byte)s.Pos, 1, 0 }));
+            }
+            else if (land?.Type == "CHANCE")
+            {
+                System.Text.Json.Nodes.JsonArray keys = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(
+                    System.IO.Path.Combine(m_settings.cdnRoot, "textassets", "Goldkey@eng.json")))["goldkey"].AsArray();
+                Echo((Act.GOLDKEY_START, new[] { (byte)seat, (byte)(int)keys[m_rand.Next(keys.Count)]["id"] }));
             }
             After(m_settings.aiStepSeconds, () => EndTurn(seat));
         }

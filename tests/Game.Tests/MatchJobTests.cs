@@ -76,7 +76,7 @@ wait 20 Scene_040_WaitRoom
 
     // Job 5. The player's piece stops on a land nobody owns: the popup offering it shows its price,
     // and buying it gives the land the player's colour (red). The first roll (2 to 12 squares)
-    // reaches a land to buy unless it is the prison (8): then nothing is offered.
+    // reaches a land to buy unless it is the prison (8) or a gold key land (4, 12): then nothing is offered.
     [Fact]
     public void PlayerBuysTheLandArrivedOn()
     {

@@ -49,6 +49,27 @@ list Turn_lank
         Assert.Contains("Turn_name/Label  label \"Bot Ar..\"", room);
     }
 
+    // Job 4, the owner's menu: a tap on the AI player shows its icons (profile, owner change, kick);
+    // the kick icon (the last) sends the kick and the room comes back without that player.
+    [Fact]
+    public void OwnerKicksTheOtherPlayerFromTheFriendlyRoom()
+    {
+        string output = GameRun.Play(LobbyRoute.ToLobby + ToFriendlyRoom + @"
+click WaitSlot1:OnclickedCharter
+wait 1
+list WaitSlot1/m_gridfuncBnt/m_modelIcon/m_labelText
+click WaitSlot1/m_gridfuncBnt/m_modelIcon:OnClicked
+wait 2
+list m_userinfoUi/m_labelName
+", LobbyRoute.Prefs);
+        string[] kick = output.Substring(output.IndexOf("> click WaitSlot1:OnclickedCharter")).Split("> list m_userinfoUi/m_labelName");
+
+        Assert.Contains("m_labelText  label \"waitroom_master_info_view\"", kick[0]);
+        Assert.Contains("m_labelText  label \"waitroom_master_kick_out\"\n> click", kick[0]);
+        Assert.Contains("WaitSlot0/m_userinfoUi/m_labelName  label \"Returning\"", kick[1]);
+        Assert.DoesNotContain("Bot Ari", kick[1]);
+    }
+
     // Job 7: in a game the player sends an emoticon and a line of chat (each comes back from the
     // room as the player's balloon), then reports the AI player for hacking (the reason button
     // tapped is the one the popup marks): the report goes out and the AI's chat icon turns to banned.
