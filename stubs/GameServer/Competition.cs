@@ -21,7 +21,6 @@ namespace GameServer
     {
         // The client shows the order select's end this long before the first turn.
         const double COMPETITION_END_SECONDS = 5;
-        public const byte GAME_RESULT_COMPETITION = 161, ORDER_CHOICE_CARD_GO = 164;
 
         int[] m_cards;
         readonly Dictionary<int, int> m_cardOf = new Dictionary<int, int>();   // seat -> card (1-3)
@@ -36,7 +35,7 @@ namespace GameServer
             }
             if (act != Act.ORDER_SHUFFLE_FINISHED) return false;
             m_seats[seat].StartReady = true;
-            if (m_seats.All(x => x.StartReady)) Echo((ORDER_CHOICE_CARD_GO, new byte[] { 0 }));
+            if (m_seats.All(x => x.StartReady)) Echo((Act.ORDER_CHOICE_CARD_GO, new byte[] { 0 }));
             return true;
         }
 
@@ -92,7 +91,7 @@ namespace GameServer
                 }
                 b.U8(i).U8(order.IndexOf(i)).U8(0).I32((p?.Wins ?? 0) * 10).I32(won ? 10 : 0).I32(won ? 30 : 10).I32(0).I32(trophy).I32(0);
             }
-            Echo((GAME_RESULT_COMPETITION, b.ToArray()));
+            Echo((Act.GAME_RESULT_COMPETITION, b.ToArray()));
         }
     }
 }

@@ -18,7 +18,7 @@
 //   LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT [seat, land, owner seat, toll (8)]   a player on another's land paid the toll
 //   GOLDKEY_START       [seat, gold key id]         a player on a gold key land (CHANCE) draws a card of the client's Goldkey table
 //   TURN_FINISHED       [seat, remaining turns of the game]
-//   GAME_RESULT         [seat count, then per seat: seat, rank (1 first)]     friendly and competition rooms
+//   GAME_RESULT         [seat count, then per seat: seat, rank (1 first)]     friendly rooms
 //   GAME_RESULT_RANK    [seat, win, rank, total exp, con, money, result type, season points]   rank rooms, a seat each
 //   GAME_RESULT_FINISH  [0]                         rank rooms: the result popup
 // Actions from the clients (LOAD_FINISHED, SELECT_ORDER, LAND_OPEN_FINISHED, the choices) are sent
@@ -117,6 +117,7 @@ namespace GameServer
         bool m_started, m_playing, m_ended, m_ingameStart;
         int m_turnSeat = -1, m_step;
         readonly Dictionary<int, int> m_owners = new Dictionary<int, int>();   // land id: the seat owning it
+        byte[] m_goldKeyIds;   // the ids of the client's Goldkey table, read at the first draw
         string m_phase = "";
 
         public Room(Rooms rooms, Settings settings, int id, RoomKind kind, int size, int channel, int mode)
@@ -339,8 +340,9 @@ namespace GameServer
             Body b = new Body().U8(LANDS).U8(0);
             for (int i = 0; i < LANDS; i++)
             {
-                long price = (long)(Catalog.Instance.Lands.FirstOrDefault(x => x.Id == i)?.Price ?? 0);
-                b.U8(i).U8(i).U8(0).U8(0).I64(price).I64(price / 10).I32(100).U8(Catalog.Instance.Lands.FirstOrDefault(x => x.Id == i)?.Type == "CHANCE" ? 2 : 0);
+                CatalogLand land = Land(i);
+                long price = (long)(land?.Price ?? 0);
+                b.U8(i).U8(i).U8(0).U8(0).I64(price).I64(price / 10).I32(100).U8(land?.Type == "CHANCE" ? 2 : 0);
             }
             return b.ToArray();
         }
@@ -415,7 +417,7 @@ namespace GameServer
                     if (seat == m_turnSeat && m_phase == "arrived" && data.Length > 2 && data[2] == 1)
                     {
                         m_owners[data[1]] = seat;
-                        s.Money -= Catalog.Instance.Lands.FirstOrDefault(x => x.Id == data[1])?.Price ?? 0;
+                        s.Money -= Land(data[1])?.Price ?? 0;
                     }
                     goto default;
                 case Act.TURN_FINISHED:
@@ -467,7 +469,7 @@ namespace GameServer
         void Arrived(int seat)
         {
             Seat s = m_seats[seat];
-            CatalogLand land = Catalog.Instance.Lands.FirstOrDefault(x => x.Id == s.Pos);
+            CatalogLand land = Land(s.Pos);
             if (m_owners.TryGetValue(s.Pos, out int owner) && owner != seat)
             {
                 long toll = (long)land.Price / 10;
@@ -488,12 +490,15 @@ namespace GameServer
             }
             else if (land?.Type == "CHANCE")
             {
-                System.Text.Json.Nodes.JsonArray keys = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(
-                    System.IO.Path.Combine(m_settings.cdnRoot, "textassets", "Goldkey@eng.json")))["goldkey"].AsArray();
-                Echo((Act.GOLDKEY_START, new[] { (byte)seat, (byte)(int)keys[m_rand.Next(keys.Count)]["id"] }));
+                if (m_goldKeyIds == null)
+                    m_goldKeyIds = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(m_settings.cdnRoot,
+                        "textassets", "Goldkey@eng.json")))["goldkey"].AsArray().Select(k => (byte)(int)k["id"]).ToArray();
+                Echo((Act.GOLDKEY_START, new[] { (byte)seat, m_goldKeyIds[m_rand.Next(m_goldKeyIds.Length)] }));
             }
             After(m_settings.aiStepSeconds, () => EndTurn(seat));
         }
+
+        static CatalogLand Land(int id) { return Catalog.Instance.Lands.FirstOrDefault(x => x.Id == id); }
 
         void EndTurn(int seat)
         {
@@ -524,11 +529,13 @@ namespace GameServer
                 }
                 Echo((Act.GAME_RESULT_FINISH, new byte[] { 0 }));
             }
+            else if (Competition)
+                CompetitionResult(order);
             else
             {
                 Body b = new Body().U8(m_seats.Count);
                 for (int i = 0; i < m_seats.Count; i++) b.U8(i).U8(order.IndexOf(i) + 1);
-                if (Competition) CompetitionResult(order); else Echo((Act.GAME_RESULT, b.ToArray()));
+                Echo((Act.GAME_RESULT, b.ToArray()));
             }
             m_playing = false;
             Next();
