@@ -8,7 +8,7 @@
 //                                screen (and one frame more, so that it has started)
 //   quit
 // A path is the object's full path or the end of one ("Popup_InputName/m_inputText"); the last one
-// listed wins. A path with spaces is written in double quotes. A handler names the method that the
+// listed wins, or with "#n" at its end the n-th (from 0). A path with spaces is written in double quotes. A handler names the method that the
 // button's onClick or the input's onChange calls, the wiring the missing prefab data would hold: it
 // is found on the object or the nearest object above that has it; one that takes a game object is
 // given the tapped one. Lines starting with # are comments.
@@ -176,15 +176,23 @@ namespace Start
 			return Find(colon < 0 ? path : path.Substring(0, colon));
 		}
 
-		// The last object on screen (the newest popup comes last) whose path is the given one or ends with it.
+		// The last object on screen (the newest popup comes last) whose path is the given one or ends with it;
+		// "path#n" is the n-th of them (from 0): one row of a list whose rows have one name.
 		static GameObject Find(string path)
 		{
+			int hash = path.LastIndexOf('#'), nth = -1;
+			if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
 			path = path.Trim('/');
 			if (path.Length == 0) return null;
 			GameObject found = null;
+			int seen = 0;
 			foreach (KeyValuePair<string, GameObject> p in OnScreen())
-				if (p.Key == path || p.Key.EndsWith("/" + path, StringComparison.Ordinal)) found = p.Value;
-			return found;
+			{
+				if (p.Key != path && !p.Key.EndsWith("/" + path, StringComparison.Ordinal)) continue;
+				found = p.Value;
+				if (seen++ == nth) return found;
+			}
+			return nth < 0 ? found : null;
 		}
 
 		static string PathOf(GameObject go)

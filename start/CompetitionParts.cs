@@ -4,6 +4,7 @@
 // card picker (FMOrderSelectCard on its competition frame) with its three cards, each with its
 // animator, face, pick mark, check and shade, and its button calling OnClickedSelectCard with the card.
 using UnityEngine;
+using static Start.ManageParts;
 
 namespace Start
 {
@@ -43,18 +44,9 @@ namespace Start
 		// Scene_030_Competition, before the scene is switched on.
 		public static void Scene(Scene030Competition competition)
 		{
-			Model<ElementCompetitionOpenTime>(competition, competition.m_gridOpenTime, "OpenTimeRow");
-			Model<ElementCompetitionRanker>(competition, competition.m_gridTop100, "RankerRow");
-			Model<ElementCompetitionTrophyItem>(competition, competition.m_gridTrophyItem, "TrophyItemRow");
-		}
-
-		// A grid's row model, kept inactive under the scene root; the grid shows copies of it.
-		static void Model<T>(Component root, MBGrid grid, string name) where T : Component
-		{
-			GameObject model = root.transform.Find(name).gameObject;
-			model.AddComponent<T>();
-			model.SetActive(false);
-			grid.m_objModels.Add(model);
+			Model<ElementCompetitionOpenTime>(competition.gameObject, competition.m_gridOpenTime, "OpenTimeRow");
+			Model<ElementCompetitionRanker>(competition.gameObject, competition.m_gridTop100, "RankerRow");
+			Model<ElementCompetitionTrophyItem>(competition.gameObject, competition.m_gridTrophyItem, "TrophyItemRow");
 		}
 	}
 }

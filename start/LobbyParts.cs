@@ -1,6 +1,7 @@
 // The parts of the lobby's guide prefabs that the prefab data would put in their lists: the
 // blank placeholder leaves them empty, and the guides index them.
 using UnityEngine;
+using static Start.ManageParts;
 
 namespace Start
 {
@@ -25,14 +26,6 @@ namespace Start
 					guide.m_listTouchText.Add(Part<UILabel>(balloon, "TouchIcon/Text"));
 				}
 			});
-		}
-
-		// The part at that path below root (made if missing; "" is root itself), with the component.
-		static T Part<T>(GameObject root, string path) where T : Component
-		{
-			GameObject go = path.Length == 0 ? root : root.transform.Find(path).gameObject;
-			T c = go.GetComponent<T>();
-			return c != null ? c : go.AddComponent<T>();
 		}
 	}
 }

@@ -44,6 +44,46 @@ namespace Start
 				root.SetActive(true);
 			});
 
+			// The building deck: the tab bar on the scene's root (all cards, lines 1-4, the shop),
+			// and the land tab's grid, a nation's deck a row (type 0) and the empty half of a row
+			// (type 1); a deck colours its line among four and shows its nation skill's grade.
+			UnityHost.RegisterScene(sm.GetSceneName(MB_SCENE._021_CARD_DECK), root =>
+			{
+				root.SetActive(false);
+				Scene021CardDeck scene = root.AddComponent<Scene021CardDeck>();
+				MBUIBuildingTab tab = root.AddComponent<MBUIBuildingTab>();
+				Link(scene, "buildingTab", tab);
+				foreach (string name in new[] { "All", "Line1", "Line2", "Line3", "Line4", "Shop" })
+				{
+					tab.m_tabRoot.m_listElement.Add(tab.m_tabRoot.transform.Find(name).gameObject);
+					tab.m_tabRoot.m_listElementEnable.Add(true);
+				}
+				tab.m_tabRoot.onSelect.Add(new EventDelegate(tab, "OnClickedTab"));
+				MBUIBuildingTabLand land = scene.m_landTab;
+				for (int i = 0; i < 4; i++)
+					land.m_model.m_lines.Add(Part<UISprite>(land.m_model.gameObject, "Line" + i));
+				// The deck's inventory button opens the inventory of that deck.
+				EventDelegate inven = new EventDelegate(land, "OnClickedManager");
+				inven.parameters[0].obj = land.m_model;
+				Part<UIButton>(land.m_model.m_invenBT_mini, "").onClick.Add(inven);
+				// The deck's card model is loaded on start (its field is null till then).
+				Object.DestroyImmediate(land.m_model.m_model);
+				land.m_model.m_model = null;
+				Grades(land.m_model.m_skillIcon);
+				Grades(land.m_model.m_skillOnSkillIcon);
+				land.m_model.gameObject.SetActive(false);
+				land.m_grid.m_objModels.Add(land.m_model.gameObject);
+				GameObject empty = Slot(root, "EmptyRow").gameObject;
+				empty.SetActive(false);
+				land.m_grid.m_objModels.Add(empty);
+				root.SetActive(true);
+			});
+
+			// A card's info popup opens without its card picker.
+			UnityHost.RegisterPrefab("Popup_Upgrade_181022", go => go.AddComponent<MBUIBuildingInfoPopup>().m_goCardSelectPopup.SetActive(false));
+			// A deck's inventory: the nation skill icon it shows.
+			UnityHost.RegisterPrefab("Popup_BuildingInven_0801", go => Grades(Part<FMShopSkillListItem>(go.AddComponent<MBUIBuildingInvenPopup>().m_goSkillIcon, "")));
+
 			// The adventure list: a row for an adventure that can start (type 0) and one that runs or
 			// has ended (type 1).
 			UnityHost.RegisterPrefab("Popup_Adventure", go =>
@@ -93,12 +133,19 @@ namespace Start
 			});
 		}
 
-		// The part at that path below root (made if missing), with the component.
-		static T Part<T>(GameObject root, string path) where T : Component
+		// The part at that path below root (made if missing; "" is root itself), with the component.
+		internal static T Part<T>(GameObject root, string path) where T : Component
 		{
-			GameObject go = root.transform.Find(path).gameObject;
+			GameObject go = path.Length == 0 ? root : root.transform.Find(path).gameObject;
 			T c = go.GetComponent<T>();
 			return c != null ? c : go.AddComponent<T>();
+		}
+
+		// A nation skill icon's grade badges C, B, A and S.
+		static void Grades(FMShopSkillListItem icon)
+		{
+			for (int i = 0; i < 4; i++)
+				icon.m_listGrade.Add(icon.transform.Find("Grade" + i).gameObject);
 		}
 
 		static FieldInfo Field(Component c, string name)
@@ -140,7 +187,7 @@ namespace Start
 
 		// A grid's row model, kept inactive right under the root (the blank parts of a row are made
 		// only near the root); the grid shows copies of it.
-		static T Model<T>(GameObject root, MBGrid grid, string name) where T : Component
+		internal static T Model<T>(GameObject root, MBGrid grid, string name) where T : Component
 		{
 			T model = Part<T>(root, name);
 			model.gameObject.SetActive(false);

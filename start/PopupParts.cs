@@ -2,6 +2,7 @@
 // model of a grid): the blank placeholder leaves such lists empty, and the popups index them.
 using System;
 using UnityEngine;
+using static Start.ManageParts;
 
 namespace Start
 {
@@ -122,14 +123,6 @@ namespace Start
 			});
 		}
 
-		// The part at that path below root (made if missing; "" is root itself), with the component.
-		static T Part<T>(GameObject root, string path) where T : Component
-		{
-			GameObject go = path.Length == 0 ? root : root.transform.Find(path).gameObject;
-			T c = go.GetComponent<T>();
-			return c != null ? c : go.AddComponent<T>();
-		}
-
 		// An inactive row model right under root whose MBUIBinder holds the named children, in order.
 		static GameObject Binder(GameObject root, string name, params string[] parts)
 		{
@@ -147,15 +140,6 @@ namespace Start
 			foreach (string name in names)
 				tab.m_listElement.Add(tab.transform.Find(name).gameObject);
 			tab.onSelect.Add(new EventDelegate(target, handler));
-		}
-
-		// A grid's row model, kept inactive right under the prefab's root (the blank parts of a row
-		// are made only near the root); the grid shows copies of it.
-		static void Model<T>(GameObject root, MBGrid grid, string name) where T : Component
-		{
-			GameObject model = Part<T>(root, name).gameObject;
-			model.SetActive(false);
-			grid.m_objModels.Add(model);
 		}
 	}
 }

@@ -10,6 +10,7 @@ namespace GameServer
     public partial class Game
     {
         const int MAX_CARD_LEVEL = 4, MAX_GRADE = 6, MAX_DICE_LEVEL = 4;   // the top level (levels count from 0)
+        const int ADVENTURE_NOTEND = 1413, GOLDLABEL_RWD_OVER = 1452, GOLDLABEL_RWD_COND = 1453;   // the client's eNetRetCode
 
         static JsonArray CardList(Player p) { return J.Arr(p.Cards.Select(c => (JsonNode)c.ToJson())); }
         static JsonArray CharacterList(Player p) { return J.Arr(p.Characters.Select(c => (JsonNode)c.ToJson())); }
@@ -228,6 +229,9 @@ namespace GameServer
                     && c["card_list"].AsArray().All(n => p.Cards.Any(x => x.Id == (int)n));
                 if (ok) rewards.Add(((int)c["reward_type"], (double)c["reward_amount"]));
             }
+            // A gold label collection refuses with the codes its popup tells (1453 below the
+            // grade, 1452 taken before); a card collection answers is_reward 0.
+            if (r.P["collect_idx"] != null && (!ok || p.CollectionRewards.Contains(key))) throw new Refuse(ok ? GOLDLABEL_RWD_OVER : GOLDLABEL_RWD_COND);
             if (!ok || !p.CollectionRewards.Add(key)) return J.Obj(("is_reward", 0), ("result", J.Obj(("success", 0))));
             foreach ((int t, double a) in rewards) p.Give(t, a);
             return J.Obj(("is_reward", 1), ("result", J.Obj(("success", 1))), ("reward", J.Arr(rewards.Select(x => (JsonNode)new Reward(x.Item1, x.Item2).ToJson()))));
@@ -368,7 +372,7 @@ namespace GameServer
             int ruby = 0;
             if (end > J.Now())
             {
-                if (r.P.Int("quick_complete") == 0) throw new Refuse(CONDITION_FAIL);
+                if (r.P.Int("quick_complete") == 0) throw new Refuse(ADVENTURE_NOTEND);
                 ruby = 10;
                 if (!p.Pay(2, ruby)) throw new Refuse(NOT_ENOUGH_MONEY);
             }
