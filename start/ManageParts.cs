@@ -1,6 +1,8 @@
 // The parts of the management screens' prefabs and scenes (cards, characters, dice, nation skills,
 // adventure) that the prefab data would hold: the popup class a prefab path carries, and the row
 // models of their grids, which the blank placeholder leaves empty.
+using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -33,9 +35,14 @@ namespace Start
 					grade.value = true;
 					levelUp.m_selectGradePop.m_listGradeToggle.Add(grade);
 				}
-				// The cards deep in the panels get their parts too.
+				// The cards deep in the panels get their parts too, and the fixed arrays of the panels
+				// (the stage's two floors, the grade-up slots) their entries; the scene's cameras
+				// are the 3D and the 2D one.
 				foreach (CharacterIcon icon in root.GetComponentsInChildren<CharacterIcon>(true))
 					Fill(icon);
+				foreach (MonoBehaviour c in root.GetComponentsInChildren<MonoBehaviour>(true))
+					Elements(c);
+				scene.m_cameras = new[] { Part<Camera>(root, "Camera3D"), Part<Camera>(root, "Camera2D") };
 				MBUiTab tab = Part<MBUiTab>(root, "UIRoot/Tab/TabElement");
 				for (int i = 0; i < 3; i++)
 					tab.m_listElement.Add(root.transform.Find("UIRoot/Tab/TabElement/Tab" + i).gameObject);
@@ -67,7 +74,7 @@ namespace Start
 				inven.parameters[0].obj = land.m_model;
 				Part<UIButton>(land.m_model.m_invenBT_mini, "").onClick.Add(inven);
 				// The deck's card model is loaded on start (its field is null till then).
-				Object.DestroyImmediate(land.m_model.m_model);
+				UnityEngine.Object.DestroyImmediate(land.m_model.m_model);
 				land.m_model.m_model = null;
 				Grades(land.m_model.m_skillIcon);
 				Grades(land.m_model.m_skillOnSkillIcon);
@@ -79,10 +86,49 @@ namespace Start
 				root.SetActive(true);
 			});
 
+			// The dice: a dice card a row of the list (its card's binder holds the parts 0-7: ..., in
+			// use, price, price type, owned mark, price text), a tap selecting it; a row of the
+			// option tooltip holds its two texts.
+			UnityHost.RegisterScene(sm.GetSceneName(MB_SCENE._200_DICE_MANAGE), root =>
+			{
+				root.SetActive(false);
+				Scene200DiceManage scene = root.AddComponent<Scene200DiceManage>();
+				MBDiceCardFrame card = Model<MBDiceCardFrame>(root, scene.m_gridCards, "DiceCard");
+				GameObject face = (GameObject)Field(card, "objCard").GetValue(card);
+				MBUIBinder binder = Part<MBUIBinder>(face, "");
+				binder.m_UIElements = new MBUIBinder.UIElement[8];
+				for (int i = 0; i < 8; i++)
+					binder.m_UIElements[i] = new MBUIBinder.UIElement { uiKey = "UI" + i, obj = face.transform.Find("UI" + i).gameObject };
+				EventDelegate tap = new EventDelegate(scene, "OnClickedUserDice");
+				tap.parameters[0].obj = card.gameObject;
+				card.gameObject.AddComponent<UIButton>().onClick.Add(tap);
+				GameObject tip = Slot(root, "TooltipRow").gameObject;
+				Slot(tip, "txt1");
+				Slot(tip, "txt2");
+				tip.SetActive(false);
+				Part<MBGridOptimized>((GameObject)Field(scene, "m_toolTip").GetValue(scene), "Scroll/grid").m_objModels.Add(tip);
+				root.SetActive(true);
+			});
+
 			// A card's info popup opens without its card picker.
 			UnityHost.RegisterPrefab("Popup_Upgrade_181022", go => go.AddComponent<MBUIBuildingInfoPopup>().m_goCardSelectPopup.SetActive(false));
 			// A deck's inventory: the nation skill icon it shows.
 			UnityHost.RegisterPrefab("Popup_BuildingInven_0801", go => Grades(Part<FMShopSkillListItem>(go.AddComponent<MBUIBuildingInvenPopup>().m_goSkillIcon, "")));
+
+			// The sale popups of surplus characters and of nation items: a toggle with its title and
+			// count for each grade bucket (the top three grades and the rest), and their list's row.
+			UnityHost.RegisterPrefab("Popup_sale_friend", go =>
+			{
+				SaleFriendsPopup popup = go.AddComponent<SaleFriendsPopup>();
+				GradeBuckets(go, popup.GradeCountList, popup.CountTitleList, popup.ToggleTitleList, popup.ToggleList);
+				Model<CharacterIcon>(go, popup.m_grid, "CharacterIcon").gameObject.AddComponent<UIButton>();
+			});
+			UnityHost.RegisterPrefab("Popup_sale_skill", go =>
+			{
+				SaleNationSkillPopup popup = go.AddComponent<SaleNationSkillPopup>();
+				GradeBuckets(go, popup.GradeCountList, popup.CountTitleList, popup.ToggleTitleList, popup.ToggleList);
+				Grades(Model<FMShopSkillListItem>(go, popup.m_grid, "SkillIcon"));
+			});
 
 			// The adventure list: a row for an adventure that can start (type 0) and one that runs or
 			// has ended (type 1).
@@ -141,6 +187,19 @@ namespace Start
 			return c != null ? c : go.AddComponent<T>();
 		}
 
+		static void GradeBuckets(GameObject go, List<UILabel> counts, List<UILabel> countTitles, List<UILabel> toggleTitles, List<UIToggle> toggles)
+		{
+			for (int i = 0; i < 4; i++)
+			{
+				counts.Add(Part<UILabel>(go, "Grade" + i + "/Count"));
+				countTitles.Add(Part<UILabel>(go, "Grade" + i + "/CountTitle"));
+				UIToggle toggle = Part<UIToggle>(go, "Grade" + i + "/Toggle");
+				toggle.gameObject.AddComponent<UIButton>();
+				toggles.Add(toggle);
+				toggleTitles.Add(Part<UILabel>(toggle.gameObject, "Title"));
+			}
+		}
+
 		// A nation skill icon's grade badges C, B, A and S.
 		static void Grades(FMShopSkillListItem icon)
 		{
@@ -173,6 +232,24 @@ namespace Start
 				if (f.FieldType == typeof(GameObject)) f.SetValue(c, c.transform.Find(f.Name).gameObject);
 				else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
 					f.SetValue(c, c.transform.Find(f.Name).gameObject.AddComponent(f.FieldType));
+			}
+		}
+
+		// The entries of a component's fixed-size arrays of parts (left null by the placeholder):
+		// blank parts named after the array and the index.
+		static void Elements(Component c)
+		{
+			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				Type type = f.FieldType.GetElementType();
+				if (!f.FieldType.IsArray || !(type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))) continue;
+				Array a = (Array)f.GetValue(c);
+				for (int i = 0; a != null && i < a.Length; i++)
+				{
+					if (a.GetValue(i) != null) continue;
+					GameObject part = c.transform.Find(f.Name + i).gameObject;
+					a.SetValue(type == typeof(GameObject) ? part : (object)(part.GetComponent(type) ?? part.AddComponent(type)), i);
+				}
 			}
 		}
 

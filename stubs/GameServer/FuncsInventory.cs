@@ -11,6 +11,7 @@ namespace GameServer
     {
         const int MAX_CARD_LEVEL = 4, MAX_GRADE = 6, MAX_DICE_LEVEL = 4;   // the top level (levels count from 0)
         const int ADVENTURE_NOTEND = 1413, GOLDLABEL_RWD_OVER = 1452, GOLDLABEL_RWD_COND = 1453;   // the client's eNetRetCode
+        const int CLIENT_CONDITION_FAIL = -101;   // the client's MB_NETWORK_HTTP_ERROR.CONDITION_FAIL
 
         static JsonArray CardList(Player p) { return J.Arr(p.Cards.Select(c => (JsonNode)c.ToJson())); }
         static JsonArray CharacterList(Player p) { return J.Arr(p.Characters.Select(c => (JsonNode)c.ToJson())); }
@@ -423,7 +424,7 @@ namespace GameServer
         {
             Player p = r.Player;
             Dice d = p.DiceList.FirstOrDefault(x => x.InvenId == r.P.Long("inven_id")) ?? throw new Refuse(CONDITION_FAIL);
-            if (d.Level >= MAX_DICE_LEVEL) throw new Refuse(CONDITION_FAIL);
+            if (d.Level >= MAX_DICE_LEVEL) throw new Refuse(CLIENT_CONDITION_FAIL);
             int priceType = r.P.Int("price_type", 1), price = r.P.Int("price");
             if (priceType != 5 && !p.Pay(priceType, price)) throw new Refuse(NOT_ENOUGH_MONEY);
             d.Level++;
