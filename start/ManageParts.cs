@@ -3,6 +3,7 @@
 // models of their grids, which the blank placeholder leaves empty.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -110,6 +111,30 @@ namespace Start
 				root.SetActive(true);
 			});
 
+			// The nation items: a stone a row of the inventory; a nation a row of the nation list (its
+			// line coloured among four) and a slot a row of a nation's detail, each showing its stone
+			// by a small icon; the two
+			// stones of a level-up (the one raised and the material) and the three of a merge (two
+			// materials and the result), with the merge's two turns.
+			UnityHost.RegisterScene(sm.GetSceneName(MB_SCENE._300_NATION_SKILL_MANAGE), root =>
+			{
+				root.SetActive(false);
+				Scene300SkillManage scene = root.AddComponent<Scene300SkillManage>();
+				Grades(Model<FMShopSkillListItem>(root, scene.m_gridInventory, "SkillIcon"));
+				FMElementNation nation = Model<FMElementNation>(root, scene.m_gridNation, "NationRow");
+				Grades(Part<FMShopSkillListItem>(nation.m_prefabSkillIconMini, ""));
+				for (int i = 0; i < 4; i++)
+					nation.m_lines.Add(Part<UISprite>(nation.gameObject, "Line" + i));
+				Grades(Part<FMShopSkillListItem>(Model<FMElementNationDetail>(root, scene.m_gridNationDetail, "NationDetailRow").m_objSkill, ""));
+				scene.m_listLevelUpInfoSkill = new FMShopSkillListItem[2];
+				scene.m_listMergeInfoSkill = new FMShopSkillListItem[3];
+				scene.m_listMergeTurn = new GameObject[2];
+				Elements(scene);
+				foreach (FMShopSkillListItem icon in scene.m_listLevelUpInfoSkill.Concat(scene.m_listMergeInfoSkill))
+					Grades(icon);
+				root.SetActive(true);
+			});
+
 			// A card's info popup opens without its card picker.
 			UnityHost.RegisterPrefab("Popup_Upgrade_181022", go => go.AddComponent<MBUIBuildingInfoPopup>().m_goCardSelectPopup.SetActive(false));
 			// A deck's inventory: the nation skill icon it shows.
@@ -154,7 +179,22 @@ namespace Start
 				for (int i = 0; i < 3; i++)
 					popup.EquipControl.CharParentList.Add(Slot(go, "CharSlot" + i));
 			});
-			UnityHost.RegisterPrefab("popup_Adventure_result", typeof(FMAdventureRewardPopup));
+			// The start and result popup of an adventure: the places of the party's models.
+			UnityHost.RegisterPrefab("popup_Adventure_result", go =>
+			{
+				FMAdventureRewardPopup popup = go.AddComponent<FMAdventureRewardPopup>();
+				for (int i = 0; i < 3; i++)
+					popup.CharParentList.Add(Slot(go, "CharModel" + i));
+			});
+
+			// The landmark collection: a nation a row, and the titles of the four line buttons.
+			UnityHost.RegisterPrefab("Popup_building_collection_190318", go =>
+			{
+				FMLandMarkCollectionPopup popup = go.AddComponent<FMLandMarkCollectionPopup>();
+				for (int i = 0; i < 4; i++)
+					popup.NationSelect.LineTogTitleList.Add(Part<UILabel>(popup.NationSelect.gameObject, "Line" + i + "/Title"));
+				Model<FMLandMarkCollectionNationListItem>(go, popup.NationList.NationGrid, "NationItem");
+			});
 
 			// The gold label collections: a row a collection, with places for its rewards.
 			UnityHost.RegisterPrefab("Popup_GoldLabelCollection", go =>

@@ -18,40 +18,66 @@ click Scene_010_MainMenu/BottomBtnGroup/GoldLabelCollectionButton:OnClickGoldLab
 wait 10 Popup_GoldLabelCollection/CollectionGrid/CollectionItem(Clone)
 ";
 
-    // Job 10: a building card's info popup (opened from a card of a collection) levels the card
-    // up for gold; the card and the popup show the next level.
+    // Job 10: the building deck lists a deck a nation with the player's cards counted; a deck's
+    // inventory lists its cards, and a card's info popup levels the card up for gold, the card and
+    // the popup showing the next level; the popup closes on the first tap of its X.
     [Fact]
     public void CardLevelUpShowsTheNextLevel()
     {
-        string output = Play(ToGoldLabelCollection + @"
-click NationCardGrid/Building_Card_01_reward(Clone):OnClickCollectionCardInfo
+        string output = Play(@"
+click Scene_010_MainMenu/BottomBtnGroup/LandmarkButton:OnClickLandmark
+wait 10 m_grid/m_model(Clone)/m_invenBT_mini
+wait 2
+list m_grid/m_model(Clone)/nationName
+list m_grid/m_model(Clone)/totalCardCount
+click m_grid/m_model(Clone)/m_invenBT_mini#0
+wait 2
+list Popup_BuildingInven_0801(Clone)/m_uiGrid/BuildingInven_ListItem1/MBCardFrame2(Clone)/m_lbName
+click Popup_BuildingInven_0801(Clone)/m_uiGrid/BuildingInven_ListItem1/MBCardFrame2(Clone)
 wait 2
 list Popup_Upgrade_181022(Clone)/m_lbLevel_Cur
 click Popup_Upgrade_181022(Clone)/m_btnUpgrade:OnClickedBuildingLevelUp
 wait 3
 list Popup_Upgrade_181022(Clone)/Root/MBCardFrame2(Clone)/m_lbLevel
 list Popup_Upgrade_181022(Clone)/m_lbLevel_Cur
+click Popup_Upgrade_181022(Clone):OnClickX
+wait 2
+list Popup_Upgrade_181022(Clone)/m_lbLevel_Cur
 ");
+        string closed = output.Substring(output.LastIndexOf("> list Popup_Upgrade_181022(Clone)/m_lbLevel_Cur"));
 
+        // The player's nation first, then the others by their deck's order.
+        Assert.InRange(output.IndexOf("nationName  label \"대한민국\""), 0, output.IndexOf("nationName  label \"베트남\""));
+        Assert.Contains("m_model(Clone)/totalCardCount  label \"[ffcf17]1[ffffff]/1\"", output);
+        Assert.Contains("BuildingInven_ListItem1/MBCardFrame2(Clone)/m_lbName  label \"남산타워\"", output);
         Assert.Contains("Popup_Upgrade_181022(Clone)/m_lbLevel_Cur  label \"Lv.1\"", output);
         Assert.Contains("MBCardFrame2(Clone)/m_lbLevel  label \"LV.2\"", output);
         Assert.Contains("Popup_Upgrade_181022(Clone)/m_lbLevel_Cur  label \"Lv.2\"", output);
+        Assert.DoesNotContain("label", closed);
     }
 
     // Job 11: the gold label collections list each collection with the cards it asks for, the
-    // player's own cards at their level.
+    // player's own cards at their level; a collection's reward is refused while they fall short.
     [Fact]
     public void GoldLabelCollectionListsItsCards()
     {
-        string output = Play(ToGoldLabelCollection + "list CollectionItem(Clone)\n");
+        string output = Play(ToGoldLabelCollection + @"
+list CollectionItem(Clone)
+click CollectionItem(Clone):OnClickReward
+wait 2
+list Popup_BasicBtn1/m_lDesc
+");
 
         Assert.Contains("CollectionItem(Clone)/Title  label \"Asian landmarks\"", output);
         Assert.Contains("Building_Card_01_reward(Clone)/m_lbName  label \"남산타워\"", output);
         Assert.Contains("Building_Card_01_reward(Clone)/m_lbLevel  label \"LV.1\"", output);
+        // Its reward is refused below the grade it asks for, with the server's reason.
+        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"goldlabel_rwd_cond\"", output);
     }
 
     // Job 12: a character levels up on the level-up tab with the materials picked for it; the
-    // materials leave the inventory (the count of characters drops from 3 to 2).
+    // materials leave the inventory (the count of characters drops from 3 to 2); another character
+    // is equipped in place of the one in use.
     [Fact]
     public void CharacterLevelUpUsesUpTheMaterials()
     {
@@ -68,10 +94,22 @@ wait 1
 click Scene_100_CharacterManage/m_frame:OnClickedReinforce
 wait 4
 list ButtonAddInven/Text
+click UIRoot/Tab/TabElement/Tab0
+wait 1
+click Grid/CharacterIcon(Clone)#1
+wait 1
+click Scene_100_CharacterManage/UIRoot/Tab0_NewCharacterInfo:OnClickedEquip
+wait 3
+list Grid/CharacterIcon(Clone)/m_img
 ");
+        string[] equipped = output.Substring(output.LastIndexOf("> list Grid/CharacterIcon(Clone)/m_img")).Split('\n');
 
         Assert.Contains("Inven/ButtonAddInven/Text  label \"[ffe400]3[-]/110\"", output);
         Assert.Contains("Inven/ButtonAddInven/Text  label \"[ffe400]2[-]/110\"", output);
+        // The character equipped comes first in place of the one in use before (M07).
+        Assert.Contains("CharacterIcon(Clone)/m_img  sprite \"M0", equipped[1]);
+        Assert.DoesNotContain("M07_thumb", equipped[1]);
+        Assert.Contains("M07_thumb", equipped[2]);
     }
 
     // Job 13: the dice in use levels up for gold and shows its new level.
@@ -92,6 +130,48 @@ list m_usedDiceInfo
         Assert.Contains("m_usedDiceInfo/m_level  label \"Lv.2/5\"", output);
     }
 
+    // Job 13: the dice list shows the player's dice and the others; one is bought with gold,
+    // equipped in place of the one in use, whose preview shows, and the old one is sold for gold.
+    [Fact]
+    public void DiceIsBoughtEquippedAndSold()
+    {
+        string output = Play(@"
+click Scene_010_MainMenu/BottomBtnGroup/DiceButton:OnClickDice
+wait 10 m_gridCards/DiceCard(Clone)
+list DiceCard(Clone)/m_name
+click DiceCard(Clone)#1
+wait 1
+click Scene_200_DiceManage/m_selectDiceInfo/m_btL:OnClickedOpenByCon
+wait 2
+click Popup_DiceBuy/m_GoldBT
+wait 3
+click Scene_200_DiceManage/m_equipPop:OnClickedEquip
+wait 3
+list m_usedDiceInfo/m_name
+click DiceCard(Clone)#1
+wait 1
+click Scene_200_DiceManage/m_selectDiceInfo:OpenPreview
+wait 1
+list m_selectDiceInfo/m_preview
+click Scene_200_DiceManage/m_selectDiceInfo/m_goDiceSellBtn:OnClickedDiceSell
+wait 2
+click Popup_BasicBtn2_sell/m_goBtn0:OnBtn0
+wait 3
+list Popup_BasicBtn1/m_lTitle
+list TopUIPanel/m_lableGold
+list DiceCard(Clone)/m_lv
+");
+
+        Assert.Contains("DiceCard(Clone)/m_name  label \"Basic dice\"", output);
+        Assert.Contains("DiceCard(Clone)/m_name  label \"Rainbow dice\"", output);
+        Assert.Contains("m_usedDiceInfo/m_name  label \"Golden dice\"", output);
+        Assert.Contains("m_selectDiceInfo/m_preview", output);
+        Assert.Contains("Popup_BasicBtn1/m_lTitle  label \"dice_sell_button\"", output);
+        // 10,000 gold paid for the dice, 200 back for the level 1 dice sold; one dice left owned.
+        Assert.Contains("TopUIPanel/m_lableGold  label \"200\"", output);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(output.Substring(output.LastIndexOf("> list DiceCard")), "m_lv  label \"Lv.1\""));
+    }
+
     // A slot for nation items, bought with diamonds.
     const string BuySlot = @"
 click Scene_300_SkillManage/m_btnSkillShop:OnClickedExtendSlot
@@ -100,7 +180,8 @@ click Popup_BasicBtn2/m_goBtn0:OnBtn0
 wait 3
 ";
 
-    // Job 14: a slot for nation items is bought with diamonds; the inventory counts one slot more.
+    // Job 14: the inventory of nation items lists the player's stones; a slot for them is bought
+    // with diamonds, and the inventory counts one slot more.
     [Fact]
     public void NationSkillSlotIsBought()
     {
@@ -108,12 +189,16 @@ wait 3
 click Scene_010_MainMenu/BottomBtnGroup/SkillButton:OnClickSkill
 wait 10 Scene_300_SkillManage/m_lbInvenCount
 list m_lbInvenCount
+list m_gridInventory/SkillIcon(Clone)/m_sprSkillIcon
 " + BuySlot + @"
 list Popup_BasicBtn1/m_lDesc
 list m_lbInvenCount
 ");
 
         Assert.Contains("Scene_300_SkillManage/m_lbInvenCount  label \"2/4\"", output);
+        // The inventory lists the player's two stones.
+        Assert.Contains("m_gridInventory/SkillIcon(Clone)/m_sprSkillIcon  sprite \"1\"", output);
+        Assert.Contains("m_gridInventory/SkillIcon(Clone)/m_sprSkillIcon  sprite \"2\"", output);
         Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"menu_skill_tap_skill_slot_buy_success\"", output);
         Assert.Contains("Scene_300_SkillManage/m_lbInvenCount  label \"2/5\"", output);
     }
@@ -138,7 +223,8 @@ list m_lbInvenCount
     }
 
     // Job 15: an adventure starts with a character of the player's; the list then shows it
-    // running with its success rate, and the start popup names it.
+    // running with its success rate, the start popup names it and shows the party's model, and
+    // its reward asked before the end is refused.
     [Fact]
     public void AdventureStartsWithACharacter()
     {
@@ -153,11 +239,17 @@ wait 1
 click Popup_Adventure_Friends/StartButton:OnClickStart
 wait 3
 list AdventureItemRunning(Clone)
-list popup_Adventure_result/Title
+list popup_Adventure_result/
+click AdventureItemRunning(Clone):OnClickReward
+wait 2
+list Popup_BasicBtn1/m_lDesc
 ");
 
         Assert.Contains("AdventureItem(Clone)/Title  label \"Island trip\"", output);
         Assert.Contains("AdventureItemRunning(Clone)/DetailInfo/SuccessRate  label \"50%\"", output);
         Assert.Contains("popup_Adventure_result/Title  label \"Island trip\"", output);
+        Assert.Contains("popup_Adventure_result/CharModel0/", output);
+        // Its reward, asked before the end, is refused with the reason.
+        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"adventure_notend\"", output);
     }
 }
