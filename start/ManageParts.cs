@@ -1,6 +1,7 @@
-// The parts of the management screens' prefabs and scenes (cards, characters, dice, nation skills,
-// adventure) that the prefab data would hold: the popup class a prefab path carries, and the row
-// models of their grids, which the blank placeholder leaves empty.
+// The parts of the management screens' prefabs and scenes (cards, collections, characters, dice,
+// nation skills, adventure) that the prefab data would hold: the popup class a prefab path carries,
+// the row models of their grids, the entries of their lists and fixed arrays, and the wiring of a few
+// buttons, which the blank placeholder leaves empty. Its Part and Model serve the other parts too.
 using System;
 using System.Collections.Generic;
 using System.Linq;
