@@ -587,6 +587,7 @@ public partial class MBGamePlayManager
                 n_Dice[1] = action.byte_Data[2];
                 chessMan.m_nMoveCount = n_Dice[0] + n_Dice[1];
                 chessMan.SetDiceNumber(n_Dice[0], n_Dice[1]);
+                chessMan.obj_UserInfo.SetTurnGaugeStart(false);
                 m_CurrentDice3D = chessMan.Get3DDice();
                 if (m_CurrentDice3D != null)
                     m_CurrentDice3D.ShowDice(GetDice(0), GetDice(1));
@@ -622,6 +623,211 @@ public partial class MBGamePlayManager
                     action.ActionFinished(action.e_Type);
                 }
                 break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_MINE_BUILDING_SELECTING:
+                {
+                    int nOffset = 2;
+                    MBLand objLand = MBLandManager.Instance().GetLandById(action.byte_Data[1]);
+                    double dBuildPrice = MBUtil.GetInt64(action.byte_Data, ref nOffset);
+                    if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                    {
+                        MBPopupManager.Instance().AddPopup_CardBuildingSelect(chessMan, objLand, objLand.GetPrice(), dBuildPrice, objLand.GetSellPrice());
+                        ChangeGameState(MB_GAME_STATE.BUY_CARD_BUILDING_SELECT, action.e_Type);
+                    }
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.OPEN_CARD_INFO:
+                {
+                    int nOffset = 1;
+                    MBLand objLand = MBLandManager.Instance().GetLandById(MBUtil.GetUInt8(action.byte_Data, ref nOffset));
+                    MBInfoCard infoCard = new MBInfoCard();
+                    infoCard.m_nId = MBUtil.GetInt32(action.byte_Data, ref nOffset);
+                    infoCard.m_nLevel = MBUtil.GetUInt8(action.byte_Data, ref nOffset);
+                    infoCard.grade = (MB_CARD_GRADE)(MBUtil.GetUInt8(action.byte_Data, ref nOffset) - 1);
+                    infoCard.m_basePrice = infoCard.m_totalPrice = MBUtil.GetInt64(action.byte_Data, ref nOffset);
+                    double dToll = MBUtil.GetInt64(action.byte_Data, ref nOffset);
+                    objLand.BuildCardBuilding(infoCard, chessMan.e_Order, true);
+                    objLand.AddCardList(infoCard);
+                    objLand.SetSellPrice(objLand.GetSellPrice() + infoCard.m_basePrice);
+                    objLand.PriceComplete(dToll);
+                    objLand.UIPriceEnable(true);
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_OTHERS_TO_MINE_SELECTING:
+                {
+                    int nOffset = 2;
+                    MBLand objLand = MBLandManager.Instance().GetLandById(action.byte_Data[1]);
+                    double dPrice = MBUtil.GetInt64(action.byte_Data, ref nOffset);
+                    objLand.SetLandTransferPrice(dPrice);
+                    chessMan.SetOtherLandTransferMoney(dPrice);
+                    chessMan.SetOtherLandTransSaleMoney(0);
+                    if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                    {
+                        MBPopupManager.Instance().AddPopup_Transfer(chessMan, objLand).m_nLandId = objLand.n_Id;
+                        ChangeGameState(MB_GAME_STATE.TRANSFER_SELECT, action.e_Type);
+                    }
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_OTHERS_TO_MINE_SELECT:
+                // A take-over pays the owner: the money process finishes the action.
+                if (action.byte_Data[1] == 1)
+                {
+                    chessMan.TransferLand(MBLandManager.Instance().GetLandById(action.byte_Data[2]));
+                    break;
+                }
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_OTHERS_SELL_SELECTING:
+                {
+                    int nOffset = 2;
+                    MBLand objLand = MBLandManager.Instance().GetLandById(action.byte_Data[1]);
+                    chessMan.SetMoneyToDeprived(objLand.e_Owner, MBUtil.GetInt64(action.byte_Data, ref nOffset));
+                    chessMan.SetLoanAvailable(MBUtil.GetUInt8(action.byte_Data, ref nOffset) == 1);
+                    if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                    {
+                        chessMan.m_listPossibleIdx = MBLandManager.Instance().GetChessManLandList(chessMan.e_Order).ConvertAll(land => land.n_Id);
+                        chessMan.MakeSellLandCheckListMustHave(MBLandManager.Instance().GetLandById(chessMan.m_listPossibleIdx[0]));
+                        MBLandManager.Instance().ChangeLandColorExceptChessMans(chessMan.e_Order, false);
+                        ChangeGameState(MB_GAME_STATE.SELL_OR_FINISH, action.e_Type);
+                        MBPopupManager.Instance().AddPopup_SellSelect(chessMan);
+                    }
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_OTHERS_SELL_SELECT:
+                for (int i = 0; i < action.byte_Data[2]; i++)
+                {
+                    MBLand objLand = MBLandManager.Instance().GetLandById(action.byte_Data[3 + i]);
+                    objLand.DestroyAllBuilding();
+                    objLand.ChangeOwner(MB_CHESSMAN.NULL);
+                    objLand.UIPriceEnable(false);
+                }
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.BANKRUPT:
+                chessMan.RemoveSellPanel();
+                MBSoundManager.Instance().PlayOneVoice("nar_bankrupt", true, chessMan, 0.7f);
+                foreach (MBLand objLand in MBLandManager.Instance().GetChessManLandList(chessMan.e_Order))
+                {
+                    objLand.DestroyAllBuilding();
+                    objLand.ChangeOwner(MB_CHESSMAN.NULL);
+                    objLand.UIPriceEnable(false);
+                }
+                chessMan.Bankrupt(chessMan.GetMoneyTotal());
+                FMMoneyFlow.Instance().SetMoney(chessMan.e_Order, 0, 0, false);
+                if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                    MBPopupManager.Instance().AddPopup_Info(MB_POPUP_INFO.BANKRUPT);
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.USER_CASH_UPDATE:
+                {
+                    int nOffset = 1;
+                    FMMoneyFlow.Instance().SetMoney(chessMan.e_Order, MBUtil.GetInt64(action.byte_Data, ref nOffset), MBUtil.GetInt64(action.byte_Data, ref nOffset), false);
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.PRISON_EXIT_SELECTING:
+                {
+                    int nOffset = 1;
+                    chessMan.SetPrisonExitPrice(MBUtil.GetInt64(action.byte_Data, ref nOffset));
+                    chessMan.SetHavePrisonExitKey(MBUtil.GetUInt8(action.byte_Data, ref nOffset) > 0, 0);
+                    if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                        MBPopupManager.Instance().AddPopup_PrisonSelect(chessMan);
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.PRISON_EXIT_SELECT:
+                chessMan.SetPrisonDiceNum(action.byte_Data[2] > 0 ? action.byte_Data[2] : -1);
+                if (action.byte_Data[1] == 2)
+                {
+                    // The key is used: the card shows and finishes the action.
+                    MBLandManager.Instance().obj_ChessmanGoldKey = chessMan;
+                    ActiveGoldKeyUse(MB_GOLDKEY_TYPE.PRISON_EXIT);
+                    break;
+                }
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.TRAVEL_SELECTING:
+                {
+                    bool bMine = chessMan.e_UserType == MB_USER_TYPE.LOCAL;
+                    IsTravelSelect = bMine;
+                    ChangeGameState(MB_GAME_STATE.TRAVEL_SELECT, action.e_Type);
+                    if (bMine)
+                        MBLandManager.Instance().ChangeLandColorTravel(false);
+                    MBInGamePopupUi popup = MBPopupManager.Instance().AddGamePopupUi(MB_POPUP_TYPE.TRAVEL_SELECT, bMine);
+                    if (popup != null)
+                        popup.TravelBtnSetting(bMine ? 0 : 2);
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.TRAVEL_SELECT_RESULT:
+                IsTravelSelect = false;
+                ChangeGameState(MB_GAME_STATE.NULL);
+                MBPopupManager.Instance().RemoveGamePopupUi(MB_POPUP_TYPE.TRAVEL_SELECT, 0.0f);
+                SetTravelLand(chessMan, action.byte_Data[1]);
+                FlyStart(chessMan, action.e_Type);
+                break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_START_SELECTING:
+                chessMan.m_listPossibleIdx.Clear();
+                for (int i = 0; i < action.byte_Data[1]; i++)
+                    chessMan.m_listPossibleIdx.Add(action.byte_Data[2 + i]);
+                if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                {
+                    MBLandManager.Instance().ChangeLandColorStartSelect_new(chessMan);
+                    ChangeGameState(MB_GAME_STATE.START_SELECT, action.e_Type);
+                    MBInGamePopupUi popup = MBPopupManager.Instance().AddGamePopupUi(MB_POPUP_TYPE.START_SELECT, true);
+                    if (popup != null)
+                        popup.StartBtnSetting(0);
+                }
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_OLYMPIC_SELECTING:
+                chessMan.m_listPossibleIdx = MBLandManager.Instance().GetChessManLandList(chessMan.e_Order).ConvertAll(land => land.n_Id);
+                if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                {
+                    MBLandManager.Instance().ChangeLandColorExceptChessMans(chessMan.e_Order, false);
+                    ChangeGameState(MB_GAME_STATE.OLYMPIC_SELECT, action.e_Type);
+                }
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_OLYMPIC_SELECT:
+                {
+                    int nOffset = 3;
+                    MBLand objLand = MBLandManager.Instance().GetLandById(action.byte_Data[2]);
+                    MBLandManager.Instance().ChangeBlockToNormal();
+                    ChangeGameState(MB_GAME_STATE.NULL);
+                    PlayConAni(chessMan);
+                    objLand.PriceComplete(MBUtil.GetInt64(action.byte_Data, ref nOffset));
+                    objLand.BusterEffect();
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.GOLDKEY_MOVE_SELECT_RESULT:
+                chessMan.m_nMoveCount = (action.byte_Data[1] - chessMan.n_LandId + MBLandManager.Instance().GetLandList().Count) % MBLandManager.Instance().GetLandList().Count;
+                ChangeGameState(MB_GAME_STATE.MOVING, action.e_Type);
+                break;
+            case MB_GAME_ACTION.GOLDKEY_FREE_PASSAGE_SELECTING:
+                {
+                    int nOffset = 2;
+                    chessMan.PassSaleMoney = MBUtil.GetInt64(action.byte_Data, ref nOffset);
+                    chessMan.eGoldKeyFreePassState = MBChessMan.GoldKeyFreePassState.Possible;
+                    if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                        MBPopupManager.Instance().AddPopup_GoldKey_Transfer_new(chessMan, MBLandManager.Instance().GetLandById(action.byte_Data[1]));
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.GOLDKEY_FREE_PASSAGE_SELECT:
+                if (action.byte_Data[1] == 1)
+                {
+                    // The pass is used: the card shows and finishes the action.
+                    MBLandManager.Instance().obj_ChessmanGoldKey = chessMan;
+                    ActiveGoldKeyUse(MB_GOLDKEY_TYPE.PASSAGE_FREE);
+                    break;
+                }
+                action.ActionFinished(action.e_Type);
+                break;
             case MB_GAME_ACTION.GOLDKEY_START:
                 chessMan.SetGoldKey(MBGoldKey.l_GoldKey.Find(obj => obj.n_Id == action.byte_Data[1]));
                 MBLandManager.Instance().obj_ChessmanGoldKey = chessMan;
@@ -633,6 +839,8 @@ public partial class MBGamePlayManager
                 break;
             case MB_GAME_ACTION.TURN_FINISHED:
                 m_SceneGame.SetRemainTurn(action.byte_Data[1]);
+                if (action.byte_Data[1] == 5 || action.byte_Data[1] == 10)
+                    MBPopupManager.Instance().AddPopup_RemainTurn(action.byte_Data[1], false, 0);
                 ChangeGameState(MB_GAME_STATE.TURN_OVER, MB_GAME_ACTION.TURN_FINISHED);
                 action.ActionFinished(MB_GAME_ACTION.TURN_FINISHED);
                 break;

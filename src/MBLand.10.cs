@@ -152,7 +152,7 @@ public partial class MBLand : MonoBehaviour
 	public void ChangeHighlight(bool bFocus, bool bOrigColor)
 	{
 		// Focusing moves this tile and the turn counter under m_objBoardParent. Unfocusing returns
-		// this tile and its parent to m_objBoard4. With bOrigColor false, the buildings, tile,
+		// this tile and the turn counter to m_objBoard4. With bOrigColor false, the buildings, tile,
 		// price, mission keys, festival and name are all dimmed to 80/255 grey. With true, they
 		// are restored to white.
 		MBChessMan pMan = MBGamePlayManager.Instance().GetCurrentChessMan();
@@ -255,9 +255,7 @@ public partial class MBLand : MonoBehaviour
 		else
 		{
 			MBUtil.ChangeParent(MBGamePlayManager.Instance().m_SceneGame.m_objBoard4, base.gameObject, true);
-			// The turn-counter object is passed here as a bool only, and the parent moved is this
-			// tile's parent, not the counter.
-			MBUtil.ChangeParent(MBGamePlayManager.Instance().m_SceneGame.m_objBoard4, base.transform.parent.gameObject, MBGamePlayManager.Instance().m_SceneGame.m_objTurnCnt != null);
+			MBUtil.ChangeParent(MBGamePlayManager.Instance().m_SceneGame.m_objBoard4, MBGamePlayManager.Instance().m_SceneGame.m_objTurnCnt, true);
 
 			if(bOrigColor == false)
 			{

@@ -68,7 +68,7 @@ namespace Start
 			// The gold key card's front: its title and text, a frame and a picture a card (Goldkey data).
 			foreach (string name in new[] { "Edit_1", "Edit_2" })
 				Part(game.m_objGameCard, "Card_GoldKey/Front/" + name, typeof(UILabel));
-			foreach (string name in new[] { "Frame/gk_frame", "Info/gk_01", "Info/gk_02", "Info/gk_03" })
+			foreach (string name in new[] { "Frame/gk_frame", "Info/gk_01", "Info/gk_02", "Info/gk_03", "Info/gk_04", "Info/gk_05", "Info/gk_06", "Info/gk_07", "Info/gk_08" })
 				Part(game.m_objGameCard, "Card_GoldKey/Front/" + name, typeof(UISprite));
 			// The order select's dice, one a player, each part an object of its own.
 			MBGameOrderSelect orderSelect = game.m_objOrderSelect;
@@ -80,8 +80,11 @@ namespace Start
 					f.SetValue(dice, Part(orderSelect.gameObject, "Dice" + i + "/" + f.Name));
 				orderSelect.listDiceObjData[i] = (MBGameOrderSelect.DiceObjectData)dice;
 			}
-			// The money changes shown at the bank (0) and at each corner (FM_MoneyPos order).
+			// The money changes shown at the bank (0) and at each corner (FM_MoneyPos order), and the
+			// stack in the middle a size of the sum (GetCenterMoneyArr).
 			FMMoneyProcess money = game.m_objMoneyProcess;
+			for (int i = 0; i < 4; i++)
+				money.m_objMoneyAlllist.Add(Part(money.gameObject, "Center" + i, typeof(Animator)).GetComponent<Animator>());
 			for (int i = 0; i < 5; i++)
 			{
 				money.m_objMoneyUp.Add(Part(money.gameObject, "Up" + i, typeof(Animator)).GetComponent<Animator>());

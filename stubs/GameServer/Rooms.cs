@@ -3,20 +3,20 @@
 // its owner and one AI player. A room starts with the board size echo (BLOCK_NUMBER) and
 // COMM_ROOM_GAMESTART, and the game goes on from what the clients send.
 //
-// No game rules beyond moving round the board are applied: the dice are random numbers, a
-// player's choice is sent back to every client as done, and the turn passes on. In-game actions
+// The dice are random numbers (or settings.dice), a player's choice is sent back to every client
+// as done, and the turn passes on; the choices of a turn and their rules are in TurnPlay.cs. In-game actions
 // go in room echo packets (COMM_ROOM_DATA_ECHO) as MBActionList data; byte 0 of each action is the
 // chess man order (seat). The ones the stand-in writes:
 //   BLOCK_NUMBER        [0, board size 9]
 //   LOAD_FINISHED       [seat]                      for each AI seat, once the players have loaded
 //   SELECT_ORDER        [seat, card]                for each AI seat, once a player has picked
-//   TURN_START          [seat, prison turns left + 1: 0, a seat is never kept in prison]
+//   TURN_START          [seat, turns left on the island + 1, or 0: not on the island]
 //   DICE_ROLL           [seat, die 1, die 2]
 //   LAND_ARRIVAL        [seat]                      the chess man moves the dice total
 //   LAND_ARRIVAL_NO_OWNER_SELECTING [seat, land]    a player arrived on a land nobody owns: buy it?
 //   LAND_ARRIVAL_NO_OWNER_SELECT    [seat, land, 1, 0]   an AI player bought it (a player's choice is sent back)
 //   LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT [seat, land, owner seat, toll (8)]   a player on another's land paid the toll
-//   GOLDKEY_START       [seat, gold key id]         a player on a gold key land (CHANCE) draws a card of the client's Goldkey table
+//   GOLDKEY_START       [seat, gold key id]         a player on a gold key land (CHANCE) draws the next card of the client's Goldkey table
 //   TURN_FINISHED       [seat, remaining turns of the game]
 //   GAME_RESULT         [seat count, then per seat: seat, rank (1 first)]     friendly rooms
 //   GAME_RESULT_RANK    [seat, win, rank, total exp, con, money, result type, season points]   rank rooms, a seat each
@@ -372,6 +372,7 @@ namespace GameServer
             m_playing = true;
             Next();
             foreach (Seat s in m_seats.Where(x => x.AI)) { s.Loaded = s.Picked = s.StartReady = true; }
+            if (m_settings.startMoney > 0) foreach (Seat s in m_seats) s.Money = m_settings.startMoney;
             Body b = new Body().U8(m_settings.gameTurns);
             for (int i = 0; i < m_seats.Count; i++)
             {
@@ -391,6 +392,7 @@ namespace GameServer
         {
             Seat s = m_seats[seat];
             if (Competition && CompetitionAction(seat, act)) return;
+            if (Answer(seat, act, data)) return;
             switch (act)
             {
                 case Act.BLOCK_NUMBER:
@@ -439,9 +441,11 @@ namespace GameServer
         {
             if (!m_playing || m_ended) return;
             Next();
+            if (m_broke.Contains(seat)) { m_seats[seat].Turns++; Turn((seat + 1) % m_seats.Count); return; }
             m_turnSeat = seat;
             m_phase = "dice";
-            Echo((Act.TURN_START, new[] { (byte)seat, (byte)0 }));
+            Echo((Act.TURN_START, new[] { (byte)seat, (byte)(Count(m_prison, seat) > 0 ? Count(m_prison, seat) + 1 : 0) }));
+            if (TurnChoice(seat)) return;
             Seat s = m_seats[seat];
             After(s.AI || s.Auto ? m_settings.aiStepSeconds : m_settings.turnTimeoutSeconds, () => Roll(seat));
         }
@@ -450,8 +454,13 @@ namespace GameServer
         void Roll(int seat)
         {
             Next();
+            (int d1, int d2) = Dice();
+            Move(seat, d1, d2);
+        }
+
+        void Move(int seat, int d1, int d2)
+        {
             Seat s = m_seats[seat];
-            int d1 = 1 + m_rand.Next(6), d2 = 1 + m_rand.Next(6);
             s.Pos = (s.Pos + d1 + d2) % LANDS; s.Moved += d1 + d2;
             m_phase = "rolled";
             Echo((Act.DICE_ROLL, new[] { (byte)seat, (byte)d1, (byte)d2 }));
@@ -470,13 +479,8 @@ namespace GameServer
         {
             Seat s = m_seats[seat];
             CatalogLand land = Land(s.Pos);
-            if (m_owners.TryGetValue(s.Pos, out int owner) && owner != seat)
-            {
-                long toll = (long)land.Price / 10;
-                s.Money -= toll; m_seats[owner].Money += toll;
-                Echo((Act.LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT, new Body().U8(seat).U8(s.Pos).U8(owner).I64(toll).ToArray()));
-            }
-            else if (land?.Type == "NORMAL" && !m_owners.ContainsKey(s.Pos))
+            if (ArrivedChoice(seat)) return;
+            if (land?.Type == "NORMAL" && !m_owners.ContainsKey(s.Pos))
             {
                 if (!s.AI && !s.Auto)
                 {
@@ -493,7 +497,9 @@ namespace GameServer
                 if (m_goldKeyIds == null)
                     m_goldKeyIds = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(m_settings.cdnRoot,
                         "textassets", "Goldkey@eng.json")))["goldkey"].AsArray().Select(k => (byte)(int)k["id"]).ToArray();
-                Echo((Act.GOLDKEY_START, new[] { (byte)seat, m_goldKeyIds[m_rand.Next(m_goldKeyIds.Length)] }));
+                byte id = m_goldKeyIds[m_draws++ % m_goldKeyIds.Length];
+                Echo((Act.GOLDKEY_START, new[] { (byte)seat, id }));
+                if (GoldKey(seat, id)) return;
             }
             After(m_settings.aiStepSeconds, () => EndTurn(seat));
         }

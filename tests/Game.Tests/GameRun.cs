@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text.Json.Nodes;
 using System.Threading;
 using Xunit;
 
@@ -19,9 +21,9 @@ public static class GameRun
         return dir;
     }
 
-    static Process Launch(string dll, string workDir)
+    static Process Launch(string dll, string workDir, string arg = null)
     {
-        ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + dll + "\"")
+        ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + dll + "\"" + (arg != null ? " \"" + arg + "\"" : ""))
         {
             WorkingDirectory = workDir,
             RedirectStandardInput = true,
@@ -38,16 +40,27 @@ public static class GameRun
     /// <summary>
     /// Starts the server stand-in and the program in a fresh folder, feeds it the script and gives
     /// back what it printed. playerPrefs: lines of the device's saved settings file to start with
-    /// (UnityData/PlayerPrefs.txt), or null.
+    /// (UnityData/PlayerPrefs.txt), or null. serverSettings: settings.json fields that the server
+    /// stand-in takes instead of its own (a JSON object), or null.
     /// </summary>
-    public static string Play(string script, string playerPrefs = null)
+    public static string Play(string script, string playerPrefs = null, string serverSettings = null)
     {
         string root = Root();
         string work = Path.Combine(Path.GetTempPath(), "game-run-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Path.Combine(work, "UnityData"));
         if (playerPrefs != null)
             File.WriteAllText(Path.Combine(work, "UnityData", "PlayerPrefs.txt"), playerPrefs);
-        Process server = Launch(Path.Combine(root, "stubs/GameServer/bin/Debug/net10.0/GameServer.dll"), Path.Combine(root, "stubs/GameServer"));
+        string serverDir = Path.Combine(root, "stubs/GameServer/bin/Debug/net10.0");
+        string settings = Path.Combine(serverDir, "settings.json");
+        if (serverSettings != null)
+        {
+            JsonObject merged = JsonNode.Parse(File.ReadAllText(settings)).AsObject();
+            foreach (KeyValuePair<string, JsonNode> field in JsonNode.Parse(serverSettings).AsObject())
+                merged[field.Key] = field.Value?.DeepClone();
+            settings = Path.Combine(serverDir, "settings-" + Path.GetFileName(work) + ".json");
+            File.WriteAllText(settings, merged.ToJsonString());
+        }
+        Process server = Launch(Path.Combine(serverDir, "GameServer.dll"), Path.Combine(root, "stubs/GameServer"), serverSettings != null ? settings : null);
         server.BeginOutputReadLine();
         try
         {
@@ -64,6 +77,8 @@ public static class GameRun
             if (!server.HasExited) server.Kill(true);
             server.WaitForExit();
             Directory.Delete(work, true);
+            if (serverSettings != null)
+                File.Delete(settings);
         }
     }
 
