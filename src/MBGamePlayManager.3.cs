@@ -563,7 +563,13 @@ public partial class MBGamePlayManager
     /// then order and rank (1 first) each] ends the game; GAME_RESULT_RANK [order, win, rank, total
     /// exp (4), con (4), money (8), result type, rank score (4)] gives a player's rank match result,
     /// and GAME_RESULT_FINISH opens the local player's result popup; GOLDKEY_START [order, gold key
-    /// id] shows the card drawn. The action finishes when its state does.
+    /// id] shows the card drawn. The choices of a turn (stubs/GameServer/TurnPlay.cs gives their
+    /// layouts): a ..._SELECTING action asks the player whose turn it is (a popup or the lands to
+    /// tap), the ..._SELECT action that follows is the choice done (the player's own sent back, or
+    /// the AI player's) and plays its result: OPEN_CARD_INFO builds, TRAVEL_SELECT_RESULT and
+    /// GOLDKEY_MOVE_SELECT_RESULT move the chess man, BANKRUPT ends a player's game and
+    /// USER_CASH_UPDATE [order, cash (8), total (8)] sets its money. The action finishes when its
+    /// state does.
     /// </summary>
     private void PlayGameAction(MBAction action)
     {
@@ -768,6 +774,9 @@ public partial class MBGamePlayManager
                 MBPopupManager.Instance().RemoveGamePopupUi(MB_POPUP_TYPE.TRAVEL_SELECT, 0.0f);
                 SetTravelLand(chessMan, action.byte_Data[1]);
                 FlyStart(chessMan, action.e_Type);
+                // The plane lands the chess man; its arrival finishes the action.
+                PlaneFly(chessMan, false);
+                MBGlobal.Instance().DelayFunc(1.8f, () => chessMan.LandEventArrival(action.e_Type));
                 break;
             case MB_GAME_ACTION.LAND_ARRIVAL_START_SELECTING:
                 chessMan.m_listPossibleIdx.Clear();
@@ -805,8 +814,9 @@ public partial class MBGamePlayManager
                 }
                 break;
             case MB_GAME_ACTION.GOLDKEY_MOVE_SELECT_RESULT:
-                chessMan.m_nMoveCount = (action.byte_Data[1] - chessMan.n_LandId + MBLandManager.Instance().GetLandList().Count) % MBLandManager.Instance().GetLandList().Count;
-                ChangeGameState(MB_GAME_STATE.MOVING, action.e_Type);
+                // The card flies the chess man to the land.
+                chessMan.PlayChessManFlyToLandv2(MBLandManager.Instance().GetLandById(action.byte_Data[1]));
+                MBGlobal.Instance().DelayFunc(MBConst.CHESSMAN_JUMP_ANI_TIME * 2, () => action.ActionFinished(action.e_Type));
                 break;
             case MB_GAME_ACTION.GOLDKEY_FREE_PASSAGE_SELECTING:
                 {

@@ -35,6 +35,16 @@ namespace Start
 				Part<UISprite>(popup.m_objRoot, "10turn");
 				Part<UISprite>(popup.m_objRoot, "5turn");
 			});
+			// The festival's marker on the olympic land: its two flags.
+			UnityHost.RegisterPrefab("EventLand_Con", go =>
+			{
+				FMConAni con = Part<FMConAni>(go, "Root");
+				con.l_Fire = new System.Collections.Generic.List<UISpriteAnimation>();
+				con.l_FireBG = new System.Collections.Generic.List<UITexture>();
+				con.m_lConClothes = new System.Collections.Generic.List<UISprite>();
+				for (int i = 0; i < 2; i++)
+					con.m_lConClothes.Add(Part<UISprite>(go, "Root/Clothes" + i));
+			});
 			// The free pass for a toll: pay, the pass, a free item.
 			UnityHost.RegisterPrefab("Popup_GoldKeyTransferSelect_new", go => Popup<FMFreePassPopup>(go, MB_POPUP_TYPE.GOLDKEY_TRANSFER_SELECT));
 		}

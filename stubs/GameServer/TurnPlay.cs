@@ -89,10 +89,15 @@ namespace GameServer
             else After(m_settings.turnTimeoutSeconds, () => Answer(seat, reply, timeout));
         }
 
-        // A reply of the seat whose turn it is, to the question asked; true when it was one.
+        static readonly byte[] REPLIES = { Act.PRISON_EXIT_SELECT, Act.TRAVEL_SELECT, Act.LAND_ARRIVAL_START_SELECT, Act.LAND_ARRIVAL_OLYMPIC_SELECT,
+            Act.LAND_ARRIVAL_MINE_BUILDING_SELECT, Act.LAND_ARRIVAL_OTHERS_SELL_SELECT, Act.LAND_ARRIVAL_OTHERS_TO_MINE_SELECT, Act.GOLDKEY_MOVE_SELECT,
+            Act.GOLDKEY_FREE_PASSAGE_SELECT };
+
+        // A reply to the question asked of the seat whose turn it is; true when it was a reply (one
+        // that comes too late, after the AI's or the time-out's choice, is dropped).
         bool Answer(int seat, byte act, byte[] data)
         {
-            if (m_pending == null || act != m_pendingAct || seat != m_turnSeat || data.Length < 2) return false;
+            if (m_pending == null || act != m_pendingAct || seat != m_turnSeat || data.Length < 2) return REPLIES.Contains(act);
             Action<int, byte[]> answer = m_pending;
             m_pending = null;
             Next();
