@@ -1196,6 +1196,20 @@ public class Scene002Title : MBSceneUIState
             }
         }
 
+        if (MBGlobal.Instance().m_isShopDataOnTrophyShop == false)
+        {
+            NetResponse result = new NetResponse();
+            yield return StartCoroutine(MBNetworkHTTP.Instance().RequestFuncShopInfo(MB_SHOP_POSITION.TROPHY_SHOP, result));
+
+            if (!result.isSuccess())
+            {
+                LoginError();
+
+                m_bLoginCoroutine = false;
+                yield break;
+            }
+        }
+
         if (null != m_DownloadCDNPopup)
         {
             m_DownloadCDNPopup.SetDescrition(MBText.state_call_landmark_info);

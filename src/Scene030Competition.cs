@@ -82,6 +82,9 @@ public class Scene030Competition : MBSceneUIState
 	{
 		MBTopInfomation.Instance.MoveContentsScene(true);
 		this.SetData(true);
+		// The design is fetched again on each entry and the screen redrawn, so the tickets and the
+		// record are those after the last match.
+		base.StartCoroutine(this.RefreshCompetition());
 		if (MBSoundManager.Instance().CurPlayBGMSoundName != "BGM_main_menu")
 		{
 			MBSoundManager.Instance().PlayBGMInitailSound("BGM_main_menu", 0.4f);

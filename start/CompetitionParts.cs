@@ -1,8 +1,10 @@
 // The competition's parts that the scene and prefab data hold: the row models of the competition
-// scene's grids (open times, top 100, trophy shop); the guide's pages (Tutorial_Competition); the
-// popup offering a land (Popup_Buy_Land_com); in the game scene (Scene_013_Game) the order select's
-// card picker (FMOrderSelectCard on its competition frame) with its three cards, each with its
-// animator, face, pick mark, check and shade, and its button calling OnClickedSelectCard with the card.
+// scene's grids (open times, top 100, trophy shop), the trophy shop's four buttons for the items
+// that fit without the grid (Item0..3) and its top 100 panel, hidden until its button opens it;
+// the guide's pages (Tutorial_Competition); the popup offering a land (Popup_Buy_Land_com); in the
+// game scene (Scene_013_Game) the order select's card picker (FMOrderSelectCard on its competition
+// frame) with its three cards, each with its animator, face, pick mark, check and shade, and its
+// button calling OnClickedSelectCard with the card.
 using UnityEngine;
 
 namespace Start
@@ -46,6 +48,13 @@ namespace Start
 			Model<ElementCompetitionOpenTime>(competition, competition.m_gridOpenTime, "OpenTimeRow");
 			Model<ElementCompetitionRanker>(competition, competition.m_gridTop100, "RankerRow");
 			Model<ElementCompetitionTrophyItem>(competition, competition.m_gridTrophyItem, "TrophyItemRow");
+			for (int i = 0; i < 4; i++)
+			{
+				GameObject item = competition.m_objTrophyButtons.transform.Find("Item" + i).gameObject;
+				item.AddComponent<UIButton>();
+				competition.m_listTrophyItemObject.Add(item.AddComponent<ElementCompetitionTrophyItem>());
+			}
+			competition.m_goTop100.SetActive(false);
 		}
 
 		// A grid's row model, kept inactive under the scene root; the grid shows copies of it.

@@ -8,8 +8,10 @@
 // position: wait position, order, order]: the higher card plays first, the seats are put in that
 // order and the first turn follows. The game ends with GAME_RESULT_COMPETITION [count, then per
 // order: order, rank (0 first), end type 0 (turns over), total win point, win point won, exp, bonus
-// exp, trophies won (lost: below 0), bonus trophies (int32 each)]; the players' tickets, trophies
-// and records are updated.
+// exp, trophies won, bonus trophies (int32 each)]: a win gives the trophies of the win streak
+// reached (win_streak_reward, its last row past the end) and the bonus trophies
+// (add_ladder_win_trophy), a defeat basic_defeat_trophy; the players' tickets, trophies (up to
+// max_trophy) and records are updated.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -83,13 +85,15 @@ namespace GameServer
             {
                 bool won = order[0] == i;
                 Player p = m_seats[i].AI ? null : Game.Instance.FindPlayer(m_seats[i].Uid);
-                int trophy = won ? (int)design["add_ladder_win_trophy"] : -Math.Min(p?.Trophy ?? 0, (int)design["basic_defeat_trophy"]);
+                JsonNode streak = design["win_streak_reward"].AsArray().LastOrDefault(n => (int)n["win_streak"] <= (p?.WinStreak ?? 0));
+                int trophy = won ? (int)(streak?["ui_item_amount"] ?? 0) : (int)design["basic_defeat_trophy"];
+                int bonus = won ? (int)design["add_ladder_win_trophy"] : 0;
                 if (p != null)
                 {
                     p.ChallengeTickets = Math.Max(0, p.ChallengeTickets - (int)design["game_use_ticket"]);
-                    p.Trophy += trophy;
+                    p.Trophy = Math.Min((int)design["max_trophy"], p.Trophy + trophy + bonus);
                 }
-                b.U8(i).U8(order.IndexOf(i)).U8(0).I32((p?.Wins ?? 0) * 10).I32(won ? 10 : 0).I32(won ? 30 : 10).I32(0).I32(trophy).I32(0);
+                b.U8(i).U8(order.IndexOf(i)).U8(0).I32((p?.Wins ?? 0) * 10).I32(won ? 10 : 0).I32(won ? 30 : 10).I32(0).I32(trophy).I32(bonus);
             }
             Echo((Act.GAME_RESULT_COMPETITION, b.ToArray()));
         }

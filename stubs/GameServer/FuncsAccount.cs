@@ -225,10 +225,23 @@ namespace GameServer
             return J.Obj(("is_reward", 1), ("reward", list));
         }
 
+        // The open times ("HH:mm", to the end of that minute) are today's (UTC): each goes with its
+        // start and end as Unix times and whether it is open now; open_remain_timestamp counts the
+        // seconds to the next start (0 while one is open), close_remain_timestamp those to its end.
         [Func("FuncCompetitionDesign")]
         JsonObject CompetitionDesign(Request r)
         {
             JsonObject o = Catalog.Instance.Get("competition_design").AsObject();
+            long now = J.Now(), day = now - now % 86400, open = long.MaxValue, close = 0;
+            foreach (JsonNode t in o["open_time"].AsArray())
+            {
+                long start = day + (long)TimeSpan.Parse((string)t["str_starttime"]).TotalSeconds;
+                long end = day + (long)TimeSpan.Parse((string)t["str_endtime"]).TotalSeconds + 59;
+                t["stmp_starttime"] = start; t["stmp_endtime"] = end; t["is_active"] = start <= now && now <= end;
+                if (start <= now && now <= end) close = end - now;
+                open = Math.Min(open, (start > now ? start : start + 86400) - now);
+            }
+            o["open_remain_timestamp"] = close > 0 ? 0 : open; o["close_remain_timestamp"] = close;
             Player p = r.Player;
             o["challenge_ticket"] = p.ChallengeTickets; o["win"] = p.Wins; o["defeat"] = p.Defeats; o["win_streak"] = p.WinStreak;
             o["win_point"] = p.Wins * 10; o["high_win_point"] = p.Wins * 10; o["trophy"] = p.Trophy;

@@ -149,7 +149,13 @@ namespace GameServer
                 case Msg.ROOM_WAITING:
                     m_rooms.Friendly(s, Math.Max(2, (int)b[0]), b.Length > 1 ? b[1] : 1, b.Length > 2 ? b[2] : 1);
                     break;
+                // start item; without the tickets a game takes, the match is cancelled [0]
                 case Msg.ROOM_COM_WAITING:
+                    if ((s.Player?.ChallengeTickets ?? 0) < (int)Catalog.Instance.Design["competition_design"]["game_use_ticket"])
+                    {
+                        s.Send(Msg.COMM_COMPETITION_MATCH_CANCEL, new byte[] { 0 });
+                        break;
+                    }
                     s.Send(Msg.COMM_COMPETITION_ROOM, new Body().I32(m_settings.matchWaitSeconds).ToArray());
                     m_rooms.Rank(s, 2, new List<int> { 1 }, 1, true);
                     break;
