@@ -1040,7 +1040,7 @@ public class Scene002Title : MBSceneUIState
                     switch (nicknameRetCode.contents)
                     {
                         case (int)ChangeNameError.KOR_ENG_SMALL_32:
-                            strText = MBText.popup_input_text_error_message_length;
+                            strText = nickName.Trim().Length == 0 ? MBText.popup_input_text_error_message_novalue : MBText.popup_input_text_error_message_length;
                             break;
                         case (int)ChangeNameError.SPECIAL_KEY_ENG:
                             strText = MBText.popup_input_text_error_message_specialSymbol;

@@ -8,6 +8,21 @@ namespace Start
 	{
 		public static void Register()
 		{
+			// The intro's character pick: the three characters it offers (GetSelectCharId's slots 0-2),
+			// each a model named by its slot, which CharacterClick is given, with its on and off marks.
+			UnityHost.RegisterPrefab("Game_Tutorial_Intro", go =>
+			{
+				MBIntroTutorial intro = go.AddComponent<MBIntroTutorial>();
+				for (int i = 0; i < 3; i++)
+				{
+					GameObject model = intro.m_obj3DCharacters.transform.Find(i.ToString()).gameObject;
+					intro.m_listAnmator.Add(Part<Animator>(model, ""));
+					Part<SpinWithMouse>(model, "");
+					intro.m_listObjSelectOn.Add(intro.m_objTotalCharSelect.transform.Find("Slot" + i + "/On").gameObject);
+					intro.m_listObjSelectOff.Add(intro.m_objTotalCharSelect.transform.Find("Slot" + i + "/Off").gameObject);
+				}
+			});
+
 			// The event guide's balloons, in the order FMEventGuide.Awake maps them (RightDown,
 			// RightUp, Center, Title): each with its text, image, animation and touch icon, whose
 			// label says "touch".

@@ -142,13 +142,15 @@ namespace GameServer
             return J.Obj(("nickname", p.Nickname), ("character_list", J.Arr(p.Characters.Select(c => (JsonNode)c.ToJson()))));
         }
 
-        // 1100 length, 1101 symbols, 1102 taken, 1103 empty (ChangeNameError / NetwriteRetCode).
+        // 1100 length (an empty name too), 1101 symbols, 1102 taken, 1103 a banned word of the slang
+        // data's nickname list (ChangeNameError, and Scene010MainMenu's change by item).
         void CheckNickname(string nick, Player p)
         {
-            if (nick.Length == 0) throw new Refuse(1103);
-            if (nick.Length > 12) throw new Refuse(1100);
+            if (nick.Length == 0 || nick.Length > 12) throw new Refuse(1100);
             if (!Regex.IsMatch(nick, @"^[\p{L}\p{Nd}]+$")) throw new Refuse(1101);
             if (m_players.Values.Any(o => o != p && o.Nickname == nick)) throw new Refuse(1102);
+            JsonNode slang = JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(m_settings.cdnRoot, "data", "slang.json")));
+            if (slang["nickname"].AsArray().Any(w => nick.ToLowerInvariant().Contains(((string)w["word"]).ToLowerInvariant()))) throw new Refuse(1103);
         }
 
         // type HISTORY: the price of a change; type CHANGE_NICK: the change, paid with diamonds.

@@ -169,6 +169,10 @@ namespace UnityEngine
             o.m_destroyPending = true;
             s_destroy.Add(new KeyValuePair<Object, float>(o, Time.time + t));
         }
+        static bool DestroyDue(Object o)
+        {
+            return o.m_destroyPending && s_destroy.Exists(d => ReferenceEquals(d.Key, o) && d.Value <= Time.time);
+        }
         internal static void DestroyNow(Object o)
         {
             if (o.m_destroyed) return;
@@ -274,6 +278,8 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in list)
             {
                 if (mb.m_started || mb.m_destroyed || !mb.m_awoken || !mb.isActiveAndEnabled) continue;
+                // One destroyed between frames (a tap's handler) goes this frame, before it would start.
+                if (DestroyDue(mb) || DestroyDue(mb.m_go)) continue;
                 mb.m_started = true;
                 object r = InvokeMethod(mb, "Start", null, true);
                 if (r is System.Collections.IEnumerator e && !mb.m_destroyed) Coroutines.Start(mb, e, "Start");
