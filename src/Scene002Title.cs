@@ -846,6 +846,11 @@ public class Scene002Title : MBSceneUIState
         // main frame so it keeps going if this scene object is torn down.
         yield return MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncUserInfo()); //다음패킷들을 보내기전에 UserInfo 를 로딩으로 받아온다.
         yield return MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncDayEvent());
+        // The star point event's dates, which the main menu's event icons read (CheckEvent).
+        yield return MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncStarPointInfo(new NetResponse(ret =>
+        {
+            if (ret.isSuccess()) Popup_StarPoint.IsStarPoint(ret);
+        })));
         if (null != m_DownloadCDNPopup)
         {
             m_DownloadCDNPopup.SetDescrition(MBText.state_start_login);

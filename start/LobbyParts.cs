@@ -42,6 +42,16 @@ namespace Start
 			});
 		}
 
+		// The main menu's event icons (PopupParts builds the scene): the binder of their slots
+		// (SetEventIcon fills slot 0, 1, ... in turn), six of them.
+		public static void EventIcons(Scene010MainMenu menu)
+		{
+			MBUIBinder binder = menu.EventBtnParentList;
+			binder.m_UIElements = new MBUIBinder.UIElement[6];
+			for (int i = 0; i < binder.m_UIElements.Length; i++)
+				binder.m_UIElements[i] = new MBUIBinder.UIElement { uiKey = "", obj = binder.transform.Find("Slot" + i).gameObject };
+		}
+
 		// The part at that path below root (made if missing; "" is root itself), with the component.
 		static T Part<T>(GameObject root, string path) where T : Component
 		{

@@ -95,6 +95,7 @@ namespace Start
 				GameObject points = Binder(rank.gameObject, "FriendPoint", "Point", "Gauge", "Boxes");
 				points.SetActive(true);
 				rank.m_UiBinderFriendPoint = points.GetComponent<MBUIBinder>();
+				LobbyParts.EventIcons(root.GetComponent<Scene010MainMenu>());
 				root.SetActive(true);
 			});
 
