@@ -223,7 +223,15 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestFuncDayEvent(NetResponse result = null)
     {
-        return CallFunc("FuncDayEvent", result, null, ret => MBDayEvent.SetDataList(ret.retdata));
+        return CallFunc("FuncDayEvent", result, null, ret =>
+        {
+            MBDayEvent.SetDataList(ret.retdata);
+            // The same list keyed by the shop and play event types (FMDayEvent.DAY_EVENT_TYPE).
+            JSONArray list = ret.retdata["event"].AsArray;
+            for (int i = 0; i < list.Count; i++)
+                FMDayEvent.AddDayEvent(new FMDayEvent(list[i]["id"].AsInt, list[i]["unit_type"].AsInt, list[i]["value"].AsInt, list[i]["is_avaible"].AsInt == 1,
+                    list[i]["start_date"].AsDouble, list[i]["end_date"].AsDouble));
+        });
     }
 
     public IEnumerator RequestFuncLobbyUiCount(NetResponse result = null)

@@ -8,6 +8,14 @@ namespace Start
 	{
 		public static void Register()
 		{
+			// The sign-in SDK's coupon entry (the options' coupon button): the game's coupon popup,
+			// whose code the options popup redeems (FuncCoupon).
+			Kakaogame.SDK.KGCoupon.ShowView = done => MBUtil.PushCouponPopup(code =>
+			{
+				Object.FindObjectOfType<PopUpOption>().OpenCouponPopup_Result(code);
+				done();
+			});
+
 			// The intro's character pick: the three characters it offers (GetSelectCharId's slots 0-2),
 			// each a model named by its slot, which CharacterClick is given, with its on and off marks.
 			UnityHost.RegisterPrefab("Game_Tutorial_Intro", go =>

@@ -68,6 +68,22 @@ namespace GameServer
         {
             Player p = SignIn(r.P.Str("sns_uid"), r.P.Str("deviceid"));
             p.SessionKey = Guid.NewGuid().ToString("N");
+            // The first sign-in of a day is the next day of attendance (attendlist.json's days in
+            // turn, from 1 again after the last), whose reward is given. One after 14 days away or
+            // more starts the comeback event (FuncComebackEvent).
+            DateTime today = DateTime.UtcNow.Date;
+            if (p.LastSignIn < today)
+            {
+                if (p.LastSignIn > DateTime.MinValue && (today - p.LastSignIn).TotalDays >= 14)
+                {
+                    p.ComebackStart = J.Now(); p.ComebackGames = p.Wins + p.Defeats; p.ComebackRewards.Clear();
+                }
+                JsonArray days = Data("attendlist")["attend_info"].AsArray();
+                p.AttendDay = p.AttendDay % days.Count + 1;
+                JsonNode day = days.First(n => (int)n["day_num"] == p.AttendDay);
+                p.Give((int)day["reward_type"], (double)day["reward_amount"]);
+                p.LastSignIn = today;
+            }
             // Last week's ranking rewards are given and announced once.
             JsonObject world = p.RankingReward, friend = p.FriendRankingReward;
             foreach (JsonObject w in new[] { world, friend })
@@ -77,7 +93,7 @@ namespace GameServer
                 ("attend", J.Obj(("set", 1), ("day", p.AttendDay))), ("attend_2", J.Obj(("day", 0))),
                 // The TCP server is this stand-in, never the address the client was built with.
                 ("tcp_server_info", J.Obj(("server_domain", m_settings.host), ("server_port", m_settings.tcpPort), ("server_name", m_settings.tcpServerName))),
-                ("tcp_type", 0), ("dormant_reward_type", 0), ("freecardpack_info", new JsonArray()),
+                ("tcp_type", 0), ("dormant_reward_type", p.ComebackDay > 0 ? 1 : 0), ("freecardpack_info", new JsonArray()),
                 ("game_setting_info", J.Obj(("pic_onoff", p.PicOnOff), ("back_music", p.BackMusic))));
         }
 
@@ -90,15 +106,32 @@ namespace GameServer
                 ("buff_list", J.Ints(p.Buffs)), ("package_info", new JsonArray()), ("game_setting_info", J.Ints(new[] { 1, 1, 0 })),
                 ("game_money", p.GameMoney), ("game_money_charge_cnt", 0), ("game_money_charge_update_time", "0"),
                 ("game_money_charge_reset_time", "0"), ("game_safe_money", p.SafeMoney), ("open_best_channel", 4), ("open_best_channel_speed", 4),
-                ("gender_type", p.GenderType), ("gender_catergy", p.BornYear), ("is_comebackUser", false), ("my_message_send_cnt", 0),
-                ("is_first_percent", p.KnowBuyIn), ("g_money_percent", p.MoneyPercent), ("is_vip_start", 0));
+                ("gender_type", p.GenderType), ("gender_catergy", p.BornYear), ("is_comebackUser", p.ComebackDay > 0), ("my_message_send_cnt", 0),
+                ("is_first_percent", p.KnowBuyIn), ("g_money_percent", p.MoneyPercent), ("is_vip_start", p.VipEnd > 0 ? 1 : 0),
+                ("vip_chk", J.Obj(("type", p.VipEnd > J.Now() ? 1 : 0), ("chk_money", 0), ("next_need_money", 0), ("start_time", p.VipEnd > 0 ? p.VipEnd - 30 * 86400L : 0), ("expire_time", p.VipEnd))));
         }
 
         [Func("FuncUserInfo")]
         JsonObject UserInfo(Request r) { return UserInfoData(r.Player); }
 
+        // The day events of catalog.json ("day_events": id, unit_type, value), each running from a
+        // day ago for a week.
         [Func("FuncDayEvent")]
-        JsonObject DayEvent(Request r) { return J.Obj(("event", new JsonArray())); }
+        JsonObject DayEvent(Request r)
+        {
+            JsonArray list = Catalog.Instance.Get("day_events").AsArray();
+            foreach (JsonNode e in list)
+            {
+                e["is_avaible"] = 1; e["start_date"] = (J.Now() - 86400).ToString(); e["end_date"] = (J.Now() + 7 * 86400).ToString();
+            }
+            return J.Obj(("event", list));
+        }
+
+        // A table of the data that ships with the client (src/CDN/data).
+        JsonObject Data(string name)
+        {
+            return JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(m_settings.cdnRoot, "data", name + ".json"))).AsObject();
+        }
 
         [Func("FuncDesignData")]
         JsonObject DesignData(Request r) { return Catalog.Instance.Get("design").AsObject(); }
@@ -149,8 +182,7 @@ namespace GameServer
             if (nick.Length == 0 || nick.Length > 12) throw new Refuse(1100);
             if (!Regex.IsMatch(nick, @"^[\p{L}\p{Nd}]+$")) throw new Refuse(1101);
             if (m_players.Values.Any(o => o != p && o.Nickname == nick)) throw new Refuse(1102);
-            JsonNode slang = JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(m_settings.cdnRoot, "data", "slang.json")));
-            if (slang["nickname"].AsArray().Any(w => nick.ToLowerInvariant().Contains(((string)w["word"]).ToLowerInvariant()))) throw new Refuse(1103);
+            if (Data("slang")["nickname"].AsArray().Any(w => nick.ToLowerInvariant().Contains(((string)w["word"]).ToLowerInvariant()))) throw new Refuse(1103);
         }
 
         // type HISTORY: the price of a change; type CHANGE_NICK: the change, paid with diamonds.

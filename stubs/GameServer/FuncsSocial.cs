@@ -152,15 +152,30 @@ namespace GameServer
             return J.Obj(("reward", J.Arr(new Reward(1, 1000).ToJson())));
         }
 
-        // The player is no returning player: no comeback event.
+        // The comeback event of a returning player (Player.ComebackStart): the day reached (evt_type),
+        // the games played since the return (evt_count), whether the day's reward was taken, and
+        // the five days' missions (catalog.json "comeback": the games, GOAL, and the reward, item).
         [Func("FuncComebackEvent")]
         JsonObject ComebackEvent(Request r)
         {
-            return J.Obj(("is_reward", "Y"), ("evt_type", 0), ("evt_idx", 0), ("evt_count", 0), ("evt_info", new JsonObject()));
+            Player p = r.Player;
+            int day = p.ComebackDay;
+            return J.Obj(("is_reward", day == 0 || p.ComebackRewards.Contains(day) ? "Y" : "N"), ("evt_type", day), ("evt_idx", day > 0 ? 1 : 0),
+                ("evt_count", p.Wins + p.Defeats - p.ComebackGames), ("evt_info", day > 0 ? Catalog.Instance.Get("comeback") : new JsonObject()));
         }
 
+        // The day's reward, once, when its games were played.
         [Func("FuncComebackReward")]
-        JsonObject ComebackReward(Request r) { return J.Obj(("success", false)); }
+        JsonObject ComebackReward(Request r)
+        {
+            Player p = r.Player;
+            int day = r.P.Int("evt_type");
+            JsonNode mission = Catalog.Instance.Design["comeback"][day.ToString()];
+            if (day == 0 || day != p.ComebackDay || p.Wins + p.Defeats - p.ComebackGames < (int)mission["GOAL"] || !p.ComebackRewards.Add(day))
+                return J.Obj(("success", false));
+            foreach (JsonNode n in mission["item"].AsArray()) p.Give((int)n["type"], (double)n["amount"]);
+            return J.Obj(("success", true));
+        }
 
         // The lucky box event, whose boxes come from waking dormant friends: its window and counts.
         // The player has no dormant friends, so uid_list (the dormant friends, or those woken) is

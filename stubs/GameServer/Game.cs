@@ -55,6 +55,8 @@ namespace GameServer
                 p.AddCharacter(k.character).Deck = 1;
                 p.Nickname = k.nickname; p.Level = k.level; p.Exp = k.exp; p.Tutorial = k.tutorial;
                 p.RankingReward = k.rankingReward; p.FriendRankingReward = k.friendRankingReward;
+                p.LastSignIn = DateTime.UtcNow.Date.AddDays(-k.daysAway); p.AttendDay = k.attendDay;
+                if (k.vipDays > 0) p.VipEnd = J.Now() + k.vipDays * 86400L;
             }
             foreach (KnownPlayer k in settings.players)
             {

@@ -100,7 +100,10 @@ namespace GameServer
         public int Gold = 10000; public int Diamond = 100; public int FriendPoint; public int EventMoney; public int Marble; public int LuckyBoxes, LuckyKeys;
         public double GameMoney = 1000000; public double SafeMoney; public int MoneyPercent = 100; public int KnowBuyIn;
         public int Tutorial; public int GenderType; public int BornYear; public int PicOnOff = 1; public int BackMusic = 1;
-        public int AttendDay = 1; public int CardSlots = 100; public int CharacterSlots = 100; public int NationDeckSize = 4;
+        public int AttendDay; public DateTime LastSignIn = DateTime.MinValue;   // the attendance day reached, on the day of the last sign-in
+        public long ComebackStart; public int ComebackGames; public HashSet<int> ComebackRewards = new HashSet<int>();   // a returning player's event: its start, the games played before it, the days rewarded
+        public long VipEnd;
+        public int CardSlots = 100; public int CharacterSlots = 100; public int NationDeckSize = 4;
         public int StarPoint; public int StarRewardStep; public int GameMoneyCharges;
         public int ChallengeTickets = 3; public int Trophy; public int Wins; public int Defeats; public int WinStreak;
         public int SeasonPoint; public bool SeasonPass; public HashSet<int> SeasonRewards = new HashSet<int>();
@@ -123,6 +126,9 @@ namespace GameServer
 
         long m_nextId = 1000;
         public long NextId() { return ++m_nextId; }
+
+        // The comeback event runs five days from its start; its day counts from 1.
+        public int ComebackDay { get { return ComebackStart > 0 && J.Now() < ComebackStart + 5 * 86400 ? (int)((J.Now() - ComebackStart) / 86400) + 1 : 0; } }
 
         public Character UsingCharacter { get { return Characters.FirstOrDefault(c => c.Deck == 1) ?? Characters.FirstOrDefault(); } }
         public Dice UsingDice { get { return DiceList.FirstOrDefault(d => d.Deck == 1) ?? DiceList.FirstOrDefault(); } }

@@ -22,6 +22,11 @@ namespace GameServer
         // The players (SNS ids) this player is friends with, and those it asked to be, waiting for their answer.
         public string[] friends { get; set; } = new string[0];
         public string[] friendRequests { get; set; } = new string[0];
+        // The days since the last sign-in (0: signed in today already), the attendance day reached
+        // then, and the days of VIP left (0: no VIP).
+        public int daysAway { get; set; }
+        public int attendDay { get; set; } = 1;
+        public int vipDays { get; set; }
     }
 
     public class Settings

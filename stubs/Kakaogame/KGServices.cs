@@ -1,7 +1,7 @@
 // Stands in for the Kakao Game SDK's service calls: the web views (KGSupport, KGPromotion,
 // KGCoupon), push settings (KGPush, KGPushOption), action logs (KGLog) and the permission
-// popup (KGApplication). Nothing is shown: a view answers as closed with no deep link. Push
-// settings and action logs are kept in memory.
+// popup (KGApplication). Nothing is shown but the coupon entry, which the host may show: a view
+// answers as closed with no deep link. Push settings and action logs are kept in memory.
 using System;
 using System.Collections.Generic;
 using KGBase = Kakaogame.Base;
@@ -57,9 +57,16 @@ namespace Kakaogame.SDK
 
     public static class KGCoupon
     {
+        // The SDK's coupon entry, which the host shows (the start gives the game's own coupon
+        // popup, whose code goes to the game server); without one it answers as closed.
+        public static Action<Action> ShowView;
+
         public static void ShowCouponPopup(Action<KGBase.KGResult> callback)
         {
-            KGDispatcher.Post(() => callback(KGApiResult.Success()));
+            if (ShowView != null)
+                KGDispatcher.Post(() => ShowView(() => callback(KGApiResult.Success())));
+            else
+                KGDispatcher.Post(() => callback(KGApiResult.Success()));
         }
     }
 
