@@ -46,6 +46,14 @@ public class LocalNotification
 	static Dictionary<int, Notification> s_dicScheduled = new Dictionary<int, Notification>();
 
 	/// <summary>
+	/// The notifications waiting for their time, as the device's settings list them.
+	/// </summary>
+	public static List<Notification> Scheduled
+	{
+		get { return new List<Notification>(s_dicScheduled.Values); }
+	}
+
+	/// <summary>
 	/// delay counts from now; a delay already past fires at once.
 	/// </summary>
 	public static void SendNotificationAndroid(int id, string title, string message, TimeSpan delay, Color32 bgColor,

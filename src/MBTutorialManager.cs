@@ -74,8 +74,9 @@ public class MBTutorialManager
 
 	/// <summary>
 	/// Starts what the current tutorial needs at this point: the scripted game for INGAME. The menu
-	/// tutorial is run by the main menu itself (FMMenuTutorialData), so reaching the main menu
-	/// hands it over and ends this manager's part.
+	/// tutorial is run by the main menu itself (FMMenuTutorialData, from its event queue's
+	/// MenuTutorialCheck), so reaching the main menu hands it over, starts that queue and ends this
+	/// manager's part.
 	/// </summary>
 	public void ProcessCurrentTutorial()
 	{
@@ -87,6 +88,8 @@ public class MBTutorialManager
 
 			case TutorialType.MENU_TUTORIAL:
 				SetTutorialState(TutorialType.END);
+				if (MBUtil.GetScene010MainMenu() != null)
+					MBUtil.GetScene010MainMenu().EventQueue();
 				break;
 
 			case TutorialType.READYROOM_TUTORIAL:

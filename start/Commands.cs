@@ -1,7 +1,8 @@
 // The console, the stand-in for the screen and touch: one command a line (README). Time only runs in
 // "wait"; the other commands act between frames. Each command is echoed, so the output reads as a log.
 //   list [text]                  what is on screen: the active objects by path (those whose path holds
-//                                the text), with their label texts and sprite names
+//                                the text), with their label texts and sprite names; then the device's
+//                                scheduled notifications ("LocalNotification/<id>", title, text, time)
 //   click <path>[:handler]       a tap on the object
 //   type <path>[:handler] <text> selects the input and types the text; "\n" in it presses Enter
 //   wait <seconds> [path]        runs the player loop that long, or until the object at path is on
@@ -71,6 +72,11 @@ namespace Start
 				foreach (UISprite sprite in p.Value.GetComponents<UISprite>())
 					sb.Append("  sprite \"").Append(sprite.spriteName).Append('"');
 				output.WriteLine(sb.ToString());
+			}
+			foreach (LocalNotification.Notification n in LocalNotification.Scheduled)
+			{
+				string line = "LocalNotification/" + n.id + "  label \"" + n.title + "\"  label \"" + n.message + "\"  at " + n.fireTime.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
+				if (line.IndexOf(filter, StringComparison.Ordinal) >= 0) output.WriteLine(line);
 			}
 		}
 

@@ -16,6 +16,27 @@ namespace Start
 				done();
 			});
 
+			// The menu tutorial's guides: the same four balloons, in the order FMMenuTutorial.Awake maps
+			// them; all but the title with a tail.
+			foreach (string guide in new[] { "FMMenuTutoGuide_190611", "FMMenuTutoGuide_new" })
+				UnityHost.RegisterPrefab(guide, go =>
+				{
+					FMMenuTutorial tutorial = go.AddComponent<FMMenuTutorial>();
+					foreach (string name in new[] { "RightDown", "RightUp", "Center", "Title" })
+					{
+						GameObject balloon = go.transform.Find(name).gameObject;
+						tutorial.m_listBallonobj.Add(balloon);
+						tutorial.m_listBallonText.Add(Part<UILabel>(balloon, "Text"));
+						tutorial.m_listBallonImg.Add(Part<UISprite>(balloon, "Img"));
+						tutorial.m_listBalloonAni.Add(Part<Animator>(balloon, ""));
+						tutorial.m_listTouchIcon.Add(balloon.transform.Find("TouchIcon").gameObject);
+						tutorial.m_listTouchText.Add(Part<UILabel>(balloon, "TouchIcon/Text"));
+						if (name != "Title") tutorial.m_balloonTail.Add(balloon.transform.Find("Tail").gameObject);
+					}
+				});
+
+			UnityHost.RegisterPrefab("Popup_Event_03_List", ReturnEventList);
+
 			// The intro's character pick: the three characters it offers (GetSelectCharId's slots 0-2),
 			// each a model named by its slot, which CharacterClick is given, with its on and off marks.
 			UnityHost.RegisterPrefab("Game_Tutorial_Intro", go =>
@@ -48,6 +69,14 @@ namespace Start
 					guide.m_listTouchText.Add(Part<UILabel>(balloon, "TouchIcon/Text"));
 				}
 			});
+		}
+
+		// The list of the comeback event's five days, a row each.
+		static void ReturnEventList(GameObject go)
+		{
+			FMReturnAllPopup popup = go.AddComponent<FMReturnAllPopup>();
+			for (int i = 1; i <= 5; i++)
+				popup.elements.Add(Part<ElementReturnEvent>(go, "Day" + i));
 		}
 
 		// The main menu's event icons (PopupParts builds the scene): the binder of their slots
