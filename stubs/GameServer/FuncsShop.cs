@@ -86,6 +86,15 @@ namespace GameServer
             else if (type == 20) p.SeasonPass = true;
             else p.Give(type, count);
             o["excute_item"] = J.Arr(J.Obj(("item_type", type), ("item_amount", count), ("send_mail", 0)));
+            // The star point event: an item of a type that gives points (star_point.points_per_item) adds them.
+            JsonNode per = Catalog.Instance.Design["star_point"]["points_per_item"].AsArray().FirstOrDefault(n => (int)n["type"] == type);
+            if (per != null)
+            {
+                int points = (int)per["point"] * repeat;
+                p.StarPoint += points;
+                o["star_reward"] = J.Obj(("reward_cnt", p.StarRewardStep), ("total", p.StarPoint), ("update_total_point", points), ("update_point", points),
+                    ("update_multiple", 1), ("arr_update_point_multipe", J.Arr(J.Obj(("update_point", points), ("multiple", 1)))));
+            }
             o["bdinven_size"] = p.CardSlots; o["character_inven_size"] = p.CharacterSlots;
             o["gold"] = p.Gold; o["diamond"] = p.Diamond; o["game_money"] = p.GameMoney;
             return o;
@@ -148,8 +157,11 @@ namespace GameServer
             JsonArray rewards = Catalog.Instance.Design["lucky_box"]["rewards"].AsArray();
             JsonNode n = rewards[Catalog.Instance.Random(0, rewards.Count)];
             p.Give((int)n["type"], (double)n["count"]);
+            // The first box opened completes its achievement (303), announced by the ticker.
+            MissionState first = p.Achieve.FirstOrDefault(m => m.Id == 303 && m.Count < m.Max);
+            if (first != null) first.Count = first.Max;
             return J.Obj(("reward", J.Arr(J.Obj(("type", (int)n["type"]), ("count", (int)n["count"])))), ("is_send_mail", 0),
-                ("key_cnt", p.LuckyKeys), ("box_cnt", p.LuckyBoxes));
+                ("key_cnt", p.LuckyKeys), ("box_cnt", p.LuckyBoxes), ("achievement_ticker", J.Ints(first != null ? new[] { 303 } : new int[0])));
         }
 
         JsonObject StarPointData(Player p)
