@@ -88,10 +88,21 @@ wait 3
 [Collection(GameRun.Collection)]
 public class LobbyJobTests
 {
+    // Also the event icons of the events that run, in the app options' order; the mission ticker
+    // of the achievement the first lucky box completes (job 2); the device's notifications of 3
+    // and 7 days away, scheduled at sign-in (job 29).
     [Fact]
     public void ReturningPlayerReachesTheMainMenu()
     {
-        string output = GameRun.Play(LobbyRoute.ToLobby + "list\n", LobbyRoute.Prefs);
+        string output = GameRun.Play(LobbyRoute.ToLobby + @"list
+click Scene_010_MainMenu:OnClickLuckyBox
+wait 3
+click Popup_Event_07/EventInfo:OnClickLuckyBox
+wait 2
+click Popup_Event_07/EventInfo/RewardConfirmButton:OnClickRewardConfirm
+wait 0.5
+list MBMissionTickerManager/labelTitle
+", LobbyRoute.Prefs);
 
         Assert.DoesNotContain("Game_Tutorial_Intro", output);
         // The top bar: level, gold, gems and game money (1,000,000 in the Korean units).
@@ -105,6 +116,13 @@ public class LobbyJobTests
         Assert.Contains("Scene_010_MainMenu/CharacterUI/m_DiceRoot/ready(Clone)", output);
         Assert.Contains("Scene_010_MainMenu/m_viewRank/m_RankResetTime  label \"", output);
         Assert.DoesNotContain("m_RankResetTime  label \"0분\"", output);
+        Assert.Contains("EventBtnParentList/Slot0/EventIcon6_starpoint(Clone)", output);
+        Assert.Contains("EventBtnParentList/Slot1/EventIcon_luckybox(Clone)", output);
+        Assert.Contains("EventBtnParentList/Slot2/EventIcon_emo(Clone)", output);
+        Assert.DoesNotContain("EventBtnParentList/Slot3/", output);
+        Assert.Matches("LocalNotification/1000  label \"주사위가 기다려요\"  label \"Returning님, 사흘째 [^\"]*\"  at ", output);
+        Assert.Contains("LocalNotification/1001  label \"주사위가 기다려요\"  label \"Returning님, 일주일째", output);
+        Assert.Contains("MBMissionTickerManager/labelTitle  label \"행운의 상자\"", output);
     }
 
     [Fact]
@@ -208,5 +226,64 @@ list EventGuide_new
         Assert.Contains("EventGuide_new(Clone)/RightDown/Text  label \"새 프렌즈는 상점에서 만나요.\"", output);
         Assert.Contains("EventGuide_new(Clone)/RightDown/TouchIcon/Text  label \"터치하면 닫기\"", output);
         Assert.DoesNotContain("EventGuide_new(Clone)", end);
+    }
+
+    // Jobs 24, 27 and 30: a VIP player back after 20 days away ("away", uid 100006, on the third
+    // attendance day when last seen). The attendance is the next day (the fourth: 2,000 gold) in
+    // its VIP form; the comeback event's first day, whose reward needs a game played first; the
+    // start banner of the running day event; a landmark pack gives its star points; the options'
+    // coupon entry: no code and an unknown one are refused, WELCOME is taken.
+    [Fact]
+    public void ReturningVipGetsAttendanceComebackStarPointsAndCoupon()
+    {
+        string coupon = @"click PopUpOption_190514/m_objRoot:OpenCouponPopup
+wait 2
+type Popup_coupon/m_inputText:OnTextChange {0}
+click Popup_coupon/m_lBtn0:OnBtn0
+wait 2
+list Popup_BasicBtn1/m_lDesc
+click Popup_BasicBtn1/m_lBtn0:OnBtn0
+wait 1
+";
+        string output = GameRun.Play(LobbyRoute.ToMainMenu + @"
+wait 10 Popup_ImageNotice
+click Popup_ImageNotice/m_objBGCloseButton:CloseStart
+wait 10 Popup_DailyBonus2_181224
+list TopUIPanel/m_lableGold
+click Popup_DailyBonus2_181224/m_objBGCloseButton:CloseStart
+click PopupMission_170706/m_objBGCloseButton:CloseStart
+wait 10 Popup_Event_03_Return
+list Popup_Event_03_Return/m_dayCntLabel
+click Popup_Event_03_Return/m_objRoot:ReceiveReward
+wait 2
+list Popup_BasicBtn1/m_lDesc
+click Popup_BasicBtn1/m_lBtn0:OnBtn0
+click Popup_Event_03_Return/m_objBGCloseButton:CloseStart
+wait 2
+list m_startEvent
+click MBMainFrame/TopUIPanel:OnClickedBtnBuildingPack
+wait 3
+click shop_landmark_new/m_shopGrid/ShopItem0/m_buyBT
+wait 1
+click Popup_BasicBtn2/m_goBtn0:OnBtn0
+wait 8
+list Popup_OpenPack/StarPoint/StarPoint
+click Popup_OpenPack/ConfirmButton:OnClickConfirm
+wait 2
+click TopUIPanel/m_optionBT:OnClickedOption
+wait 3
+" + coupon.Replace(" {0}", "") + coupon.Replace("{0}", "welcome") + coupon.Replace("{0}", "NOSUCH"),
+            LobbyRoute.Prefs.Replace("returning", "away").Replace("100001", "100006"));
+
+        Assert.Contains("> wait 10 Popup_DailyBonus2_181224\non screen after", output);
+        Assert.Contains("TopUIPanel/m_lableGold  label \"12,000\"", output);
+        Assert.Contains("Popup_Event_03_Return/m_dayCntLabel  label \"복귀 1일차\"", output);
+        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"보상 받기 실패\"", output);
+        Assert.Contains("Scene_010_MainMenu/m_startEvent", output);
+        Assert.Contains("Popup_OpenPack/StarPoint/StarPoint  label \"10\"", output);
+        string[] coupons = output.Split("> list Popup_BasicBtn1/m_lDesc");
+        Assert.Contains("m_lDesc  label \"사용할 수 없는 쿠폰 번호입니다.\"", coupons[2]);
+        Assert.Contains("m_lDesc  label \"쿠폰 보상이 우편함으로 지급되었습니다.\"", coupons[3]);
+        Assert.Contains("m_lDesc  label \"사용할 수 없는 쿠폰 번호입니다.\"", coupons[4]);
     }
 }

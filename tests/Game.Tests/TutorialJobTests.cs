@@ -2,7 +2,8 @@ using Xunit;
 
 // Job 28, the in-game tutorial, and the end of job 1 (issue 12): a first-time player goes from the
 // title through the sign-in, the intro and the nickname into the scripted tutorial game (roll the
-// dice, the friend's turn, the friend goes bankrupt) and on to the main menu.
+// dice, the friend's turn, the friend goes bankrupt) and on to the main menu, where the menu
+// tutorial starts: its guide's title balloon, then the game modes with their tutorial balloon.
 [Collection(GameRun.Collection)]
 public class TutorialJobTests
 {
@@ -24,7 +25,9 @@ list Scene_013_Game/m_objGameChessMan
 list Game_Tutorial_InGame_new(Clone)/m_label_TutoText2
 click Game_Tutorial_InGame_new(Clone)/m_obj_ExplainObject:OnBalloonClick
 wait 40 Scene_010_MainMenu
-wait 3
+wait 10 FMMenuTutoGuide_190611(Clone)/Title/Text
+list FMMenuTutoGuide_190611(Clone)/Title/Text
+wait 10 Popup_GameMode_190619/Tutorial_balloon_190611(Clone)
 list Scene_010_MainMenu
 list TopUIPanel/m_lableGold
 ";
@@ -41,8 +44,11 @@ list TopUIPanel/m_lableGold
         Assert.Contains("m_label_TutoText2  label \"Tap the dice button to roll.\"", output);
         Assert.Contains("m_label_TutoText2  label \"Now it is your friend's turn.\"", output);
         Assert.Contains("Turn_name/Label  label \"Hero\"", output);
-        // The main menu: the player by the nickname, with the tutorial's reward of 1,000 gold.
+        // The main menu: the player by the nickname, with the tutorial's reward of 1,000 gold and
+        // the first day's attendance reward of 1,000 gold; the menu tutorial's balloons.
         Assert.Contains("Scene_010_MainMenu/m_viewRank/m_gridRanking/Me/m_labelName  label \"Hero\"", output);
-        Assert.Contains("TopUIPanel/m_lableGold  label \"11,000\"", output);
+        Assert.Contains("TopUIPanel/m_lableGold  label \"12,000\"", output);
+        Assert.Contains("FMMenuTutoGuide_190611(Clone)/Title/Text  label \"로비에 온 걸 환영해요! 여기서 게임을 시작해요.\"", output);
+        Assert.Contains("> wait 10 Popup_GameMode_190619/Tutorial_balloon_190611(Clone)\non screen after", output);
     }
 }
