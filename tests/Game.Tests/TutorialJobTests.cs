@@ -35,7 +35,10 @@ list TopUIPanel/m_lableGold
     [Fact]
     public void FirstGameTutorialEndsInTheMainMenu()
     {
-        string output = GameRun.Play(GameRun.ToNickname + TutorialGame);
+        // The intro's third character is picked.
+        string output = GameRun.Play(GameRun.ToNickname.Replace("click Game_Tutorial_Intro(Clone)/m_objTotalCharSelect:ClickSelectChar",
+            "wait 10 Game_Tutorial_Intro(Clone)/m_objTotalCharSelect\nclick Game_Tutorial_Intro(Clone)/m_obj3DCharacters/2:CharacterClick\n"
+            + "click Game_Tutorial_Intro(Clone)/m_objTotalCharSelect:ClickSelectChar") + TutorialGame);
 
         // The title and the nickname on the way.
         Assert.Contains("Scene_002_Title/m_lableVersion  label", output);
@@ -44,9 +47,10 @@ list TopUIPanel/m_lableGold
         Assert.Contains("m_label_TutoText2  label \"Tap the dice button to roll.\"", output);
         Assert.Contains("m_label_TutoText2  label \"Now it is your friend's turn.\"", output);
         Assert.Contains("Turn_name/Label  label \"Hero\"", output);
-        // The main menu: the player by the nickname, with the tutorial's reward of 1,000 gold and
+        // The main menu: the player by the nickname and the picked character, with the tutorial's reward of 1,000 gold and
         // the first day's attendance reward of 1,000 gold; the menu tutorial's balloons.
         Assert.Contains("Scene_010_MainMenu/m_viewRank/m_gridRanking/Me/m_labelName  label \"Hero\"", output);
+        Assert.Contains("Scene_010_MainMenu/CharacterUI/m_objRootCharacter/M08(Clone)", output);
         Assert.Contains("TopUIPanel/m_lableGold  label \"12,000\"", output);
         Assert.Contains("FMMenuTutoGuide_190611(Clone)/Title/Text  label \"로비에 온 걸 환영해요! 여기서 게임을 시작해요.\"", output);
         Assert.Contains("> wait 10 Popup_GameMode_190619/Tutorial_balloon_190611(Clone)\non screen after", output);
