@@ -2586,8 +2586,8 @@ internal class MBUIStateManager
 
 	/// <summary>
 	/// Reuses an open shop before creating one: first the last entry of MBShopPopup.listPopup, then
-	/// the store scene's shop made visible, and only then a newly pushed state. A reused popup is
-	/// not pushed onto the stack again.
+	/// the store scene's shop made visible, and only then a newly pushed state. A reused popup goes
+	/// on the stack only when it is on none (the shop loaded at the title), so its close pops it.
 	/// </summary>
 	public MBShopPopup PushShopPopup(MBShopPopup.StorePopupType type, bool isSelfClosePopup =  true, bool pushStack = false, bool bDeepLink = false)
 	{
@@ -2610,6 +2610,11 @@ internal class MBUIStateManager
 				var request = new MBUIStateMessage(MBShopPopup.StateName);
 				popup = (MBShopPopup)PushState(request);
 			}
+		}
+
+		if (!ContainsState(popup))
+		{
+			PushState(popup, MBShopPopup.StateName);
 		}
 
 		popup.visibleMoneyBar = true;

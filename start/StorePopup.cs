@@ -3,8 +3,9 @@
 // the enum's order (gold, gems, character packs, building packs, packages, skill stones, luxury
 // building packs), each view with its grid of item cards (MBShopInfomation with its collider, one
 // model card for all grids), laid out in the prefab as a fixed number of slots; the views start
-// hidden and the selector shows one. The pack, season pass and lucky box popups: their class (the
-// code builds their path in place) and the parts of their prefab the code indexes.
+// hidden and the selector shows one, and each shows its success popups. The pack, season pass and
+// lucky box popups: their class (the code builds their path in place) and the parts of their
+// prefab the code indexes.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -26,9 +27,10 @@ namespace Start
 			// The landmark pack popup's board: one tile a square, where the new buildings stand.
 			UnityHost.RegisterPrefab("Popup_OpenPack", go =>
 			{
-				FMPackNationControl board = go.AddComponent<FMOpenLandMarkPackPopup>().NationControl;
+				FMOpenLandMarkPackPopup popup = go.AddComponent<FMOpenLandMarkPackPopup>();
 				for (int i = 0; i < BoardSquares; i++)
-					board.NationList.Add(board.transform.Find("Nation" + i).gameObject.AddComponent<FMPackNationInfo>());
+					popup.NationControl.NationList.Add(popup.NationControl.transform.Find("Nation" + i).gameObject.AddComponent<FMPackNationInfo>());
+				RebuyBanners(popup.ShopInfomation);
 			});
 			// The character pack popup: the two floor sprites the character stands on.
 			UnityHost.RegisterPrefab("Popup_OpenPackCharacter3", go =>
@@ -36,6 +38,7 @@ namespace Start
 				MBOpenPackCharacterPopup popup = go.AddComponent<MBOpenPackCharacterPopup>();
 				for (int i = 0; i < popup.m_floor.Length; i++)
 					popup.m_floor[i] = go.transform.Find("Floor" + i).gameObject.AddComponent<UISprite>();
+				RebuyBanners(popup.shopInfomation);
 			});
 			// The card a pack (or a result) deals: its four frame corners.
 			UnityHost.RegisterPrefab("Building_Card_01_reward", go =>
@@ -72,24 +75,28 @@ namespace Start
 			GameObject card = root.transform.Find("ShopItem").gameObject;
 			card.SetActive(false);
 			card.AddComponent<BoxCollider>();
-			// The rebuy banners hold their labels (the card shows or hides a banner through its label's parent).
-			UILabel rebuy = card.transform.Find("RebuyBanner/labelRebuyPriceSale").gameObject.AddComponent<UILabel>();
-			UILabel rebuyNew = card.transform.Find("RebuyBannerNew/labelRebuyPriceSale_new").gameObject.AddComponent<UILabel>();
-			MBShopInfomation info = card.AddComponent<MBShopInfomation>();
-			info.labelRebuyPriceSale = rebuy;
-			info.labelRebuyPriceSale_new = rebuyNew;
-			UnityEngine.Object.DestroyImmediate(card.transform.Find("labelRebuyPriceSale").gameObject);
-			UnityEngine.Object.DestroyImmediate(card.transform.Find("labelRebuyPriceSale_new").gameObject);
+			RebuyBanners(card.AddComponent<MBShopInfomation>());
 			for (int i = 0; i < s_views.Length; i++)
 			{
 				GameObject view = root.transform.Find("UIRoot/Stretch/" + s_names[i]).gameObject;
 				view.SetActive(false);
 				Scene40xStoreCurrency store = (Scene40xStoreCurrency)view.AddComponent(s_views[i]);
 				store.m_shopGrid.m_objModels = new List<GameObject> { card };
+				store.m_showSuccess = true;
 				slots.m_grids.Add(store.m_shopGrid);
 				selector.m_listUI.Add(view);
 			}
 			root.AddComponent<MBShopPopup>();
+		}
+
+		// The rebuy banners hold their labels: a shop card or a pack popup shows or hides a banner
+		// through its label's parent.
+		static void RebuyBanners(MBShopInfomation info)
+		{
+			UnityEngine.Object.DestroyImmediate(info.labelRebuyPriceSale.gameObject);
+			UnityEngine.Object.DestroyImmediate(info.labelRebuyPriceSale_new.gameObject);
+			info.labelRebuyPriceSale = info.transform.Find("RebuyBanner/labelRebuyPriceSale").gameObject.AddComponent<UILabel>();
+			info.labelRebuyPriceSale_new = info.transform.Find("RebuyBannerNew/labelRebuyPriceSale_new").gameObject.AddComponent<UILabel>();
 		}
 	}
 
