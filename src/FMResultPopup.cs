@@ -75,6 +75,8 @@ public class FMResultPopup : MonoBehaviour {
 	IEnumerator CheckPop()
 	{
 		yield return MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncUserInfo());
+		// The season points the game gave, which the wait room compares with nLastSeasonPoint.
+		yield return MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestSeasonPassData());
 		if(isLevelupPop == true)
 		{
 			yield return new WaitForSeconds(1f);

@@ -48,19 +48,31 @@ namespace Start
 					frame.m_sprFrameCorner[i] = go.transform.Find("Corner" + i).gameObject.AddComponent<UISprite>();
 			});
 			// The season pass: its score bar's fill, whose width places the tiers, and the thumb; the
-			// grade effects (ruby, sapphire, diamond).
+			// grade effects (ruby, sapphire, diamond); the slots of a grade's season rewards.
 			UnityHost.RegisterPrefab("Popup_SeasonPass2", go =>
 			{
-				FMSeasonPassListControl list = go.AddComponent<FMSeasonPassPopup>().ListControl;
+				FMSeasonPassPopup popup = go.AddComponent<FMSeasonPassPopup>();
+				FMSeasonPassListControl list = popup.ListControl;
 				list.ScoreProg.foregroundWidget = list.ScoreProg.transform.Find("Foreground").gameObject.AddComponent<UISprite>();
 				list.ScoreProg.thumb = list.ScoreProg.transform.Find("Thumb");
 				for (int i = 0; i < 3; i++)
+				{
 					list.GradeEffList.Add(list.transform.Find("GradeEff" + i).gameObject);
+					popup.RewardInfo.RewardList.Add(popup.RewardInfo.transform.Find("Reward" + i).gameObject.AddComponent<FMSeasonPassRewardItem>());
+				}
 			});
 			UnityHost.RegisterPrefab("Popup_SeasonPass_Buy", typeof(FMSeasonPassBuyPopup));
 			UnityHost.RegisterPrefab("Popup_SeasonPassGuide", typeof(FMSeasonPassGuidePopup));
 			UnityHost.RegisterPrefab("Popup_SeasonGradeUpPassGuide", typeof(FMSeasonGradeUpPassGuidePopup));
-			UnityHost.RegisterPrefab("Popup_SeasonPassRewardGuide", typeof(FMSeasonGradeUpPassGuidePopup));
+			// The pass rewards the player could have: a row of the grid a reward.
+			UnityHost.RegisterPrefab("Popup_SeasonPassRewardGuide", go =>
+			{
+				FMSeasonGradeUpPassGuidePopup guide = go.AddComponent<FMSeasonGradeUpPassGuidePopup>();
+				GameObject row = go.transform.Find("PassRewardRow").gameObject;
+				row.AddComponent<FMSeasonPassRewardItem>();
+				row.SetActive(false);
+				guide.PassItemGrid.m_objModels.Add(row);
+			});
 			UnityHost.RegisterPrefab("Popup_Guide_Season2", typeof(FMSeasonGuidePopup));
 			UnityHost.RegisterPrefab("Popup_Event_07", typeof(FMLuckyBoxEventPopup));
 		}

@@ -254,22 +254,24 @@ namespace GameServer
         [Func("RequestFuncSeasonInfo")]
         JsonObject SeasonInfo(Request r) { return SeasonData(r.Player); }
 
-        // target 0: the tier's reward, 1: the pass reward (needs the pass).
+        // target 1: the tier's grade reward, 2: its pass reward (needs the pass). direct_reward
+        // gives each reward's type with the player's new amount of it (cnt), direct_reward_mail
+        // the rewards sent by mail (none).
         [Func("FuncSeasonReward")]
         JsonObject SeasonReward(Request r)
         {
             Player p = r.Player;
             int tier = r.P.Int("tier_id"), target = r.P.Int("target");
             JsonNode t = Catalog.Instance.Design["season"]["tier_info"].AsArray().FirstOrDefault(n => (int)n["tier_id"] == tier);
-            if (t == null || p.SeasonPoint < (int)t["score"] || (target == 1 && !p.SeasonPass) || !p.SeasonRewards.Add(tier * 10 + target))
+            if (t == null || p.SeasonPoint < (int)t["score"] || (target == 2 && !p.SeasonPass) || !p.SeasonRewards.Add(tier * 10 + target - 1))
                 return J.Obj(("is_reward", 0));
             JsonArray rewards = new JsonArray();
-            foreach (JsonNode n in t[target == 1 ? "speacial_reward" : "grade_reward"].AsArray())
+            foreach (JsonNode n in t[target == 2 ? "speacial_reward" : "grade_reward"].AsArray())
             {
                 p.Give((int)n["type"], (double)n["count"]);
-                rewards.Add(new Reward((int)n["type"], (double)n["count"]).ToJson());
+                rewards.Add(J.Obj(("type", (int)n["type"]), ("cnt", (int)n["type"] == 1 ? p.Gold : (int)n["type"] == 2 ? p.Diamond : p.GameMoney)));
             }
-            return J.Obj(("is_reward", 1), ("reward", rewards), ("season", SeasonData(p)));
+            return J.Obj(("is_reward", 1), ("direct_reward", rewards), ("direct_reward_mail", 0), ("season", SeasonData(p)));
         }
     }
 }
