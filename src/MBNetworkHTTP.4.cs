@@ -649,15 +649,16 @@ public partial class MBNetworkHTTP : MonoBehaviour
             WriteArray(w, "mail_id_list", listMail, mail => w.Write(mail.mailID));
             w.WritePair("is_all", bAll ? 1 : 0);
             w.WritePair("mail_type", (int)eMailType);
-        }, ret => ApplyMailReward(listMail, bdCards, chaCards, skills, result));
+        }, ret => ApplyMailReward(listMail, bdCards, chaCards, skills, result, !bAll));
     }
 
     /// <summary>
     /// A mail is rewarded when the answer's "reward" list names it; rewarded mails leave the mail
-    /// lists and give their reward. New cards, characters and skills go to the inventory and to
-    /// the containers the caller gave.
+    /// lists and give their reward (bGive; all mails taken at once give theirs through the result
+    /// popup, MBReceiveAllResultPopup). New cards, characters and skills go to the inventory and
+    /// to the containers the caller gave.
     /// </summary>
-    static void ApplyMailReward(List<MBMailInfo> listMail, Container<List<MBInfoCard>> bdCards, Container<List<MBInfoCharacterData>> chaCards, Container<List<FMNationSkillServerData>> skills, MailResponse result)
+    static void ApplyMailReward(List<MBMailInfo> listMail, Container<List<MBInfoCard>> bdCards, Container<List<MBInfoCharacterData>> chaCards, Container<List<FMNationSkillServerData>> skills, MailResponse result, bool bGive)
     {
         MBUserInfo user = MBUserInfo.Instance;
         JSONNode data = result.retdata;
@@ -684,7 +685,8 @@ public partial class MBNetworkHTTP : MonoBehaviour
             {
                 user.nowMailList.Remove(mail);
                 user.socialList.Remove(mail);
-                mail.reward.Reward();
+                if (bGive)
+                    mail.reward.Reward();
             }
         }
         List<MBInfoCard> cards = new List<MBInfoCard>();

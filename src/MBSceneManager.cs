@@ -659,7 +659,13 @@ public class MBSceneManager
 		switch (eScene)
 		{
 			case MB_SCENE._500_MAILBOX:
-				MBUIStateManager.Instance.PushPopupMailBox(parent, null);
+				// On close the main menu's mail badge shows the mails left.
+				MBUIStateManager.Instance.PushPopupMailBox(parent, () =>
+				{
+					Scene010MainMenu menu = MBUtil.GetScene010MainMenu();
+					if (menu != null)
+						menu.LeftBtnGroup.RefreshMailCount(MBUserInfo.Instance.iMailCount.Val);
+				});
 				break;
 			case MB_SCENE._510_INVITE_FRIENDS:
 				yield return MBGlobal.Instance().m_MainFrame.StartCoroutine(MBUIStateManager.Instance.PushPopupInviteFriends(parent, null, PopUpInviteFriends.startTabIndex));

@@ -21,6 +21,15 @@ namespace Start
 				Model<ElementMail>(go, box.m_grid, "ElementMail");
 			});
 
+			// The take-all result: a slot a reward type, with its effect, icon, icon animation and amount.
+			UnityHost.RegisterPrefab("Popup_BasicBtn5_NEW_170707", go =>
+			{
+				MBReceiveAllResultPopup result = go.AddComponent<MBReceiveAllResultPopup>();
+				foreach (MBUIBinder slot in new[] { result.energyRewardBinder, result.friendPointRewardBinder, result.gemRewardBinder,
+					result.goldRewardBinder, result.buildingByPartsRewardBinder, result.moneyBinder })
+					Binder(go, slot.name, "reward_eff", "reward_icon", "iconAni", "reward_amount");
+			});
+
 			// The attendance popup (its path is a property, which RegisterPopups does not read): the
 			// days of the set, every seventh in the second grid; a day shows its number, the reward
 			// icon and amount, and the stamp.

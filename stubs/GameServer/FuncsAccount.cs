@@ -8,7 +8,7 @@ namespace GameServer
 {
     public partial class Game
     {
-        // A new player: the start items of catalog.json; no nickname yet, so the client runs the
+        // A new player: the start items and mails of catalog.json; no nickname yet, so the client runs the
         // intro and picks a character and a nickname (FuncChangeNickname).
         void NewPlayer(Player p)
         {
@@ -24,8 +24,9 @@ namespace GameServer
             foreach (CatalogMission m in Catalog.Instance.Daily) p.Daily.Add(Mission(m));
             foreach (CatalogMission m in Catalog.Instance.Weekly) p.Weekly.Add(Mission(m));
             foreach (CatalogMission m in Catalog.Instance.Achieve) p.Achieve.Add(Mission(m));
-            p.Mails.Add(new Mail { Id = p.NextId(), MailType = 0, Title = "Welcome", Message = "A gift to start with",
-                Reward = new Reward(1, 5000), Expire = J.Now() + 7 * 86400, Sender = "0" });
+            foreach (JsonNode m in start["mails"].AsArray())
+                p.Mails.Add(new Mail { Id = p.NextId(), MailType = 0, Title = (string)m["title"], Message = (string)m["message"],
+                    Reward = new Reward((int)m["type"], (double)m["count"]), Expire = J.Now() + 7 * 86400, Sender = "0" });
         }
 
         static MissionState Mission(CatalogMission m)
