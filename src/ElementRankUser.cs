@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// One row of the friend or world ranking: place (with a medal for 1 to 3), nickname, score and
-/// profile picture. Friend rows carry a button to send a gift to an SNS friend.
+/// profile picture. Friend rows carry a button to send the friend a gift.
 /// </summary>
 public class ElementRankUser : MonoBehaviour
 {
@@ -30,19 +30,19 @@ public class ElementRankUser : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Friend ranking: the weekly friend place and score. The gift button is for SNS friends that
-	/// accept messages, and not for the player's own row.
+	/// Friend ranking: the weekly friend place and score. The gift button is for the friends, not
+	/// the player's own row, and takes a touch when the friend had no gift today.
 	/// </summary>
 	public void SetFriendRank(MBFriendInfo userInfo, Action onClickUser)
 	{
 		SetUser(userInfo, onClickUser, userInfo.nFriendRanking, userInfo.dScore);
 
-		bool bSnsFriend = userInfo.socialInfo != null && userInfo.socialInfo.isAllowedMessage;
 		if (m_btnSend != null)
 		{
-			m_btnSend.gameObject.SetActive(bSnsFriend && userInfo.strUID != MBUserInfo.Instance.strUID);
+			m_btnSend.gameObject.SetActive(userInfo.strUID != MBUserInfo.Instance.strUID);
 		}
-		SetSendBT(eGiftState.kEnable);
+		bool bSentToday = userInfo.lSendEnergyTimeStamp != 0 && MBUtil.ToDateTimeFromEpoch(userInfo.lSendEnergyTimeStamp).ToLocalTime().Date == MBUtil.ToDateTimeFromNow().ToLocalTime().Date;
+		SetSendBT(bSentToday ? eGiftState.kDisable : eGiftState.kEnable);
 	}
 
 	/// <summary>

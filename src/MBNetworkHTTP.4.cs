@@ -853,9 +853,17 @@ public partial class MBNetworkHTTP : MonoBehaviour
         });
     }
 
+    /// <summary>
+    /// The invitations sent, and those left today (today_available_invite_cnt), which the friends
+    /// popup counts down and lets the player choose as many friends.
+    /// </summary>
     public IEnumerator RequestFuncSNSFriendInviteInfo(NetResponse result)
     {
-        return CallFunc("FuncSNSFriendInviteInfo", result, null, ret => MBUserInfo.Instance.iCountInvite.Val = ret.retdata["total_invite_count"].AsInt);
+        return CallFunc("FuncSNSFriendInviteInfo", result, null, ret =>
+        {
+            MBUserInfo.Instance.iCountInvite.Val = ret.retdata["total_invite_count"].AsInt;
+            PopUpInviteFriends.m_today_available_invite_cnt = ret.retdata["today_available_invite_cnt"].AsInt;
+        });
     }
 
     /// <summary>

@@ -1111,6 +1111,10 @@ public class MBRankViewTab : MonoBehaviour {
                 {
 					OpenUserInfoView(userInfo, MBUserInfo.Instance.isMe(userInfo));
 				});
+				if (element.m_btnSend != null)
+				{
+					EventDelegate.Set(element.m_btnSend.onClick, () => SendEnergy(userInfo, index, obj));
+				}
             }
             else
             {

@@ -1359,6 +1359,8 @@ public class PopUpInviteFriends : MBPopupLayer
 								// The friend count shown on the badge is set to the number of
 								// pending requests left, which triggers RefreshFriendCount.
 								MBUserInfo.Instance.iFriendCount.Val = MBUserInfo.Instance.listPendingFriends.Count;
+								// The friend ranking takes the new friend in, as on the friend count push.
+								MBUserInfo.Instance.NeedToSynRankingFriend = 1;
 							}
 							m_systemPopup = openPopup;
 						}

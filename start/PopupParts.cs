@@ -119,6 +119,9 @@ namespace Start
 				friends.m_InvitabelAcceptFriendsGrid.m_objModels.Add(friends.m_InvitabelFriendsGrid.m_objModels[0]);
 				Model<InviteFriendElement>(go, friends.m_RecommendFriendsGrid, "FriendRow");
 				friends.m_PendingFriendsGrid.m_objModels.Add(friends.m_RecommendFriendsGrid.m_objModels[0]);
+				// A request's accept and refuse buttons: their animation, rewound when the row is reused.
+				foreach (string button in new[] { "ButtonAcept/Animation", "ButtonRefuse/Animation" })
+					Part<Animation>(friends.m_PendingFriendsGrid.m_objModels[0], button).clip = new AnimationClip();
 			});
 
 			// The missions: the list of missions and achievements, a row each; the reward notice closed.

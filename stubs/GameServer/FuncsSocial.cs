@@ -206,15 +206,45 @@ namespace GameServer
             }))));
         }
 
+        // The KakaoTalk invitations a player sent and the gifts a player gave ("giver>friend"),
+        // kept while the server runs (its day).
+        readonly Dictionary<string, int> m_invites = new Dictionary<string, int>();
+        readonly HashSet<string> m_gifts = new HashSet<string>();
+        const int INVITES_A_DAY = 30, GIFTS_A_DAY = 20;
+
+        // message_type 0: the friends of invite_list were invited (reward_cnt: no invitation gives
+        // a reward here). 1: a gift to the friend receiver_uid, once a day: the friend gets a
+        // social mail with an energy, the giver 10 friend points (send_result 1; 2 when the
+        // friend had one today).
         [Func("FuncSNSMessageLog")]
         JsonObject SNSMessageLog(Request r)
         {
-            return J.Obj(("msgtime", J.Now().ToString()), ("total_invite_count", "0"), ("reward", new JsonArray()), ("send_result", 2),
-                ("day_energy_send_max_cnt", 0), ("day_remain_energy_send_cnt", 0), ("is_send_emoticon", 0));
+            Player p = r.Player, f = FindPlayer(r.P.Str("receiver_uid"));
+            int invites = m_invites.GetValueOrDefault(p.Uid) + (r.P.Int("message_type") == 0 ? r.P["invite_list"]?.AsArray().Count ?? 0 : 0);
+            m_invites[p.Uid] = invites;
+            JsonObject o = J.Obj(("msgtime", J.Now().ToString()), ("total_invite_count", invites.ToString()), ("reward", new JsonArray()), ("send_result", 2),
+                ("reward_cnt", 0), ("is_send_emoticon", 0));
+            if (r.P.Int("message_type") == 1 && f != null && p.Friends.Contains(f.Uid) && m_gifts.Add(p.Uid + ">" + f.Uid))
+            {
+                f.Mails.Add(new Mail { Id = f.NextId(), MailType = 1, Title = p.Nickname, Message = "A gift from a friend", Reward = new Reward(5, 1),
+                    Expire = J.Now() + 7 * 86400, Sender = p.Uid });
+                p.Give(3, 10);
+                o["send_result"] = 1; o["reward"] = J.Arr(new Reward(3, 10).ToJson());
+            }
+            o["day_energy_send_max_cnt"] = GIFTS_A_DAY;
+            o["day_remain_energy_send_cnt"] = GIFTS_A_DAY - m_gifts.Count(g => g.StartsWith(p.Uid + ">"));
+            return o;
         }
 
+        // today_available_invite_cnt: the invitations left today (the stand-in's name; the
+        // friends popup reads it).
         [Func("FuncSNSFriendInviteInfo")]
-        JsonObject SNSFriendInviteInfo(Request r) { return J.Obj(("total_invite_count", 0), ("reward_cnt", 0), ("invite_list", new JsonArray())); }
+        JsonObject SNSFriendInviteInfo(Request r)
+        {
+            int invites = m_invites.GetValueOrDefault(r.Player.Uid);
+            return J.Obj(("total_invite_count", invites), ("reward_cnt", 0), ("invite_list", new JsonArray()),
+                ("today_available_invite_cnt", Math.Max(0, INVITES_A_DAY - invites)));
+        }
 
         // The friends by this week's score, ranked with the player (the main menu's friend ranking);
         // play_this_week when the score is above 0.

@@ -1,8 +1,9 @@
 // Stands in for the Kakao Game SDK's session and players (KGSession, KGSessionForCustomUI,
 // KGPlayer, KGLocalPlayer, KGIdpProfile, KGKakaoProfile, KGIdpCode) and its app options
 // (KGAppOption). A plain sign-in stand-in: the session starts unauthorized, and a login, as
-// guest or through KakaoTalk, signs in one local player made on this machine. App options are
-// read from KGAppOption.json next to the built stand-ins.
+// guest or through KakaoTalk, signs in one local player made on this machine; through KakaoTalk
+// it has two KakaoTalk friends who do not play, to invite. App options are read from
+// KGAppOption.json next to the built stand-ins.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -111,10 +112,30 @@ namespace Kakaogame.SDK
         public string uuid { get; internal set; }
         public long serviceUserId { get; internal set; }
 
-        // KakaoTalk friends the player may invite: none here.
+        // The KakaoTalk friends of a player signed in through KakaoTalk who do not play the game:
+        // the ones the player may invite, a page (offset, limit) of them.
+        private static readonly string[] s_invitable = { "Dana", "Eli" };
+
         public static void LoadInvitableFriendProfiles(int recommendLimit, int offset, int limit, Action<KGBase.KGApiResult, int, List<KGKakaoProfile>> callback)
         {
-            KGDispatcher.Post(() => callback(KGApiResult.Success(), 0, new List<KGKakaoProfile>()));
+            KGDispatcher.Post(() =>
+            {
+                List<KGKakaoProfile> profiles = new List<KGKakaoProfile>();
+                bool kakao = KGLocalPlayer.currentPlayer != null && KGLocalPlayer.currentPlayer.idpProfile is KGKakaoProfile;
+                for (int i = offset; kakao && i < s_invitable.Length && i < offset + limit; i++)
+                {
+                    KGKakaoProfile friend = new KGKakaoProfile();
+                    friend.idpCode = KGIdpCode.KGIdpCodeKakaotalk.ToString();
+                    friend.idpUserId = "kakao-" + s_invitable[i].ToLowerInvariant();
+                    friend.nickname = s_invitable[i];
+                    friend.thumbnailImageUrl = string.Empty;
+                    friend.isAllowedMessage = true;
+                    friend.uuid = "uuid-" + s_invitable[i].ToLowerInvariant();
+                    friend.serviceUserId = 900001 + i;
+                    profiles.Add(friend);
+                }
+                callback(KGApiResult.Success(), kakao ? s_invitable.Length : 0, profiles);
+            });
         }
     }
 

@@ -1,8 +1,8 @@
 // Stands in for the Kakao Game SDK's social parts: leaderboards (KGLeaderboard,
 // KGFriendLeaderboard, KGRankingInfo, KGFriendRankingInfo), invitations (KGInvitation,
 // KGKakaoInvitationEvent, KGKakaoInvitationJoiner) and KakaoTalk messages (KGKakaoTalkMessage,
-// KGKakaoTalkProfileHome). There are no other players here: rankings, invitation events and
-// joiners come back empty, and messages reach nobody. The player's own ranking properties are
+// KGKakaoTalkProfileHome). There are no other players here: rankings and joiners come back
+// empty, one invitation event runs, and messages reach nobody (an invitation counts as sent). The player's own ranking properties are
 // kept, and read back with the player's own ranking.
 using System;
 using System.Collections.Generic;
@@ -121,9 +121,23 @@ namespace Kakaogame.SDK.Kakao
         public string invitationUrl { get; internal set; }
         public int totalJoinerCount { get; internal set; }
 
+        // One invitation event, running from yesterday for a month; nobody joined through it yet.
         public static void LoadInvitationEvents(Action<KGBase.KGApiResult, List<KGKakaoInvitationEvent>> callback)
         {
-            KGDispatcher.Post(() => callback(KGApiResult.Success(), new List<KGKakaoInvitationEvent>()));
+            KGDispatcher.Post(() =>
+            {
+                long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                KGKakaoInvitationEvent running = new KGKakaoInvitationEvent();
+                running.eventId = 1;
+                running.isEventCardEnabled = true;
+                running.startTime = now - 86400000L;
+                running.finishTime = now + 30 * 86400000L;
+                running.maxHostRewardCount = 10;
+                running.hostRewardCode = string.Empty;
+                running.joinRewardCode = string.Empty;
+                running.invitationUrl = string.Empty;
+                callback(KGApiResult.Success(), new List<KGKakaoInvitationEvent> { running });
+            });
         }
     }
 
@@ -145,9 +159,11 @@ namespace Kakaogame.SDK.Kakao
             KGDispatcher.Post(() => callback(new KGApiResult(KGResultCode.NetworkFailure, "KakaoTalk is not available")));
         }
 
+        // An invitation to a KakaoTalk friend who may be invited counts as sent (it reaches nobody).
         public static void SendNewInviteMessage(KGKakaoProfile receiver, string templateId, Dictionary<string, object> argumentDic, Action<KGBase.KGApiResult> callback)
         {
-            KGDispatcher.Post(() => callback(new KGApiResult(KGResultCode.NetworkFailure, "KakaoTalk is not available")));
+            KGDispatcher.Post(() => callback(receiver != null && receiver.isAllowedMessage ? KGApiResult.Success()
+                : new KGApiResult(KGResultCode.NetworkFailure, "not an invitable friend")));
         }
 
         // The setting view for receiving messages; answers with the player's current setting.
