@@ -85,6 +85,19 @@ namespace Start
 			UnityHost.RegisterPrefab("Popup_UserInfo_new", userInfo);
 			UnityHost.RegisterPrefab("Popup_UserInfo_0516", userInfo);
 
+			// The friend point gift box: the small box, tag and tooltip of each grade (bronze, silver,
+			// gold).
+			UnityHost.RegisterPrefab("Popup_FriendPoint_new", go =>
+			{
+				MBGiftPopup box = go.AddComponent<FMGiftBoxEventPopup>();
+				for (int i = 0; i < 3; i++)
+				{
+					box.m_smallBoxGroup.Add(go.transform.Find("SmallBox" + i).gameObject);
+					box.m_tagGroup.Add(go.transform.Find("Tag" + i).gameObject);
+					box.m_toolTipGroup.Add(go.transform.Find("ToolTip" + i).gameObject);
+				}
+			});
+
 			// The main menu's ranking view: the tabs Friends and World, a row of the ranking (the
 			// player's own, a login and an invite row use it too) and the friend point gauge. It loads
 			// the profile popup on the first tap (its field is null till then): the blank part goes.
