@@ -88,8 +88,22 @@ public class FMRecommandCouple : MonoBehaviour
 		s_listRecommandCouple.Clear();
 	}
 
+	/// <summary>
+	/// The player's own entry: online state, gender and birth year of the couple registration,
+	/// and the profile; the photo only where CheckProfilePhoto allows it.
+	/// </summary>
 	public	static	void	MyDataSettingAndSend( MBUserInfo myInfo, int online_type )
 	{
+		s_MyData.online_type	= online_type;
+		s_MyData.gender			= myInfo.nGenderType;
+		s_MyData.age_type		= myInfo.nBornedYear;
+		s_MyData.nickname		= myInfo.strNickname;
+		s_MyData.pic_onoff		= CheckProfilePhoto( myInfo.ProfileURL ) ? 1 : 0;
+		s_MyData.pic_url		= ( 1 == s_MyData.pic_onoff ) ? myInfo.ProfileURL : string.Empty;
+		s_MyData.user_lv		= myInfo.nLevel.Val;
+		s_MyData.game_money		= myInfo.dGame_Money;
+		s_MyData.kakao_playerId	= myInfo.KakaoPlayerID;
+		s_MyData.uid			= myInfo.strUID;
 	}
 	
 

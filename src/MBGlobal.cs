@@ -1154,6 +1154,14 @@ public class MBGlobal
         if (diceData != null)
         {
             diceMissionIDs.RemoveAt(0);
+            // One popup a mission; the last one's close ends with CloseCallback.
+            MBUIStateManager.Instance.PushPopupDiceMissionPopup(diceData, () =>
+            {
+                if (diceMissionIDs.Count > 0)
+                    OpenDiceMissionPop(diceMissionIDs, CloseCallback);
+                else if (CloseCallback != null)
+                    CloseCallback();
+            });
         }
     }
 

@@ -128,8 +128,17 @@ namespace GameServer
             if (m != null) m.Count = Math.Min(m.Max, m.Count + add);
         }
 
+        // The dice missions of catalog.json, counted in games played; is_complete 1 once the player
+        // holds the mission's dice.
         [Func("FuncDiceMission")]
-        JsonObject DiceMission(Request r) { return J.Obj(("mission_list", new JsonArray())); }
+        JsonObject DiceMission(Request r)
+        {
+            Player p = r.Player;
+            return J.Obj(("mission_list", J.Arr(Catalog.Instance.Design["dice_missions"].AsArray().Select(m => (JsonNode)J.Obj(("id", (int)m["id"]),
+                ("name", (string)m["name"]), ("max_cnt", (int)m["max_cnt"]), ("cnt", Math.Min((int)m["max_cnt"], p.Wins + p.Defeats)),
+                ("is_complete", Catalog.Instance.Design["dice_config"].AsArray().Any(d => (int)d["mission_id"] == (int)m["id"]
+                    && p.DiceList.Any(x => x.Id == (int)d["id"])) ? 1 : 0))))));
+        }
 
         [Func("FuncFriendMission")]
         JsonObject FriendMission(Request r) { return J.Obj(("mission_list", new JsonArray()), ("friend_list", new JsonArray())); }
