@@ -8,8 +8,8 @@ namespace GameServer
 {
     public partial class Game
     {
-        // A new player: the start items and mails of catalog.json; no nickname yet, so the client runs the
-        // intro and picks a character and a nickname (FuncChangeNickname).
+        // A new player: the start items and mails of catalog.json; no nickname yet, so the client
+        // runs the intro and picks a character and a nickname (FuncChangeNickname).
         void NewPlayer(Player p)
         {
             JsonObject start = Catalog.Instance.Design["start"].AsObject();

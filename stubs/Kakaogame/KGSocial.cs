@@ -2,8 +2,8 @@
 // KGFriendLeaderboard, KGRankingInfo, KGFriendRankingInfo), invitations (KGInvitation,
 // KGKakaoInvitationEvent, KGKakaoInvitationJoiner) and KakaoTalk messages (KGKakaoTalkMessage,
 // KGKakaoTalkProfileHome). There are no other players here: rankings and joiners come back
-// empty, one invitation event runs, and messages reach nobody (an invitation counts as sent). The player's own ranking properties are
-// kept, and read back with the player's own ranking.
+// empty, one invitation event runs, and messages reach nobody (an invitation counts as sent).
+// The player's own ranking properties are kept, and read back with the player's own ranking.
 using System;
 using System.Collections.Generic;
 using KGBase = Kakaogame.Base;

@@ -5,27 +5,56 @@ using Xunit;
 [Collection(GameRun.Collection)]
 public class SocialJobTests
 {
-    // Job 20: the mail box lists the server's mail (the welcome gift) and taking it adds the gold.
+    // Job 20: the mail box lists the server's mails (the start gifts: gold, gems, energy); one is
+    // taken, and the main menu's badge counts the two left; "take all" shows their rewards in its
+    // result popup, which gives them on its close, and the badge goes.
     [Fact]
-    public void MailBoxListsTheMailAndTakingItAddsTheGold()
+    public void MailBoxListsTheMailsAndTakesOneThenAll()
     {
         string output = GameRun.Play(LobbyRoute.ToLobby + @"
 click Scene_010_MainMenu/LeftBtnGroup/MailNewObj:OnClickMail
 wait 5
-list PopUpMailBox
-list m_lableGold
+list PopUpMailBox/m_grid
 click PopUpMailBox/m_grid/ElementMail(Clone)/m_recvBT
 wait 3
-list m_lableGold
 list PopUpMailBox/m_labelNorCnt
+click PopUpMailBox:CloseStart
+wait 2
+list LeftBtnGroup/MailNew
+click Scene_010_MainMenu/LeftBtnGroup/MailNewObj:OnClickMail
+wait 5
+click PopUpMailBox/m_btnRecieveAll:RecieveAll
+wait 4
+list Popup_BasicBtn5_NEW_170707
+click Popup_BasicBtn5_NEW_170707/m_OKButton:OnClickedClose
+wait 2
+list Popup_BasicBtn5_NEW_170707
+list TopUIPanel/m_lable
+list PopUpMailBox/m_labelNorCnt
+click PopUpMailBox:CloseStart
+wait 2
+list LeftBtnGroup/MailNew
 ", LobbyRoute.Prefs);
 
-        Assert.Contains("PopUpMailBox/m_grid/ElementMail(Clone)/m_title  label \"Welcome\"", output);
-        Assert.Contains("PopUpMailBox/m_grid/ElementMail(Clone)/m_rewardCnt  label \"x5,000\"", output);
-        int before = output.IndexOf("m_lableGold  label \"10,000\"");
-        int after = output.IndexOf("m_lableGold  label \"15,000\"");
-        Assert.True(before >= 0 && after > before, output);
-        Assert.Contains("PopUpMailBox/m_labelNorCnt  label \"0\"", output);
+        string box = Between(output, "> list PopUpMailBox/m_grid", "> click");
+        Assert.Contains("ElementMail(Clone)/m_title  label \"Welcome\"", box);
+        Assert.Contains("ElementMail(Clone)/m_rewardCnt  label \"x5,000\"", box);
+        Assert.Contains("ElementMail(Clone)/m_rewardCnt  label \"x20\"", box);
+        Assert.Contains("ElementMail(Clone)/m_rewardCnt  label \"x3\"", box);
+        Assert.Contains("PopUpMailBox/m_labelNorCnt  label \"2\"", output);
+        string badge = Between(output, "> list LeftBtnGroup/MailNew", "> click");
+        Assert.Contains("LeftBtnGroup/MailNewObj", badge);
+        Assert.Contains("LeftBtnGroup/MailNewCount  label \"2\"", badge);
+
+        string all = Between(output, "> list Popup_BasicBtn5_NEW_170707", "> click");
+        Assert.Contains("goldRewardBinder/reward_amount  label \"x5,000\"", all);
+        Assert.Contains("gemRewardBinder/reward_amount  label \"x20\"", all);
+        string taken = Between(output, "> click Popup_BasicBtn5_NEW_170707/m_OKButton:OnClickedClose", "> click PopUpMailBox:CloseStart");
+        Assert.DoesNotContain("\nPopup_BasicBtn5_NEW_170707", taken);
+        Assert.Contains("m_lableGold  label \"15,000\"", taken);
+        Assert.Contains("m_lableDiamond  label \"120\"", taken);
+        Assert.Contains("PopUpMailBox/m_labelNorCnt  label \"0\"", taken);
+        Assert.DoesNotContain("MailNewObj", output.Substring(output.LastIndexOf("> list LeftBtnGroup/MailNew")));
     }
 
     // Job 23: the missions popup lists the server's daily missions with their progress, and its
@@ -113,20 +142,44 @@ list TextVal
         Assert.Contains("m_objModelStat(Clone)/TextVal  label \"1\"", output);
     }
 
-    // Job 21: Neighbor's friend request waits in the friends popup beside the recommendations;
-    // accepting it takes it off, and the server keeps it taken (the popup opened again shows none).
+    // Job 21: the invite tab lists the sign-in service's KakaoTalk friends who do not play; one
+    // is invited (the invitation counts as sent). Neighbor's friend request waits beside the
+    // recommendations; accepting it takes it off (the server keeps it taken: the popup opened again
+    // shows none) and brings Neighbor into the main menu's friend ranking, whose gift button gives
+    // Neighbor a gift.
     [Fact]
-    public void FriendRequestIsListedAndAcceptingItKeepsOnTheServer()
+    public void FriendIsInvitedAndAnAcceptedRequestJoinsTheRankingAndGetsAGift()
     {
         string output = GameRun.Play(LobbyRoute.ToLobby + @"
 click Scene_010_MainMenu/LeftBtnGroup/FriendsNewCount:OnpenPopupInviteFriends
 wait 5
+click ""PopUpInviteFriends/m_tabObj/Invite""
+wait 3
+list InvitableRow(Clone)/m_nameLabel
+click ""PopUpInviteFriends/m_InvitabelFriendsGrid/InvitableRow(Clone)/FriendButton""
+wait 1
+click PopUpInviteFriends:OnClickedInvite
+wait 1
+click Popup_BasicBtn2/m_goBtn0:OnBtn0
+wait 3
+list Popup_BasicBtn1/m_lDesc
+click Popup_BasicBtn1:OnBtn0
+wait 2
+list PopUpInviteFriends/m_labelInvitedSendCnt
 click ""PopUpInviteFriends/m_tabObj/Search""
 wait 3
 list FriendRow(Clone)/m_descMain
 click ""PopUpInviteFriends/m_PendingFriendsGrid/FriendRow(Clone)/m_ok""
 wait 2
 list m_PendingFriendsGrid/FriendRow
+click PopUpInviteFriends:CloseStart
+wait 3
+list m_gridRanking/Friend/m_labelName
+click ""m_gridRanking/Friend/m_btnSend""
+wait 2
+list Popup_BasicBtn1/m_lDesc
+click Popup_BasicBtn1:OnBtn0
+wait 1
 click Scene_010_MainMenu/LeftBtnGroup/FriendsNewCount:OnpenPopupInviteFriends
 wait 5
 click ""PopUpInviteFriends/m_tabObj/Search""
@@ -134,15 +187,24 @@ wait 3
 list m_PendingFriendsGrid/FriendRow
 ", LobbyRoute.Prefs);
 
+        Assert.Contains("InvitableRow(Clone)/m_nameLabel  label \"Dana\"", output);
+        Assert.Contains("InvitableRow(Clone)/m_nameLabel  label \"Eli\"", output);
+        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"popup_sns_msg_invite_success\"", output);
+        Assert.Contains("PopUpInviteFriends/m_labelInvitedSendCnt  label \"1\"", output);
         Assert.Contains("m_PendingFriendsGrid/FriendRow(Clone)/m_descMain  label \"Neighbor\"", output);
         Assert.Contains("m_RecommendFriendsGrid/FriendRow(Clone)/m_descMain  label \"Shopper\"", output);
+        string ranking = Between(output, "> list m_gridRanking/Friend/m_labelName", "> click");
+        Assert.Contains("m_gridRanking/Friend/m_labelName  label \"Buddy\"", ranking);
+        Assert.Contains("m_gridRanking/Friend/m_labelName  label \"Neighbor\"", ranking);
+        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"popup_friendpoint_request_txt\"", Between(output, "> click \"m_gridRanking/Friend/m_btnSend\"", "> click"));
         int accepted = output.IndexOf("> list m_PendingFriendsGrid/FriendRow");
         Assert.True(accepted > 0);
         Assert.DoesNotContain("m_PendingFriendsGrid/FriendRow(Clone)", output.Substring(accepted));
     }
 
     // Job 22: the main menu's friend ranking lists the friend (Buddy) above the player, and a tap
-    // on the friend opens the friend's profile.
+    // on the friend opens the friend's profile. The friend point gift box (job 19) opens from the
+    // ranking's friend points, with the player's friends counted for its grade.
     [Fact]
     public void FriendRankingListsTheFriendAndOpensTheProfile()
     {
@@ -151,6 +213,9 @@ list m_gridRanking
 click ""m_gridRanking/Friend/m_btnUser""
 wait 3
 list Popup_UserInfo_0516(Clone)/m_user
+click Scene_010_MainMenu/m_viewRank:OnClickedFriendPoint
+wait 3
+list Popup_FriendPoint_new/m_friendCnt
 ", LobbyRoute.Prefs);
 
         Assert.Contains("m_gridRanking/Friend/m_labelName  label \"Buddy\"", output);
@@ -158,6 +223,7 @@ list Popup_UserInfo_0516(Clone)/m_user
         Assert.Contains("m_gridRanking/Me/m_labelName  label \"Returning\"", output);
         Assert.Contains("m_gridRanking/Me/m_labelRank  label \"2\"", output);
         Assert.Contains("Popup_UserInfo_0516(Clone)/m_userName  label \"Buddy\"", output);
+        Assert.Contains("Popup_FriendPoint_new/m_friendCnt  label \"1text_friendCounter\"", output);
     }
 
     // Job 22: the world tab lists the sign-in service's world leaderboard, which holds no other
@@ -219,5 +285,33 @@ list m_lDesc
 
         Assert.Contains("m_lDesc  label \"popup_friendsearch_nouser_msg\"", output);
         Assert.DoesNotContain("알 수 없는 오류", output);   // the failed-request popup (MBText.unknown_error)
+    }
+
+    // Job 26: a couple registration (the gender and birth year the server saved) fills the
+    // player's own couple entry, which the make-room screen reads to know the player registered.
+    // (The couple screens open from the friendly room's channel view only.)
+    [Fact]
+    public void CoupleRegistrationFillsThePlayersOwnEntry()
+    {
+        MBUserInfo me = MBUserInfo.Instance;
+        me.nGenderType = 2;
+        me.nBornedYear = 1990;
+        me.strNickname = "Returning";
+        me.nLevel.Val = 3;
+        FMRecommandCouple.MyDataSettingAndSend(me, 1);
+
+        Assert.Equal(2, FMRecommandCouple.s_MyData.gender);
+        Assert.Equal(1990, FMRecommandCouple.s_MyData.age_type);
+        Assert.Equal("Returning", FMRecommandCouple.s_MyData.nickname);
+        Assert.Equal(3, FMRecommandCouple.s_MyData.user_lv);
+        Assert.Equal(1, FMRecommandCouple.s_MyData.online_type);
+    }
+
+    static string Between(string text, string from, string to)
+    {
+        int start = text.IndexOf(from);
+        Assert.True(start >= 0, "missing: " + from);
+        int end = text.IndexOf(to, start + from.Length);
+        return end < 0 ? text.Substring(start) : text.Substring(start, end - start);
     }
 }
