@@ -99,8 +99,8 @@ public class LobbyJobTests
         Assert.Contains("TopUIPanel/m_lableGold  label \"10,000\"", output);
         Assert.Contains("TopUIPanel/m_lableDiamond  label \"100\"", output);
         Assert.Contains("TopUIPanel/m_lableMoney  label \"100만\"", output);
-        // The welcome mail, the player's character and dice, the countdown to the ranking week's end.
-        Assert.Contains("Scene_010_MainMenu/LeftBtnGroup/MailNewCount  label \"1\"", output);
+        // The start mails, the player's character and dice, the countdown to the ranking week's end.
+        Assert.Contains("Scene_010_MainMenu/LeftBtnGroup/MailNewCount  label \"3\"", output);
         Assert.Contains("Scene_010_MainMenu/CharacterUI/m_objRootCharacter/M07(Clone)", output);
         Assert.Contains("Scene_010_MainMenu/CharacterUI/m_DiceRoot/ready(Clone)", output);
         Assert.Contains("Scene_010_MainMenu/m_viewRank/m_RankResetTime  label \"", output);
