@@ -22,6 +22,15 @@ namespace Start
 				Model<ElementMail>(go, box.m_grid, "ElementMail");
 			});
 
+			// The take-all result: a slot a reward type, with its effect, icon, icon animation and amount.
+			UnityHost.RegisterPrefab("Popup_BasicBtn5_NEW_170707", go =>
+			{
+				MBReceiveAllResultPopup result = go.AddComponent<MBReceiveAllResultPopup>();
+				foreach (MBUIBinder slot in new[] { result.energyRewardBinder, result.friendPointRewardBinder, result.gemRewardBinder,
+					result.goldRewardBinder, result.buildingByPartsRewardBinder, result.moneyBinder })
+					Binder(go, slot.name, "reward_eff", "reward_icon", "iconAni", "reward_amount");
+			});
+
 			// The attendance popup (its path is a property, which RegisterPopups does not read): the
 			// days of the set, every seventh in the second grid; a day shows its number, the reward
 			// icon and amount, and the stamp.
@@ -77,6 +86,19 @@ namespace Start
 			UnityHost.RegisterPrefab("Popup_UserInfo_new", userInfo);
 			UnityHost.RegisterPrefab("Popup_UserInfo_0516", userInfo);
 
+			// The friend point gift box: the small box, tag and tooltip of each grade (bronze, silver,
+			// gold).
+			UnityHost.RegisterPrefab("Popup_FriendPoint_new", go =>
+			{
+				MBGiftPopup box = go.AddComponent<FMGiftBoxEventPopup>();
+				for (int i = 0; i < 3; i++)
+				{
+					box.m_smallBoxGroup.Add(go.transform.Find("SmallBox" + i).gameObject);
+					box.m_tagGroup.Add(go.transform.Find("Tag" + i).gameObject);
+					box.m_toolTipGroup.Add(go.transform.Find("ToolTip" + i).gameObject);
+				}
+			});
+
 			// The main menu's ranking view: the tabs Friends and World, a row of the ranking (the
 			// player's own, a login and an invite row use it too) and the friend point gauge. It loads
 			// the profile popup on the first tap (its field is null till then): the blank part goes.
@@ -112,6 +134,9 @@ namespace Start
 				friends.m_InvitabelAcceptFriendsGrid.m_objModels.Add(friends.m_InvitabelFriendsGrid.m_objModels[0]);
 				Model<InviteFriendElement>(go, friends.m_RecommendFriendsGrid, "FriendRow");
 				friends.m_PendingFriendsGrid.m_objModels.Add(friends.m_RecommendFriendsGrid.m_objModels[0]);
+				// A request's accept and refuse buttons: their animation, rewound when the row is reused.
+				foreach (string button in new[] { "ButtonAcept/Animation", "ButtonRefuse/Animation" })
+					Part<Animation>(friends.m_PendingFriendsGrid.m_objModels[0], button).clip = new AnimationClip();
 			});
 
 			// The missions: the list of missions and achievements, a row each; the reward notice closed.

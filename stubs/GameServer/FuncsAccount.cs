@@ -8,8 +8,8 @@ namespace GameServer
 {
     public partial class Game
     {
-        // A new player: the start items of catalog.json; no nickname yet, so the client runs the
-        // intro and picks a character and a nickname (FuncChangeNickname).
+        // A new player: the start items and mails of catalog.json; no nickname yet, so the client
+        // runs the intro and picks a character and a nickname (FuncChangeNickname).
         void NewPlayer(Player p)
         {
             JsonObject start = Catalog.Instance.Design["start"].AsObject();
@@ -24,8 +24,9 @@ namespace GameServer
             foreach (CatalogMission m in Catalog.Instance.Daily) p.Daily.Add(Mission(m));
             foreach (CatalogMission m in Catalog.Instance.Weekly) p.Weekly.Add(Mission(m));
             foreach (CatalogMission m in Catalog.Instance.Achieve) p.Achieve.Add(Mission(m));
-            p.Mails.Add(new Mail { Id = p.NextId(), MailType = 0, Title = "Welcome", Message = "A gift to start with",
-                Reward = new Reward(1, 5000), Expire = J.Now() + 7 * 86400, Sender = "0" });
+            foreach (JsonNode m in start["mails"].AsArray())
+                p.Mails.Add(new Mail { Id = p.NextId(), MailType = 0, Title = (string)m["title"], Message = (string)m["message"],
+                    Reward = new Reward((int)m["type"], (double)m["count"]), Expire = J.Now() + 7 * 86400, Sender = "0" });
         }
 
         static MissionState Mission(CatalogMission m)
@@ -301,22 +302,24 @@ namespace GameServer
         [Func("RequestFuncSeasonInfo")]
         JsonObject SeasonInfo(Request r) { return SeasonData(r.Player); }
 
-        // target 0: the tier's reward, 1: the pass reward (needs the pass).
+        // target 1: the tier's grade reward, 2: its pass reward (needs the pass). direct_reward
+        // gives each reward's type with the player's new amount of it (cnt), direct_reward_mail
+        // the rewards sent by mail (none).
         [Func("FuncSeasonReward")]
         JsonObject SeasonReward(Request r)
         {
             Player p = r.Player;
             int tier = r.P.Int("tier_id"), target = r.P.Int("target");
             JsonNode t = Catalog.Instance.Design["season"]["tier_info"].AsArray().FirstOrDefault(n => (int)n["tier_id"] == tier);
-            if (t == null || p.SeasonPoint < (int)t["score"] || (target == 1 && !p.SeasonPass) || !p.SeasonRewards.Add(tier * 10 + target))
+            if (t == null || p.SeasonPoint < (int)t["score"] || (target == 2 && !p.SeasonPass) || !p.SeasonRewards.Add(tier * 10 + target - 1))
                 return J.Obj(("is_reward", 0));
             JsonArray rewards = new JsonArray();
-            foreach (JsonNode n in t[target == 1 ? "speacial_reward" : "grade_reward"].AsArray())
+            foreach (JsonNode n in t[target == 2 ? "speacial_reward" : "grade_reward"].AsArray())
             {
                 p.Give((int)n["type"], (double)n["count"]);
-                rewards.Add(new Reward((int)n["type"], (double)n["count"]).ToJson());
+                rewards.Add(J.Obj(("type", (int)n["type"]), ("cnt", (int)n["type"] == 1 ? p.Gold : (int)n["type"] == 2 ? p.Diamond : p.GameMoney)));
             }
-            return J.Obj(("is_reward", 1), ("reward", rewards), ("season", SeasonData(p)));
+            return J.Obj(("is_reward", 1), ("direct_reward", rewards), ("direct_reward_mail", 0), ("season", SeasonData(p)));
         }
     }
 }
