@@ -1305,6 +1305,16 @@ public class FMResultPopup : MonoBehaviour {
 				}
 			}
 		}
+
+		if (MBTopInfomation.Instance != null)
+		{
+			// The top menu the game hid comes back 1 s later, once the scene change has started.
+			MBGlobal.Instance().DelayFunc(1.0f, () =>
+			{
+				MBTopInfomation.Instance.SetType(MBTopInfomation.eType.kDefault, false);
+				MBTopInfomation.Instance.m_isOpenPackBuildingPopup = false;
+			});
+		}
 	}
 	public void OnClickedEnd()
 	{

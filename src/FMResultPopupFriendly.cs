@@ -275,6 +275,16 @@ public class FMResultPopupFriendly : MonoBehaviour
             FMMatchingInfo.Instance().m_eWaitUserType = Scene040WaitRoom.FM_WAIT_USER_TYPE.Owner;
             MBSceneManager.Instance().ChangeScene(MB_SCENE._040_WAIT_ROOM);
         }
+
+        if (MBTopInfomation.Instance != null)
+        {
+            // The top menu the game hid comes back 1 s later, once the scene change has started.
+            MBGlobal.Instance().DelayFunc(1.0f, () =>
+            {
+                MBTopInfomation.Instance.SetType(MBTopInfomation.eType.kDefault, false);
+                MBTopInfomation.Instance.m_isOpenPackBuildingPopup = false;
+            });
+        }
     }
 
     public void OnclickedEnd()

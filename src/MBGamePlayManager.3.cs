@@ -562,7 +562,9 @@ public partial class MBGamePlayManager
     /// the owner, TURN_FINISHED [order, remaining turns] ends the turn, GAME_RESULT [count,
     /// then order and rank (1 first) each] ends the game; GAME_RESULT_RANK [order, win, rank, total
     /// exp (4), con (4), money (8), result type, rank score (4)] gives a player's rank match result,
-    /// and GAME_RESULT_FINISH opens the local player's result popup; GOLDKEY_START [order, gold key
+    /// GAME_RESULT_FRIENDLY [order, win, default tax (4), sale tax (4), final tax (4), money (8), call
+    /// by exit, room server kick] a friendly one, and GAME_RESULT_FINISH opens the local player's
+    /// result popup (the friendly one after a friendly result); GOLDKEY_START [order, gold key
     /// id] shows the card drawn. The action finishes when its state does.
     /// </summary>
     private void PlayGameAction(MBAction action)
@@ -671,13 +673,35 @@ public partial class MBGamePlayManager
                     MBGlobal.Instance().DelayFunc(FMGamePlayAction.Instance().Result_Rank(rankData));
                 }
                 break;
-            case MB_GAME_ACTION.GAME_RESULT_FINISH:
+            case MB_GAME_ACTION.GAME_RESULT_FRIENDLY:
                 {
-                    FMResultPopup resultPopup = MBUtil.LoadPrefabOrigTransform(MBResConst.UI_POPUP_PATH + "Popup_Result", m_SceneGame.m_objGameUIPopup, true, 1).GetComponent<FMResultPopup>();
-                    resultPopup.Init();
-                    resultPopup.SetData(m_rankResultData, 0, 0, 0);
+                    int nOffset = 1;
+                    if (chessMan == MBChessManManager.Instance().GetLocalUser())
+                    {
+                        m_friendLyResultData = new FMResultFriendly();
+                        m_friendLyResultData.SetData(MBUtil.GetUInt8(action.byte_Data, ref nOffset), MBUtil.GetInt32(action.byte_Data, ref nOffset), MBUtil.GetInt32(action.byte_Data, ref nOffset),
+                            MBUtil.GetInt32(action.byte_Data, ref nOffset), MBUtil.GetInt64(action.byte_Data, ref nOffset), MBUtil.GetUInt8(action.byte_Data, ref nOffset), MBUtil.GetUInt8(action.byte_Data, ref nOffset));
+                    }
                     action.ActionFinished(action.e_Type);
                 }
+                break;
+            case MB_GAME_ACTION.GAME_RESULT_FINISH:
+                if (m_friendLyResultData != null)
+                {
+                    m_objResultPopup = MBUtil.LoadPrefabOrigTransform(MBResConst.UI_POPUP_PATH + "Popup_Result_friendly", m_SceneGame.m_objGameUIPopup, true, 1);
+                    FMResultPopupFriendly friendlyPopup = m_objResultPopup.GetComponent<FMResultPopupFriendly>();
+                    friendlyPopup.Init();
+                    friendlyPopup.SetData(m_friendLyResultData);
+                    m_friendLyResultData = null;
+                }
+                else
+                {
+                    m_objResultPopup = MBUtil.LoadPrefabOrigTransform(MBResConst.UI_POPUP_PATH + "Popup_Result", m_SceneGame.m_objGameUIPopup, true, 1);
+                    FMResultPopup resultPopup = m_objResultPopup.GetComponent<FMResultPopup>();
+                    resultPopup.Init();
+                    resultPopup.SetData(m_rankResultData, 0, 0, 0);
+                }
+                action.ActionFinished(action.e_Type);
                 break;
             case MB_GAME_ACTION.GAME_RESULT_COMPETITION:
                 MBGlobal.Instance().DelayFunc(ComGameResult(action));

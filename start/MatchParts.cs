@@ -1,7 +1,8 @@
 // The parts of the match scenes that the scene data would hold: the players' slots of the wait room
 // (Scene_040_WaitRoom, m_listRankWaitUi, one a wait position: the room shows as many as it has
-// players), the animation the competition's start button plays (Scene_030_Competition), the popup
-// offering a land to buy and the rank match's result popup.
+// players), the wait room's game setting popup (one button a mode, a player count and a rank or
+// friendly money channel of the design data), the animation the competition's start button plays
+// (Scene_030_Competition), the popup offering a land to buy and the result popups.
 using UnityEngine;
 
 namespace Start
@@ -29,6 +30,20 @@ namespace Start
 				room.m_objGuestInfiSetting.gameObject.SetActive(false);
 				sceneRoot.SetActive(true);
 			});
+			UnityHost.RegisterPrefab("Popup_GameSetting_190619", go =>
+			{
+				FMMatchSelectManager select = go.AddComponent<FMMatchSelectManager>();
+				FMMatchingInfo info = FMMatchingInfo.Instance();
+				for (int i = 0; i < info.m_listModeDesignData.Count; i++)
+					select.m_listobjMode.Add(go.transform.Find("Mode" + i).gameObject.AddComponent<FMMatchSubIcon>().gameObject);
+				for (int i = 0; i < info.m_listMemberDesignData.Count; i++)
+					select.m_listobjPlayerCnt.Add(go.transform.Find("Player" + i).gameObject.AddComponent<FMMatchSubIcon>().gameObject);
+				for (int i = 0; i < info.GetChannelListByMode((int)FMMatchingInfo.FM_MATCH_MODE.RANK).Count; i++)
+				{
+					select.m_listRankMoney.Add(go.transform.Find("RankMoney" + i).gameObject.AddComponent<FMMatchMoneySubIcon>());
+					select.m_listFriendlyMoney.Add(go.transform.Find("FriendlyMoney" + i).gameObject.AddComponent<FMMatchMoneySubIcon>());
+				}
+			});
 			UnityHost.RegisterScene(MBSceneManager.Instance().GetSceneName(MB_SCENE._030_COMPETITION), sceneRoot =>
 			{
 				sceneRoot.SetActive(false);
@@ -40,6 +55,8 @@ namespace Start
 			});
 			// The popup offering the land arrived on (Scene_013_Game).
 			UnityHost.RegisterPrefab("Popup_Buy_Land_skill", go => go.AddComponent<PopupBuyLand>().m_eType = MB_POPUP_TYPE.BUY_LAND);
+			// The friendly match's result popup (Scene_013_Game).
+			UnityHost.RegisterPrefab("Popup_Result_friendly", typeof(FMResultPopupFriendly));
 			// The rank match's result popup (Scene_013_Game) with its 8 score lines.
 			UnityHost.RegisterPrefab("Popup_Result", go =>
 			{

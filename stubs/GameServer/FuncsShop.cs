@@ -23,7 +23,7 @@ namespace GameServer
         }
 
         // The item of a shop position (a free pack position looks in its paid shop).
-        static JsonObject ShopItem(int shop, int id)
+        internal static JsonObject ShopItem(int shop, int id)
         {
             int[] shops = shop == 8 ? new[] { 8, 3 } : shop == 7 ? new[] { 7, 2 } : shop == 15 ? new[] { 15, 14 } : new[] { shop };
             foreach (int s in shops)
@@ -91,7 +91,7 @@ namespace GameServer
             return o;
         }
 
-        // Can the start item be bought (it is paid in the game room)?
+        // Can the start item be bought (it is paid in the game room, GameEnd.cs)?
         [Func("FuncItemCheck")]
         JsonObject ItemCheck(Request r)
         {

@@ -108,19 +108,34 @@ namespace GameServer
         JsonObject AchieveReward(Request r) { return MissionReward(r.Player, r.Player.Achieve, r.P.Int("mission_id"), true); }
 
         // Progress that a finished game makes (TCP GAME_RESULT): games played and won, dice rolled, lands bought.
-        public void GameEnded(string uid, bool won, int rolls, int lands)
+        // A game's end for a player: the record, the missions, the season points, the winnings and
+        // the experience, which raises the level where userlevel.json's next level begins (its gifts
+        // given: gift_n of MB_SHOP_TYPE_ITEM, count_n). Gives the experience and season points gained.
+        public (int, int) GameEnded(string uid, bool won, int rolls, int lands, double winnings)
         {
             lock (m_lock)
             {
                 Player p = FindPlayer(uid);
-                if (p == null) return;
+                if (p == null) return (0, 0);
                 if (won) { p.Wins++; p.WinStreak++; } else { p.Defeats++; p.WinStreak = 0; }
-                p.SeasonPoint += won ? 50 : 10;
-                p.Exp += won ? 30 : 10;
+                int exp = won ? 30 : 10, season = won ? 50 : 10;
+                p.SeasonPoint += season;
+                p.Exp += exp;
+                p.GameMoney += winnings;
+                s_levels ??= JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(m_settings.cdnRoot, "data", "userlevel.json")))["userlevel"].AsArray();
+                for (JsonNode next; (next = s_levels.FirstOrDefault(l => (int)l["level"] == p.Level + 1)) != null && p.Exp >= (int)next["exp"]; )
+                {
+                    p.Level++;
+                    for (int i = 1; i <= 5; i++)
+                        if (next["gift_" + i] != null) p.Give((int)next["gift_" + i], (int)next["count_" + i]);
+                }
                 Progress(p.Daily, 101, 1); Progress(p.Daily, 102, rolls); Progress(p.Daily, 103, lands);
                 Progress(p.Weekly, 201, 1); if (won) { Progress(p.Weekly, 202, 1); Progress(p.Achieve, 301, 1); }
+                return (exp, season);
             }
         }
+
+        static JsonArray s_levels;
 
         static void Progress(List<MissionState> list, int id, int add)
         {
@@ -307,8 +322,15 @@ namespace GameServer
 
         #region Rooms
 
+        // The room channels: a channel is open (is_enter) to a player whose game and safe money reach
+        // its entry money (mieg), the buy-in a rank game takes (Rooms.cs).
         [Func("FuncRoomServerChk")]
-        JsonObject RoomServerChk(Request r) { return Catalog.Instance.Get("room_design").AsObject(); }
+        JsonObject RoomServerChk(Request r)
+        {
+            JsonObject design = Catalog.Instance.Get("room_design").AsObject();
+            foreach (JsonNode c in design["list"].AsArray()) c["is_enter"] = r.Player.GameMoney + r.Player.SafeMoney >= (double)c["mieg"] ? 1 : 0;
+            return design;
+        }
 
         // The room server is this stand-in's TCP port; no game is left running (tcp_type 0).
         JsonObject RoomServer()

@@ -1,7 +1,7 @@
 // Rooms and games of the room server. A rank request waits settings.matchWaitSeconds for other
 // players asking for the same room size, then fills the room with AI players; a friendly room is
-// its owner and one AI player. A room starts with the board size echo (BLOCK_NUMBER) and
-// COMM_ROOM_GAMESTART, and the game goes on from what the clients send.
+// its owner and AI players in the other seats (FriendlyRoom.cs). A room starts with the board size
+// echo (BLOCK_NUMBER) and COMM_ROOM_GAMESTART, and the game goes on from what the clients send.
 //
 // No game rules beyond moving round the board are applied: the dice are random numbers, a
 // player's choice is sent back to every client as done, and the turn passes on. In-game actions
@@ -18,9 +18,7 @@
 //   LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT [seat, land, owner seat, toll (8)]   a player on another's land paid the toll
 //   GOLDKEY_START       [seat, gold key id]         a player on a gold key land (CHANCE) draws a card of the client's Goldkey table
 //   TURN_FINISHED       [seat, remaining turns of the game]
-//   GAME_RESULT         [seat count, then per seat: seat, rank (1 first)]     friendly rooms
-//   GAME_RESULT_RANK    [seat, win, rank, total exp, con, money, result type, season points]   rank rooms, a seat each
-//   GAME_RESULT_FINISH  [0]                         rank rooms: the result popup
+//   GAME_RESULT, GAME_RESULT_RANK, GAME_RESULT_FRIENDLY, GAME_RESULT_FINISH   the game's end (GameEnd.cs)
 // Actions from the clients (LOAD_FINISHED, SELECT_ORDER, LAND_OPEN_FINISHED, the choices) are sent
 // back to every client of the room. COMM_ROOM_INGAME_START and the first turn follow once every
 // player has sent GAME_START_READY (the lands are shown).
@@ -38,6 +36,8 @@ namespace GameServer
         public double Money;
         public bool Ready, Loaded, Picked, StartReady, Auto;
         public int Pos, Turns, Moved;
+        public int Item, Team, Regame;   // the start item asked for, the team (4-player rooms), the rematch vote
+        public double Stake;             // the buy-in put in the pot (GameEnd.cs)
         public List<Card> AiDeck = new List<Card>();   // an AI player's landmark deck
         public bool AI { get { return S == null; } }
     }
@@ -51,7 +51,7 @@ namespace GameServer
         public Rooms(Settings settings) { m_settings = settings; }
 
         // A rank room of that size: joins a room still matching, or opens one.
-        public void Rank(Session s, int size, List<int> channels, int mode, bool competition)
+        public void Rank(Session s, int size, List<int> channels, int mode, bool competition, int item = 0)
         {
             Leave(s, true);
             int channel = channels.Count > 0 ? channels[0] : 1;
@@ -66,15 +66,16 @@ namespace GameServer
                 {
                     r = new Room(this, m_settings, m_nextRoom++, RoomKind.Rank, size, channel, mode) { Competition = competition };
                     m_rooms.Add(r);
-                    r.Join(s);
+                    r.Join(s, item);
                     r.After(m_settings.matchWaitSeconds, r.MatchFound);
                 }
-                else r.Join(s);
+                else r.Join(s, item);
                 if (r.Humans == size) r.After(0, r.MatchFound);
             }
         }
 
-        // A friendly room: the owner and one AI player, started when the owner is ready.
+        // A friendly room of the member count asked for: the owner and AI players in the other
+        // seats (FriendlyRoom.cs), started when every seat is ready.
         public void Friendly(Session s, int size, int channel, int mode)
         {
             Leave(s, true);
@@ -82,12 +83,20 @@ namespace GameServer
             Room r;
             lock (m_rooms)
             {
-                r = new Room(this, m_settings, m_nextRoom++, RoomKind.Friendly, 2, channel, mode);
+                r = new Room(this, m_settings, m_nextRoom++, RoomKind.Friendly, size, channel, mode);
                 m_rooms.Add(r);
             }
             r.Join(s);
             r.FillWithAI();
             r.SendRoomInfo();
+        }
+
+        // The same seats play again, or wait again, in a new room (a rematch, GameEnd.cs).
+        public void Rematch(Room old, List<Seat> seats, Seat owner, int games, bool play)
+        {
+            Room r = new Room(this, m_settings, m_nextRoom++, old.Kind, old.Size, old.Channel, old.Mode);
+            lock (m_rooms) { m_rooms.Remove(old); m_rooms.Add(r); }
+            r.Replay(seats, owner, games, play);
         }
 
         public void Leave(Session s, bool keepConnection)
@@ -110,7 +119,8 @@ namespace GameServer
         readonly Settings m_settings;
         readonly List<Seat> m_seats = new List<Seat>();
         readonly Random m_rand = new Random();
-        public readonly int Id, Size, Channel, Mode;
+        public readonly int Id;
+        public int Size, Channel, Mode;
         public readonly RoomKind Kind;
         public bool Competition;
         public bool Matching = true;
@@ -144,7 +154,7 @@ namespace GameServer
 
         void Next() { m_step++; }
 
-        public void Join(Session s)
+        public void Join(Session s, int item = 0)
         {
             lock (this)
             {
@@ -152,7 +162,7 @@ namespace GameServer
                 Character c = p?.UsingCharacter;
                 Dice d = p?.UsingDice;
                 m_seats.Add(new Seat { S = s, Uid = s.Uid, Nick = p?.Nickname ?? s.Nick, ServerId = s.ServerId, CharId = c?.Id ?? 0,
-                    DiceId = d?.Id ?? 0, DiceLevel = d?.Level ?? 1, Nation = c?.Nation ?? 0, Money = p?.GameMoney ?? 1000000 });
+                    DiceId = d?.Id ?? 0, DiceLevel = d?.Level ?? 1, Nation = c?.Nation ?? 0, Money = p?.GameMoney ?? 1000000, Item = item, Team = m_seats.Count % 2 });
                 s.Room = this;
             }
         }
@@ -165,12 +175,16 @@ namespace GameServer
                 while (m_seats.Count < Size)
                 {
                     CatalogCharacter c = Catalog.Instance.Characters[m_rand.Next(Catalog.Instance.Characters.Count)];
-                    m_seats.Add(new Seat { Uid = "AI", Nick = AI_NAMES[n++ % AI_NAMES.Length], ServerId = 1000000 + Id * 10 + m_seats.Count,
-                        CharId = c.Id, Nation = c.Nation, DiceId = Catalog.Instance.DiceIds[0], Money = 1000000, Ready = true,
-                        AiDeck = Catalog.Instance.Cards.OrderBy(x => x.Nation == c.Nation ? 0 : 1).Take(3)
-                            .Select(x => new Card { Id = x.Id, Grade = x.Grade, Price = x.Price, Deck = 1 }).ToList() });
+                    m_seats.Add(new Seat { Uid = "AI", Nick = AI_NAMES[n++ % AI_NAMES.Length], ServerId = 1000000 + Id * 10 + m_seats.Count, Team = m_seats.Count % 2,
+                        CharId = c.Id, Nation = c.Nation, DiceId = Catalog.Instance.DiceIds[0], Money = 1000000, Ready = true, AiDeck = BotDeck(c.Nation) });
                 }
             }
+        }
+
+        // The landmark deck the server plays with: three cards, of the nation first.
+        static List<Card> BotDeck(int nation)
+        {
+            return Catalog.Instance.Cards.OrderBy(x => x.Nation == nation ? 0 : 1).Take(3).Select(x => new Card { Id = x.Id, Grade = x.Grade, Price = x.Price, Deck = 1 }).ToList();
         }
 
         public void MatchFound()
@@ -221,12 +235,14 @@ namespace GameServer
 
         byte[] RoomInfo(Seat to)
         {
-            Body b = new Body().I32(Id).U8(1).U8(Size).U8(Channel).U8(Mode == 2 ? 1 : 0).U8(m_seats.Count);
+            Body b = new Body().I32(Id).U8(Size == 4 ? 2 : 1).U8(Size).U8(Channel).U8(Mode == 2 ? 1 : 0).U8(m_seats.Count);
             for (int i = 0; i < m_seats.Count; i++)
             {
+                // team (4-player rooms: 0 or 1), position (POS_PLAYREADY 5 for a player ready in a
+                // friendly room, else POS_ROOM 4)
                 Seat s = m_seats[i];
                 b.U8(i).I32(s.ServerId).U8(i == OwnerSeat ? 1 : 2).Text(s.Uid, Wire.UID).Text("", Wire.PICURL).Text(s.Nick, Wire.NAME)
-                    .U8(i).U8(4).I32(s.CharId).I32(s.DiceId).U8(i).U8(s.AI ? 1 : 0)
+                    .U8(Size == 4 ? s.Team : i).U8(Kind == RoomKind.Friendly && s.Ready ? 5 : 4).I32(s.CharId).I32(s.DiceId).U8(i).U8(s.AI ? 1 : 0)
                     .U8(0).U8(Catalog.Instance.Character(s.CharId)?.Grade ?? 1).U8(10).U8(s.Nation).U8(0)
                     .I64((long)s.Money).I32(1000);
             }
@@ -242,7 +258,9 @@ namespace GameServer
             return b.ToArray();
         }
 
-        int OwnerSeat { get { int i = m_seats.FindIndex(x => !x.AI); return i < 0 ? 0 : i; } }
+        // The friendly room's owner (CHANGE_HOST_USER, FriendlyRoom.cs), or else the first player.
+        Seat m_owner;
+        int OwnerSeat { get { int i = m_seats.IndexOf(m_owner); if (i < 0) i = m_seats.FindIndex(x => !x.AI); return i < 0 ? 0 : i; } }
 
         public void Handle(Session s, Msg type, byte[] b)
         {
@@ -254,13 +272,40 @@ namespace GameServer
                 {
                     case Msg.READY:
                     case Msg.ROOM_WAITING_RES:
+                        // [start item id (4), unlimited money (4)]
+                        if (b.Length >= 4) m_seats[seat].Item = (b[0] << 24) | (b[1] << 16) | (b[2] << 8) | b[3];
                         m_seats[seat].Ready = !m_seats[seat].Ready || Kind == RoomKind.Rank;
-                        if (!m_started && m_seats.All(x => x.Ready)) BeginStart();
+                        if (Kind == RoomKind.Friendly) Ready(seat);
+                        else if (!m_started && m_seats.All(x => x.Ready)) BeginStart();
                         break;
                     case Msg.MEMBER_RULE_CHANGE:
+                        RuleChange(seat, b);
                         break;
                     case Msg.ROOM_USER_KICK:
                         Kick(seat, b);
+                        break;
+                    case Msg.OPCODE_ROOM_INVITE_FRIEND:
+                        Invite(seat, b);
+                        break;
+                    case Msg.CHANGE_HOST_USER:
+                        ChangeHost(seat, b);
+                        break;
+                    case Msg.ROOM_TEAM_CHANGE:
+                        ChangeTeam(seat, b);
+                        break;
+                    case Msg.MEMBER_REGAME_SELECT:
+                    case Msg.MEMBER_REGAME_BUY_ITEM:
+                        Regame(seat, type, b);
+                        break;
+                    case Msg.RWAIT_ROOM:
+                        Rewait(seat);
+                        break;
+                    case Msg.ROOM_INFO:
+                        s.Send(Msg.COMM_ROOM_INFOV2, RoomInfo(m_seats[seat]));
+                        break;
+                    case Msg.GAME_BONUSREWARD:
+                    case Msg.GAME_S2BONUSREWARD:
+                        BonusReward(seat, type, b);
                         break;
                     case Msg.ROOM_START:
                         if (!m_playing && m_started) StartGame();
@@ -287,6 +332,7 @@ namespace GameServer
                         {
                             m_ingameStart = true;
                             Broadcast(Msg.COMM_ROOM_INGAME_START, new byte[0]);
+                            SendItemBuffs();
                             Next();
                             After(1, () => Turn(0));
                         }
@@ -371,6 +417,7 @@ namespace GameServer
             if (m_playing) return;
             m_playing = true;
             Next();
+            BeginGame();
             foreach (Seat s in m_seats.Where(x => x.AI)) { s.Loaded = s.Picked = s.StartReady = true; }
             Body b = new Body().U8(m_settings.gameTurns);
             for (int i = 0; i < m_seats.Count; i++)
@@ -511,31 +558,26 @@ namespace GameServer
             After(0.5, () => Turn((seat + 1) % m_seats.Count));
         }
 
-        // The ranks go by the lands moved; the players' missions and records are updated.
+        // The ranks go by the lands moved; the first takes the pot of buy-ins, the players' missions,
+        // records, experience and levels are updated (GameEnd.cs, Game.GameEnded).
         void EndGame()
         {
             List<int> order = Enumerable.Range(0, m_seats.Count).OrderByDescending(i => m_seats[i].Moved).ThenBy(i => i).ToList();
-            foreach (Seat s in m_seats.Where(x => !x.AI))
-                Game.Instance.GameEnded(s.Uid, order[0] == m_seats.IndexOf(s), s.Turns, 0);
-            if (Kind == RoomKind.Rank && !Competition)
+            if (Competition)
             {
-                // A player's result each (what GameEnded gave), then the result popup.
-                for (int i = 0; i < m_seats.Count; i++)
-                {
-                    Player p = m_seats[i].AI ? null : Game.Instance.FindPlayer(m_seats[i].Uid);
-                    int rank = order.IndexOf(i) + 1;
-                    Echo((Act.GAME_RESULT_RANK, new Body().U8(i).U8(rank == 1 ? 1 : 0).U8(rank).I32(p?.Exp ?? 0).I32(0)
-                        .I64(0).U8(0).I32(p?.SeasonPoint ?? 0).ToArray()));
-                }
-                Echo((Act.GAME_RESULT_FINISH, new byte[] { 0 }));
-            }
-            else if (Competition)
+                foreach (Seat s in m_seats.Where(x => !x.AI))
+                    Game.Instance.GameEnded(s.Uid, order[0] == m_seats.IndexOf(s), s.Turns, 0, 0);
                 CompetitionResult(order);
+            }
             else
             {
-                Body b = new Body().U8(m_seats.Count);
-                for (int i = 0; i < m_seats.Count; i++) b.U8(i).U8(order.IndexOf(i) + 1);
-                Echo((Act.GAME_RESULT, b.ToArray()));
+                if (Kind == RoomKind.Friendly)
+                {
+                    Body b = new Body().U8(m_seats.Count);
+                    for (int i = 0; i < m_seats.Count; i++) b.U8(i).U8(order.IndexOf(i) + 1);
+                    Echo((Act.GAME_RESULT, b.ToArray()));
+                }
+                SendResults(order);
             }
             m_playing = false;
             Next();

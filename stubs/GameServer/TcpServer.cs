@@ -142,7 +142,8 @@ namespace GameServer
                         List<int> channels = new List<int>();
                         for (int i = 0; i < n && 3 + i < b.Length; i++) channels.Add(b[3 + i]);
                         int mode = 4 + n < b.Length ? b[4 + n] : 1;
-                        m_rooms.Rank(s, Math.Max(2, (int)b[0]), channels, mode, false);
+                        int item = 8 + n < b.Length ? (b[5 + n] << 24) | (b[6 + n] << 16) | (b[7 + n] << 8) | b[8 + n] : 0;
+                        m_rooms.Rank(s, Math.Max(2, (int)b[0]), channels, mode, false, item);
                     }
                     break;
                 // member count, channel, mode
