@@ -75,6 +75,8 @@ public class FMResultPopup : MonoBehaviour {
 	IEnumerator CheckPop()
 	{
 		yield return MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncUserInfo());
+		// The season total after this game, for the wait room's season effect (SetData kept the one before).
+		yield return MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestSeasonPassData());
 		if(isLevelupPop == true)
 		{
 			yield return new WaitForSeconds(1f);

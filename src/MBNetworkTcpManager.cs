@@ -787,6 +787,13 @@ public class MBNetworkTcpManager
 			try
 			{
 				int nServerDataLength = socket.EndReceive(ar);
+				// Nothing received: the connection is closed (or never opened), so no new receive
+				// is posted; the drop is handled as a receive failure.
+				if (nServerDataLength <= 0)
+				{
+					DisconnectProcess(DissconnectType.Recv, "connection closed");
+					return;
+				}
 
 				MBTcpRecvData recv = new MBTcpRecvData((byte[])ar.AsyncState, nServerDataLength);
 				m_listRecvData.Add(recv);

@@ -1471,7 +1471,7 @@ public class Scene010MainMenu : MBSceneUIState
 
             MBGamePlayManager.Instance().str_UserName = Encoding.UTF8.GetString(newBytes);
 
-            MBNetworkTcpManager.Instance().Connection(20002);
+            MBNetworkTcpManager.Instance().Connection(0);
         }
     }
 

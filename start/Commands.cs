@@ -6,9 +6,11 @@
 //   type <path>[:handler] <text> selects the input and types the text; "\n" in it presses Enter
 //   wait <seconds> [path]        runs the player loop that long, or until the object at path is on
 //                                screen (and one frame more, so that it has started)
+//   drop                         the network drops the room server connection (its socket is shut
+//                                down under the game, which finds the connection closed)
 //   quit
 // A path is the object's full path or the end of one ("Popup_InputName/m_inputText"); the last one
-// listed wins. A path with spaces is written in double quotes. A handler names the method that the
+// listed wins, or with "#n" at its end the n-th (from 1). A path with spaces is written in double quotes. A handler names the method that the
 // button's onClick or the input's onChange calls, the wiring the missing prefab data would hold: it
 // is found on the object or the nearest object above that has it; one that takes a game object is
 // given the tapped one. Lines starting with # are comments.
@@ -42,6 +44,7 @@ namespace Start
 						case "click": Click(rest, output); break;
 						case "type": Type(rest, output); break;
 						case "wait": Wait(rest, output); break;
+						case "drop": Drop(output); break;
 						case "quit": return 0;
 						default: output.WriteLine("unknown command: " + command); break;
 					}
@@ -149,6 +152,15 @@ namespace Start
 				+ (Time.unscaledTime - start).ToString("0.0", CultureInfo.InvariantCulture) + " s");
 		}
 
+		static void Drop(TextWriter output)
+		{
+			System.Net.Sockets.Socket socket = (System.Net.Sockets.Socket)typeof(MBNetworkTcpManager)
+				.GetField("socket", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MBNetworkTcpManager.Instance());
+			if (socket == null || !socket.Connected) { output.WriteLine("no connection"); return; }
+			socket.Shutdown(System.Net.Sockets.SocketShutdown.Both);
+			output.WriteLine("connection dropped");
+		}
+
 		// ---- the screen ----
 
 		// The active objects by path, roots in creation order, each before its children.
@@ -176,14 +188,17 @@ namespace Start
 			return Find(colon < 0 ? path : path.Substring(0, colon));
 		}
 
-		// The last object on screen (the newest popup comes last) whose path is the given one or ends with it.
+		// The last object on screen (the newest popup comes last) whose path is the given one or ends with
+		// it; "path#n": the n-th of them.
 		static GameObject Find(string path)
 		{
+			int n = 0, hash = path.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n)) path = path.Substring(0, hash);
 			path = path.Trim('/');
 			if (path.Length == 0) return null;
 			GameObject found = null;
 			foreach (KeyValuePair<string, GameObject> p in OnScreen())
-				if (p.Key == path || p.Key.EndsWith("/" + path, StringComparison.Ordinal)) found = p.Value;
+				if ((p.Key == path || p.Key.EndsWith("/" + path, StringComparison.Ordinal)) && (found = p.Value) != null && --n == 0) break;
 			return found;
 		}
 

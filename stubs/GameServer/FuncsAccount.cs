@@ -77,7 +77,7 @@ namespace GameServer
                 ("attend", J.Obj(("set", 1), ("day", p.AttendDay))), ("attend_2", J.Obj(("day", 0))),
                 // The TCP server is this stand-in, never the address the client was built with.
                 ("tcp_server_info", J.Obj(("server_domain", m_settings.host), ("server_port", m_settings.tcpPort), ("server_name", m_settings.tcpServerName))),
-                ("tcp_type", 0), ("dormant_reward_type", 0), ("freecardpack_info", new JsonArray()),
+                ("tcp_type", Room.GameOf(p.Uid) != null ? 1 : 0), ("dormant_reward_type", 0), ("freecardpack_info", new JsonArray()),
                 ("game_setting_info", J.Obj(("pic_onoff", p.PicOnOff), ("back_music", p.BackMusic))));
         }
 

@@ -332,18 +332,19 @@ namespace GameServer
             return design;
         }
 
-        // The room server is this stand-in's TCP port; no game is left running (tcp_type 0).
-        JsonObject RoomServer()
+        // The room server is this stand-in's TCP port; tcp_type 1: the player's connection dropped
+        // in a game still going on (Restore.cs), else 0.
+        JsonObject RoomServer(string uid)
         {
-            return J.Obj(("tcp_type", 0), ("server_domain", m_settings.host), ("server_ip", m_settings.host), ("server_port", m_settings.tcpPort),
+            return J.Obj(("tcp_type", Room.GameOf(uid) != null ? 1 : 0), ("server_domain", m_settings.host), ("server_ip", m_settings.host), ("server_port", m_settings.tcpPort),
                 ("server_name", m_settings.tcpServerName));
         }
 
         [Func("FuncRoomServerInfoS2")]
-        JsonObject RoomServerInfoS2(Request r) { return RoomServer(); }
+        JsonObject RoomServerInfoS2(Request r) { return RoomServer(r.Uid); }
 
         [Func("FuncRoomServerInfo")]
-        JsonObject RoomServerInfo(Request r) { return RoomServer(); }
+        JsonObject RoomServerInfo(Request r) { return RoomServer(r.Uid); }
 
         #endregion
     }

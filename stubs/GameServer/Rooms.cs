@@ -99,11 +99,12 @@ namespace GameServer
             r.Replay(seats, owner, games, play);
         }
 
+        // keepConnection false: the connection dropped, and a player in a game keeps the seat.
         public void Leave(Session s, bool keepConnection)
         {
             Room r = s.Room;
             if (r == null) return;
-            r.Leave(s);
+            r.Leave(s, !keepConnection);
             if (r.Humans == 0) lock (m_rooms) m_rooms.Remove(r);
         }
     }
@@ -198,7 +199,7 @@ namespace GameServer
             After(1, BeginStart);
         }
 
-        public void Leave(Session s)
+        public void Leave(Session s, bool dropped = false)
         {
             lock (this)
             {
@@ -207,6 +208,9 @@ namespace GameServer
                 if (i < 0) return;
                 Seat seat = m_seats[i];
                 if (!m_started) { m_seats.RemoveAt(i); if (!Matching) SendRoomInfo(); return; }
+                // A dropped player's seat waits for the player (Restore.cs): its turns time out
+                // as a player's who does not answer.
+                if (dropped && m_playing) { s_left[seat.Uid] = this; return; }
                 // In a game the seat goes on as an AI player.
                 seat.S = null;
                 seat.Auto = true;
@@ -296,6 +300,12 @@ namespace GameServer
                     case Msg.MEMBER_REGAME_SELECT:
                     case Msg.MEMBER_REGAME_BUY_ITEM:
                         Regame(seat, type, b);
+                        break;
+                    case Msg.ROOM_RESTART:
+                        Restart(seat);
+                        break;
+                    case Msg.GAME_RE_ALL_LANDINFO:
+                        Resume(seat);
                         break;
                     case Msg.RWAIT_ROOM:
                         Rewait(seat);
@@ -580,6 +590,7 @@ namespace GameServer
                 SendResults(order);
             }
             m_playing = false;
+            foreach (Seat s in m_seats) s_left.TryRemove(s.Uid, out _);
             Next();
             After(1, () => { Broadcast(Msg.COMM_ROOM_GAME_END, new byte[0]); m_ended = true; });
         }

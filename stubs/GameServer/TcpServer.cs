@@ -173,8 +173,10 @@ namespace GameServer
                     s.Send(Msg.COMM_GAME_CHECK_START, new byte[] { 1 });
                     break;
                 case Msg.MATCHING_RESPONSE:
-                    // a game to rejoin: there is none
-                    s.Send(Msg.COMM_USER_INFO_NOT_HAVE);
+                    // a game to go back to (Restore.cs)
+                    Room game = Room.GameOf(s.Uid);
+                    if (game != null) game.Rejoin(s);
+                    else s.Send(Msg.COMM_USER_INFO_NOT_HAVE);
                     break;
                 default:
                     Room r = s.Room;
