@@ -282,7 +282,7 @@ public class FMResultPopup : MonoBehaviour {
 		m_bRoomServerKick = rankData.m_nRoomServerKick == 1 ? true : false;
 
 		// The level is read before CheckPop refreshes the user info, so comparing it with the
-		// level for the new total exp finds the level-up.
+		// level the exp gained in this game reaches finds the level-up.
 		int nLevelOld = MBUserInfo.Instance.nLevel.Val;
 		MBFriendInfo.MBUserLevInfo lvInfo = MBUserInfo.Instance.GetLvInfo(rankData.m_nTotalExp);
 		if(nLevelOld < lvInfo.m_lv)

@@ -560,8 +560,8 @@ public partial class MBGamePlayManager
     /// land to buy, LAND_ARRIVAL_NO_OWNER_SELECT [order, land id, 1: bought] is a player's choice
     /// done, LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT [order, land id, owner, toll (8)] moves the toll to
     /// the owner, TURN_FINISHED [order, remaining turns] ends the turn, GAME_RESULT [count,
-    /// then order and rank (1 first) each] ends the game; GAME_RESULT_RANK [order, win, rank, total
-    /// exp (4), con (4), money (8), result type, rank score (4)] gives a player's rank match result,
+    /// then order and rank (1 first) each] ends the game; GAME_RESULT_RANK [order, win, rank, exp
+    /// gained (4), con (4), money (8), result type, rank score (4)] gives a player's rank match result,
     /// GAME_RESULT_FRIENDLY [order, win, default tax (4), sale tax (4), final tax (4), money (8), call
     /// by exit, room server kick] a friendly one, and GAME_RESULT_FINISH opens the local player's
     /// result popup (the friendly one after a friendly result); GOLDKEY_START [order, gold key

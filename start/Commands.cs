@@ -10,10 +10,11 @@
 //                                down under the game, which finds the connection closed)
 //   quit
 // A path is the object's full path or the end of one ("Popup_InputName/m_inputText"); the last one
-// listed wins, or with "#n" at its end the n-th (from 1). A path with spaces is written in double quotes. A handler names the method that the
-// button's onClick or the input's onChange calls, the wiring the missing prefab data would hold: it
-// is found on the object or the nearest object above that has it; one that takes a game object is
-// given the tapped one. Lines starting with # are comments.
+// listed wins, or with "#n" at its end the n-th (from 1). A path with spaces is written in double
+// quotes. A handler names the method that the button's onClick or the input's onChange calls, the
+// wiring the missing prefab data would hold: it is found on the object or the nearest object above
+// that has it; one that takes a game object is given the tapped one. Lines starting with # are
+// comments.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

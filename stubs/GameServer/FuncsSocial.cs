@@ -107,9 +107,9 @@ namespace GameServer
         [Func("FuncAchieveReward")]
         JsonObject AchieveReward(Request r) { return MissionReward(r.Player, r.Player.Achieve, r.P.Int("mission_id"), true); }
 
-        // Progress that a finished game makes (TCP GAME_RESULT): games played and won, dice rolled, lands bought.
-        // A game's end for a player: the record, the missions, the season points, the winnings and
-        // the experience, which raises the level where userlevel.json's next level begins (its gifts
+        // A finished game (TCP, GameEnd.cs) for a player: the record, the missions' progress (games
+        // played and won, dice rolled, lands bought), the season points, the winnings and the
+        // experience, which raises the level where userlevel.json's next level begins (its gifts
         // given: gift_n of MB_SHOP_TYPE_ITEM, count_n). Gives the experience and season points gained.
         public (int, int) GameEnded(string uid, bool won, int rolls, int lands, double winnings)
         {

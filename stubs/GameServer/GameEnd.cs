@@ -19,10 +19,6 @@
 //     new room (Rooms.Rematch), which sends the room info and the game start.
 //   Back to the wait room (a friendly room's result popup closed): RWAIT_ROOM answers COMM_RE_WAIT_ROOM
 //     [1 (the wait room), 0 (the game ended)]; the same seats wait in a new room, the players not ready.
-//   Bonus reward: GAME_BONUSREWARD (the player's result queue is done) deals three cards,
-//     COMM_GAME_BONUS_REWARD [0, 3, then per card: type (0 gold, 1 energy, 2 gems), order, data id
-//     (4), amount (4)]; GAME_S2BONUSREWARD [1 (common), data id (4)] gives the card picked and
-//     answers COMM_GAME_BONUS_REWARD_SELECT [0, 0].
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,7 +29,6 @@ namespace GameServer
     public partial class Room
     {
         const int REGAME_SECONDS = 10;
-        static readonly (int Type, int Amount)[] BONUS_CARDS = { (0, 500), (1, 1), (2, 5) };   // gold, energy, gems
         int m_games = 1;
 
         void BeginGame()
@@ -136,25 +131,6 @@ namespace GameServer
                 SendRoomInfo();
                 if (play) StartGame();
             }
-        }
-
-        void BonusReward(int seat, Msg type, byte[] b)
-        {
-            Seat s = m_seats[seat];
-            if (m_playing || !m_started) return;
-            if (type == Msg.GAME_BONUSREWARD)
-            {
-                Body cards = new Body().U8(0).U8(BONUS_CARDS.Length);
-                for (int i = 0; i < BONUS_CARDS.Length; i++) cards.U8(BONUS_CARDS[i].Type).U8(i).I32(i + 1).I32(BONUS_CARDS[i].Amount);
-                s.S.Send(Msg.COMM_GAME_BONUS_REWARD, cards.ToArray());
-                return;
-            }
-            int id = b.Length >= 5 ? (b[1] << 24) | (b[2] << 16) | (b[3] << 8) | b[4] : 0;
-            if (id < 1 || id > BONUS_CARDS.Length) return;
-            Player p = Game.Instance.FindPlayer(s.Uid);
-            // the card types as MB_SHOP_TYPE_ITEM: gold 1, energy 5, gems 2
-            lock (Game.Instance.Lock) p?.Give(new[] { 1, 5, 2 }[BONUS_CARDS[id - 1].Type], BONUS_CARDS[id - 1].Amount);
-            s.S.Send(Msg.COMM_GAME_BONUS_REWARD_SELECT, new byte[] { 0, 0 });
         }
     }
 }

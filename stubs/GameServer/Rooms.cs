@@ -115,6 +115,7 @@ namespace GameServer
     {
         const int BOARD_SIZE = 9, LANDS = 32;
         static readonly string[] AI_NAMES = { "Bot Ari", "Bot Bomi", "Bot Chan" };
+        const string AI_CHAT = "Good luck";
 
         readonly Rooms m_rooms;
         readonly Settings m_settings;
@@ -313,10 +314,6 @@ namespace GameServer
                     case Msg.ROOM_INFO:
                         s.Send(Msg.COMM_ROOM_INFOV2, RoomInfo(m_seats[seat]));
                         break;
-                    case Msg.GAME_BONUSREWARD:
-                    case Msg.GAME_S2BONUSREWARD:
-                        BonusReward(seat, type, b);
-                        break;
                     case Msg.ROOM_START:
                         if (!m_playing && m_started) StartGame();
                         break;
@@ -351,8 +348,29 @@ namespace GameServer
                         if (m_playing && seat == m_turnSeat && m_phase == "dice") { Next(); Roll(seat); }
                         break;
                     case Msg.CMD_CHAT_INGAME:
-                        // A chat line or an emoticon, to everyone in the room as it came.
+                        // A chat line or an emoticon, to everyone in the room as it came; each AI
+                        // player answers a chat line [0, size, order, option, text] with its own.
                         Broadcast(Msg.COMM_ECHO, b);
+                        if (b.Length > 7)
+                            foreach (int i in AiSeats().ToList())
+                            {
+                                byte[] line = new byte[b.Length];
+                                Array.Copy(b, line, 4);
+                                line[2] = (byte)i;
+                                byte[] text = System.Text.Encoding.UTF8.GetBytes(AI_CHAT);
+                                Array.Copy(text, 0, line, 4, Math.Min(text.Length, line.Length - 4));
+                                Broadcast(Msg.COMM_ECHO, line);
+                            }
+                        break;
+                    case Msg.CMD_SERVER_COMMON:
+                        // [0, size, command, ...]: chat on/off [0, size, CMD_CHAT_ON_OFF, on, uid (20)]
+                        // goes to everyone as COMM_ECHO [0, size, order, on, uid].
+                        if (b.Length > 3 && b[2] == (byte)Msg.CMD_CHAT_ON_OFF)
+                        {
+                            byte[] echo = (byte[])b.Clone();
+                            echo[2] = (byte)seat;
+                            Broadcast(Msg.COMM_ECHO, echo);
+                        }
                         break;
                     case Msg.COMM_ROOM_DATA_ECHO:
                     case Msg.MSG_CLIENT_ECHO:

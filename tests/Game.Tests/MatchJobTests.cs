@@ -7,13 +7,26 @@ using Xunit;
 [Collection(GameRun.Collection)]
 public class MatchJobTests
 {
-    // From the main menu: the game mode popup, a rank (season) match, the start items, the match.
-    public const string ToGame = @"
+    // From the main menu: the game mode popup and a rank (season) match's wait room.
+    public const string ToWaitRoom = @"
 click Scene_010_MainMenu:OnClickedGameStart
 wait 3
 click Popup_GameMode_190619:OnclickedSeasonMatch
 wait 15 Scene_040_WaitRoom
 wait 3
+";
+
+    // The wait room's game setting popup: two players (the first player count button), saved.
+    public const string TwoPlayers = @"
+click Scene_040_WaitRoom/m_gameSetting:OnClickedLoadMatchUi
+wait 1
+click Popup_GameSetting_190619(Clone)/Player0/m_button
+click Popup_GameSetting_190619(Clone):OnclickedSave
+wait 1
+";
+
+    // From the main menu: the wait room, a two-player rank match, the start items, the match.
+    public const string ToGame = ToWaitRoom + TwoPlayers + @"
 click Scene_040_WaitRoom:OnclickedStart
 wait 3
 click Popup_ReadyItem:OnclickedConfirm
@@ -27,51 +40,157 @@ wait 0.3
 click Scene_013_Game/m_objGameUI/DiceButton:OnRelease
 ";
 
-    // The match: the server stand-in's AI player joins (a 2-player room), the board and the two
-    // players come up, the game has its turns (settings.json: one) and the first turn is the
-    // player's: the dice button shows the squares the dice can reach.
+    // Job 3. The wait room's setting names the player count of the saved choice (the second of the
+    // design data's member_btn_list: three players); the game setting popup has a button for each
+    // player count, mode and money channel of the design data, and two players are chosen. The
+    // start items (shop 19) show their prices; the start cash item (19007, the third) is picked.
+    // The server stand-in's AI player joins, the board and the two players come up and the first
+    // turn is the player's: the dice button shows the squares the dice can reach; the start item
+    // was paid and given: the player has a tenth more cash than the AI player, and its icon shows.
+    // Then the connection drops: the game restarts to the title, whose login finds the game still
+    // going (tcp_type 1) and goes straight back into it, with the same players.
     [Fact]
     public void RankMatchFromTheMainMenuReachesTheFirstTurn()
     {
-        string output = GameRun.Play(LobbyRoute.ToLobby + ToGame + @"
+        string output = GameRun.Play(LobbyRoute.ToLobby + ToWaitRoom + @"
+list m_gameSetting/m_labelPlayerCnt
+click Scene_040_WaitRoom/m_gameSetting:OnClickedLoadMatchUi
+wait 1
+list Popup_GameSetting_190619(Clone)/
+click Popup_GameSetting_190619(Clone)/Player0/m_button
+click Popup_GameSetting_190619(Clone):OnclickedSave
+wait 1
+list m_gameSetting/m_labelPlayerCnt
+click Scene_040_WaitRoom:OnclickedStart
+wait 3
+list m_labelPriceOn
+click Popup_ReadyItem/m_grid/m_objModelItem#3:OnClickedItem
+list Popup_ReadyItem/m_labelItemInfo
+click Popup_ReadyItem:OnclickedConfirm
+wait 20 Scene_013_Game
 wait 30 ""number4(Clone)/number12""
 list Scene_013_Game
+drop
+wait 60 Scene_002_Title/m_goTouchBtn
+click Scene_002_Title/m_goTouchBtn:OnClickedTouchTheScreen
+wait 60 Scene_013_Game/m_objGameChessMan/Turn_lank(Clone)
+list Turn_lank
 ", LobbyRoute.Prefs);
+        string[] room = output.Substring(output.IndexOf("> list m_gameSetting/m_labelPlayerCnt")).Split("> list m_gameSetting/m_labelPlayerCnt");
         string game = output.Substring(output.IndexOf("> list Scene_013_Game"));
+        string back = game.Substring(game.IndexOf("> drop"));
+
+        Assert.Contains("m_gameSetting/m_labelPlayerCnt  label \"common_waitroom_3people_play\"", room[1]);
+        foreach (string button in new[] { "Player0/m_labelDefault  label \"text_2people_play\"", "Player1/m_labelDefault  label \"text_3people_play\"",
+            "Player2/m_labelDefault  label \"text_team_play\"", "Mode1/m_labelDefault  label \"text_mode_origin\"",
+            "RankMoney0/m_labelDefaultMoney  label \"100만\"", "RankMoney1/m_labelDefaultMoney" })
+            Assert.Contains("Popup_GameSetting_190619(Clone)/" + button, room[1]);
+        Assert.Contains("m_gameSetting/m_labelPlayerCnt  label \"common_waitroom_2people_play\"", room[2]);
+        Assert.Contains("m_labelPriceOn  label \"500\"\nScene_040", room[2]);
+        Assert.Contains("m_labelPriceOn  label \"1000\"", room[2]);
+        Assert.Contains("Popup_ReadyItem/m_labelItemInfo  label \"start item: more cash at the start\"", room[2]);
 
         Assert.Contains("Scene_013_Game/m_objGameChessMan/M07(Clone)", game);
         Assert.Contains("Turn_lank(Clone)/Turn_name/Label  label \"Return..\"", game);
         Assert.Contains("Turn_lank(Clone)/Turn_name/Label  label \"Bot ", game);
         Assert.Contains("Turn_count(Clone)/Remain_Turn  label \"play_board_remain_lastturn\"", game);
         Assert.Contains("number4(Clone)/number2/Child0/number  label \"2\"", game);
+        Assert.Contains("UserInfo_right_bottom/User_Info/Money_Gold_me  label \"110만\"", game);
+        Assert.Contains("UserInfo_left_top/User_Info/Money_Gold_me  label \"100만\"", game);
+        Assert.Contains("Skill_RandomItem(Clone)/m_spriteItem  sprite \"img_readyitem_01_1\"", game);
+
+        Assert.Contains("> wait 60 Scene_013_Game/m_objGameChessMan/Turn_lank(Clone)\non screen after", back);
+        Assert.Contains("Turn_lank(Clone)/Turn_name/Label  label \"Return..\"", back);
+        Assert.Contains("Turn_lank(Clone)/Turn_name/Label  label \"Bot Ar..\"", back);
     }
 
-    // Job 8. The player rolls (and lets a land offered to buy go: the turn times out), the AI
-    // player rolls, the pieces move and the game ends: the popup telling why it ended comes up,
-    // then the result popup with the player's win or loss and what the server gave for it
-    // (settings.json: "Returning" has 150 experience; a win gives 30 and 50 season points, a loss
-    // 10 and 10); its button leaves the room for the rank wait room.
+    // Job 8. The money channel chosen is the all-in one: each seat puts all its game money (a
+    // million) in the pot. The player rolls (and lets a land offered to buy go: the turn times
+    // out), the AI player rolls, the pieces move and the game ends: the popup telling why it ended
+    // comes up, then the result popup with the player's win or loss and what the server gave for
+    // it: the pot less the buy-in (a win: +100만, a loss: -100만), the experience gained (30 or 10)
+    // and the season points (50 or 10). "Returning" had 150 experience: level 4 begins at 160
+    // (userlevel.json), whose rewards the level-up popup shows. The rematch button comes up; the
+    // player asks for the rematch (the AI player agrees at once), picks no start item and the same
+    // players play again. After that game's result its button leaves the room for the rank wait
+    // room, where the top bar is back (level 4; its gold and gems reward: 12,000 and 110; the game
+    // money won) and the season points count both games. With no game money left the start button
+    // is off and the money refill popup opens.
     [Fact]
     public void GamePlaysToItsResult()
     {
-        string output = GameRun.Play(LobbyRoute.ToLobby + ToGame + @"
+        string output = GameRun.Play(LobbyRoute.ToLobby + ToWaitRoom + @"
+click Scene_040_WaitRoom/m_gameSetting:OnClickedLoadMatchUi
+wait 1
+click Popup_GameSetting_190619(Clone)/Player0/m_button
+click Popup_GameSetting_190619(Clone)/RankMoney0/m_button
+click Popup_GameSetting_190619(Clone)/RankMoney0/m_button
+click Popup_GameSetting_190619(Clone):OnclickedSave
+wait 1
+list m_gameSetting/m_labelMoney
+click Scene_040_WaitRoom:OnclickedStart
+wait 3
+click Popup_ReadyItem:OnclickedConfirm
+wait 20 Scene_013_Game
 wait 30 ""number4(Clone)/number12""
 " + RollDice + @"
 wait 80 ""Popup_Notice_result_competition(Clone)""
 wait 20 ""Popup_Result(Clone)""
+wait 2
+list Popup_Result
+list Popup_Levelup_new/UIRoot
+list UserInfo_right_bottom/m_labelReamtchText
+click UserInfo_right_bottom/m_objReMatch:OnclickedRematch
+wait 3 Popup_ReadyItem/m_objRematchInfo
+click Popup_ReadyItem:OnclickedConfirm
+wait 20 Scene_Loading
+wait 30 ""number4(Clone)/number12""
+" + RollDice + @"
+wait 80 ""Popup_Result(Clone)""
+wait 2
 list Popup_Result
 click Popup_Result(Clone):OnClickedEnd
 wait 20 Scene_040_WaitRoom
+wait 3
+list TopUIPanel/m_lable
+list m_labelSeasonPass
+list m_objStartBtn
+list popup_MoneyShop_190521
 ", LobbyRoute.Prefs);
         string game = output.Substring(output.IndexOf("> click Scene_013_Game/m_objGameUI/DiceButton:OnPress"));
-        string result = game.Substring(game.IndexOf("> list Popup_Result"));
+        string[] result = game.Split("> list Popup_Result\n");
+        string room = output.Substring(output.IndexOf("> wait 20 Scene_040_WaitRoom"));
 
+        Assert.Contains("m_gameSetting/m_labelMoney  label \"0\"", output);
         Assert.Contains("> wait 80 \"Popup_Notice_result_competition(Clone)\"\non screen after", game);
-        bool won = result.Contains("Popup_Result(Clone)/m_objWinParent\n");
-        Assert.NotEqual(won, result.Contains("Popup_Result(Clone)/m_objLoseParent\n"));
-        Assert.Contains("Popup_Result(Clone)/m_labelExp  label \"" + (won ? 180 : 160) + "\"", result);
-        Assert.Contains("Popup_Result(Clone)/m_labelRankPoint  label \"" + (won ? 50 : 10) + "\"", result);
-        Assert.Contains("> wait 20 Scene_040_WaitRoom\non screen after", result);
+        bool[] won = new bool[2];
+        for (int i = 0; i < 2; i++)
+        {
+            won[i] = result[i + 1].Contains("Popup_Result(Clone)/m_objWinParent\n");
+            Assert.NotEqual(won[i], result[i + 1].Contains("Popup_Result(Clone)/m_objLoseParent\n"));
+            Assert.Contains("Popup_Result(Clone)/m_labelExp  label \"" + (won[i] ? 30 : 10) + "\"", result[i + 1]);
+            Assert.Contains("Popup_Result(Clone)/m_labelRankPoint  label \"" + (won[i] ? 50 : 10) + "\"", result[i + 1]);
+        }
+        Assert.Contains(won[0] ? "m_labelWinPriceText  label \"+100만\"" : "m_labelLosePriceText  label \"-100만\"", result[1]);
+        Assert.Contains("Popup_Levelup_new/UIRoot/Stretch/shop_building/pop/Edit_8  label \"4\"", result[1]);
+        Assert.Contains("rewardGroup/reward_0/count  label \"X2000\"", result[1]);
+        Assert.Contains("rewardGroup/reward_1/count  label \"X10\"", result[1]);
+        Assert.Contains("UserInfo_right_bottom/m_labelReamtchText  label \"waiting_room_regame_text\"", result[1]);
+        Assert.Contains("> wait 20 Scene_Loading\non screen after", result[1]);
+
+        // All-in: the first game leaves 2 or 0 millions; the rematch stakes all of it against the AI
+        // player's million.
+        long money = won[1] ? (won[0] ? 300 : 100) : 0;
+        Assert.Contains("> wait 20 Scene_040_WaitRoom\non screen after", room);
+        Assert.Contains("TopUIPanel/m_lableLevel  label \"4\"", room);
+        Assert.Contains("TopUIPanel/m_lableGold  label \"12,000\"", room);
+        Assert.Contains("TopUIPanel/m_lableDiamond  label \"110\"", room);
+        Assert.Contains("TopUIPanel/m_lableMoney  label \"" + (money == 0 ? "0" : money + "만") + "\"", room);
+        int season = (won[0] ? 50 : 10) + (won[1] ? 50 : 10);
+        if (season < 100) Assert.Contains("m_labelSeasonPass  label \"" + season + "/100\"", room);
+        else Assert.DoesNotContain("m_labelSeasonPass  label \"0/100\"", room);
+        Assert.Contains(money == 0 ? "Scene_040_WaitRoom/m_objStartBtnOff" : "Scene_040_WaitRoom/m_objStartBtnOn", room);
+        Assert.Equal(money == 0, room.Contains("\npopup_MoneyShop_190521\n"));
     }
 
     // Job 5. The player's piece stops on a land nobody owns: the popup offering it shows its price,
