@@ -7,6 +7,8 @@
 //   type <path>[:handler] <text> selects the input and types the text; "\n" in it presses Enter
 //   wait <seconds> [path]        runs the player loop that long, or until the object at path is on
 //                                screen (and one frame more, so that it has started)
+//   drop                         the network drops the room server connection (its socket is shut
+//                                down under the game, which finds the connection closed)
 //   quit
 // A path is the object's full path or the end of one ("Popup_InputName/m_inputText"); the last one
 // listed wins, or with "#n" at its end the n-th (from 0). A path with spaces is written in double quotes. A handler names the method that the
@@ -43,6 +45,7 @@ namespace Start
 						case "click": Click(rest, output); break;
 						case "type": Type(rest, output); break;
 						case "wait": Wait(rest, output); break;
+						case "drop": Drop(output); break;
 						case "quit": return 0;
 						default: output.WriteLine("unknown command: " + command); break;
 					}
@@ -153,6 +156,15 @@ namespace Start
 			if (found) UnityHost.RunFrame();
 			output.WriteLine((found ? "on screen after " : "not on screen after ")
 				+ (Time.unscaledTime - start).ToString("0.0", CultureInfo.InvariantCulture) + " s");
+		}
+
+		static void Drop(TextWriter output)
+		{
+			System.Net.Sockets.Socket socket = (System.Net.Sockets.Socket)typeof(MBNetworkTcpManager)
+				.GetField("socket", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MBNetworkTcpManager.Instance());
+			if (socket == null || !socket.Connected) { output.WriteLine("no connection"); return; }
+			socket.Shutdown(System.Net.Sockets.SocketShutdown.Both);
+			output.WriteLine("connection dropped");
 		}
 
 		// ---- the screen ----
