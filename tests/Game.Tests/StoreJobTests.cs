@@ -115,7 +115,8 @@ list Popup_OpenPack/CardControl/CardGrid/Building_Card_01_reward(Clone)/m_lbLeve
     // Jobs 18 and 23 after a rank game. Back in the wait room, the season pass shows the points the
     // game gave (a win 50, a loss 10: still Beginner), and the reached tier (10 points: 500 gold)
     // is claimed; the next page shows Bronze and its season reward. The pass is sold for real money,
-    // which the store refuses. In the main menu the top bar has the 500 gold, and the dice mission
+    // which the store refuses. In the main menu the top bar has the 500 gold beside the level-up's
+    // 2,000 (the game's experience reaches level 4, userlevel.json), and the dice mission
     // the game completed (one game played) shows its dice.
     [Fact]
     public void TheSeasonPassTakesAGamesPointsAndGivesTheTiersReward()
@@ -177,7 +178,7 @@ list Popup_DiceMission/m_diceRes
         Assert.Contains("Popup_BasicBtn1/m_lTitle  label \"PurchaseFailed\"", output);
 
         string menu = output.Substring(output.IndexOf("> wait 15 Scene_010_MainMenu"));
-        Assert.Contains("m_lableGold  label \"10,500\"", menu);
+        Assert.Contains("m_lableGold  label \"12,500\"", menu);
         Assert.Contains("Popup_DiceMission/m_diceRes  sprite \"dice_03\"", menu);
     }
 
