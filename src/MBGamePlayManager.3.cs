@@ -563,7 +563,9 @@ public partial class MBGamePlayManager
     /// then order and rank (1 first) each] ends the game; GAME_RESULT_RANK [order, win, rank, total
     /// exp (4), con (4), money (8), result type, rank score (4)] gives a player's rank match result,
     /// and GAME_RESULT_FINISH opens the local player's result popup; GOLDKEY_START [order, gold key
-    /// id] shows the card drawn. The action finishes when its state does.
+    /// id] shows the card drawn. The in-game events (missions, last pang, ladder game, skills, lucky
+    /// choice, fever, card refill, speed choice) are read as the comment of each case gives. The
+    /// action finishes when its state does.
     /// </summary>
     private void PlayGameAction(MBAction action)
     {
@@ -583,6 +585,7 @@ public partial class MBGamePlayManager
                 action.ActionFinished(MB_GAME_ACTION.TURN_START);
                 break;
             case MB_GAME_ACTION.DICE_ROLL:
+                chessMan.obj_UserInfo.SetTurnGaugeStart(false);
                 n_Dice[0] = action.byte_Data[1];
                 n_Dice[1] = action.byte_Data[2];
                 chessMan.m_nMoveCount = n_Dice[0] + n_Dice[1];
@@ -682,11 +685,303 @@ public partial class MBGamePlayManager
             case MB_GAME_ACTION.GAME_RESULT_COMPETITION:
                 MBGlobal.Instance().DelayFunc(ComGameResult(action));
                 break;
+            // [order, mission type, mission id, group count, then per group: land and owner (255:
+            // none) three times, winner, reward type, reward amount (8)]; the first one sets the
+            // scene's mission popup up. The popup ends the action once it has shown.
+            case MB_GAME_ACTION.INGAME_MISSION_INFO:
+                {
+                    int nOffset = 1;
+                    bool bInit = m_listMissionInfoData.Count == 0;
+                    m_MissionClass = m_SceneGame.m_objPopupMission.GetComponent<MBInGameMission>();
+                    m_MissionClass.m_nCurType = MBUtil.GetUInt8(action.byte_Data, ref nOffset);
+                    m_MissionClass.m_nMissionId = MBUtil.GetUInt8(action.byte_Data, ref nOffset);
+                    m_MissionClass.m_nGroupCnt = MBUtil.GetUInt8(action.byte_Data, ref nOffset);
+                    m_listMissionInfoData.Clear();
+                    for (int i = 0; i < m_MissionClass.m_nGroupCnt; i++)
+                    {
+                        MissionLandInfo info = new MissionLandInfo();
+                        info.nGroupId = i;
+                        info.nLandId1 = MBUtil.GetUInt8(action.byte_Data, ref nOffset);
+                        info.nLandOwner1 = MBUtil.GetUInt8(action.byte_Data, ref nOffset);
+                        info.nLandId2 = MBUtil.GetUInt8(action.byte_Data, ref nOffset);
+                        info.nLandOwner2 = MBUtil.GetUInt8(action.byte_Data, ref nOffset);
+                        info.nLandId3 = MBUtil.GetUInt8(action.byte_Data, ref nOffset);
+                        info.nLandOwner3 = MBUtil.GetUInt8(action.byte_Data, ref nOffset);
+                        info.nResultOrder = MBUtil.GetUInt8(action.byte_Data, ref nOffset);
+                        info.nRewardType = MBUtil.GetUInt8(action.byte_Data, ref nOffset);
+                        info.dRewardAmount = MBUtil.GetInt64(action.byte_Data, ref nOffset);
+                        m_listMissionInfoData.Add(info);
+                    }
+                    m_MissionClass.m_nRewardType = m_listMissionInfoData[0].nRewardType;
+                    m_MissionClass.m_dRewardAmount = m_listMissionInfoData[0].dRewardAmount;
+                    if (bInit)
+                    {
+                        m_MissionClass.SetObjMainMission();
+                        m_MissionClass.SetNation();
+                        m_MissionClass.SetTitleText();
+                        m_MissionClass.SetRewardText();
+                    }
+                    m_MissionClass.SetContensMissionNew(bInit);
+                }
+                break;
+            // [order, land, mission kind]
+            case MB_GAME_ACTION.LAND_MISSION_ACTIVE:
+                MBLandManager.Instance().GetLandById(action.byte_Data[1]).MissionLandEffect(action.byte_Data[2]);
+                action.ActionFinished(action.e_Type);
+                break;
+            // [order, state, count, then per player: order, rank (0: the leader)]; a no ends it with
+            // the popup telling it cannot be played.
+            case MB_GAME_ACTION.LAST_PANG_STATE:
+                {
+                    List<Popup_LastPang.LastPangData> listData = new List<Popup_LastPang.LastPangData>();
+                    for (int i = 0; i < action.byte_Data[2]; i++)
+                    {
+                        Popup_LastPang.LastPangData data = new Popup_LastPang.LastPangData();
+                        data.order = (MB_CHESSMAN)action.byte_Data[3 + i * 2];
+                        data.rank = (MB_CHESSMAN)action.byte_Data[4 + i * 2];
+                        listData.Add(data);
+                    }
+                    if (action.byte_Data[1] == (byte)eLAST_PANG_GAMETYPE.LAST_PANG_GAMETYPE_NO)
+                        MBPopupManager.Instance().AddPopup_End();
+                    float fDelay = MBPopupManager.Instance().AddPopup_LastPang().GetComponent<Popup_LastPang>().SetLastPangInfo(action.byte_Data[1], listData);
+                    MBGlobal.Instance().DelayFunc(fDelay, () => action.ActionFinished(action.e_Type));
+                }
+                break;
+            // [order, then as COMM_RESTART_LADDER_INFO (MBNetworkTCP.OpenLadderGame)]
+            case MB_GAME_ACTION.LADDER_GAME_INFO:
+                {
+                    int nOffset = 1;
+                    MBNetworkTCP.OpenLadderGame(action.byte_Data, ref nOffset, () => action.ActionFinished(action.e_Type));
+                }
+                break;
+            // [order, join type, 0: taken (1: no money), line, 1: an AI's]
+            case MB_GAME_ACTION.LADDER_GAME_SELECT_FAIL:
+                MBPopupManager.Instance().GetGamePopupUi(MB_POPUP_TYPE.LADDER_GAME).GetComponent<Popup_LadderGameWnd>().OnRcvLadderGameSelectFail(chessMan, action.byte_Data[1], action.byte_Data[2], action.byte_Data[3], action.byte_Data[4] == 1);
+                action.ActionFinished(action.e_Type);
+                break;
+            // [order, join type, 1: an AI's]
+            case MB_GAME_ACTION.LADDER_RETRY_SELECT:
+                MBPopupManager.Instance().GetGamePopupUi(MB_POPUP_TYPE.LADDER_GAME).GetComponent<Popup_LadderGameWnd>().OnRcvLadderRetrySelct(chessMan, action.byte_Data[1], action.byte_Data[2] == 1);
+                action.ActionFinished(action.e_Type);
+                break;
+            // [order, 1: the last round, then the players and lines (MBNetworkTCP.ReadLadderUsers,
+            // ReadLadderResults)]; the last round closes the game, paying its winners.
+            case MB_GAME_ACTION.LADDER_GAME_RESULT:
+                {
+                    int nOffset = 2;
+                    bool bLast = action.byte_Data[1] == 1;
+                    Popup_LadderGameWnd ladder = MBPopupManager.Instance().GetGamePopupUi(MB_POPUP_TYPE.LADDER_GAME).GetComponent<Popup_LadderGameWnd>();
+                    List<Popup_LadderGameWnd.LadderUserData> listUser = MBNetworkTCP.ReadLadderUsers(action.byte_Data, ref nOffset);
+                    ladder.StartCoroutine(ladder.OnRcvLadderGameResult(listUser, MBNetworkTCP.ReadLadderResults(action.byte_Data, ref nOffset, new Dictionary<int, int>()), bLast,
+                        MBChessManManager.Instance().GetLocalUser().e_Order, () =>
+                        {
+                            if (bLast)
+                                ladder.CloseStart();
+                            action.ActionFinished(action.e_Type);
+                        }));
+                }
+                break;
+            // [order, building skill id]; the action ends in the SKILL state.
+            case MB_GAME_ACTION.BUILD_SKILL:
+                m_emCurrentValidSkill = (GAME_SKILL_BUILDING_CARD)action.byte_Data[1];
+                MBPopupManager.Instance().AddPopup_Skill(action.byte_Data[1]);
+                PlaySkillVoice(chessMan, m_emCurrentValidSkill, true);
+                ChangeGameState(MB_GAME_STATE.SKILL, action.e_Type);
+                break;
+            // [order, building skill]: the player picks another's land for it.
+            case MB_GAME_ACTION.BD_SKILL_USER_LAND_SELECTING:
+                m_emCurrentValidSkill = (GAME_SKILL_BUILDING_CARD)action.byte_Data[1];
+                if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                {
+                    MBPopupManager.Instance().AddGamePopupUi(MB_POPUP_TYPE.BUILD_SKILL_SELECT);
+                    MBLandManager.Instance().ChangeLAndColorBuildSkill(chessMan.e_Order);
+                    ChangeGameState(MB_GAME_STATE.BD_SKILL_USER_LAND_SELECTING, action.e_Type);
+                }
+                action.ActionFinished(action.e_Type);
+                break;
+            // [order, character skill, experience (4)]
+            case MB_GAME_ACTION.USER_SKILL_ACTIVE:
+                {
+                    int nOffset = 1;
+                    chessMan.AddCharSkillAction((GAME_SKILL_USER)MBUtil.GetUInt8(action.byte_Data, ref nOffset), MBUtil.GetInt32(action.byte_Data, ref nOffset));
+                    ShowAllyBuildingUpSkillPopups();
+                    ChangeGameState(MB_GAME_STATE.USER_SKILL, action.e_Type);
+                }
+                break;
+            // [order, nation skill id (4), count, lands the player may pick]
+            case MB_GAME_ACTION.LANDITEM_SELECTING:
+                {
+                    int nOffset = 1;
+                    int nSkillIdx = MBUtil.GetInt32(action.byte_Data, ref nOffset);
+                    MBLandManager.Instance().m_listSkillMovePossibleLand = ReadLandList(action.byte_Data, ref nOffset);
+                    if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                    {
+                        MBPopupManager.Instance().AddPopup_NationSKillSelect(chessMan, nSkillIdx);
+                        MBLandManager.Instance().SetSkillDarkLand();
+                        ChangeGameState(MB_GAME_STATE.LANDITEM_SELECT, action.e_Type);
+                    }
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            // A choice sent back, the player's or the one the server made when the time ran out,
+            // closes its popup: [order, 1: chosen, land, nation skill id (4)], [order, skill, land],
+            // [order, 1: chosen, target, land], [order, 1: refill], [order, land].
+            case MB_GAME_ACTION.LANDITEM_SELECT:
+                MBPopupManager.Instance().RemoveGamePopupUi(MB_POPUP_TYPE.NATION_SKILL_SELECT, 0f);
+                MBLandManager.Instance().ChangeBlockToNormal();
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.BD_SKILL_USER_LAND_SELECT:
+                MBPopupManager.Instance().RemoveGamePopupUi(MB_POPUP_TYPE.BUILD_SKILL_SELECT, 0f);
+                MBLandManager.Instance().ChangeBlockToNormal();
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.LANDITEM_SELECT_V2:
+                MBPopupManager.Instance().RemoveGamePopupUi(MB_POPUP_TYPE.NATION_SKILL_SELECT_V2, 0f);
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.BUILDING_REFILL_SELECT:
+                MBPopupManager.Instance().RemoveGamePopupUi(MB_POPUP_TYPE.YES_OR_NO, 0f);
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.SPEED_SELECT:
+                MBPopupManager.Instance().RemoveGamePopupUi(MB_POPUP_TYPE.SPEED_SELECT, 0f);
+                MBLandManager.Instance().ChangeBlockToNormal();
+                action.ActionFinished(action.e_Type);
+                break;
+            // [order, nation skill id (4)]
+            case MB_GAME_ACTION.LANDITEM_SELECTING_V2:
+                {
+                    int nOffset = 1;
+                    int nSkillIdx = MBUtil.GetInt32(action.byte_Data, ref nOffset);
+                    if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                    {
+                        MBPopupManager.Instance().AddPopup_Skill_Select(chessMan.e_Order, nSkillIdx);
+                        ChangeGameState(MB_GAME_STATE.LANDITEM_SELECT_V2, action.e_Type);
+                    }
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            // [order, lucky id, select type, count, lands the player may pick]
+            case MB_GAME_ACTION.LUCKY_SELECTING:
+                {
+                    int nOffset = 3;
+                    MBLandManager.Instance().m_listLuckSelectPossibleLand = ReadLandList(action.byte_Data, ref nOffset);
+                    MBPopupManager.Instance().AddPopup_LuckySelect(chessMan.e_UserType == MB_USER_TYPE.LOCAL, action.byte_Data[1], action.byte_Data[0], action.byte_Data[2]);
+                    if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                    {
+                        MBLandManager.Instance().SetDarkBright(MBLandManager.Instance().m_listLuckSelectPossibleLand);
+                        ChangeGameState(MB_GAME_STATE.LUCKY_SELECTING_NATION, action.e_Type);
+                    }
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            // [id, order, 1, land, option, 1: lucky]: the land tapped for the lucky choice.
+            case MB_GAME_ACTION.GOLDKEY_PREV_SELECT:
+                if (action.byte_Data[5] == 1)
+                    MBPopupManager.Instance().GetGamePopupUi(MB_POPUP_TYPE.LUCKY_SELECT).GetComponent<FMLuckySelect>().SetSelectText(MBLandManager.Instance().GetLandById(action.byte_Data[3]));
+                action.ActionFinished(action.e_Type);
+                break;
+            // [order, lucky id, 1, land]; the lucky play ends the action.
+            case MB_GAME_ACTION.LUCKY_SELECT:
+                FMGamePlayAction.Instance().LuckySelect(chessMan, MBLandManager.Instance().GetLandById(action.byte_Data[3]), action.byte_Data[1]);
+                break;
+            // [order, lucky id]
+            case MB_GAME_ACTION.LUCKY_EFFECT:
+                m_SceneGame.PlayLuckySkill(chessMan, action.byte_Data[1]);
+                m_SceneGame.PlayLuckyEffect();
+                action.ActionFinished(action.e_Type);
+                break;
+            // [order, reason, added (4), extra (4), total (4)]
+            case MB_GAME_ACTION.FEVER_GAUGE:
+                {
+                    int nOffset = 1;
+                    obj_GameDiceFever.SetFeverGauge(chessMan.e_Order, (eFEVER_GAUGE)MBUtil.GetUInt8(action.byte_Data, ref nOffset), MBUtil.GetInt32(action.byte_Data, ref nOffset),
+                        MBUtil.GetInt32(action.byte_Data, ref nOffset), MBUtil.GetInt32(action.byte_Data, ref nOffset));
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            // [order, 0: used (else the error), total (4)]
+            case MB_GAME_ACTION.FEVER_ACTION_RES:
+                {
+                    int nOffset = 2;
+                    obj_GameDiceFever.SetFeverAction(chessMan.e_Order, action.byte_Data[1], MBUtil.GetInt32(action.byte_Data, ref nOffset));
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            // [order, state, mission id, success type, 1: the first, focus line, count, then per
+            // land: land, count, orders on it; count, reward lands]: the competition's mission, or
+            // the speed mode's special mission.
+            case MB_GAME_ACTION.COMPETITION_MISSION_INFO:
+            case MB_GAME_ACTION.SPECIAL_MISSION_INFO:
+                {
+                    FMCompetitionMission mission;
+                    if (action.e_Type == MB_GAME_ACTION.COMPETITION_MISSION_INFO)
+                        mission = m_competitionMissionClass = m_SceneGame.m_objCompetitionMission.GetComponent<FMCompetitionMission>();
+                    else
+                        mission = m_SPMissionClass = m_SceneGame.m_objSPMission.GetComponent<FMSpecialMission>();
+                    if (action.byte_Data[4] == 1)
+                        mission.InitData();
+                    int nOffset = 6;
+                    mission.ClearLandInfo();
+                    for (int i = MBUtil.GetUInt8(action.byte_Data, ref nOffset); i > 0; i--)
+                        mission.AddLandInfo(MBUtil.GetUInt8(action.byte_Data, ref nOffset), ReadLandList(action.byte_Data, ref nOffset));
+                    mission.ClearRewardLandInfo();
+                    foreach (int nLandId in ReadLandList(action.byte_Data, ref nOffset))
+                        mission.AddRewardLandInfo(nLandId);
+                    mission.setData(action.byte_Data[1], action.byte_Data[2], action.byte_Data[3], action.byte_Data[4] == 1, action.byte_Data[5]);
+                    // A first mission and a success end the action once shown; a renewal at once.
+                    if (action.byte_Data[4] == 0 && action.byte_Data[1] != 2)
+                        action.ActionFinished(action.e_Type);
+                }
+                break;
+            // [order, count, then per player: order, combos]
+            case MB_GAME_ACTION.COMPETITION_MISSION_INFO_COMBO:
+                m_listComboMission = new List<FMComboMission>();
+                for (int i = 0; i < action.byte_Data[1]; i++)
+                {
+                    FMComboMission combo = new FMComboMission();
+                    combo.eOrder = (MB_CHESSMAN)action.byte_Data[2 + i * 2];
+                    combo.nCnt = action.byte_Data[3 + i * 2];
+                    m_listComboMission.Add(combo);
+                }
+                m_competitionMissionClass.SetComboIcon();
+                action.ActionFinished(action.e_Type);
+                break;
+            // [order]
+            case MB_GAME_ACTION.BUILDING_REFILL_SELECTING:
+                if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                    MBPopupManager.Instance().AddPopup_CardRefillSelect();
+                action.ActionFinished(action.e_Type);
+                break;
+            // [order, count, lands the player may pick]
+            case MB_GAME_ACTION.SPEED_SELECTING:
+                {
+                    int nOffset = 1;
+                    MBLandManager.Instance().m_listSpeedMovePossibleLand = ReadLandList(action.byte_Data, ref nOffset);
+                    if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                    {
+                        MBPopupManager.Instance().AddGamePopupUi(MB_POPUP_TYPE.SPEED_SELECT).SpeedBtnSetting(0);
+                        MBLandManager.Instance().SetSpeedDarkLand();
+                        ChangeGameState(MB_GAME_STATE.SPEED_SELECT, action.e_Type);
+                    }
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
             default:
                 // An action this client does not play is passed over.
                 action.ActionFinished(action.e_Type);
                 break;
         }
+    }
+
+    // A count, then as many land ids.
+    static List<int> ReadLandList(byte[] data, ref int nOffset)
+    {
+        List<int> listLand = new List<int>();
+        for (int i = MBUtil.GetUInt8(data, ref nOffset); i > 0; i--)
+            listLand.Add(MBUtil.GetUInt8(data, ref nOffset));
+        return listLand;
     }
 
     public void Update()

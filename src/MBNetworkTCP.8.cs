@@ -387,59 +387,90 @@ public partial class MBNetworkTCP
 		// Every game popup except the ladder game is closed before parsing.
 		MBPopupManager.Instance().AllRemoveGamePoupUIWithOut(MB_POPUP_TYPE.LADDER_GAME);
 		int num = 0;
-		int ladderMode = MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
-		int ladderValue = MBUtil.GetInt32(obj_Packet.byte_Body, ref num);
-		// If no listed user is HUMAN this stays NULL. If several are, the last one read wins.
-		MB_CHESSMAN myOrder = MB_CHESSMAN.NULL;
-		int userCount = MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
-		List<Popup_LadderGameWnd.LadderUserData> list = new List<Popup_LadderGameWnd.LadderUserData>();
-		for (int i = 0; i < userCount; i++)
-		{
-			int order = MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
-			int startLine = MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
-			int endLine = MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
-			int userValue = MBUtil.GetInt32(obj_Packet.byte_Body, ref num);
-			MBChessMan chessManByOrder = MBChessManManager.Instance().GetChessManByOrder((MB_CHESSMAN)order);
-			list.Add(new Popup_LadderGameWnd.LadderUserData(chessManByOrder, startLine, endLine, userValue));
-			// Each chess man must exist for its order, because its user type is read right away.
-			if (chessManByOrder.e_UserType == MB_USER_TYPE.LOCAL)
-			{
-				myOrder = chessManByOrder.e_Order;
-			}
-		}
-		Dictionary<int, Popup_LadderGameWnd.LadderResultData> dictionary = new Dictionary<int, Popup_LadderGameWnd.LadderResultData>();
-		Dictionary<int, int> dictionary2 = new Dictionary<int, int>();
-		int resultCount = MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
-		for (int j = 0; j < resultCount; j++)
-		{
-			int resultKey = MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
-			int resultExtra = MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
-			int resultValue = MBUtil.GetInt32(obj_Packet.byte_Body, ref num);
-			int resultIndex = MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
-			// Dictionary.Add throws on a duplicate key, so result keys and result indexes must
-			// each be unique within the packet.
-			dictionary.Add(resultKey, new Popup_LadderGameWnd.LadderResultData(resultIndex, resultValue));
-			dictionary2.Add(resultIndex, resultValue);
-		}
-		int rowCount = MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
-		int columnCount = MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
-		Dictionary<string, int> dictionary3 = new Dictionary<string, int>();
-		// The grid arrives as rowCount * columnCount triples of row, column and value. For
-		// example, 3 rows by 4 columns gives 12 triples, which is 36 bytes.
-		for (int k = 0; k < columnCount * rowCount; k++)
-		{
-			int row = MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
-			int column = MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
-			int cellValue = MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
-			// Cells are keyed as "row x column" text. Row 2, column 3 gives the key "2x3", and a
-			// repeated cell throws.
-			dictionary3.Add(string.Format("{0}x{1}", row, column), cellValue);
-		}
+		OpenLadderGame(obj_Packet.byte_Body, ref num, null);
 		// The loading popup is shown only when no other popup state is active.
 		if (MBGlobal.Instance().m_MainFrame.m_curPopupState == FMINGAME_PACKET_ERROR.NULL)
 		{
 			MBGlobal.Instance().m_MainFrame.DisConnectLoadingPopup(true, FMINGAME_PACKET_ERROR.LADDERGAME_ING, ChangeEffect.None, false);
 		}
+	}
+
+	/// <summary>
+	/// Opens the ladder game on the state read from data at num, as COMM_RESTART_LADDER_INFO and
+	/// LADDER_GAME_INFO carry it: the round and the stake, the players (ReadLadderUsers) and the
+	/// lines (ReadLadderResults), then the row and column counts and every cell of the ladder.
+	/// complet runs once the ladder is drawn.
+	/// </summary>
+	public static void OpenLadderGame(byte[] data, ref int num, Action complet)
+	{
+		int ladderMode = MBUtil.GetUInt8(data, ref num);
+		int ladderValue = MBUtil.GetInt32(data, ref num);
+		List<Popup_LadderGameWnd.LadderUserData> list = ReadLadderUsers(data, ref num);
+		// If no listed user is HUMAN this stays NULL. If several are, the last one read wins.
+		Popup_LadderGameWnd.LadderUserData myData = list.FindLast(user => user.chessMan.e_UserType == MB_USER_TYPE.LOCAL);
+		MB_CHESSMAN myOrder = (myData == null) ? MB_CHESSMAN.NULL : myData.chessMan.e_Order;
+		Dictionary<int, int> dictionary2 = new Dictionary<int, int>();
+		Dictionary<int, Popup_LadderGameWnd.LadderResultData> dictionary = ReadLadderResults(data, ref num, dictionary2);
+		int rowCount = MBUtil.GetUInt8(data, ref num);
+		int columnCount = MBUtil.GetUInt8(data, ref num);
+		Dictionary<string, int> dictionary3 = new Dictionary<string, int>();
+		// The grid arrives as rowCount * columnCount triples of column, row and value. For
+		// example, 3 rows by 4 columns gives 12 triples, which is 36 bytes.
+		for (int k = 0; k < columnCount * rowCount; k++)
+		{
+			int column = MBUtil.GetUInt8(data, ref num);
+			int row = MBUtil.GetUInt8(data, ref num);
+			int cellValue = MBUtil.GetUInt8(data, ref num);
+			// Cells are keyed as "column x row" text, as the ladder window's GetKey makes them.
+			// Column 2, row 3 gives the key "2x3", and a repeated cell throws.
+			dictionary3.Add(string.Format("{0}x{1}", column, row), cellValue);
+		}
+		Popup_LadderGameWnd ladder = MBPopupManager.Instance().AddPopup_LadderGame().GetComponent<Popup_LadderGameWnd>();
+		ladder.OnRcvLadderGameInfo(new Popup_LadderGameWnd.LadderGameData(list.Count, ladderValue, 1, list, dictionary2, (myData == null) ? 0 : myData.joinType, dictionary, myOrder, ladderMode));
+		ladder.OnRcvLadderGameCreate(columnCount, rowCount, dictionary3, complet);
+	}
+
+	/// <summary>
+	/// The players of a ladder game from data at num: the count, then per player its order, join
+	/// type, line (1-based) and money won.
+	/// </summary>
+	public static List<Popup_LadderGameWnd.LadderUserData> ReadLadderUsers(byte[] data, ref int num)
+	{
+		int userCount = MBUtil.GetUInt8(data, ref num);
+		List<Popup_LadderGameWnd.LadderUserData> list = new List<Popup_LadderGameWnd.LadderUserData>();
+		for (int i = 0; i < userCount; i++)
+		{
+			int order = MBUtil.GetUInt8(data, ref num);
+			int startLine = MBUtil.GetUInt8(data, ref num);
+			int endLine = MBUtil.GetUInt8(data, ref num);
+			int userValue = MBUtil.GetInt32(data, ref num);
+			MBChessMan chessManByOrder = MBChessManManager.Instance().GetChessManByOrder((MB_CHESSMAN)order);
+			list.Add(new Popup_LadderGameWnd.LadderUserData(chessManByOrder, startLine, endLine, userValue));
+		}
+		return list;
+	}
+
+	/// <summary>
+	/// The lines of a ladder game from data at num: the count, then per line its number, an extra
+	/// byte, the money at its end and its reward place; the money of each reward place goes to
+	/// dictionary2.
+	/// </summary>
+	public static Dictionary<int, Popup_LadderGameWnd.LadderResultData> ReadLadderResults(byte[] data, ref int num, Dictionary<int, int> dictionary2)
+	{
+		Dictionary<int, Popup_LadderGameWnd.LadderResultData> dictionary = new Dictionary<int, Popup_LadderGameWnd.LadderResultData>();
+		int resultCount = MBUtil.GetUInt8(data, ref num);
+		for (int j = 0; j < resultCount; j++)
+		{
+			int resultKey = MBUtil.GetUInt8(data, ref num);
+			int resultExtra = MBUtil.GetUInt8(data, ref num);
+			int resultValue = MBUtil.GetInt32(data, ref num);
+			int resultIndex = MBUtil.GetUInt8(data, ref num);
+			// Dictionary.Add throws on a duplicate key, so result keys and result indexes must
+			// each be unique within the packet.
+			dictionary.Add(resultKey, new Popup_LadderGameWnd.LadderResultData(resultIndex, resultValue));
+			dictionary2.Add(resultIndex, resultValue);
+		}
+		return dictionary;
 	}
 
 	/// <summary>

@@ -784,9 +784,12 @@ public class Popup_LadderGameWnd : MBInGamePopupUi
 
 		Debug.LogRed("# RetrySelect " + chessMan.e_UserType.ToString());
 
+		// As a pick does, the local player's answer stops the turn gauge it was given.
 		if(chessMan.e_UserType == MB_USER_TYPE.LOCAL)
 		{
 			eMyType = jointype;
+			MBChessManManager.Instance().GetLocalUser().obj_UserInfo.SetTurnGaugeStart(false, 20f, FM_GAUGE_TYPE.Null);
+			MBChessManManager.Instance().GetLocalUser().obj_UserInfo.setUseMyTurn(true);
 
 			SetState(eUI.Retry_Other_Waiting);
 			Setting_UI_Object(eUI.Retry_Other_Waiting);

@@ -91,12 +91,17 @@ namespace Start
 				money.m_objMoneyBundleUp.Add(Part(money.gameObject, "Up" + i + "/Bundle"));
 				money.m_objMoneyBundleDown.Add(Part(money.gameObject, "Down" + i + "/Bundle"));
 			}
-			// A player's panel a corner: it hides itself when the scene wakes and shows when the
-			// players are placed.
-			foreach (string corner in new[] { "left_top", "right_bottom", "right_top", "left_bottom" })
+			// The money in the middle, one set a size of the sum moved.
+			for (int i = 0; i < 4; i++)
+				money.m_objMoneyAlllist.Add(Part(money.gameObject, "Center" + i, typeof(Animator)).GetComponent<Animator>());
+			// A player's panel a corner, with the corner its money changes show at: it hides itself
+			// when the scene wakes and shows when the players are placed.
+			string[] corners = { "left_top", "right_bottom", "right_top", "left_bottom" };
+			FM_MoneyPos[] moneyPos = { FM_MoneyPos.LeftUp, FM_MoneyPos.RightDown, FM_MoneyPos.RightUp, FM_MoneyPos.LeftDown };
+			for (int i = 0; i < corners.Length; i++)
 			{
-				GameObject panel = Part(game.m_objGameUI, "UI_InGame/UserInfo_" + corner, typeof(BoxCollider));
-				panel.AddComponent<MBGameUserInfo>();
+				GameObject panel = Part(game.m_objGameUI, "UI_InGame/UserInfo_" + corners[i], typeof(BoxCollider));
+				panel.AddComponent<MBGameUserInfo>().m_eMoneyPos = moneyPos[i];
 			}
 			// The tutorial's focus ring shows only while a step points at something.
 			Part(sceneRoot, "Game_ScreenShot/targetFocus").SetActive(false);

@@ -24,6 +24,7 @@ namespace Start
 			MatchParts.Register();
 			CompetitionParts.Register();
 			RoomParts.Register();
+			EventParts.Register();
 			SceneManager.LoadScene(MBSceneManager.Instance().GetSceneName(MB_SCENE._000_COMMON));
 
 			// The game's network threads would keep the process up: quitting ends them too.

@@ -294,6 +294,9 @@ namespace GameServer
                     case Msg.GAME_DICE:
                         if (m_playing && seat == m_turnSeat && m_phase == "dice") { Next(); Roll(seat); }
                         break;
+                    case Msg.CMD_EVENT_LAND_INFO_NEW:
+                        EventLandInfo(s, b);
+                        break;
                     case Msg.CMD_CHAT_INGAME:
                         // A chat line or an emoticon, to everyone in the room as it came.
                         Broadcast(Msg.COMM_ECHO, b);
@@ -342,7 +345,7 @@ namespace GameServer
             {
                 CatalogLand land = Land(i);
                 long price = (long)(land?.Price ?? 0);
-                b.U8(i).U8(i).U8(0).U8(0).I64(price).I64(price / 10).I32(100).U8(land?.Type == "CHANCE" ? 2 : 0);
+                b.U8(i).U8(i).U8(0).U8(0).I64(price).I64(price / 10).I32(100).U8(LandEvent(i, land));
             }
             return b.ToArray();
         }
@@ -391,6 +394,7 @@ namespace GameServer
         {
             Seat s = m_seats[seat];
             if (Competition && CompetitionAction(seat, act)) return;
+            if (EventAction(seat, act, data)) return;
             switch (act)
             {
                 case Act.BLOCK_NUMBER:
@@ -437,7 +441,7 @@ namespace GameServer
 
         void Turn(int seat)
         {
-            if (!m_playing || m_ended) return;
+            if (!m_playing || m_ended || TurnEvents(seat)) return;
             Next();
             m_turnSeat = seat;
             m_phase = "dice";
@@ -502,6 +506,7 @@ namespace GameServer
 
         void EndTurn(int seat)
         {
+            if (EndTurnEvents(seat)) return;
             Next();
             Seat s = m_seats[seat];
             s.Turns++;

@@ -1,5 +1,8 @@
-// The stand-in's settings (settings.json): addresses, ports, the CDN folder and bundle version.
+// The stand-in's settings (settings.json): addresses, ports, the CDN folder and bundle version. The
+// environment variable GAME_SERVER_SETTINGS may hold a JSON object whose members replace the file's
+// (a test's own settings).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -39,11 +42,16 @@ namespace GameServer
         public int startTimeoutSeconds { get; set; } = 5;    // the game starts after this when no client asks for it
         public int gameTurns { get; set; } = 5;              // turns of each player in a game
         public KnownPlayer[] players { get; set; } = new KnownPlayer[0];   // players who signed in before this start
+        public EventSettings events { get; set; } = new EventSettings();   // the turns of the in-game events (GameEvents.cs)
 
         // A relative cdnRoot is taken from the settings file's folder.
         public static Settings Load(string file)
         {
-            Settings s = JsonSerializer.Deserialize<Settings>(File.ReadAllText(file));
+            JsonObject o = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+            string over = Environment.GetEnvironmentVariable("GAME_SERVER_SETTINGS");
+            if (!string.IsNullOrEmpty(over))
+                foreach (KeyValuePair<string, JsonNode> p in JsonNode.Parse(over).AsObject()) o[p.Key] = p.Value?.DeepClone();
+            Settings s = o.Deserialize<Settings>();
             string dir = Path.GetDirectoryName(Path.GetFullPath(file));
             if (!Path.IsPathRooted(s.cdnRoot)) s.cdnRoot = Path.GetFullPath(Path.Combine(dir, s.cdnRoot));
             if (!s.cdnPath.EndsWith("/")) s.cdnPath += "/";

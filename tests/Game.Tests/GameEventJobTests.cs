@@ -1,0 +1,139 @@
+using System;
+using Xunit;
+
+// Job 9, the in-game events: the missions, the last pang, the skills, the lucky choice, the card
+// refill, the bank land and the ladder game, each on the turn the server stand-in's settings name
+// (GAME_SERVER_SETTINGS: the test's own settings over settings.json).
+[Collection(GameRun.Collection)]
+public class GameEventJobTests
+{
+    static string Play(string settings, string script)
+    {
+        Environment.SetEnvironmentVariable("GAME_SERVER_SETTINGS", settings);
+        try
+        {
+            return GameRun.Play(LobbyRoute.ToLobby + script, LobbyRoute.Prefs);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_SERVER_SETTINGS", null);
+        }
+    }
+
+    // A rank match from the main menu with the events on the player's turn (the first of the game).
+    // Before it: the mission (the first nation's lands, tolls times two) and the last pang, which
+    // the player, its leader, declines: it cannot be played. After the roll (a land offered to buy
+    // is let go: the turn goes on after 10 s): the building skill, the character skill's banner and
+    // balloon, the nation skill's land choice (then, while no choice is open, a tap of the bank land,
+    // 28, shows the bank's popup), the skill choice (cancelled), the lucky choice with its effect, the card refill (yes) and the
+    // ladder game: every place pays in its first round, the player plays a second round and the
+    // game closes.
+    [Fact]
+    public void EventsOfARankMatchFromTheMainMenu()
+    {
+        string output = Play("{\"turnTimeoutSeconds\": 10, \"events\": {\"mission\": 1, \"lastPang\": 1, \"buildSkill\": 1, \"charSkill\": 1, "
+            + "\"landItem\": 1, \"skillSelect\": 1, \"lucky\": 1, \"refill\": 1, \"ladder\": 1, \"bankLand\": 28}}", MatchJobTests.ToGame + @"
+wait 40 ""Popup_Mission(Clone)/Title""
+wait 1
+list Popup_Mission(Clone)/
+wait 20 ""Popup_LastPang(Clone)/UIRoot/Button_1""
+list Popup_LastPang(Clone)/UIRoot/Edit_1
+click Popup_LastPang(Clone):OnClickedCancle
+wait 2
+list Popup_LastPang_End(Clone)/Root
+wait 30 ""number4(Clone)/number12""
+wait 1
+" + MatchJobTests.RollDice + @"
+wait 40 ""Popup_skill(Clone)/Skill0/Name""
+list Popup_skill(Clone)/Skill0
+wait 10 ""CharSkill_new(Clone)""
+list CharSkill
+wait 20 ""Popup_NationSkillSelect_new(Clone)/m_objNormal""
+click Land_5/obj_TileCurrent:Clicked
+wait 1
+list Popup_NationSkillSelect_new(Clone)/labelNationName
+click Popup_NationSkillSelect_new(Clone):OnclickedConfirm
+click Land_28/obj_TileCurrent:Clicked
+wait 1
+list Popup_Event_Bank(Clone)/m_
+wait 20 ""Popup_SkillSelect(Clone)/m_labelTitle""
+list Popup_SkillSelect(Clone)/m_labelTitle
+click Popup_SkillSelect(Clone):OnClickedCancel
+wait 20 ""Popup_LuckySelect(Clone)/m_objNormal""
+click Land_6/obj_TileCurrent:Clicked
+wait 2
+list Popup_LuckySelect(Clone)/m_labelSelContents
+click Popup_LuckySelect(Clone):OnClickedLuckySelect
+wait 20 ""LuckyEffect(Clone)""
+list LuckyEffect
+wait 20 ""Popup_MyLand_Build(Clone)/Root/Btn_1""
+list Popup_MyLand_Build(Clone)/Root/Edit_
+click Popup_MyLand_Build(Clone):OnClickedBtn_1
+wait 30 ""Popup_LadderGame_new(Clone)/Root/start_down_btn/btn_2""
+wait 2
+list start_down_reward/reward_
+click Popup_LadderGame_new(Clone)/Root/start_down_btn/btn_2:OnClickedSelectButton
+wait 30 ""Popup_LadderGame_new(Clone)/objChessmanOver/popup_2""
+list Popup_LadderGame_new(Clone)/lbTakeMoney
+click Popup_LadderGame_new(Clone):OnClickedGo
+wait 40 ""Popup_LadderGame_new(Clone)/objChessmanOver/popup_1""
+wait 2
+list Popup_LadderGame_new(Clone)/lbRoundText
+click Popup_LadderGame_new(Clone)/Root/start_down_btn/btn_3:OnClickedSelectButton
+wait 60 ""Popup_Notice_result_competition(Clone)""
+list Popup_LadderGame_new
+");
+        string game = output.Substring(output.IndexOf("> wait 40 \"Popup_Mission(Clone)/Title\""));
+
+        Assert.Contains("Popup_Mission(Clone)/Title/text  label \"ingame_popup_mission_title1\"", game);
+        Assert.Contains("MissionImg/MissionText1  label \"서울\"", game);
+        Assert.Contains("MissionImg/MissionText2  label \"부산\"", game);
+        Assert.Contains("MissionText/MissionReward_1  label \"ingame_popup_mission_reward_text1\"", game);
+        Assert.Contains("UIRoot/Edit_1  label \"ingame_popup_milgi_first_select\"", game);
+        Assert.Contains("Popup_LastPang_End(Clone)/Root/Label  label \"ingame_popup_milgi_impossible\"", game);
+        Assert.Contains("Popup_skill(Clone)/Skill0/Name  label \"Free Dice\"", game);
+        Assert.Contains("CharSkill_new(Clone)/m_spriteIcon  sprite \"M07_thumb\"", game);
+        Assert.Contains("CharSkillBalloon_R(Clone)/m_labelTitle  label \"char_stat_name_15\"", game);
+        Assert.Contains("Popup_Event_Bank(Clone)/m_TitleText  label \"ingame_popup_bank_title\"", game);
+        Assert.Matches("Popup_Event_Bank\\(Clone\\)/m_moveCntText  label \"[0-9]+\"", game);
+        Assert.Contains("labelNationName  label \"베이징\"", game);
+        Assert.Contains("m_labelTitle  label \"ingame_popup_select_skill_50026_title\"", game);
+        Assert.Contains("m_labelSelContents  label \"상하이\"", game);
+        Assert.Contains("m_objChessManOver/LuckyEffect(Clone)", game);
+        Assert.Contains("Root/Edit_1  label \"popup_NoCardTitle\"", game);
+        Assert.Contains("reward_1/price  label \"100만\"", game);
+        Assert.Contains("reward_3/price  label \"300만\"", game);
+        Assert.Contains("lbTakeMoney  label \"ladder_game_btn_getmoney\"", game);
+        Assert.Contains("lbRoundText  label \"2Round\"", game);
+        Assert.DoesNotContain("Popup_LadderGame_new(Clone)", game.Substring(game.LastIndexOf("> list Popup_LadderGame_new")));
+    }
+
+    // A competition from the main menu with its mission (Challenge_Mission_Info 160, a combo
+    // mission: the first two nations' lands) at the start of the game: the mission panel shows its
+    // title, goal and reward with the combo stars of both sides; after each turn the combos of the
+    // players come.
+    [Fact]
+    public void CompetitionMissionFromTheMainMenu()
+    {
+        string output = Play("{\"events\": {\"competitionMission\": 1, \"competitionMissionId\": 160}}", CompetitionJobTests.ToCompetition + @"
+click Scene_030_Competition:OnClickedGameStart
+wait 40 Scene_013_Game
+wait 3
+wait 20 m_userFrameCompetition/m_objSelectCardInfo
+click m_userFrameCompetition/Card1
+wait 20 ""Popup_CompetitionMission(Clone)/SPMission/m_labelTitle""
+wait 1
+list Popup_CompetitionMission(Clone)/SPMission
+wait 60 ""Popup_Result_com(Clone)""
+");
+        string mission = output.Substring(output.IndexOf("> list Popup_CompetitionMission(Clone)/SPMission"));
+
+        Assert.Contains("SPMission/m_labelTitle  label \"콤보 만들기\"", mission);
+        Assert.Contains("SPMission/m_labelGoal  label \"완료\\n[서울][부산][도쿄]\"", mission);
+        Assert.Contains("SPMission/m_labelReward  label \"보너스\"", mission);
+        Assert.Contains("SPMission/m_objMissionText\n", mission);
+        Assert.Contains("SPMission/m_objLeftTwoParent\n", mission);
+        Assert.Contains("SPMission/m_objRightTwoParent\n", mission);
+        Assert.Contains("> wait 60 \"Popup_Result_com(Clone)\"\non screen after", mission);
+    }
+}
