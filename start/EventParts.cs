@@ -101,7 +101,7 @@ namespace Start
 			ladder.nameTagPrefab.transform.Find("text").gameObject.AddComponent<UILabel>();
 			for (int line = 1; line <= 5; line++)
 			{
-				root.transform.Find("start_up/place_" + line).gameObject.AddComponent<UISprite>().spriteName = "img_ladder_place_red";
+				root.transform.Find("start_up/place_" + line).gameObject.AddComponent<UISprite>().spriteName = "img_ladder_place_idle";
 				GameObject button = root.transform.Find("start_down_btn/btn_" + line).gameObject;
 				button.AddComponent<UIButton>();
 				button.AddComponent<Animator>();

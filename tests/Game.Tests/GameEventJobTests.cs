@@ -26,8 +26,8 @@ public class GameEventJobTests
     // is let go: the turn goes on after 10 s): the building skill, the character skill's banner and
     // balloon, the nation skill's land choice (then, while no choice is open, a tap of the bank land,
     // 28, shows the bank's popup), the skill choice (cancelled), the lucky choice with its effect, the card refill (yes) and the
-    // ladder game: every place pays in its first round, the player plays a second round and the
-    // game closes.
+    // ladder game: every place pays in its first round, the player plays a second round on a line
+    // of its own and the game closes.
     [Fact]
     public void EventsOfARankMatchFromTheMainMenu()
     {
@@ -80,6 +80,8 @@ wait 40 ""Popup_LadderGame_new(Clone)/objChessmanOver/popup_1""
 wait 2
 list Popup_LadderGame_new(Clone)/lbRoundText
 click Popup_LadderGame_new(Clone)/Root/start_down_btn/btn_3:OnClickedSelectButton
+wait 2
+list start_up/place_
 wait 60 ""Popup_Notice_result_competition(Clone)""
 list Popup_LadderGame_new
 ");
@@ -105,6 +107,9 @@ list Popup_LadderGame_new
         Assert.Contains("reward_3/price  label \"300만\"", game);
         Assert.Contains("lbTakeMoney  label \"ladder_game_btn_getmoney\"", game);
         Assert.Contains("lbRoundText  label \"2Round\"", game);
+        // The second round's line is the player's own pick (not one made for it after the first
+        // round's gauge ran out): its place takes the player's colour.
+        Assert.Contains("start_up/place_3  sprite \"img_ladder_place_red\"", game.Substring(game.IndexOf("> list start_up/place_")));
         Assert.DoesNotContain("Popup_LadderGame_new(Clone)", game.Substring(game.LastIndexOf("> list Popup_LadderGame_new")));
     }
 
