@@ -1,10 +1,11 @@
 // The in-game event popups (Scene_013_Game) as their prefab data would hold them: each popup's class
 // and type (FMPopupManager finds its popups by their type), and the parts a class indexes: the
 // mission popups (Popup_Mission, the speed mode's Popup_Mission_new with its special mission, the
-// competition's Popup_CompetitionMission, with the lands' nations and the combo stars); the last pang and its end notice; the ladder game with its
-// lines' buttons, places and rewards (named by their line, 1-5) and the players' reward tags; the
-// building skill popup's slots; the skill, lucky and bank popups; the yes/no popup (Popup_MyLand_Build,
-// the card refill) and the speed delivery choice with their Edit_n texts and Btn_n buttons.
+// competition's Popup_CompetitionMission, with the lands' nations and the combo stars); the last
+// pang and its end notice; the ladder game with its lines' buttons, places and rewards (named by
+// their line, 1-5) and the players' reward tags; the building skill popup's slots; the skill, lucky
+// and bank popups; the yes/no popup (Popup_MyLand_Build, the card refill) and the speed delivery
+// choice with their Edit_n texts and Btn_n buttons.
 using UnityEngine;
 
 namespace Start

@@ -23,7 +23,8 @@
 //   GAME_RESULT_FINISH  [0]                         rank rooms: the result popup
 // Actions from the clients (LOAD_FINISHED, SELECT_ORDER, LAND_OPEN_FINISHED, the choices) are sent
 // back to every client of the room. COMM_ROOM_INGAME_START and the first turn follow once every
-// player has sent GAME_START_READY (the lands are shown).
+// player has sent GAME_START_READY (the lands are shown). The in-game events (GameEvents.cs) come
+// before a turn starts and before it ends, on the turns settings.json names.
 using System;
 using System.Collections.Generic;
 using System.Linq;
