@@ -25,6 +25,7 @@ namespace Start
 			CompetitionParts.Register();
 			RoomParts.Register();
 			TurnParts.Register();
+			EventParts.Register();
 			SceneManager.LoadScene(MBSceneManager.Instance().GetSceneName(MB_SCENE._000_COMMON));
 
 			// The game's network threads would keep the process up: quitting ends them too.

@@ -2,6 +2,7 @@
 // hold: each popup's component and type, and the buttons (Btn_1..n, their texts Edit_n) and texts
 // (Edit_n) under its root that MBInGamePopupUi lists and the popup manager fills.
 using UnityEngine;
+using static Start.ManageParts;
 
 namespace Start
 {
@@ -9,10 +10,11 @@ namespace Start
 	{
 		public static void Register()
 		{
-			// Building on an own land: build (its price) or cancel, the land's nation, cost and sale price.
+			// The yes/no popup. Building on an own land: build (its price) or cancel, the land's nation,
+			// cost and sale price; the card refill: its title and text.
 			UnityHost.RegisterPrefab("Popup_MyLand_Build", go =>
 			{
-				MBInGamePopupUi popup = Popup<MBInGamePopupUi>(go, MB_POPUP_TYPE.YES_OR_NO, "Btn_1/Edit_1", "Btn_1/Edit_2", "Btn_2/Edit_1");
+				MBInGamePopupUi popup = Popup<MBInGamePopupUi>(go, MB_POPUP_TYPE.YES_OR_NO, "Btn_1/Edit_1", "Btn_1/Edit_2", "Btn_2/Edit_1", "Edit_1", "Edit_2");
 				Part<UISprite>(popup.m_objRoot, "NationImg");
 				foreach (string path in new[] { "NationText", "LandCost/Text", "LandCost/Cost", "LandSale/Text", "LandSale/Cost" })
 					Part<UILabel>(popup.m_objRoot, path);
@@ -62,13 +64,6 @@ namespace Start
 				Part<UILabel>(popup.m_objRoot, path);
 			}
 			return popup;
-		}
-
-		static T Part<T>(GameObject root, string path) where T : Component
-		{
-			GameObject go = root.transform.Find(path).gameObject;
-			T c = go.GetComponent<T>();
-			return c != null ? c : go.AddComponent<T>();
 		}
 	}
 }

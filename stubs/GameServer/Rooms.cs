@@ -21,7 +21,8 @@
 //   GAME_RESULT, GAME_RESULT_RANK, GAME_RESULT_FRIENDLY, GAME_RESULT_FINISH   the game's end (GameEnd.cs)
 // Actions from the clients (LOAD_FINISHED, SELECT_ORDER, LAND_OPEN_FINISHED, the choices) are sent
 // back to every client of the room. COMM_ROOM_INGAME_START and the first turn follow once every
-// player has sent GAME_START_READY (the lands are shown).
+// player has sent GAME_START_READY (the lands are shown). The in-game events (GameEvents.cs) come
+// before a turn starts and before it ends, on the turns settings.json names.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -347,6 +348,9 @@ namespace GameServer
                     case Msg.GAME_DICE:
                         if (m_playing && seat == m_turnSeat && m_phase == "dice") { Next(); Roll(seat); }
                         break;
+                    case Msg.CMD_EVENT_LAND_INFO_NEW:
+                        EventLandInfo(s, b);
+                        break;
                     case Msg.CMD_CHAT_INGAME:
                         // A chat line or an emoticon, to everyone in the room as it came; each AI
                         // player answers a chat line [0, size, order, option, text] with its own.
@@ -416,7 +420,7 @@ namespace GameServer
             {
                 CatalogLand land = Land(i);
                 long price = (long)(land?.Price ?? 0);
-                b.U8(i).U8(i).U8(0).U8(0).I64(price).I64(price / 10).I32(100).U8(land?.Type == "CHANCE" ? 2 : 0);
+                b.U8(i).U8(i).U8(0).U8(0).I64(price).I64(price / 10).I32(100).U8(LandEvent(i, land));
             }
             return b.ToArray();
         }
@@ -467,6 +471,7 @@ namespace GameServer
         {
             Seat s = m_seats[seat];
             if (Competition && CompetitionAction(seat, act)) return;
+            if (EventAction(seat, act, data)) return;
             if (Answer(seat, act, data)) return;
             switch (act)
             {
@@ -514,7 +519,7 @@ namespace GameServer
 
         void Turn(int seat)
         {
-            if (!m_playing || m_ended) return;
+            if (!m_playing || m_ended || TurnEvents(seat)) return;
             Next();
             if (m_broke.Contains(seat)) { m_seats[seat].Turns++; Turn((seat + 1) % m_seats.Count); return; }
             m_turnSeat = seat;
@@ -583,6 +588,7 @@ namespace GameServer
 
         void EndTurn(int seat)
         {
+            if (EndTurnEvents(seat)) return;
             Next();
             Seat s = m_seats[seat];
             s.Turns++;

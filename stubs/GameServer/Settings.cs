@@ -1,5 +1,6 @@
 // The stand-in's settings (settings.json): addresses, ports, the CDN folder and bundle version.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -46,11 +47,13 @@ namespace GameServer
         public int[][] dice { get; set; }                    // the dice of the game's rolls in turn ([die 1, die 2] each), or random
         public double startMoney { get; set; }               // each seat's money at the start of a game, or the player's own
         public KnownPlayer[] players { get; set; } = new KnownPlayer[0];   // players who signed in before this start
+        public EventSettings events { get; set; } = new EventSettings();   // the turns of the in-game events (GameEvents.cs)
 
         // A relative cdnRoot is taken from the settings file's folder.
         public static Settings Load(string file)
         {
-            Settings s = JsonSerializer.Deserialize<Settings>(File.ReadAllText(file));
+            JsonObject o = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+            Settings s = o.Deserialize<Settings>();
             string dir = Path.GetDirectoryName(Path.GetFullPath(file));
             if (!Path.IsPathRooted(s.cdnRoot)) s.cdnRoot = Path.GetFullPath(Path.Combine(dir, s.cdnRoot));
             if (!s.cdnPath.EndsWith("/")) s.cdnPath += "/";
