@@ -568,8 +568,9 @@ public partial class MBGamePlayManager
     /// tap), the ..._SELECT action that follows is the choice done (the player's own sent back, or
     /// the AI player's) and plays its result: OPEN_CARD_INFO builds, TRAVEL_SELECT_RESULT and
     /// GOLDKEY_MOVE_SELECT_RESULT move the chess man, BANKRUPT ends a player's game and
-    /// USER_CASH_UPDATE [order, cash (8), total (8)] sets its money. The action finishes when its
-    /// state does.
+    /// USER_CASH_UPDATE [order, cash (8), total (8)] sets its money; GOLDKEY_PREV_SELECT [gold key
+    /// id, ...] is a land tapped for a gold key card's choice, shown on the card's popup before
+    /// it is confirmed. The action finishes when its state does.
     /// </summary>
     private void PlayGameAction(MBAction action)
     {
@@ -691,10 +692,17 @@ public partial class MBGamePlayManager
                     MBLand objLand = MBLandManager.Instance().GetLandById(action.byte_Data[1]);
                     chessMan.SetMoneyToDeprived(objLand.e_Owner, MBUtil.GetInt64(action.byte_Data, ref nOffset));
                     chessMan.SetLoanAvailable(MBUtil.GetUInt8(action.byte_Data, ref nOffset) == 1);
+                    chessMan.SetLoanGameMoney(MBUtil.GetInt64(action.byte_Data, ref nOffset));
+                    chessMan.SetLoanUserDataGold(MBUtil.GetInt32(action.byte_Data, ref nOffset));
                     if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
                     {
-                        chessMan.m_listPossibleIdx = MBLandManager.Instance().GetChessManLandList(chessMan.e_Order).ConvertAll(land => land.n_Id);
-                        chessMan.MakeSellLandCheckListMustHave(MBLandManager.Instance().GetLandById(chessMan.m_listPossibleIdx[0]));
+                        // The lands on sale with their prices: the fewest that cover the toll are picked.
+                        chessMan.m_listPossibleIdx.Clear();
+                        chessMan.InitLandSellList();
+                        int nCount = MBUtil.GetUInt8(action.byte_Data, ref nOffset);
+                        for (int i = 0; i < nCount; i++)
+                            chessMan.AddSellLand(MBUtil.GetUInt8(action.byte_Data, ref nOffset), MBUtil.GetInt64(action.byte_Data, ref nOffset));
+                        chessMan.MakeSellLandCheckList();
                         MBLandManager.Instance().ChangeLandColorExceptChessMans(chessMan.e_Order, false);
                         ChangeGameState(MB_GAME_STATE.SELL_OR_FINISH, action.e_Type);
                         MBPopupManager.Instance().AddPopup_SellSelect(chessMan);
@@ -703,24 +711,15 @@ public partial class MBGamePlayManager
                 }
                 break;
             case MB_GAME_ACTION.LAND_ARRIVAL_OTHERS_SELL_SELECT:
+                chessMan.RemoveSellPanel();
+                ChangeGameState(MB_GAME_STATE.NULL);
                 for (int i = 0; i < action.byte_Data[2]; i++)
-                {
-                    MBLand objLand = MBLandManager.Instance().GetLandById(action.byte_Data[3 + i]);
-                    objLand.DestroyAllBuilding();
-                    objLand.ChangeOwner(MB_CHESSMAN.NULL);
-                    objLand.UIPriceEnable(false);
-                }
+                    MBLandManager.Instance().GetLandById(action.byte_Data[3 + i]).SellLand();
                 action.ActionFinished(action.e_Type);
                 break;
             case MB_GAME_ACTION.BANKRUPT:
                 chessMan.RemoveSellPanel();
                 MBSoundManager.Instance().PlayOneVoice("nar_bankrupt", true, chessMan, 0.7f);
-                foreach (MBLand objLand in MBLandManager.Instance().GetChessManLandList(chessMan.e_Order))
-                {
-                    objLand.DestroyAllBuilding();
-                    objLand.ChangeOwner(MB_CHESSMAN.NULL);
-                    objLand.UIPriceEnable(false);
-                }
                 chessMan.Bankrupt(chessMan.GetMoneyTotal());
                 FMMoneyFlow.Instance().SetMoney(chessMan.e_Order, 0, 0, false);
                 if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
@@ -746,6 +745,18 @@ public partial class MBGamePlayManager
                 break;
             case MB_GAME_ACTION.PRISON_EXIT_SELECT:
                 chessMan.SetPrisonDiceNum(action.byte_Data[2] > 0 ? action.byte_Data[2] : -1);
+                if (action.byte_Data[1] == 0 && action.byte_Data[2] > 0)
+                {
+                    // The dice rolled no double: they show and the chess man stays on the island.
+                    n_Dice[0] = action.byte_Data[3];
+                    n_Dice[1] = action.byte_Data[4];
+                    chessMan.SetDiceNumber(n_Dice[0], n_Dice[1]);
+                    m_CurrentDice3D = chessMan.Get3DDice();
+                    if (m_CurrentDice3D != null)
+                        m_CurrentDice3D.ShowDice(GetDice(0), GetDice(1));
+                    if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                        MBPopupManager.Instance().AddPopup_Info(MB_POPUP_INFO.PRISON_FAILED);
+                }
                 if (action.byte_Data[1] == 2)
                 {
                     // The key is used: the card shows and finishes the action.
@@ -838,6 +849,125 @@ public partial class MBGamePlayManager
                 }
                 action.ActionFinished(action.e_Type);
                 break;
+            case MB_GAME_ACTION.GOLDKEY_MOVE_SELECTING:
+                // The lands the card may move the chess man to: the local player taps one.
+                chessMan.m_listPossibleIdx.Clear();
+                for (int i = 0; i < action.byte_Data[1]; i++)
+                    chessMan.m_listPossibleIdx.Add(action.byte_Data[2 + i]);
+                MBLandManager.Instance().obj_ChessmanGoldKey = chessMan;
+                if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                {
+                    MBLandManager.Instance().ChangeLandColorExceptChessMans(chessMan.e_Order, false);
+                    ChangeGameState(MB_GAME_STATE.GOLDKEY, action.e_Type);
+                }
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.GOLDKEY_OTHERS_LAND_BUY_SALE_SELECTING:
+            case MB_GAME_ACTION.GOLDKEY_EXCHANGE_SELECTING:
+            case MB_GAME_ACTION.GOLDKEY_KINGKONG_SELECTING:
+                {
+                    // The card's land choice: the local player taps a land and confirms on the
+                    // card's popup, the others wait.
+                    bool bMine = chessMan.e_UserType == MB_USER_TYPE.LOCAL;
+                    MBLandManager.Instance().InitBuySaleLand();
+                    if (action.e_Type == MB_GAME_ACTION.GOLDKEY_OTHERS_LAND_BUY_SALE_SELECTING)
+                    {
+                        for (int i = 0; i < action.byte_Data[1]; i++)
+                            MBLandManager.Instance().AddBuySaleLand(action.byte_Data[2 + i]);
+                        m_curGoldKey = MB_CURGOLDKEY_TYPE.OTHER_LAND_BUY_SALE;
+                    }
+                    else
+                        m_curGoldKey = action.e_Type == MB_GAME_ACTION.GOLDKEY_EXCHANGE_SELECTING ? MB_CURGOLDKEY_TYPE.GOLDKEY_EXCHANGE_SELECTING : MB_CURGOLDKEY_TYPE.GOLDKEY_KINGKONG_SELECTING;
+                    chessMan.m_nGoldKeyStep = 0;
+                    MBLandManager.Instance().obj_ChessmanGoldKey = chessMan;
+                    if (bMine)
+                    {
+                        MBLandManager.Instance().ChangeLandColorGoldKeySelect(chessMan.e_Order);
+                        ChangeGameState(MB_GAME_STATE.GOLDKEY, action.e_Type);
+                    }
+                    MBPopupManager.Instance().AddPopup_GoldkeyInfo(bMine);
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.GOLDKEY_SELECTING_NATION:
+                {
+                    // A land of another's to pick on the board for the card, on its popup.
+                    bool bMine = chessMan.e_UserType == MB_USER_TYPE.LOCAL;
+                    chessMan.m_listPossibleIdx.Clear();
+                    for (int i = 0; i < action.byte_Data[2]; i++)
+                        chessMan.m_listPossibleIdx.Add(action.byte_Data[3 + i]);
+                    MBLandManager.Instance().m_listGoldkeySelectPossibleLand = new List<int>(chessMan.m_listPossibleIdx);
+                    m_curGoldKey = MB_CURGOLDKEY_TYPE.GOLDKEY_SELECTING;
+                    MBPopupManager.Instance().AddPopup_GoldkeySelect(bMine, action.byte_Data[1], (int)chessMan.e_Order);
+                    if (bMine)
+                    {
+                        MBLandManager.Instance().ChangeLandColorExceptChessMans(chessMan.e_Order, false);
+                        ChangeGameState(MB_GAME_STATE.GOLDKEY_SELECTING_NATION, action.e_Type);
+                    }
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.GOLDKEY_PREV_SELECT:
+                {
+                    // [gold key id, order, 1, land, step, 0]: the land tapped shows on the card's popup.
+                    MBLand objLand = MBLandManager.Instance().GetLandById(action.byte_Data[3]);
+                    if (IsGoldKeySelect(action.byte_Data[0]))
+                    {
+                        MBInGamePopupUi popup = MBPopupManager.Instance().GetGamePopupUi(MB_POPUP_TYPE.GOLDKEY_SELECT);
+                        if (popup != null)
+                            popup.GetComponent<FMGoldKeySelect>().SetSelectText(objLand);
+                    }
+                    else
+                    {
+                        MBInGamePopupUi popup = MBPopupManager.Instance().GetGamePopupUi(MB_POPUP_TYPE.GOLDKEY_INFO);
+                        if (popup != null)
+                            popup.PopupSetting(MB_POPUP_TYPE.GOLDKEY_INFO, objLand.n_Id, true, true);
+                    }
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT:
+            case MB_GAME_ACTION.GOLDKEY_EXCHANGE_SELECT:
+            case MB_GAME_ACTION.GOLDKEY_KINGKONG_SELECT:
+                {
+                    MBLandManager.Instance().ChangeBlockToNormal();
+                    MBPopupManager.Instance().RemoveGamePopupUi(MB_POPUP_TYPE.GOLDKEY_INFO, 0.0f);
+                    m_curGoldKey = MB_CURGOLDKEY_TYPE.NULL;
+                    ChangeGameState(MB_GAME_STATE.NULL);
+                    if (action.e_Type == MB_GAME_ACTION.GOLDKEY_KINGKONG_SELECT)
+                    {
+                        // The land loses its buildings and its toll falls.
+                        int nOffset = 2;
+                        MBLand objLand = MBLandManager.Instance().GetLandById(action.byte_Data[1]);
+                        objLand.DestroyAllBuilding();
+                        objLand.RemoveCardList();
+                        objLand.PriceComplete(MBUtil.GetInt64(action.byte_Data, ref nOffset));
+                    }
+                    else if (action.byte_Data[1] == 1 && action.e_Type == MB_GAME_ACTION.GOLDKEY_EXCHANGE_SELECT)
+                    {
+                        MBLand objMine = MBLandManager.Instance().GetLandById(action.byte_Data[2]);
+                        MBLand objOther = MBLandManager.Instance().GetLandById(action.byte_Data[3]);
+                        MB_CHESSMAN eOwner = objOther.e_Owner;
+                        objOther.ChangeOwner(chessMan.e_Order);
+                        objMine.ChangeOwner(eOwner);
+                    }
+                    else if (action.byte_Data[1] == 1)
+                    {
+                        // The purchase pays the owner: the money process finishes the action.
+                        int nOffset = 3;
+                        MBLand objLand = MBLandManager.Instance().GetLandById(action.byte_Data[2]);
+                        objLand.SetLandTransferPrice(MBUtil.GetInt64(action.byte_Data, ref nOffset));
+                        chessMan.TransferLand(objLand);
+                        break;
+                    }
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.GOLDKEY_SELECT_NATION:
+                // The card's effect on the land finishes the action.
+                ChangeGameState(MB_GAME_STATE.NULL);
+                FMGamePlayAction.Instance().GoldKeySelect(chessMan, MBLandManager.Instance().GetLandById(action.byte_Data[3]), action.byte_Data[1]);
+                break;
             case MB_GAME_ACTION.GOLDKEY_START:
                 chessMan.SetGoldKey(MBGoldKey.l_GoldKey.Find(obj => obj.n_Id == action.byte_Data[1]));
                 MBLandManager.Instance().obj_ChessmanGoldKey = chessMan;
@@ -848,9 +978,10 @@ public partial class MBGamePlayManager
                 ChangeGameState(MB_GAME_STATE.GOLDKEY, MB_GAME_ACTION.GOLDKEY_START);
                 break;
             case MB_GAME_ACTION.TURN_FINISHED:
-                m_SceneGame.SetRemainTurn(action.byte_Data[1]);
-                if (action.byte_Data[1] == 5 || action.byte_Data[1] == 10)
+                // The count comes after each player's turn: the popup shows when it comes down to 5 or 10.
+                if (action.byte_Data[1] != m_nCurTurn && (action.byte_Data[1] == 5 || action.byte_Data[1] == 10))
                     MBPopupManager.Instance().AddPopup_RemainTurn(action.byte_Data[1], false, 0);
+                m_SceneGame.SetRemainTurn(action.byte_Data[1]);
                 ChangeGameState(MB_GAME_STATE.TURN_OVER, MB_GAME_ACTION.TURN_FINISHED);
                 action.ActionFinished(MB_GAME_ACTION.TURN_FINISHED);
                 break;

@@ -514,8 +514,22 @@ public class MBInGamePopupUi : MBPopupLayer
 				break;
 
 			case MB_POPUP_TYPE.SELL_SELECT:
-				// Btn_1 포기, Btn_2 매각, Btn_3 대출
+				// Btn_1 포기, Btn_2 매각, Btn_3 대출 (the loan popup asks first)
+				if (nBtn == 2)
+				{
+					MBPopupManager.Instance().AddPopup_Loan(chessMan);
+					return;
+				}
 				MBNetworkTCP.Send_RoomEcho_LandArrivalOthersSellSelect(eOrder, nBtn);
+				break;
+
+			case MB_POPUP_TYPE.LOAN_SELECT:
+				// Btn_1 취소, Btn_2 대출 (its gold)
+				if (nBtn == 1)
+				{
+					MBNetworkTCP.Send_RoomEcho_LandArrivalOthersSellSelect(eOrder, 2);
+					MBPopupManager.Instance().RemoveGamePopupUi(MB_POPUP_TYPE.SELL_SELECT, 0.0f);
+				}
 				break;
 
 			case MB_POPUP_TYPE.YES_OR_NO:
@@ -611,6 +625,7 @@ public class MBInGamePopupUi : MBPopupLayer
 				{
 					chessMan.m_nTempGoldKeyValue = nClickId;
 					chessMan.m_nGoldKeyStep = 1;
+					MBCardGoldkeyUI.Instance().UpdateCardInfoText();
 					nClickId = -1;
 					if (m_listButton.Count > BTN_CONFIRM)
 						m_listButton[BTN_CONFIRM].EnableButton(false);

@@ -1349,13 +1349,13 @@ public class MBLandManager
 	}
 
 	/// <summary>
-	/// A bank square must exist, since GetLandByBank returns null without one.
+	/// False on a board without a bank square (GetLandByBank returns null).
 	/// </summary>
 	public bool IsBankOwner()
 	{
 		bool ret = false;
 		MBLand land = GetLandByBank();
-		if (land.BankOrder != MB_CHESSMAN.NULL)
+		if (land != null && land.BankOrder != MB_CHESSMAN.NULL)
 			ret = true;
 
 		return ret;

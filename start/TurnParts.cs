@@ -21,13 +21,19 @@ namespace Start
 			UnityHost.RegisterPrefab("Popup_Takeover_skill", go => Popup<PopupTakeOverLand>(go, MB_POPUP_TYPE.TRANSFER_SELECT, "Btn_1/Edit_1", "Btn_2/Edit_1"));
 			// The cash short of a toll: give up, sell (the sale's worth) or loan; the toll and what is still short.
 			UnityHost.RegisterPrefab("Popup_SellLand", go => Popup<MBInGamePopupUi>(go, MB_POPUP_TYPE.SELL_SELECT, "Btn_1/Edit_1", "Btn_2/Edit_1", "Btn_3/Edit_1", "Edit_1", "Edit_2"));
+			// The loan: cancel or borrow (its gold); the player's gold and what is lent.
+			UnityHost.RegisterPrefab("Popup_LoanSelect", go => Popup<MBInGamePopupUi>(go, MB_POPUP_TYPE.LOAN_SELECT, "Btn_1/Edit_1", "Btn_2/Edit_1", "Edit_1", "Edit_2"));
+			// The sale price over a land on sale.
+			UnityHost.RegisterPrefab("land_price", go => Part<UILabel>(go, "Label"));
 			// Leaving the desert island: dice, pay (the price), a key (Btn_3, or Btn_4 for the second kind of ticket).
 			UnityHost.RegisterPrefab("Popup_PrisonSelect", go => Popup<MBInGamePopupUi>(go, MB_POPUP_TYPE.PRISON_SELECT, "Btn_1/Edit_1", "Btn_2/Edit_1", "Btn_2/Edit_2", "Btn_3/Edit_1", "Btn_4/Edit_1"));
 			// The land choices of the travel and start lands: cancel, (unused), confirm; the title and the land chosen.
 			UnityHost.RegisterPrefab("Popup_TravelSelect", go => Popup<MBInGamePopupUi>(go, MB_POPUP_TYPE.TRAVEL_SELECT, "Btn_1/Edit_1", "Btn_2/Edit_1", "Btn_3/Edit_1", "Edit_1", "Edit_2"));
 			UnityHost.RegisterPrefab("Popup_StartSelect_new", go => Popup<MBInGamePopupUi>(go, MB_POPUP_TYPE.START_SELECT, "Btn_1/Edit_1", "Btn_2/Edit_1", "Btn_3/Edit_1", "Edit_1", "Edit_2"));
-			// The notices: the desert island, the bankruptcy (title, text and text/Label) and the remaining turns.
+			// The notices: the desert island (arrival, a failed roll, the escape), the bankruptcy (title, text and text/Label) and the remaining turns.
 			UnityHost.RegisterPrefab("popup_Notice_DDisland", go => Popup<MBInGamePopupUi>(go, MB_POPUP_TYPE.INFO, "Edit_1", "Edit_2", "text/Label"));
+			UnityHost.RegisterPrefab("popup_Notice_DDisland_fail", go => Popup<MBInGamePopupUi>(go, MB_POPUP_TYPE.PRISON_FAILED, "Edit_1", "Edit_2", "text/Label"));
+			UnityHost.RegisterPrefab("Popup_PrisonEscape", go => Popup<MBInGamePopupUi>(go, MB_POPUP_TYPE.PRISON_SUCCESS, "Edit_1", "Edit_2"));
 			UnityHost.RegisterPrefab("Popup_Bankruptcy", go => Popup<MBInGamePopupUi>(go, MB_POPUP_TYPE.BANKRUPT, "Edit_1", "Edit_2", "text/Label"));
 			UnityHost.RegisterPrefab("popup_Notice_BurstMode", go =>
 			{
@@ -45,6 +51,20 @@ namespace Start
 				for (int i = 0; i < 2; i++)
 					con.m_lConClothes.Add(Part<UISprite>(go, "Root/Clothes" + i));
 			});
+			// A gold key card's land choice: under Root the popup's title, text and buttons (decline,
+			// (unused), confirm), and the others' waiting text.
+			UnityHost.RegisterPrefab("Popup_GoldKeyInfo", go =>
+			{
+				MBInGamePopupUi popup = Popup<MBInGamePopupUi>(go, MB_POPUP_TYPE.GOLDKEY_INFO);
+				popup.m_objRoot = Part<Transform>(go, "Root").gameObject;
+				foreach (string path in new[] { "Btn_1", "Btn_2", "Btn_3" })
+					Part<UIButton>(popup.m_objRoot, "NormalPopup/" + path);
+				foreach (string path in new[] { "Edit_1", "Edit_2", "Btn_1/Edit_1", "Btn_2/Edit_1", "Btn_3/Edit_1" })
+					Part<UILabel>(popup.m_objRoot, "NormalPopup/" + path);
+				Part<UILabel>(popup.m_objRoot, "Retry Waiting/popupcontent");
+			});
+			// A gold key card's choice of another's land by nation.
+			UnityHost.RegisterPrefab("Popup_GoldKeySelect", go => Popup<FMGoldKeySelect>(go, MB_POPUP_TYPE.GOLDKEY_SELECT));
 			// The free pass for a toll: pay, the pass, a free item.
 			UnityHost.RegisterPrefab("Popup_GoldKeyTransferSelect_new", go => Popup<FMFreePassPopup>(go, MB_POPUP_TYPE.GOLDKEY_TRANSFER_SELECT));
 		}

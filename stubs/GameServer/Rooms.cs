@@ -16,7 +16,7 @@
 //   LAND_ARRIVAL_NO_OWNER_SELECTING [seat, land]    a player arrived on a land nobody owns: buy it?
 //   LAND_ARRIVAL_NO_OWNER_SELECT    [seat, land, 1, 0]   an AI player bought it (a player's choice is sent back)
 //   LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT [seat, land, owner seat, toll (8)]   a player on another's land paid the toll
-//   GOLDKEY_START       [seat, gold key id]         a player on a gold key land (CHANCE) draws the next card of the client's Goldkey table
+//   GOLDKEY_START       [seat, gold key id]         a player on a gold key land (CHANCE) draws the next card of the client's Goldkey table (or of settings.goldKeys)
 //   TURN_FINISHED       [seat, remaining turns of the game]
 //   GAME_RESULT         [seat count, then per seat: seat, rank (1 first)]     friendly rooms
 //   GAME_RESULT_RANK    [seat, win, rank, total exp, con, money, result type, season points]   rank rooms, a seat each
@@ -495,8 +495,8 @@ namespace GameServer
             else if (land?.Type == "CHANCE")
             {
                 if (m_goldKeyIds == null)
-                    m_goldKeyIds = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(m_settings.cdnRoot,
-                        "textassets", "Goldkey@eng.json")))["goldkey"].AsArray().Select(k => (byte)(int)k["id"]).ToArray();
+                    m_goldKeyIds = m_settings.goldKeys?.Select(k => (byte)k).ToArray() ?? System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(
+                        System.IO.Path.Combine(m_settings.cdnRoot, "textassets", "Goldkey@eng.json")))["goldkey"].AsArray().Select(k => (byte)(int)k["id"]).ToArray();
                 byte id = m_goldKeyIds[m_draws++ % m_goldKeyIds.Length];
                 Echo((Act.GOLDKEY_START, new[] { (byte)seat, id }));
                 if (GoldKey(seat, id)) return;

@@ -39,6 +39,7 @@ namespace GameServer
         public int startTimeoutSeconds { get; set; } = 5;    // the game starts after this when no client asks for it
         public int gameTurns { get; set; } = 5;              // turns of each player in a game
         public int[][] dice { get; set; }                    // the dice of the game's rolls in turn ([die 1, die 2] each), or random
+        public int[] goldKeys { get; set; }                 // the ids of the gold key cards drawn in turn, or the Goldkey table's in its order
         public double startMoney { get; set; }               // each seat's money at the start of a game, or the player's own
         public KnownPlayer[] players { get; set; } = new KnownPlayer[0];   // players who signed in before this start
 

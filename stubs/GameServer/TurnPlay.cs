@@ -1,17 +1,19 @@
 // The choices of a turn (Rooms.cs plays the dice, the moves and the land offers): the desert island,
 // the travel land, the start and festival (olympic) lands, building on an own land, taking over
 // another's land after its toll, selling lands or a loan when the cash is short of a toll and the
-// bankruptcy when nothing is left, and the gold key cards' effects. Plain rules: a land is worth
-// its price and the price of its buildings, its toll is a tenth of that (twice on the festival
-// land), a take-over costs its worth, a land sells for its worth, a loan gives what is short, the
-// island holds a seat 3 turns (MBConst.PRISON_STAY_NUM_MAX) unless it rolls a double, pays 100,000
-// (a tenth of the start money) or uses a key; a building is the seat's deck card of the land's nation.
+// bankruptcy when nothing is left, and the gold key cards' effects and land choices. Plain rules:
+// a land is worth its price and the price of its buildings, its toll is a tenth of that (twice on
+// the festival land), a take-over costs its worth, a land sells for its worth, a loan gives what
+// is short for 10 of the player's gold, the island holds a seat 3 turns (MBConst.PRISON_STAY_NUM_MAX)
+// unless it rolls a double, pays 100,000 (a tenth of the start money) or uses a key; a building
+// is the seat's deck card of the land's nation.
 // An AI seat (or one on autoplay) takes the first choice; a player who does not answer in
 // settings.turnTimeoutSeconds takes the last.
 //
 // Wire layouts (byte 0 the seat, numbers big-endian), the stand-in's own where no reader in src gives them:
 //   PRISON_EXIT_SELECTING 23  [seat, exit price (8), keys held]      the seat on the island: how to leave?
-//   PRISON_EXIT_SELECT 9      client [seat, 0 dice / 1 pay / 2 key]; sent back [seat, choice, turns left on the island (0: out)]
+//   PRISON_EXIT_SELECT 9      client [seat, 0 dice / 1 pay / 2 key]; sent back [seat, choice, turns left on the island (0: out),
+//                             die 1, die 2 (0 unless rolled)]
 //   TRAVEL_SELECTING 24       [seat]                                  the seat on the travel land: where to fly?
 //   TRAVEL_SELECT 10          client [seat, 1 fly / 0 stay, land]; TRAVEL_SELECT_RESULT 92 [seat, land] the flight
 //   LAND_ARRIVAL_START_SELECTING 25   [seat, count, lands]           on the start land: which own land to build on?
@@ -23,13 +25,23 @@
 //   OPEN_CARD_INFO 56         [seat, land, card id (4), level, grade, building price (8), toll (8)]   a building goes up
 //   LAND_ARRIVAL_OTHERS_TO_MINE_SELECTING 29 [seat, land, price (8)]  after the toll: take the land over?
 //   LAND_ARRIVAL_OTHERS_TO_MINE_SELECT 21    client [seat, 1 take / 0, land]; sent back as it came
-//   LAND_ARRIVAL_OTHERS_SELL_SELECTING 28    [seat, land, toll (8), loan 1 / 0]   the cash is short of the toll
+//   LAND_ARRIVAL_OTHERS_SELL_SELECTING 28    [seat, land, toll (8), loan 1 / 0, loan money (8), loan gold (4), count,
+//                                            per own land: land, sale price (8)]   the cash is short of the toll
 //   LAND_ARRIVAL_OTHERS_SELL_SELECT 19       client [seat, 0 give up / 1 sell / 2 loan, lands left, count, lands];
 //                                            sent back [seat, choice, count, lands sold]
 //   BANKRUPT 54               [seat]                                   the seat is out of the game
 //   USER_CASH_UPDATE 89       [seat, cash (8), total (8)]             a seat's money after a choice or a card
-//   GOLDKEY_MOVE_SELECTING 43 [seat]                                   a card lets the seat pick a land to go to
+//   GOLDKEY_MOVE_SELECTING 43 [seat, count, lands]                     a card lets the seat pick a land to go to
 //   GOLDKEY_MOVE_SELECT 31    client [seat, 1 / 0, land]; GOLDKEY_MOVE_SELECT_RESULT 93 [seat, land] the seat goes there
+//   GOLDKEY_OTHERS_LAND_BUY_SALE_SELECTING 46 [seat, count, lands]     which of another's lands to buy (at value0 per cent)?
+//   GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT 34    client [seat, 1 / 0, land]; sent back [seat, 1, land, price (8)] or [seat, 0, 0]
+//   GOLDKEY_EXCHANGE_SELECTING 47 [seat]                               which own land to swap for which of another's?
+//   GOLDKEY_EXCHANGE_SELECT 35    client [seat, 1 / 0, own land, other land]; sent back as it came (or [seat, 0, 0, 0])
+//   GOLDKEY_KINGKONG_SELECTING 41 [seat]                               whose land loses its buildings?
+//   GOLDKEY_KINGKONG_SELECT 40    client [seat, land, building type]; sent back [seat, land, toll (8)]
+//   GOLDKEY_SELECTING_NATION 178  [seat, gold key id, count, lands]    which of another's lands does the card hit?
+//   GOLDKEY_SELECT_NATION 179     client [seat, gold key id, 1, land]; sent back as it came
+//   GOLDKEY_PREV_SELECT 130       client [gold key id, seat, 1, land, step, 0] a land tapped before the choice: sent back as it came (Rooms.cs)
 //   GOLDKEY_FREE_PASSAGE_SELECTING 104 [seat, land, toll (8)]        the seat holds a free pass: use it for this toll?
 //   GOLDKEY_FREE_PASSAGE_SELECT 105    client [seat, 1 use / 0]; sent back as it came
 //   TURN_FINISHED 52          [seat, remaining turns]  (Rooms.cs)
@@ -42,6 +54,7 @@ namespace GameServer
     public partial class Room
     {
         const long PRISON_PRICE = 100000;
+        const int LOAN_GOLD = 10;
         const int PRISON_LAND = 8, PRISON_TURNS = 3, TRAVEL_LAND = 24, OLYMPIC_LAND = 16, START_LAND = 0;
 
         readonly Dictionary<int, int> m_prison = new Dictionary<int, int>();        // seat: turns still held on the island
@@ -89,9 +102,13 @@ namespace GameServer
             else After(m_settings.turnTimeoutSeconds, () => Answer(seat, reply, timeout));
         }
 
+        // The gold key choices' MB_GAME_ACTION values.
+        const byte GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT = 34, GOLDKEY_EXCHANGE_SELECT = 35, GOLDKEY_KINGKONG_SELECT = 40, GOLDKEY_KINGKONG_SELECTING = 41,
+            GOLDKEY_OTHERS_LAND_BUY_SALE_SELECTING = 46, GOLDKEY_EXCHANGE_SELECTING = 47, GOLDKEY_SELECTING_NATION = 178, GOLDKEY_SELECT_NATION = 179;
+
         static readonly byte[] REPLIES = { Act.PRISON_EXIT_SELECT, Act.TRAVEL_SELECT, Act.LAND_ARRIVAL_START_SELECT, Act.LAND_ARRIVAL_OLYMPIC_SELECT,
             Act.LAND_ARRIVAL_MINE_BUILDING_SELECT, Act.LAND_ARRIVAL_OTHERS_SELL_SELECT, Act.LAND_ARRIVAL_OTHERS_TO_MINE_SELECT, Act.GOLDKEY_MOVE_SELECT,
-            Act.GOLDKEY_FREE_PASSAGE_SELECT };
+            Act.GOLDKEY_FREE_PASSAGE_SELECT, GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT, GOLDKEY_EXCHANGE_SELECT, GOLDKEY_KINGKONG_SELECT, GOLDKEY_SELECT_NATION };
 
         // A reply to the question asked of the seat whose turn it is; true when it was a reply (one
         // that comes too late, after the AI's or the time-out's choice, is dropped).
@@ -140,7 +157,7 @@ namespace GameServer
             else m_prison[seat] = 0;
             if (choice == 1) s.Money -= PRISON_PRICE;
             if (choice == 2) m_keys[seat]--;
-            Echo((Act.PRISON_EXIT_SELECT, new byte[] { (byte)seat, (byte)choice, (byte)m_prison[seat] }));
+            Echo((Act.PRISON_EXIT_SELECT, new byte[] { (byte)seat, (byte)choice, (byte)m_prison[seat], (byte)d1, (byte)d2 }));
             if (choice == 1) Cash(seat);
             if (m_prison[seat] > 0) { After(m_settings.aiStepSeconds, () => EndTurn(seat)); return; }
             if (choice == 0) { Move(seat, d1, d2); return; }
@@ -266,9 +283,14 @@ namespace GameServer
             {
                 List<int> own = m_owners.Where(o => o.Value == seat).Select(o => o.Key).ToList();
                 if (own.Count == 0) { Bankrupt(seat, owner); return; }
-                Ask(seat, Act.LAND_ARRIVAL_OTHERS_SELL_SELECTING, new Body().U8(seat).U8(land).I64(toll).U8(1).ToArray(), Act.LAND_ARRIVAL_OTHERS_SELL_SELECT,
+                Player p = s.AI ? null : Game.Instance.FindPlayer(s.Uid);
+                bool loan = p != null && p.Gold >= LOAN_GOLD;
+                Body ask = new Body().U8(seat).U8(land).I64(toll).U8(loan ? 1 : 0).I64((long)(toll - s.Money)).I32(LOAN_GOLD).U8(own.Count);
+                foreach (int l in own) ask.U8(l).I64((long)Worth(l));
+                Ask(seat, Act.LAND_ARRIVAL_OTHERS_SELL_SELECTING, ask.ToArray(), Act.LAND_ARRIVAL_OTHERS_SELL_SELECT,
                     new byte[] { (byte)seat, 1, 0, 0 }, new byte[] { (byte)seat, 0, 0, 0 }, (i, d) =>
                     {
+                        if (d[1] == 2 && !loan) d[1] = 0;
                         List<int> sold = new List<int>();
                         if (d[1] == 1)
                         {
@@ -280,7 +302,8 @@ namespace GameServer
                         Body b = new Body().U8(i).U8(d[1]).U8(sold.Count);
                         foreach (int l in sold) b.U8(l);
                         Echo((Act.LAND_ARRIVAL_OTHERS_SELL_SELECT, b.ToArray()));
-                        if (d[1] == 2) s.Money = toll;
+                        if (d[1] == 2) { s.Money = toll; p.Gold -= LOAN_GOLD; }
+                        if (d[1] != 0) Cash(i);
                         if (s.Money < toll) { Bankrupt(i, owner); return; }
                         Pay(i, land, owner, toll);
                         Phase(i);
@@ -346,17 +369,111 @@ namespace GameServer
                 case "MOVE_TRAVEL": After(2, () => MoveTo(seat, TRAVEL_LAND, Act.GOLDKEY_MOVE_SELECT_RESULT)); return true;
                 case "MOVE_OLYMPIC": After(2, () => MoveTo(seat, OLYMPIC_LAND, Act.GOLDKEY_MOVE_SELECT_RESULT)); return true;
                 case "MOVE":
-                    After(2, () => Ask(seat, Act.GOLDKEY_MOVE_SELECTING, new[] { (byte)seat }, Act.GOLDKEY_MOVE_SELECT,
-                        new byte[] { (byte)seat, 1, (byte)((s.Pos + 1) % LANDS) }, new byte[] { (byte)seat, 0, 0 }, (i, d) =>
-                        {
-                            if (d[1] == 1 && d.Length > 2 && d[2] < LANDS) MoveTo(i, d[2], Act.GOLDKEY_MOVE_SELECT_RESULT);
-                            else Phase(i);
-                        }));
-                    return true;
+                    {
+                        List<int> to = Enumerable.Range(0, LANDS).Where(l => l != s.Pos && l != TRAVEL_LAND).OrderBy(l => (l - s.Pos + LANDS) % LANDS).ToList();
+                        After(2, () => Ask(seat, Act.GOLDKEY_MOVE_SELECTING, Lands(seat, to), Act.GOLDKEY_MOVE_SELECT,
+                            new byte[] { (byte)seat, 1, (byte)to[0] }, new byte[] { (byte)seat, 0, 0 }, (i, d) =>
+                            {
+                                if (d[1] == 1 && d.Length > 2 && to.Contains(d[2])) MoveTo(i, d[2], Act.GOLDKEY_MOVE_SELECT_RESULT);
+                                else Phase(i);
+                            }));
+                        return true;
+                    }
+                case "OTHERS_LAND_BUY_SALE":
+                    {
+                        // Another's land for value0 per cent of its worth.
+                        List<int> lands = Others(seat).Where(l => s.Money >= Worth(l) * value / 100).ToList();
+                        if (lands.Count == 0) return false;
+                        After(2, () => Ask(seat, GOLDKEY_OTHERS_LAND_BUY_SALE_SELECTING, Lands(seat, lands), GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT,
+                            new byte[] { (byte)seat, 1, (byte)lands[0] }, new byte[] { (byte)seat, 0, 0 }, (i, d) =>
+                            {
+                                if (d[1] == 1 && d.Length > 2 && lands.Contains(d[2]))
+                                {
+                                    int owner = m_owners[d[2]];
+                                    double price = Worth(d[2]) * value / 100;
+                                    Echo((GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT, new Body().U8(i).U8(1).U8(d[2]).I64((long)price).ToArray()));
+                                    s.Money -= price; m_seats[owner].Money += price;
+                                    m_owners[d[2]] = i;
+                                    Cash(i); Cash(owner);
+                                }
+                                else Echo((GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT, new byte[] { (byte)i, 0, 0 }));
+                                Phase(i);
+                            }));
+                        return true;
+                    }
+                case "EXCHANGE":
+                    {
+                        // An own land for another's.
+                        List<int> mine = Own(seat), others = Others(seat);
+                        if (mine.Count == 0 || others.Count == 0) return false;
+                        After(2, () => Ask(seat, GOLDKEY_EXCHANGE_SELECTING, new[] { (byte)seat }, GOLDKEY_EXCHANGE_SELECT,
+                            new byte[] { (byte)seat, 1, (byte)mine[0], (byte)others[0] }, new byte[] { (byte)seat, 0, 0, 0 }, (i, d) =>
+                            {
+                                bool swap = d[1] == 1 && d.Length > 3 && mine.Contains(d[2]) && others.Contains(d[3]);
+                                Echo((GOLDKEY_EXCHANGE_SELECT, swap ? d.Take(4).ToArray() : new byte[] { (byte)i, 0, 0, 0 }));
+                                if (swap)
+                                {
+                                    int owner = m_owners[d[3]];
+                                    m_owners[d[3]] = i; m_owners[d[2]] = owner;
+                                    Cash(i); Cash(owner);
+                                }
+                                Phase(i);
+                            }));
+                        return true;
+                    }
+                case "KINGKONG":
+                    {
+                        // The buildings on another's land are pulled down.
+                        List<int> others = Others(seat).OrderBy(l => m_buildings.ContainsKey(l) ? 0 : 1).ToList();
+                        if (others.Count == 0) return false;
+                        byte[] first = { (byte)seat, (byte)others[0] };
+                        After(2, () => Ask(seat, GOLDKEY_KINGKONG_SELECTING, new[] { (byte)seat }, GOLDKEY_KINGKONG_SELECT, first, first, (i, d) =>
+                            {
+                                int land = others.Contains(d[1]) ? d[1] : others[0];
+                                m_buildings.Remove(land);
+                                Echo((GOLDKEY_KINGKONG_SELECT, new Body().U8(i).U8(land).I64(Toll(land)).ToArray()));
+                                Cash(m_owners[land]);
+                                Phase(i);
+                            }));
+                        return true;
+                    }
+                case "FINACE_WARING":
+                    {
+                        // A land of another's, picked by nation on the board, is sold: its owner gets its worth.
+                        List<int> others = Others(seat);
+                        if (others.Count == 0) return false;
+                        Body ask = new Body().U8(seat).U8(id).U8(others.Count);
+                        foreach (int l in others) ask.U8(l);
+                        byte[] first = { (byte)seat, id, 1, (byte)others[0] };
+                        After(2, () => Ask(seat, GOLDKEY_SELECTING_NATION, ask.ToArray(), GOLDKEY_SELECT_NATION, first, first, (i, d) =>
+                            {
+                                int land = d.Length > 3 && others.Contains(d[3]) ? d[3] : others[0];
+                                int owner = m_owners[land];
+                                Echo((GOLDKEY_SELECT_NATION, new byte[] { (byte)i, id, 1, (byte)land }));
+                                m_seats[owner].Money += Worth(land);
+                                m_owners.Remove(land); m_buildings.Remove(land);
+                                if (m_festival == land) m_festival = -1;
+                                Cash(owner);
+                                Phase(i);
+                            }));
+                        return true;
+                    }
             }
             return false;
         }
         Dictionary<byte, (string, double)> m_goldKeys;
+
+        // The seat's lands, and the lands of the seats still playing that the seat does not own.
+        List<int> Own(int seat) { return m_owners.Where(o => o.Value == seat).Select(o => o.Key).OrderBy(l => l).ToList(); }
+        List<int> Others(int seat) { return m_owners.Where(o => o.Value != seat && !m_broke.Contains(o.Value)).Select(o => o.Key).OrderBy(l => l).ToList(); }
+
+        // [seat, count, lands]
+        static byte[] Lands(int seat, List<int> lands)
+        {
+            Body b = new Body().U8(seat).U8(lands.Count);
+            foreach (int l in lands) b.U8(l);
+            return b.ToArray();
+        }
 
         // The turn goes on once a choice is done: the seat's turn ends.
         void Phase(int seat)
