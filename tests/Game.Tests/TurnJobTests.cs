@@ -31,9 +31,11 @@ list Popup_PrisonSelect(Clone)/m_objRoot/Btn_2
 click Popup_PrisonSelect(Clone):OnClickedBtn_2
 wait 20 ""Popup_Buy_Land_skill(Clone)""
 list UserInfo_right_bottom/User_Info/Money_Gold_me
-click Popup_Buy_Land_skill(Clone):OnClickedBtn_2
+# on an object of its own: the buy's handler stays wired on the popup
+click Popup_Buy_Land_skill(Clone)/m_objRoot:OnClickedBtn_2
 wait 60 ""Popup_Result(Clone)""
 list Land_3/
+list Land_10/obj_TileCurrent
 ", LobbyRoute.Prefs, @"{ ""gameTurns"": 3, ""dice"": [[1, 2], [1, 2], [2, 3], [2, 3], [1, 1], [2, 2]] }");
         string game = output.Substring(output.IndexOf("> list Land_3/obj_TileCurrent"));
         string paid = game.Substring(game.IndexOf("> click Popup_PrisonSelect"));
@@ -45,6 +47,7 @@ list Land_3/
         Assert.Contains("Money_Gold_me  label \"90만8000\"", paid);
         Assert.Contains("> wait 60 \"Popup_Result(Clone)\"\non screen after", paid);
         Assert.Contains("Land_3/Price  label \"1만 8000\"", end);
+        Assert.Contains("Land_10/obj_TileCurrent  sprite \"tile_num_line_3_gray\"", end);
     }
 
     // The dice button of the player's turn, once the square numbers of its land show (the land id
