@@ -17,8 +17,9 @@ namespace Start
 				foreach (string path in new[] { "NationText", "LandCost/Text", "LandCost/Cost", "LandSale/Text", "LandSale/Cost" })
 					Part<UILabel>(popup.m_objRoot, path);
 			});
-			// Taking over another's land: no or take over.
-			UnityHost.RegisterPrefab("Popup_Takeover_skill", go => Popup<PopupTakeOverLand>(go, MB_POPUP_TYPE.TRANSFER_SELECT, "Btn_1/Edit_1", "Btn_2/Edit_1"));
+			// Taking over another's land: no or take over (the competition's popup alike).
+			foreach (string name in new[] { "Popup_Takeover_skill", "Popup_Takeover_com" })
+				UnityHost.RegisterPrefab(name, go => Popup<PopupTakeOverLand>(go, MB_POPUP_TYPE.TRANSFER_SELECT, "Btn_1/Edit_1", "Btn_2/Edit_1"));
 			// The cash short of a toll: give up, sell (the sale's worth) or loan; the toll and what is still short.
 			UnityHost.RegisterPrefab("Popup_SellLand", go => Popup<MBInGamePopupUi>(go, MB_POPUP_TYPE.SELL_SELECT, "Btn_1/Edit_1", "Btn_2/Edit_1", "Btn_3/Edit_1", "Edit_1", "Edit_2"));
 			// The loan: cancel or borrow (its gold); the player's gold and what is lent.
