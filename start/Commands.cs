@@ -97,8 +97,12 @@ namespace Start
 			UICamera.Click(go);
 		}
 
-		// Adds to the event a call of handler on the nearest component (the object's or an
-		// ancestor's) that has it, as the prefab would; false if there is none.
+		// The calls the console wired: an object tapped with another handler is another button of the
+		// prefab, so its earlier call goes.
+		static readonly HashSet<EventDelegate> s_wired = new HashSet<EventDelegate>();
+
+		// Sets the event's call of handler on the nearest component (the object's or an ancestor's)
+		// that has it, as the prefab would; false if there is none.
 		static bool Wire(GameObject go, string handler, List<EventDelegate> onEvent, TextWriter output)
 		{
 			MonoBehaviour target = null;
@@ -112,10 +116,12 @@ namespace Start
 			}
 			foreach (EventDelegate d in onEvent)
 				if (d.target == target && d.methodName == handler) return true;
+			onEvent.RemoveAll(s_wired.Contains);
 			EventDelegate call = new EventDelegate(target, handler);
 			// A handler that takes a game object is given the tapped one, as the prefab's wiring does.
 			if (call.parameters.Length == 1 && call.parameters[0].expectedType == typeof(GameObject)) call.parameters[0].obj = go;
 			onEvent.Add(call);
+			s_wired.Add(call);
 			return true;
 		}
 

@@ -15,7 +15,7 @@ namespace Start
 		public static void Register()
 		{
 			// The competition's popup offering the land arrived on.
-			UnityHost.RegisterPrefab("Popup_Buy_Land_com", go => go.AddComponent<PopupBuyLand>().m_eType = MB_POPUP_TYPE.BUY_LAND);
+			UnityHost.RegisterPrefab("Popup_Buy_Land_com", MatchParts.BuyLand);
 			UnityHost.RegisterPrefab("Tutorial_Competition", go =>
 			{
 				FMCompetitionGuide guide = go.AddComponent<FMCompetitionGuide>();

@@ -4,6 +4,7 @@
 // friendly money channel of the design data), the animation the competition's start button plays
 // (Scene_030_Competition), the popup offering a land to buy and the result popups.
 using UnityEngine;
+using static Start.ManageParts;
 
 namespace Start
 {
@@ -54,7 +55,7 @@ namespace Start
 				sceneRoot.SetActive(true);
 			});
 			// The popup offering the land arrived on (Scene_013_Game).
-			UnityHost.RegisterPrefab("Popup_Buy_Land_skill", go => go.AddComponent<PopupBuyLand>().m_eType = MB_POPUP_TYPE.BUY_LAND);
+			UnityHost.RegisterPrefab("Popup_Buy_Land_skill", BuyLand);
 			// The friendly match's result popup (Scene_013_Game).
 			UnityHost.RegisterPrefab("Popup_Result_friendly", typeof(FMResultPopupFriendly));
 			// The rank match's result popup (Scene_013_Game) with its 8 score lines.
@@ -64,6 +65,25 @@ namespace Start
 				for (int i = 0; i < 8; i++)
 					result.m_listScoreLabel.Add(result.m_objScoreParent.transform.Find("Score" + i).gameObject.AddComponent<UILabel>());
 			});
+		}
+
+		// The popup offering a land, with its three nation skill places (skill_1..3): each its
+		// parent, the skill's icon and the empty place's icon, and the balloon with the skill's name
+		// and text.
+		internal static void BuyLand(GameObject go)
+		{
+			PopupBuyLand popup = go.AddComponent<PopupBuyLand>();
+			popup.m_eType = MB_POPUP_TYPE.BUY_LAND;
+			for (int i = 1; i <= 3; i++)
+			{
+				GameObject skill = go.transform.Find("Root/Skill/skill_" + i).gameObject;
+				popup.m_listSkillParent.Add(skill);
+				popup.m_listObjIcon.Add(Part<FMNationIconSkill>(skill, "Icon"));
+				popup.m_listObjIconNone.Add(Part<UISprite>(skill, "None").gameObject);
+				popup.m_listSkillBalloon.Add(skill.transform.Find("Balloon").gameObject);
+				popup.m_listSkillBalloonTitle.Add(Part<UILabel>(skill, "Balloon/Title").gameObject);
+				popup.m_listSkillBalloonInfo.Add(Part<UILabel>(skill, "Balloon/Info").gameObject);
+			}
 		}
 	}
 }
