@@ -75,7 +75,10 @@ namespace Start
 				EventDelegate inven = new EventDelegate(land, "OnClickedManager");
 				inven.parameters[0].obj = land.m_model;
 				Part<UIButton>(land.m_model.m_invenBT_mini, "").onClick.Add(inven);
-				// The deck's card model is loaded on start (its field is null till then).
+				// The deck's card slots are made under a plain object (their frames are looked up by
+				// name), and its card model is loaded on start (its field is null till then).
+				UnityEngine.Object.DestroyImmediate(land.m_model.slotsParent);
+				land.m_model.slotsParent = Slot(land.m_model.gameObject, "slotsParent").gameObject;
 				UnityEngine.Object.DestroyImmediate(land.m_model.m_model);
 				land.m_model.m_model = null;
 				Grades(land.m_model.m_skillIcon);

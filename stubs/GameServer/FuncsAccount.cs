@@ -8,14 +8,20 @@ namespace GameServer
 {
     public partial class Game
     {
-        // A new player: the start items of catalog.json; no nickname yet, so the client runs the
-        // intro and picks a character and a nickname (FuncChangeNickname).
+        // A new player: the start items of catalog.json (played_cards: cards levelled or in their
+        // nation's deck); no nickname yet, so the client runs the intro and picks a character and a
+        // nickname (FuncChangeNickname).
         void NewPlayer(Player p)
         {
             JsonObject start = Catalog.Instance.Design["start"].AsObject();
             p.Gold = (int)start["gold"]; p.Diamond = (int)start["diamond"]; p.Energy = (int)start["energy"];
             p.GameMoney = (double)start["game_money"];
             foreach (JsonNode id in start["cards"].AsArray()) { Card c = p.AddCard((int)id); c.New = false; c.Exp = (int)start["card_exp"]; }
+            foreach (JsonObject o in start["played_cards"].AsArray())
+            {
+                Card c = p.AddCard(o.Int("id")); c.New = false; c.Level = o.Int("level"); c.Exp = o.Int("exp");
+                c.Deck = o.Int("deck"); c.DeckNation = c.Deck == 1 ? Catalog.Instance.Card(c.Id).Nation : 0;
+            }
             foreach (JsonNode id in start["characters"].AsArray()) p.AddCharacter((int)id);
             foreach (JsonNode id in start["dice"].AsArray()) p.AddDice((int)id).Deck = 1;
             int order = 0;

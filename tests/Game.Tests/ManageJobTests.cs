@@ -3,8 +3,8 @@ using Xunit;
 // Jobs 10 to 15, the management screens the main menu opens: building cards, collections,
 // characters, dice, nation skills and adventures. Each starts from the returning player's main
 // menu (LobbyRoute); the server stand-in gives that player its start items (catalog.json "start":
-// three building cards with some experience, two characters besides the one in use, a dice and
-// two nation items).
+// three building cards with some experience, a deck of three Korean cards and a levelled card, two
+// characters besides the one in use, a dice and two nation items).
 [Collection(GameRun.Collection)]
 public class ManageJobTests
 {
@@ -18,22 +18,26 @@ click Scene_010_MainMenu/BottomBtnGroup/GoldLabelCollectionButton:OnClickGoldLab
 wait 10 Popup_GoldLabelCollection/CollectionGrid/CollectionItem(Clone)
 ";
 
-    // Job 10: the building deck lists a deck a nation with the player's cards counted; a deck's
-    // inventory lists its cards, and a card's info popup levels the card up for gold, the card and
-    // the popup showing the next level; the popup closes on the first tap of its X.
+    // Job 10: the building deck lists a deck a nation with the player's cards in its slots; a deck's
+    // inventory lists its cards, and a card's info popup levels a card up for gold, the card and the
+    // popup showing the next level, and closes on the first tap of its X; a card at its top level
+    // goes up a grade; a card is mixed into a deck card as material, and another takes a deck
+    // card's place.
     [Fact]
     public void CardLevelUpShowsTheNextLevel()
     {
+        const string inven = "Popup_BuildingInven_0801(Clone)/m_uiGrid/BuildingInven_ListItem";
         string output = Play(@"
 click Scene_010_MainMenu/BottomBtnGroup/LandmarkButton:OnClickLandmark
 wait 10 m_grid/m_model(Clone)/m_invenBT_mini
 wait 2
+list m_landTab/m_buffLabel
 list m_grid/m_model(Clone)/nationName
-list m_grid/m_model(Clone)/totalCardCount
+list m_grid/m_model(Clone)/slotsParent/CardFrame_
 click m_grid/m_model(Clone)/m_invenBT_mini#0
 wait 2
-list Popup_BuildingInven_0801(Clone)/m_uiGrid/BuildingInven_ListItem1/MBCardFrame2(Clone)/m_lbName
-click Popup_BuildingInven_0801(Clone)/m_uiGrid/BuildingInven_ListItem1/MBCardFrame2(Clone)
+list " + inven + @"5/MBCardFrame2(Clone)/m_lbName
+click " + inven + @"5/MBCardFrame2(Clone)
 wait 2
 list Popup_Upgrade_181022(Clone)/m_lbLevel_Cur
 click Popup_Upgrade_181022(Clone)/m_btnUpgrade:OnClickedBuildingLevelUp
@@ -43,17 +47,51 @@ list Popup_Upgrade_181022(Clone)/m_lbLevel_Cur
 click Popup_Upgrade_181022(Clone):OnClickX
 wait 2
 list Popup_Upgrade_181022(Clone)/m_lbLevel_Cur
+click " + inven + @"1/MBCardFrame2(Clone)
+wait 2
+click Popup_Upgrade_181022(Clone)/m_btnUpgrade:OnClickedBuildingLevelUp
+wait 3
+list Popup_Upgrade_181022(Clone)/m_lbGrade_Cur
+click Popup_Upgrade_181022(Clone):OnClickX
+wait 2
+click " + inven + @"5/MBCardFrame2(Clone)
+wait 2
+click Popup_Upgrade_181022(Clone)/m_btnCardMix:OnClickedBuildingCardMix
+wait 1
+click Popup_Upgrade_181022(Clone):OnClickedSeleCard_2
+click Popup_Upgrade_181022(Clone):OnCardMix
+wait 1
+click Popup_BasicBtn2_sell/m_goBtn0:OnBtn0
+wait 4
+list m_uiGridEquip/BuildingInven_ListItem2/MBCardFrame2(Clone)/m_lbGauge
+click " + inven + @"4/MBCardFrame2(Clone)
+wait 2
+click Popup_Upgrade_181022(Clone)/m_btnChange:OnClickedChangeLandmark
+wait 1
+click Popup_Upgrade_181022(Clone):OnClickedSeleCard_3
+click Popup_Upgrade_181022(Clone):OnChangeLandmark
+wait 3
+list m_grid/m_model(Clone)/slotsParent/CardFrame_
 ");
         string closed = output.Substring(output.LastIndexOf("> list Popup_Upgrade_181022(Clone)/m_lbLevel_Cur"));
+        string[] changed = output.Substring(output.LastIndexOf("> list m_grid")).Split('\n');
 
-        // The player's nation first, then the others by their deck's order.
+        // The player's nation first, then the others by their deck's order; the first deck's three
+        // cards, and the toll bonus of the character's nation.
         Assert.InRange(output.IndexOf("nationName  label \"대한민국\""), 0, output.IndexOf("nationName  label \"베트남\""));
-        Assert.Contains("m_model(Clone)/totalCardCount  label \"[ffcf17]1[ffffff]/1\"", output);
-        Assert.Contains("BuildingInven_ListItem1/MBCardFrame2(Clone)/m_lbName  label \"남산타워\"", output);
+        Assert.Contains("slotsParent/CardFrame_2/m_lbName  label \"창덕궁\"", output);
+        Assert.Contains("m_landTab/m_buffLabel  label \"대한민국 통행료 +0%\"", output);
+        Assert.Contains("BuildingInven_ListItem5/MBCardFrame2(Clone)/m_lbName  label \"남산타워\"", output);
         Assert.Contains("Popup_Upgrade_181022(Clone)/m_lbLevel_Cur  label \"Lv.1\"", output);
         Assert.Contains("MBCardFrame2(Clone)/m_lbLevel  label \"LV.2\"", output);
         Assert.Contains("Popup_Upgrade_181022(Clone)/m_lbLevel_Cur  label \"Lv.2\"", output);
-        Assert.DoesNotContain("label", closed);
+        Assert.DoesNotContain("label", closed.Substring(0, closed.IndexOf("> click")));
+        Assert.Contains("Popup_Upgrade_181022(Clone)/m_lbGrade_Cur  label \"2등급\"", output);
+        // The material (level 3) gives the second deck card 30 experience; the third deck card
+        // makes way for the card changed in.
+        Assert.Contains("m_uiGridEquip/BuildingInven_ListItem2/MBCardFrame2(Clone)/m_lbGauge  label \"30/10\"", output);
+        Assert.Contains(changed, l => l.EndsWith("CardFrame_1/m_lbName  label \"남산타워\""));
+        Assert.DoesNotContain(changed, l => l.Contains("창덕궁"));
     }
 
     // Job 11: the gold label collections list each collection with the cards it asks for, the
