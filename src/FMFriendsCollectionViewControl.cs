@@ -407,9 +407,9 @@ public class FMFriendsCollectionViewControl : MonoBehaviour
 				chessMan.transform.localScale = Vector3.one * num;
 				// Layer 11 so only the preview camera renders the model.
 				MBUtil.SetLayerIncludeChild(chessMan.gameObject, 11);
-				if (!this.m_chessManDic.ContainsKey(chessMan.CharacterData.m_strModel))
+				if (!this.m_chessManDic.ContainsKey(this.m_characterData.m_strModel))
 				{
-					this.m_chessManDic.Add(chessMan.CharacterData.m_strModel, chessMan);
+					this.m_chessManDic.Add(this.m_characterData.m_strModel, chessMan);
 				}
 			}
 			if (complet != null)

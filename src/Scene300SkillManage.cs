@@ -260,10 +260,12 @@ public class Scene300SkillManage : MBSceneUIState
 		}
 
 		dicIndexToNationCode.Clear();
+		// Keyed by the row of the nation list, which RefreshNationElement lays out in this order.
 		List<MB_NATION> listSlotNation = MBUserInfo.Instance.GetNationSkillNation();
+		listSlotNation.Sort(MBSort.SortByNation);
 		for (int i = 0; i < listSlotNation.Count; ++i)
 		{
-			int nIndex = MBNationDeck.GetIndex(listSlotNation[i]);
+			int nIndex = i;
 			if (dicIndexToNationCode.ContainsKey(nIndex) == false)
 			{
 				dicIndexToNationCode.Add(nIndex, (int)listSlotNation[i]);

@@ -191,6 +191,32 @@ namespace Start
 					popup.CharParentList.Add(Slot(go, "CharModel" + i));
 			});
 
+			// The friends collection: a character a row, with the toggles and titles of its five
+			// grade filters.
+			UnityHost.RegisterPrefab("Popup_friends_collection", go =>
+			{
+				FMFriendsCollectionListControl list = go.AddComponent<Popup_FriendsCollection>().ListControl;
+				for (int i = 0; i < 5; i++)
+				{
+					list.ToggleList.Add(Part<UIToggle>(list.SortSetObj, "Grade" + i));
+					list.ToggleTitleList.Add(Part<UILabel>(list.SortSetObj, "Grade" + i + "/Title"));
+				}
+				Model<CharacterIcon>(go, list.CharacterGrid, "CharacterIcon").gameObject.AddComponent<UIButton>();
+			});
+
+			// The nation skill collection: a stone a row, and the titles of its five grade filters.
+			UnityHost.RegisterPrefab("Popup_skill_collection", go =>
+			{
+				FMNationSkillCollectionListControl list = go.AddComponent<FMNationSkillCollectionPopup>().ListControl;
+				for (int i = 0; i < 5; i++)
+					list.ToggleTitleList.Add(Part<UILabel>(list.SortSetObj, "Grade" + i + "/Title"));
+				FMShopSkillListItem icon = Model<FMShopSkillListItem>(go, list.SkillGrid, "SkillIcon");
+				Grades(icon);
+				icon.gameObject.AddComponent<UIButton>();
+			});
+			// A nation item's large icon (the collection's chosen one).
+			UnityHost.RegisterPrefab("SkillIcon", go => Grades(go.AddComponent<FMShopSkillListItem>()));
+
 			// The landmark collection: a nation a row, and the titles of the four line buttons.
 			UnityHost.RegisterPrefab("Popup_building_collection_190318", go =>
 			{
@@ -208,13 +234,14 @@ namespace Start
 				for (int i = 0; i < 3; i++)
 					row.RewardItemList.Add(Part<FMGoldLabelCollectionRewardItem>(row.gameObject, "Reward" + i));
 			});
-			// A building card: the four corners of its frame.
-			UnityHost.RegisterPrefab("MBCardFrame2", go =>
-			{
-				MBCardFrame2 card = go.AddComponent<MBCardFrame2>();
-				for (int i = 0; i < card.m_sprFrameCorner.Length; i++)
-					card.m_sprFrameCorner[i] = Part<UISprite>(go, "Corner" + i);
-			});
+			// A building card (and the landmark collection's card): the four corners of its frame.
+			foreach (string name in new[] { "MBCardFrame2", "Building_Card_00_0614" })
+				UnityHost.RegisterPrefab(name, go =>
+				{
+					MBCardFrame2 card = go.AddComponent<MBCardFrame2>();
+					for (int i = 0; i < card.m_sprFrameCorner.Length; i++)
+						card.m_sprFrameCorner[i] = Part<UISprite>(go, "Corner" + i);
+				});
 			// A small character card.
 			UnityHost.RegisterPrefab("N_CardCharacter_Small_0518", go =>
 			{
