@@ -136,6 +136,19 @@ namespace Start
 				Elements(scene);
 				foreach (FMShopSkillListItem icon in scene.m_listLevelUpInfoSkill.Concat(scene.m_listMergeInfoSkill))
 					Grades(icon);
+				// The tabs: the player's stones, level-up and merge.
+				for (int i = 0; i < 3; i++)
+					scene.m_tab.m_listElement.Add(Part<Transform>(scene.m_tab.gameObject, "Tab" + i).gameObject);
+				scene.m_tab.onSelect.Add(new EventDelegate(scene, "OnClickedTab"));
+				// The preview's buttons act on the stone it shows: equip, level up and merge.
+				Grades(scene.m_previewSkillIcon);
+				foreach ((GameObject button, string handler) in new[] { (scene.m_objEquipBtn, "OnClickedEquipSkill"),
+					(scene.m_btnPreviewLevelUp.gameObject, "OnClickedGoLevelUp"), (scene.m_btnPreviewMerge.gameObject, "OnClickedGoMerge") })
+				{
+					EventDelegate call = new EventDelegate(scene, handler);
+					call.parameters[0].obj = scene.m_previewSkillIcon;
+					Part<UIButton>(button, "").onClick.Add(call);
+				}
 				root.SetActive(true);
 			});
 
@@ -214,6 +227,9 @@ namespace Start
 				Grades(icon);
 				icon.gameObject.AddComponent<UIButton>();
 			});
+			// The results of a nation item's level-up and merge: the item's icon.
+			UnityHost.RegisterPrefab("Popup_SkillLevelUp", go => Grades(Part<FMShopSkillListItem>(go.AddComponent<FMNationSkillLevelUpPopup>().m_prefabSkillIcon, "")));
+			UnityHost.RegisterPrefab("Popup_SkillMerge", go => Grades(Part<FMShopSkillListItem>(go.AddComponent<FMNationSkillMergePopup>().m_prefabSkillIcon, "")));
 			// A nation item's large icon (the collection's chosen one).
 			UnityHost.RegisterPrefab("SkillIcon", go => Grades(go.AddComponent<FMShopSkillListItem>()));
 

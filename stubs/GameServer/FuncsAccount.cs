@@ -8,14 +8,14 @@ namespace GameServer
 {
     public partial class Game
     {
-        // A new player: the start items of catalog.json (played_cards: cards levelled or in their
-        // nation's deck); no nickname yet, so the client runs the intro and picks a character and a
-        // nickname (FuncChangeNickname).
+        // A new player: the start items of catalog.json (played_cards and played_nation_items: items
+        // levelled, or cards in their nation's deck); no nickname yet, so the client runs the intro and
+        // picks a character and a nickname (FuncChangeNickname).
         void NewPlayer(Player p)
         {
             JsonObject start = Catalog.Instance.Design["start"].AsObject();
             p.Gold = (int)start["gold"]; p.Diamond = (int)start["diamond"]; p.Energy = (int)start["energy"];
-            p.GameMoney = (double)start["game_money"];
+            p.GameMoney = (double)start["game_money"]; p.NationDeckSize = (int)start["nation_deck_size"];
             foreach (JsonNode id in start["cards"].AsArray()) { Card c = p.AddCard((int)id); c.New = false; c.Exp = (int)start["card_exp"]; }
             foreach (JsonObject o in start["played_cards"].AsArray())
             {
@@ -27,6 +27,8 @@ namespace GameServer
             int order = 0;
             foreach (JsonNode id in start["nation_items"].AsArray())
                 p.NationItems.Add(new NationItem { Idx = (int)p.NextId(), Id = (int)id, DeckNation = 1, DeckOrder = ++order });
+            foreach (JsonObject o in start["played_nation_items"].AsArray())
+                p.NationItems.Add(new NationItem { Idx = (int)p.NextId(), Id = o.Int("id"), Level = o.Int("level", 1) });
             foreach (CatalogMission m in Catalog.Instance.Daily) p.Daily.Add(Mission(m));
             foreach (CatalogMission m in Catalog.Instance.Weekly) p.Weekly.Add(Mission(m));
             foreach (CatalogMission m in Catalog.Instance.Achieve) p.Achieve.Add(Mission(m));

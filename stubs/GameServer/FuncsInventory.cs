@@ -462,17 +462,23 @@ namespace GameServer
         // result_price and reward_price are the balance after the request: the client sets its
         // gold or diamonds (result_price_type, reward_type) to them.
 
+        // A slot a nation (the client shows one main slot a nation), open for each nation of the card table.
         JsonArray NationSlots(Player p)
         {
             JsonArray a = new JsonArray();
-            for (int order = 1; order <= p.NationDeckSize; order++)
+            foreach (int nation in Catalog.Instance.Cards.Select(c => c.Nation).Distinct().OrderBy(n => n))
             {
-                NationItem held = p.NationItems.FirstOrDefault(n => n.DeckNation == 1 && n.DeckOrder == order);
-                a.Add(J.Obj(("nation_code", 1), ("mission_id", 0), ("is_open", 1), ("name", "Slot " + order), ("max_count", 1),
-                    ("user_cnt", held == null ? 0 : 1), ("my_nation_item_idx", held?.Idx ?? 0), ("order_seq", order), ("is_active", 1)));
+                NationItem held = p.NationItems.FirstOrDefault(n => n.DeckNation == nation && n.DeckOrder == 1);
+                a.Add(J.Obj(("nation_code", nation), ("mission_id", 0), ("is_open", 1), ("name", "Slot 1"), ("max_count", 1),
+                    ("user_cnt", held == null ? 0 : 1), ("my_nation_item_idx", held?.Idx ?? 0), ("order_seq", 1), ("is_active", 1)));
             }
             return a;
         }
+
+        // The prices of the design data (catalog.json nation_item_design) that the client shows, in gold:
+        // levelup_price by grade and level, merge_price and sell_price indexed by grade.
+        static JsonArray NationDesign(string key) { return Catalog.Instance.Design["nation_item_design"][key].AsArray(); }
+        static int ByGrade(string key, int grade) { JsonArray a = NationDesign(key); return grade < a.Count ? (int)a[grade] : 0; }
 
         static NationItem FindNationItem(Player p, int idx)
         {
@@ -507,7 +513,7 @@ namespace GameServer
                 changed.Add(item);
             }
             return J.Obj(("req_deck_nation_item_list", J.Arr(changed.Distinct().Select(n => (JsonNode)n.ToJson()))),
-                ("req_nation_item_slot_list", J.Arr(NationSlots(p).Where(s => (int)s["order_seq"] == order).Select(J.Copy))));
+                ("req_nation_item_slot_list", J.Arr(NationSlots(p).Where(s => (int)s["nation_code"] == nation && (int)s["order_seq"] == order).Select(J.Copy))));
         }
 
         [Func("FuncNationItemLevelUp")]
@@ -518,12 +524,13 @@ namespace GameServer
             List<NationItem> mats = r.P.Longs("arr_material_nation_item_idx").Select(i => FindNationItem(p, (int)i)).ToList();
             if (mats.Contains(item) || mats.Count == 0) throw new Refuse(1218);
             if (item.Level >= 10) throw new Refuse(1216);
-            int price = 100 * item.Level;
-            if (!p.Pay(2, price)) throw new Refuse(1215);
+            JsonObject row = NationDesign("levelup_price").OfType<JsonObject>().FirstOrDefault(n => n.Int("grade") == item.Grade && n.Int("level") == item.Level);
+            int price = row?.Int("price") ?? 0;
+            if (!p.Pay(1, price)) throw new Refuse(1215);
             foreach (NationItem m in mats) p.NationItems.Remove(m);
             item.Level = Math.Min(10, item.Level + mats.Count);
             return J.Obj(("is_level_up", 1), ("object_nation_item", J.Arr(item.ToJson())), ("delete_idx_list", J.Ints(mats.Select(m => m.Idx))),
-                ("result_price_type", 2), ("result_price", p.Diamond));
+                ("result_price_type", 1), ("result_price", p.Gold));
         }
 
         [Func("FuncNationItemGradeUp")]
@@ -533,13 +540,12 @@ namespace GameServer
             List<NationItem> mats = r.P.Longs("arr_material_nation_item_idx").Select(i => FindNationItem(p, (int)i)).ToList();
             if (mats.Count < 2) throw new Refuse(1218);
             if (mats.Any(m => m.Grade >= MAX_GRADE)) throw new Refuse(1220);
-            int price = 100 * mats[0].Grade;
-            if (!p.Pay(2, price)) throw new Refuse(1215);
+            if (!p.Pay(1, ByGrade("merge_price", mats[0].Grade))) throw new Refuse(1215);
             foreach (NationItem m in mats) p.NationItems.Remove(m);
             NationItem up = new NationItem { Idx = (int)p.NextId(), Id = mats[0].Id, Grade = mats[0].Grade + 1 };
             p.NationItems.Add(up);
             return J.Obj(("new_nation_item", J.Arr(up.ToJson())), ("delete_idx_list", J.Ints(mats.Select(m => m.Idx))),
-                ("result_price_type", 2), ("result_price", p.Diamond));
+                ("result_price_type", 1), ("result_price", p.Gold));
         }
 
         [Func("FuncNationItemSell")]
@@ -548,7 +554,7 @@ namespace GameServer
             Player p = r.Player;
             List<NationItem> list = r.P.Longs("arr_sell_idx").Select(i => FindNationItem(p, (int)i)).ToList();
             if (list.Count == 0) throw new Refuse(1221);
-            int gold = list.Sum(n => 100 * n.Grade);
+            int gold = list.Sum(n => ByGrade("sell_price", n.Grade));
             foreach (NationItem n in list) p.NationItems.Remove(n);
             p.Gold += gold;
             return J.Obj(("reward_type", 1), ("reward_price", p.Gold), ("delete_idx_list", J.Ints(list.Select(n => n.Idx))));
