@@ -1208,6 +1208,11 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestFuncDiceLevelUp(MBInfoDiceData dice, MB_SHOP_TYPE_PRICE ePriceType, int nPrice, List<MBFriendInfo> listFriend, NetResponse result)
     {
+        // The callers show their own popup when the dice cannot level up (past its top level).
+        if (result != null)
+        {
+            result.ignoreRetcodes = new int[] { (int)MB_NETWORK_HTTP_ERROR.CONDITION_FAIL };
+        }
         return CallFunc("FuncDiceLevelUp", result, w =>
         {
             w.WritePair("inven_id", dice.m_i64InvenId);

@@ -8,9 +8,9 @@ namespace GameServer
 {
     public partial class Game
     {
-        // A new player: the start items of catalog.json (played_cards and played_nation_items: items
-        // levelled, or cards in their nation's deck); no nickname yet, so the client runs the intro and
-        // picks a character and a nickname (FuncChangeNickname).
+        // A new player: the start items of catalog.json (played_*: items levelled, or cards in their
+        // nation's deck); no nickname yet, so the client runs the intro and picks a character and a
+        // nickname (FuncChangeNickname).
         void NewPlayer(Player p)
         {
             JsonObject start = Catalog.Instance.Design["start"].AsObject();
@@ -23,6 +23,7 @@ namespace GameServer
                 c.Deck = o.Int("deck"); c.DeckNation = c.Deck == 1 ? Catalog.Instance.Card(c.Id).Nation : 0;
             }
             foreach (JsonNode id in start["characters"].AsArray()) p.AddCharacter((int)id);
+            foreach (JsonObject o in start["played_characters"].AsArray()) p.AddCharacter(o.Int("id")).Exp = o.Int("exp");
             foreach (JsonNode id in start["dice"].AsArray()) p.AddDice((int)id).Deck = 1;
             int order = 0;
             foreach (JsonNode id in start["nation_items"].AsArray())

@@ -303,6 +303,9 @@ namespace GameServer
             return J.Obj(("character_info", c.ToJson()));
         }
 
+        // The price a grade that the sale popup shows (SaleFriendsPopup.InitSalePopup: the design data sends none).
+        static readonly int[] CharacterSellPrice = { 100, 200, 300, 500, 5000, 10000 };
+
         [Func("FuncCharacterSell")]
         JsonObject CharacterSell(Request r)
         {
@@ -310,7 +313,7 @@ namespace GameServer
             List<Character> list = r.P.Longs("sell_list").Select(id => FindCharacter(p, id)).ToList();
             if (list.Count == 0 || list.Any(c => c.Deck == 1 || c.Lock == 1)) throw new Refuse(CONDITION_FAIL);
             int gold = 0;
-            foreach (Character c in list) { p.Characters.Remove(c); gold += 500 * (Catalog.Instance.Character(c.Id)?.Grade ?? 1); }
+            foreach (Character c in list) { p.Characters.Remove(c); gold += CharacterSellPrice[Math.Clamp((Catalog.Instance.Character(c.Id)?.Grade ?? 1) - 1, 0, 5)]; }
             p.Gold += gold;
             return J.Obj(("reward_type", 1), ("reward_price", gold), ("gold", p.Gold), ("character_list", CharacterList(p)));
         }
