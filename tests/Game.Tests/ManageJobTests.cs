@@ -1,10 +1,12 @@
+using System.Linq;
 using Xunit;
 
 // Jobs 10 to 15, the management screens the main menu opens: building cards, collections,
 // characters, dice, nation skills and adventures. Each starts from the returning player's main
 // menu (LobbyRoute); the server stand-in gives that player its start items (catalog.json "start":
-// three building cards with some experience, a deck of three Korean cards and a levelled card, two
-// characters besides the one in use, a dice and two nation items).
+// three building cards with some experience, a deck of three Korean cards and a levelled card;
+// characters besides the one in use, one at its top level and some twice; a dice; a stone
+// equipped in Korea and four spare, two of them at their top level).
 [Collection(GameRun.Collection)]
 public class ManageJobTests
 {
@@ -72,6 +74,9 @@ click Popup_Upgrade_181022(Clone):OnClickedSeleCard_3
 click Popup_Upgrade_181022(Clone):OnChangeLandmark
 wait 3
 list m_grid/m_model(Clone)/slotsParent/CardFrame_
+click Scene_021_CardDeck/m_landTab:OnClickCollection
+wait 3
+list NationGrid/NationItem(Clone)/
 ");
         string closed = output.Substring(output.LastIndexOf("> list Popup_Upgrade_181022(Clone)/m_lbLevel_Cur"));
         string[] changed = output.Substring(output.LastIndexOf("> list m_grid")).Split('\n');
@@ -91,7 +96,13 @@ list m_grid/m_model(Clone)/slotsParent/CardFrame_
         // makes way for the card changed in.
         Assert.Contains("m_uiGridEquip/BuildingInven_ListItem2/MBCardFrame2(Clone)/m_lbGauge  label \"30/10\"", output);
         Assert.Contains(changed, l => l.EndsWith("CardFrame_1/m_lbName  label \"남산타워\""));
-        Assert.DoesNotContain(changed, l => l.Contains("창덕궁"));
+        Assert.DoesNotContain(changed.TakeWhile(l => !l.StartsWith("> click")), l => l.Contains("창덕궁"));
+        // The landmark collection: a nation a row, each card marked in use, owned or missing.
+        string collection = output.Substring(output.LastIndexOf("> list NationGrid"));
+        Assert.Contains("NationItem(Clone)/Name  label \"일본\"", collection);
+        Assert.Contains("Building_Card_00_0614(Clone)/m_lbName  label \"도쿄타워\"", collection);
+        Assert.Contains("Building_Card_00_0614(Clone)/UseState  label \"사용 중\"", collection);
+        Assert.Contains("Building_Card_00_0614(Clone)/UseState  label \"미보유\"", collection);
     }
 
     // Job 11: the gold label collections list each collection with the cards it asks for, the
@@ -113,9 +124,10 @@ list Popup_BasicBtn1/m_lDesc
         Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"goldlabel_rwd_cond\"", output);
     }
 
-    // Job 12: a character levels up on the level-up tab with the materials picked for it; the
-    // materials leave the inventory (the count of characters drops from 3 to 2); another character
-    // is equipped in place of the one in use.
+    // Job 12: the owned tab lists the player's characters on entry; a character at its top level
+    // goes up a grade with three of its grade as material, for gold; a surplus character is sold;
+    // a character levels up on the level-up tab with the materials picked for it (the count of
+    // characters drops from 3 to 2); another character is equipped in place of the one in use.
     [Fact]
     public void CharacterLevelUpUsesUpTheMaterials()
     {
@@ -123,6 +135,36 @@ list Popup_BasicBtn1/m_lDesc
 click Scene_010_MainMenu/BottomBtnGroup/FriendsButton:OnClickFriends
 wait 10 Scene_100_CharacterManage/UIRoot/Inven/ScrollView/Grid/CharacterIcon(Clone)
 list ButtonAddInven/Text
+click Scene_100_CharacterManage:OnClickedFriendsCollection
+wait 2
+list Popup_friends_collection/ListControl/CharacterGrid/CharacterIcon(Clone)/
+click Popup_friends_collection:CloseStart
+wait 1
+click UIRoot/Tab/TabElement/Tab2
+wait 1
+click Grid/CharacterIcon(Clone)#3
+wait 1
+click Grid/CharacterIcon(Clone)#2
+click Grid/CharacterIcon(Clone)#3
+click Grid/CharacterIcon(Clone)#4
+wait 1
+click Tab2_NewGradeup/m_buyButton:OnClickedGradeUp
+wait 5
+list Tab2_NewGradeup/m_result/m_img
+list TopUIPanel/m_lableGold
+click UIRoot/Tab/TabElement/Tab0
+wait 1
+click Scene_100_CharacterManage:OnClickedOpenSalePopup
+wait 2
+click Popup_sale_friend/m_grid/CharacterIcon(Clone)
+wait 1
+click Popup_sale_friend:OnClickedSale
+wait 1
+click Popup_BasicBtn2_sell/m_goBtn0:OnBtn0
+wait 3
+click Popup_BasicBtn1/m_lBtn0:OnBtn0
+wait 1
+list TopUIPanel/m_lableGold
 click UIRoot/Tab/TabElement/Tab1
 wait 1
 click Grid/CharacterIcon(Clone)
@@ -142,7 +184,15 @@ list Grid/CharacterIcon(Clone)/m_img
 ");
         string[] equipped = output.Substring(output.LastIndexOf("> list Grid/CharacterIcon(Clone)/m_img")).Split('\n');
 
-        Assert.Contains("Inven/ButtonAddInven/Text  label \"[ffe400]3[-]/110\"", output);
+        Assert.Contains("Inven/ButtonAddInven/Text  label \"[ffe400]7[-]/110\"", output);
+        // The friends collection lists the characters, those the player holds marked.
+        Assert.Contains("CharacterGrid/CharacterIcon(Clone)/m_img  sprite \"M02_thumb\"", output);
+        Assert.Contains("CharacterGrid/CharacterIcon(Clone)/CollectionDesc  label \"보유\"", output);
+        // The grade-up gives the first character of the next grade (M01) for 1,000 gold; the
+        // surplus one of two sells for 200, the price its sale popup shows.
+        Assert.Contains("Tab2_NewGradeup/m_result/m_img  sprite \"M01_thumb\"", output);
+        Assert.Contains("TopUIPanel/m_lableGold  label \"9,000\"", output);
+        Assert.Contains("TopUIPanel/m_lableGold  label \"9,200\"", output);
         Assert.Contains("Inven/ButtonAddInven/Text  label \"[ffe400]2[-]/110\"", output);
         // The character equipped comes first in place of the one in use before (M07).
         Assert.Contains("CharacterIcon(Clone)/m_img  sprite \"M0", equipped[1]);
@@ -150,7 +200,7 @@ list Grid/CharacterIcon(Clone)/m_img
         Assert.Contains("M07_thumb", equipped[2]);
     }
 
-    // Job 13: the dice in use levels up for gold and shows its new level.
+    // Job 13: the dice in use levels up for gold and shows its new level, up to its top level.
     [Fact]
     public void DiceLevelUpShowsTheNewLevel()
     {
@@ -161,11 +211,18 @@ list m_usedDiceInfo/m_level
 click Scene_200_DiceManage/m_usedDiceInfo/m_btL:OnClickedReinforceMine
 wait 3
 list m_usedDiceInfo
+" + string.Concat(System.Linq.Enumerable.Repeat("click Scene_200_DiceManage/m_usedDiceInfo/m_btL:OnClickedReinforceMine\nwait 2\n", 4)) + @"
+list m_usedDiceInfo/m_level
+list Popup_BasicBtn1
 ");
 
         Assert.Contains("m_usedDiceInfo/m_name  label \"Basic dice\"", output);
         Assert.Contains("m_usedDiceInfo/m_level  label \"Lv.1/5\"", output);
         Assert.Contains("m_usedDiceInfo/m_level  label \"Lv.2/5\"", output);
+        // Past the top level the server refuses, and the screen tells why in its own popup.
+        Assert.Contains("m_usedDiceInfo/m_level  label \"Lv.5(MAX)\"", output);
+        Assert.Contains("Popup_BasicBtn1/m_lTitle  label \"dice_deck_levelup_failed_title\"", output);
+        Assert.DoesNotContain("unknown_error", output);
     }
 
     // Job 13: the dice list shows the player's dice and the others; one is bought with gold,
@@ -218,27 +275,92 @@ click Popup_BasicBtn2/m_goBtn0:OnBtn0
 wait 3
 ";
 
-    // Job 14: the inventory of nation items lists the player's stones; a slot for them is bought
-    // with diamonds, and the inventory counts one slot more.
+    // Job 14: the nation list and the inventory list the player's nations and stones; a stone is
+    // equipped in a nation, levelled up with a stone as material and two at their top level are
+    // merged into one of the next grade, each for the gold the screen shows; one is sold; the
+    // collection lists each stone at each grade; a slot for stones is bought with diamonds.
     [Fact]
-    public void NationSkillSlotIsBought()
+    public void NationSkillStonesAreEquippedLevelledMergedAndSold()
     {
         string output = Play(@"
 click Scene_010_MainMenu/BottomBtnGroup/SkillButton:OnClickSkill
 wait 10 Scene_300_SkillManage/m_lbInvenCount
+wait 1
 list m_lbInvenCount
+list m_gridNation/NationRow(Clone)/m_lbNation
+click m_gridNation/NationRow(Clone):OnClickedNationElement
+wait 1
+click m_gridInventory/SkillIcon(Clone)#1
+wait 1
+click Scene_300_SkillManage/m_objEquipBtn
+wait 3
+list m_gridNationDetail/NationDetailRow(Clone)/m_lbName
+click m_tab/Tab1
+wait 1
 list m_gridInventory/SkillIcon(Clone)/m_sprSkillIcon
+click m_gridInventory/SkillIcon(Clone)#2
+wait 1
+click m_gridInventory/SkillIcon(Clone)#2
+wait 1
+click Popup_BasicBtn2/m_goBtn0:OnBtn0
+wait 1
+click Scene_300_SkillManage/m_btnLevelUp:OnClickedLevelUp
+wait 3
+list Popup_SkillLevelUp/m_rootSkillIcon_02
+list TopUIPanel/m_lableGold
+click Popup_SkillLevelUp:OnClickedOK
+wait 1
+click m_tab/Tab2
+wait 1
+click m_gridInventory/SkillIcon(Clone)#0
+wait 1
+click m_gridInventory/SkillIcon(Clone)#1
+wait 1
+click Scene_300_SkillManage/m_btnMerge:OnClickedMerge
+wait 3
+list Popup_SkillMerge/m_rootSkillIcon
+list TopUIPanel/m_lableGold
+click Popup_SkillMerge:OnClickedOK
+wait 1
+click m_tab/Tab0
+wait 1
+click Scene_300_SkillManage/m_btnSaleSkill:OnClickedOpenSalePopup
+wait 2
+list Popup_sale_skill/m_grid/SkillIcon(Clone)/m_lbLevel
+click Popup_sale_skill/m_grid/SkillIcon(Clone)
+wait 1
+click Popup_sale_skill:OnClickedSale
+wait 1
+click Popup_BasicBtn2_sell/m_goBtn0:OnBtn0
+wait 3
+click Popup_BasicBtn1/m_lBtn0:OnBtn0
+wait 1
+list TopUIPanel/m_lableGold
+list m_lbInvenCount
+click Scene_300_SkillManage:OnClickedCollection
+wait 2
+list Popup_skill_collection/ListControl/SkillGrid/SkillIcon(Clone)/m_sprSkillIcon
+click Popup_skill_collection:CloseStart
+wait 1
 " + BuySlot + @"
 list Popup_BasicBtn1/m_lDesc
 list m_lbInvenCount
 ");
 
-        Assert.Contains("Scene_300_SkillManage/m_lbInvenCount  label \"2/4\"", output);
-        // The inventory lists the player's two stones.
-        Assert.Contains("m_gridInventory/SkillIcon(Clone)/m_sprSkillIcon  sprite \"1\"", output);
-        Assert.Contains("m_gridInventory/SkillIcon(Clone)/m_sprSkillIcon  sprite \"2\"", output);
-        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"menu_skill_tap_skill_slot_buy_success\"", output);
+        Assert.Contains("Scene_300_SkillManage/m_lbInvenCount  label \"5/5\"", output);
+        Assert.Contains("NationRow(Clone)/m_lbNation  label \"인도네시아\"", output);
+        // Equipped in the last nation listed; levelled from +1 to +2 for 100 gold; merged for 200
+        // into a stone of the next grade at +1; that one sold for 30.
+        Assert.Contains("NationDetailRow(Clone)/m_lbName  label \"Build stone\"", output);
+        Assert.Contains("Popup_SkillLevelUp/m_rootSkillIcon_02/m_prefabSkillIcon(Clone)/m_lbLevel  label \"+2\"", output);
+        Assert.Contains("TopUIPanel/m_lableGold  label \"9,900\"", output);
+        Assert.Contains("Popup_SkillMerge/m_rootSkillIcon/m_prefabSkillIcon(Clone)/m_lbLevel  label \"+1\"", output);
+        Assert.Contains("TopUIPanel/m_lableGold  label \"9,700\"", output);
+        Assert.Contains("TopUIPanel/m_lableGold  label \"9,730\"", output);
         Assert.Contains("Scene_300_SkillManage/m_lbInvenCount  label \"2/5\"", output);
+        Assert.Equal(8, System.Text.RegularExpressions.Regex.Matches(output, "SkillGrid/SkillIcon\\(Clone\\)/m_sprSkillIcon  sprite").Count);
+        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"menu_skill_tap_skill_slot_buy_success\"", output);
+        Assert.Contains("Scene_300_SkillManage/m_lbInvenCount  label \"2/6\"", output);
     }
 
     // After a purchase of nation items the server's balance is the player's diamonds (its answer
@@ -257,7 +379,7 @@ list m_lbInvenCount
 ");
 
         Assert.Contains("Popup_BasicBtn2/m_lTitle  label \"popup_lack_dia_title\"", output);
-        Assert.Contains("Scene_300_SkillManage/m_lbInvenCount  label \"2/6\"", output);
+        Assert.Contains("Scene_300_SkillManage/m_lbInvenCount  label \"5/7\"", output);
     }
 
     // Job 15: an adventure starts with a character of the player's; the list then shows it
