@@ -560,10 +560,18 @@ public partial class MBGamePlayManager
     /// land to buy, LAND_ARRIVAL_NO_OWNER_SELECT [order, land id, 1: bought] is a player's choice
     /// done, LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT [order, land id, owner, toll (8)] moves the toll to
     /// the owner, TURN_FINISHED [order, remaining turns] ends the turn, GAME_RESULT [count,
-    /// then order and rank (1 first) each] ends the game; GAME_RESULT_RANK [order, win, rank, total
-    /// exp (4), con (4), money (8), result type, rank score (4)] gives a player's rank match result,
-    /// and GAME_RESULT_FINISH opens the local player's result popup; GOLDKEY_START [order, gold key
-    /// id] shows the card drawn. The action finishes when its state does.
+    /// then order and rank (1 first) each] ends the game; GAME_RESULT_RANK [order, win, rank, exp
+    /// gained (4), con (4), money (8), result type, rank score (4)] gives a player's rank match result,
+    /// GAME_RESULT_FRIENDLY [order, win, default tax (4), sale tax (4), final tax (4), money (8), call
+    /// by exit, room server kick] a friendly one, and GAME_RESULT_FINISH opens the local player's
+    /// result popup (the friendly one after a friendly result); GOLDKEY_START [order, gold key
+    /// id] shows the card drawn. The choices of a turn (stubs/GameServer/TurnPlay.cs gives their
+    /// layouts): a ..._SELECTING action asks the player whose turn it is (a popup or the lands to
+    /// tap), the ..._SELECT action that follows is the choice done (the player's own sent back, or
+    /// the AI player's) and plays its result: OPEN_CARD_INFO builds, TRAVEL_SELECT_RESULT and
+    /// GOLDKEY_MOVE_SELECT_RESULT move the chess man, BANKRUPT ends a player's game and
+    /// USER_CASH_UPDATE [order, cash (8), total (8)] sets its money. The action finishes when its
+    /// state does.
     /// </summary>
     private void PlayGameAction(MBAction action)
     {
@@ -587,6 +595,7 @@ public partial class MBGamePlayManager
                 n_Dice[1] = action.byte_Data[2];
                 chessMan.m_nMoveCount = n_Dice[0] + n_Dice[1];
                 chessMan.SetDiceNumber(n_Dice[0], n_Dice[1]);
+                chessMan.obj_UserInfo.SetTurnGaugeStart(false);
                 m_CurrentDice3D = chessMan.Get3DDice();
                 if (m_CurrentDice3D != null)
                     m_CurrentDice3D.ShowDice(GetDice(0), GetDice(1));
@@ -622,6 +631,215 @@ public partial class MBGamePlayManager
                     action.ActionFinished(action.e_Type);
                 }
                 break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_MINE_BUILDING_SELECTING:
+                {
+                    int nOffset = 2;
+                    MBLand objLand = MBLandManager.Instance().GetLandById(action.byte_Data[1]);
+                    double dBuildPrice = MBUtil.GetInt64(action.byte_Data, ref nOffset);
+                    if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                    {
+                        MBPopupManager.Instance().AddPopup_CardBuildingSelect(chessMan, objLand, objLand.GetPrice(), dBuildPrice, objLand.GetSellPrice());
+                        ChangeGameState(MB_GAME_STATE.BUY_CARD_BUILDING_SELECT, action.e_Type);
+                    }
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.OPEN_CARD_INFO:
+                {
+                    int nOffset = 1;
+                    MBLand objLand = MBLandManager.Instance().GetLandById(MBUtil.GetUInt8(action.byte_Data, ref nOffset));
+                    MBInfoCard infoCard = new MBInfoCard();
+                    infoCard.m_nId = MBUtil.GetInt32(action.byte_Data, ref nOffset);
+                    infoCard.m_nLevel = MBUtil.GetUInt8(action.byte_Data, ref nOffset);
+                    infoCard.grade = (MB_CARD_GRADE)(MBUtil.GetUInt8(action.byte_Data, ref nOffset) - 1);
+                    infoCard.m_basePrice = infoCard.m_totalPrice = MBUtil.GetInt64(action.byte_Data, ref nOffset);
+                    double dToll = MBUtil.GetInt64(action.byte_Data, ref nOffset);
+                    objLand.BuildCardBuilding(infoCard, chessMan.e_Order, true);
+                    objLand.AddCardList(infoCard);
+                    objLand.SetSellPrice(objLand.GetSellPrice() + infoCard.m_basePrice);
+                    objLand.PriceComplete(dToll);
+                    objLand.UIPriceEnable(true);
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_OTHERS_TO_MINE_SELECTING:
+                {
+                    int nOffset = 2;
+                    MBLand objLand = MBLandManager.Instance().GetLandById(action.byte_Data[1]);
+                    double dPrice = MBUtil.GetInt64(action.byte_Data, ref nOffset);
+                    objLand.SetLandTransferPrice(dPrice);
+                    chessMan.SetOtherLandTransferMoney(dPrice);
+                    chessMan.SetOtherLandTransSaleMoney(0);
+                    if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                    {
+                        MBPopupManager.Instance().AddPopup_Transfer(chessMan, objLand).m_nLandId = objLand.n_Id;
+                        ChangeGameState(MB_GAME_STATE.TRANSFER_SELECT, action.e_Type);
+                    }
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_OTHERS_TO_MINE_SELECT:
+                // A take-over pays the owner: the money process finishes the action.
+                if (action.byte_Data[1] == 1)
+                {
+                    chessMan.TransferLand(MBLandManager.Instance().GetLandById(action.byte_Data[2]));
+                    break;
+                }
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_OTHERS_SELL_SELECTING:
+                {
+                    int nOffset = 2;
+                    MBLand objLand = MBLandManager.Instance().GetLandById(action.byte_Data[1]);
+                    chessMan.SetMoneyToDeprived(objLand.e_Owner, MBUtil.GetInt64(action.byte_Data, ref nOffset));
+                    chessMan.SetLoanAvailable(MBUtil.GetUInt8(action.byte_Data, ref nOffset) == 1);
+                    if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                    {
+                        chessMan.m_listPossibleIdx = MBLandManager.Instance().GetChessManLandList(chessMan.e_Order).ConvertAll(land => land.n_Id);
+                        chessMan.MakeSellLandCheckListMustHave(MBLandManager.Instance().GetLandById(chessMan.m_listPossibleIdx[0]));
+                        MBLandManager.Instance().ChangeLandColorExceptChessMans(chessMan.e_Order, false);
+                        ChangeGameState(MB_GAME_STATE.SELL_OR_FINISH, action.e_Type);
+                        MBPopupManager.Instance().AddPopup_SellSelect(chessMan);
+                    }
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_OTHERS_SELL_SELECT:
+                for (int i = 0; i < action.byte_Data[2]; i++)
+                {
+                    MBLand objLand = MBLandManager.Instance().GetLandById(action.byte_Data[3 + i]);
+                    objLand.DestroyAllBuilding();
+                    objLand.ChangeOwner(MB_CHESSMAN.NULL);
+                    objLand.UIPriceEnable(false);
+                }
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.BANKRUPT:
+                chessMan.RemoveSellPanel();
+                MBSoundManager.Instance().PlayOneVoice("nar_bankrupt", true, chessMan, 0.7f);
+                foreach (MBLand objLand in MBLandManager.Instance().GetChessManLandList(chessMan.e_Order))
+                {
+                    objLand.DestroyAllBuilding();
+                    objLand.ChangeOwner(MB_CHESSMAN.NULL);
+                    objLand.UIPriceEnable(false);
+                }
+                chessMan.Bankrupt(chessMan.GetMoneyTotal());
+                FMMoneyFlow.Instance().SetMoney(chessMan.e_Order, 0, 0, false);
+                if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                    MBPopupManager.Instance().AddPopup_Info(MB_POPUP_INFO.BANKRUPT);
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.USER_CASH_UPDATE:
+                {
+                    int nOffset = 1;
+                    FMMoneyFlow.Instance().SetMoney(chessMan.e_Order, MBUtil.GetInt64(action.byte_Data, ref nOffset), MBUtil.GetInt64(action.byte_Data, ref nOffset), false);
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.PRISON_EXIT_SELECTING:
+                {
+                    int nOffset = 1;
+                    chessMan.SetPrisonExitPrice(MBUtil.GetInt64(action.byte_Data, ref nOffset));
+                    chessMan.SetHavePrisonExitKey(MBUtil.GetUInt8(action.byte_Data, ref nOffset) > 0, 0);
+                    if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                        MBPopupManager.Instance().AddPopup_PrisonSelect(chessMan);
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.PRISON_EXIT_SELECT:
+                chessMan.SetPrisonDiceNum(action.byte_Data[2] > 0 ? action.byte_Data[2] : -1);
+                if (action.byte_Data[1] == 2)
+                {
+                    // The key is used: the card shows and finishes the action.
+                    MBLandManager.Instance().obj_ChessmanGoldKey = chessMan;
+                    ActiveGoldKeyUse(MB_GOLDKEY_TYPE.PRISON_EXIT);
+                    break;
+                }
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.TRAVEL_SELECTING:
+                {
+                    bool bMine = chessMan.e_UserType == MB_USER_TYPE.LOCAL;
+                    IsTravelSelect = bMine;
+                    ChangeGameState(MB_GAME_STATE.TRAVEL_SELECT, action.e_Type);
+                    if (bMine)
+                        MBLandManager.Instance().ChangeLandColorTravel(false);
+                    MBInGamePopupUi popup = MBPopupManager.Instance().AddGamePopupUi(MB_POPUP_TYPE.TRAVEL_SELECT, bMine);
+                    if (popup != null)
+                        popup.TravelBtnSetting(bMine ? 0 : 2);
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.TRAVEL_SELECT_RESULT:
+                IsTravelSelect = false;
+                ChangeGameState(MB_GAME_STATE.NULL);
+                MBPopupManager.Instance().RemoveGamePopupUi(MB_POPUP_TYPE.TRAVEL_SELECT, 0.0f);
+                SetTravelLand(chessMan, action.byte_Data[1]);
+                FlyStart(chessMan, action.e_Type);
+                // The plane lands the chess man; its arrival finishes the action.
+                PlaneFly(chessMan, false);
+                MBGlobal.Instance().DelayFunc(1.8f, () => chessMan.LandEventArrival(action.e_Type));
+                break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_START_SELECTING:
+                chessMan.m_listPossibleIdx.Clear();
+                for (int i = 0; i < action.byte_Data[1]; i++)
+                    chessMan.m_listPossibleIdx.Add(action.byte_Data[2 + i]);
+                if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                {
+                    MBLandManager.Instance().ChangeLandColorStartSelect_new(chessMan);
+                    ChangeGameState(MB_GAME_STATE.START_SELECT, action.e_Type);
+                    MBInGamePopupUi popup = MBPopupManager.Instance().AddGamePopupUi(MB_POPUP_TYPE.START_SELECT, true);
+                    if (popup != null)
+                        popup.StartBtnSetting(0);
+                }
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_OLYMPIC_SELECTING:
+                chessMan.m_listPossibleIdx = MBLandManager.Instance().GetChessManLandList(chessMan.e_Order).ConvertAll(land => land.n_Id);
+                if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                {
+                    MBLandManager.Instance().ChangeLandColorExceptChessMans(chessMan.e_Order, false);
+                    ChangeGameState(MB_GAME_STATE.OLYMPIC_SELECT, action.e_Type);
+                }
+                action.ActionFinished(action.e_Type);
+                break;
+            case MB_GAME_ACTION.LAND_ARRIVAL_OLYMPIC_SELECT:
+                {
+                    int nOffset = 3;
+                    MBLand objLand = MBLandManager.Instance().GetLandById(action.byte_Data[2]);
+                    MBLandManager.Instance().ChangeBlockToNormal();
+                    ChangeGameState(MB_GAME_STATE.NULL);
+                    PlayConAni(chessMan);
+                    objLand.PriceComplete(MBUtil.GetInt64(action.byte_Data, ref nOffset));
+                    objLand.BusterEffect();
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.GOLDKEY_MOVE_SELECT_RESULT:
+                // The card flies the chess man to the land.
+                chessMan.PlayChessManFlyToLandv2(MBLandManager.Instance().GetLandById(action.byte_Data[1]));
+                MBGlobal.Instance().DelayFunc(MBConst.CHESSMAN_JUMP_ANI_TIME * 2, () => action.ActionFinished(action.e_Type));
+                break;
+            case MB_GAME_ACTION.GOLDKEY_FREE_PASSAGE_SELECTING:
+                {
+                    int nOffset = 2;
+                    chessMan.PassSaleMoney = MBUtil.GetInt64(action.byte_Data, ref nOffset);
+                    chessMan.eGoldKeyFreePassState = MBChessMan.GoldKeyFreePassState.Possible;
+                    if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                        MBPopupManager.Instance().AddPopup_GoldKey_Transfer_new(chessMan, MBLandManager.Instance().GetLandById(action.byte_Data[1]));
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            case MB_GAME_ACTION.GOLDKEY_FREE_PASSAGE_SELECT:
+                if (action.byte_Data[1] == 1)
+                {
+                    // The pass is used: the card shows and finishes the action.
+                    MBLandManager.Instance().obj_ChessmanGoldKey = chessMan;
+                    ActiveGoldKeyUse(MB_GOLDKEY_TYPE.PASSAGE_FREE);
+                    break;
+                }
+                action.ActionFinished(action.e_Type);
+                break;
             case MB_GAME_ACTION.GOLDKEY_START:
                 chessMan.SetGoldKey(MBGoldKey.l_GoldKey.Find(obj => obj.n_Id == action.byte_Data[1]));
                 MBLandManager.Instance().obj_ChessmanGoldKey = chessMan;
@@ -633,6 +851,8 @@ public partial class MBGamePlayManager
                 break;
             case MB_GAME_ACTION.TURN_FINISHED:
                 m_SceneGame.SetRemainTurn(action.byte_Data[1]);
+                if (action.byte_Data[1] == 5 || action.byte_Data[1] == 10)
+                    MBPopupManager.Instance().AddPopup_RemainTurn(action.byte_Data[1], false, 0);
                 ChangeGameState(MB_GAME_STATE.TURN_OVER, MB_GAME_ACTION.TURN_FINISHED);
                 action.ActionFinished(MB_GAME_ACTION.TURN_FINISHED);
                 break;
@@ -671,13 +891,35 @@ public partial class MBGamePlayManager
                     MBGlobal.Instance().DelayFunc(FMGamePlayAction.Instance().Result_Rank(rankData));
                 }
                 break;
-            case MB_GAME_ACTION.GAME_RESULT_FINISH:
+            case MB_GAME_ACTION.GAME_RESULT_FRIENDLY:
                 {
-                    FMResultPopup resultPopup = MBUtil.LoadPrefabOrigTransform(MBResConst.UI_POPUP_PATH + "Popup_Result", m_SceneGame.m_objGameUIPopup, true, 1).GetComponent<FMResultPopup>();
-                    resultPopup.Init();
-                    resultPopup.SetData(m_rankResultData, 0, 0, 0);
+                    int nOffset = 1;
+                    if (chessMan == MBChessManManager.Instance().GetLocalUser())
+                    {
+                        m_friendLyResultData = new FMResultFriendly();
+                        m_friendLyResultData.SetData(MBUtil.GetUInt8(action.byte_Data, ref nOffset), MBUtil.GetInt32(action.byte_Data, ref nOffset), MBUtil.GetInt32(action.byte_Data, ref nOffset),
+                            MBUtil.GetInt32(action.byte_Data, ref nOffset), MBUtil.GetInt64(action.byte_Data, ref nOffset), MBUtil.GetUInt8(action.byte_Data, ref nOffset), MBUtil.GetUInt8(action.byte_Data, ref nOffset));
+                    }
                     action.ActionFinished(action.e_Type);
                 }
+                break;
+            case MB_GAME_ACTION.GAME_RESULT_FINISH:
+                if (m_friendLyResultData != null)
+                {
+                    m_objResultPopup = MBUtil.LoadPrefabOrigTransform(MBResConst.UI_POPUP_PATH + "Popup_Result_friendly", m_SceneGame.m_objGameUIPopup, true, 1);
+                    FMResultPopupFriendly friendlyPopup = m_objResultPopup.GetComponent<FMResultPopupFriendly>();
+                    friendlyPopup.Init();
+                    friendlyPopup.SetData(m_friendLyResultData);
+                    m_friendLyResultData = null;
+                }
+                else
+                {
+                    m_objResultPopup = MBUtil.LoadPrefabOrigTransform(MBResConst.UI_POPUP_PATH + "Popup_Result", m_SceneGame.m_objGameUIPopup, true, 1);
+                    FMResultPopup resultPopup = m_objResultPopup.GetComponent<FMResultPopup>();
+                    resultPopup.Init();
+                    resultPopup.SetData(m_rankResultData, 0, 0, 0);
+                }
+                action.ActionFinished(action.e_Type);
                 break;
             case MB_GAME_ACTION.GAME_RESULT_COMPETITION:
                 MBGlobal.Instance().DelayFunc(ComGameResult(action));

@@ -223,7 +223,15 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     public IEnumerator RequestFuncDayEvent(NetResponse result = null)
     {
-        return CallFunc("FuncDayEvent", result, null, ret => MBDayEvent.SetDataList(ret.retdata));
+        return CallFunc("FuncDayEvent", result, null, ret =>
+        {
+            MBDayEvent.SetDataList(ret.retdata);
+            // The same list keyed by the shop and play event types (FMDayEvent.DAY_EVENT_TYPE).
+            JSONArray list = ret.retdata["event"].AsArray;
+            for (int i = 0; i < list.Count; i++)
+                FMDayEvent.AddDayEvent(new FMDayEvent(list[i]["id"].AsInt, list[i]["unit_type"].AsInt, list[i]["value"].AsInt, list[i]["is_avaible"].AsInt == 1,
+                    list[i]["start_date"].AsDouble, list[i]["end_date"].AsDouble));
+        });
     }
 
     public IEnumerator RequestFuncLobbyUiCount(NetResponse result = null)
@@ -649,15 +657,16 @@ public partial class MBNetworkHTTP : MonoBehaviour
             WriteArray(w, "mail_id_list", listMail, mail => w.Write(mail.mailID));
             w.WritePair("is_all", bAll ? 1 : 0);
             w.WritePair("mail_type", (int)eMailType);
-        }, ret => ApplyMailReward(listMail, bdCards, chaCards, skills, result));
+        }, ret => ApplyMailReward(listMail, bdCards, chaCards, skills, result, !bAll));
     }
 
     /// <summary>
     /// A mail is rewarded when the answer's "reward" list names it; rewarded mails leave the mail
-    /// lists and give their reward. New cards, characters and skills go to the inventory and to
-    /// the containers the caller gave.
+    /// lists and give their reward (bGive; all mails taken at once give theirs through the result
+    /// popup, MBReceiveAllResultPopup). New cards, characters and skills go to the inventory and
+    /// to the containers the caller gave.
     /// </summary>
-    static void ApplyMailReward(List<MBMailInfo> listMail, Container<List<MBInfoCard>> bdCards, Container<List<MBInfoCharacterData>> chaCards, Container<List<FMNationSkillServerData>> skills, MailResponse result)
+    static void ApplyMailReward(List<MBMailInfo> listMail, Container<List<MBInfoCard>> bdCards, Container<List<MBInfoCharacterData>> chaCards, Container<List<FMNationSkillServerData>> skills, MailResponse result, bool bGive)
     {
         MBUserInfo user = MBUserInfo.Instance;
         JSONNode data = result.retdata;
@@ -684,7 +693,8 @@ public partial class MBNetworkHTTP : MonoBehaviour
             {
                 user.nowMailList.Remove(mail);
                 user.socialList.Remove(mail);
-                mail.reward.Reward();
+                if (bGive)
+                    mail.reward.Reward();
             }
         }
         List<MBInfoCard> cards = new List<MBInfoCard>();
@@ -851,9 +861,17 @@ public partial class MBNetworkHTTP : MonoBehaviour
         });
     }
 
+    /// <summary>
+    /// The invitations sent, and those left today (today_available_invite_cnt), which the friends
+    /// popup counts down and lets the player choose as many friends.
+    /// </summary>
     public IEnumerator RequestFuncSNSFriendInviteInfo(NetResponse result)
     {
-        return CallFunc("FuncSNSFriendInviteInfo", result, null, ret => MBUserInfo.Instance.iCountInvite.Val = ret.retdata["total_invite_count"].AsInt);
+        return CallFunc("FuncSNSFriendInviteInfo", result, null, ret =>
+        {
+            MBUserInfo.Instance.iCountInvite.Val = ret.retdata["total_invite_count"].AsInt;
+            PopUpInviteFriends.m_today_available_invite_cnt = ret.retdata["today_available_invite_cnt"].AsInt;
+        });
     }
 
     /// <summary>

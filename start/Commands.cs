@@ -1,11 +1,14 @@
 // The console, the stand-in for the screen and touch: one command a line (README). Time only runs in
 // "wait"; the other commands act between frames. Each command is echoed, so the output reads as a log.
 //   list [text]                  what is on screen: the active objects by path (those whose path holds
-//                                the text), with their label texts and sprite names
+//                                the text), with their label texts and sprite names; then the device's
+//                                scheduled notifications ("LocalNotification/<id>", title, text, time)
 //   click <path>[:handler]       a tap on the object
 //   type <path>[:handler] <text> selects the input and types the text; "\n" in it presses Enter
 //   wait <seconds> [path]        runs the player loop that long, or until the object at path is on
 //                                screen (and one frame more, so that it has started)
+//   drop                         the network drops the room server connection (its socket is shut
+//                                down under the game, which finds the connection closed)
 //   quit
 // A path is the object's full path or the end of one ("Popup_InputName/m_inputText"); the last one
 // listed wins, or with "#n" at its end the n-th (from 0). A path with spaces is written in double quotes. A handler names the method that the
@@ -42,6 +45,7 @@ namespace Start
 						case "click": Click(rest, output); break;
 						case "type": Type(rest, output); break;
 						case "wait": Wait(rest, output); break;
+						case "drop": Drop(output); break;
 						case "quit": return 0;
 						default: output.WriteLine("unknown command: " + command); break;
 					}
@@ -71,6 +75,11 @@ namespace Start
 				foreach (UISprite sprite in p.Value.GetComponents<UISprite>())
 					sb.Append("  sprite \"").Append(sprite.spriteName).Append('"');
 				output.WriteLine(sb.ToString());
+			}
+			foreach (LocalNotification.Notification n in LocalNotification.Scheduled)
+			{
+				string line = "LocalNotification/" + n.id + "  label \"" + n.title + "\"  label \"" + n.message + "\"  at " + n.fireTime.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
+				if (line.IndexOf(filter, StringComparison.Ordinal) >= 0) output.WriteLine(line);
 			}
 		}
 
@@ -147,6 +156,15 @@ namespace Start
 			if (found) UnityHost.RunFrame();
 			output.WriteLine((found ? "on screen after " : "not on screen after ")
 				+ (Time.unscaledTime - start).ToString("0.0", CultureInfo.InvariantCulture) + " s");
+		}
+
+		static void Drop(TextWriter output)
+		{
+			System.Net.Sockets.Socket socket = (System.Net.Sockets.Socket)typeof(MBNetworkTcpManager)
+				.GetField("socket", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MBNetworkTcpManager.Instance());
+			if (socket == null || !socket.Connected) { output.WriteLine("no connection"); return; }
+			socket.Shutdown(System.Net.Sockets.SocketShutdown.Both);
+			output.WriteLine("connection dropped");
 		}
 
 		// ---- the screen ----

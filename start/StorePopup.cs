@@ -3,8 +3,9 @@
 // the enum's order (gold, gems, character packs, building packs, packages, skill stones, luxury
 // building packs), each view with its grid of item cards (MBShopInfomation with its collider, one
 // model card for all grids), laid out in the prefab as a fixed number of slots; the views start
-// hidden and the selector shows one. The pack, season pass and lucky box popups: their class (the
-// code builds their path in place) and the parts of their prefab the code indexes.
+// hidden and the selector shows one, and each shows its success popups. The pack, season pass and
+// lucky box popups: their class (the code builds their path in place) and the parts of their
+// prefab the code indexes.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -26,9 +27,10 @@ namespace Start
 			// The landmark pack popup's board: one tile a square, where the new buildings stand.
 			UnityHost.RegisterPrefab("Popup_OpenPack", go =>
 			{
-				FMPackNationControl board = go.AddComponent<FMOpenLandMarkPackPopup>().NationControl;
+				FMOpenLandMarkPackPopup popup = go.AddComponent<FMOpenLandMarkPackPopup>();
 				for (int i = 0; i < BoardSquares; i++)
-					board.NationList.Add(board.transform.Find("Nation" + i).gameObject.AddComponent<FMPackNationInfo>());
+					popup.NationControl.NationList.Add(popup.NationControl.transform.Find("Nation" + i).gameObject.AddComponent<FMPackNationInfo>());
+				RebuyBanners(popup.ShopInfomation);
 			});
 			// The character pack popup: the two floor sprites the character stands on.
 			UnityHost.RegisterPrefab("Popup_OpenPackCharacter3", go =>
@@ -36,6 +38,7 @@ namespace Start
 				MBOpenPackCharacterPopup popup = go.AddComponent<MBOpenPackCharacterPopup>();
 				for (int i = 0; i < popup.m_floor.Length; i++)
 					popup.m_floor[i] = go.transform.Find("Floor" + i).gameObject.AddComponent<UISprite>();
+				RebuyBanners(popup.shopInfomation);
 			});
 			// The card a pack (or a result) deals: its four frame corners.
 			UnityHost.RegisterPrefab("Building_Card_01_reward", go =>
@@ -45,19 +48,31 @@ namespace Start
 					frame.m_sprFrameCorner[i] = go.transform.Find("Corner" + i).gameObject.AddComponent<UISprite>();
 			});
 			// The season pass: its score bar's fill, whose width places the tiers, and the thumb; the
-			// grade effects (ruby, sapphire, diamond).
+			// grade effects (ruby, sapphire, diamond); the slots of a grade's season rewards.
 			UnityHost.RegisterPrefab("Popup_SeasonPass2", go =>
 			{
-				FMSeasonPassListControl list = go.AddComponent<FMSeasonPassPopup>().ListControl;
+				FMSeasonPassPopup popup = go.AddComponent<FMSeasonPassPopup>();
+				FMSeasonPassListControl list = popup.ListControl;
 				list.ScoreProg.foregroundWidget = list.ScoreProg.transform.Find("Foreground").gameObject.AddComponent<UISprite>();
 				list.ScoreProg.thumb = list.ScoreProg.transform.Find("Thumb");
 				for (int i = 0; i < 3; i++)
+				{
 					list.GradeEffList.Add(list.transform.Find("GradeEff" + i).gameObject);
+					popup.RewardInfo.RewardList.Add(popup.RewardInfo.transform.Find("Reward" + i).gameObject.AddComponent<FMSeasonPassRewardItem>());
+				}
 			});
 			UnityHost.RegisterPrefab("Popup_SeasonPass_Buy", typeof(FMSeasonPassBuyPopup));
 			UnityHost.RegisterPrefab("Popup_SeasonPassGuide", typeof(FMSeasonPassGuidePopup));
 			UnityHost.RegisterPrefab("Popup_SeasonGradeUpPassGuide", typeof(FMSeasonGradeUpPassGuidePopup));
-			UnityHost.RegisterPrefab("Popup_SeasonPassRewardGuide", typeof(FMSeasonGradeUpPassGuidePopup));
+			// The pass rewards the player could have: a row of the grid a reward.
+			UnityHost.RegisterPrefab("Popup_SeasonPassRewardGuide", go =>
+			{
+				FMSeasonGradeUpPassGuidePopup guide = go.AddComponent<FMSeasonGradeUpPassGuidePopup>();
+				GameObject row = go.transform.Find("PassRewardRow").gameObject;
+				row.AddComponent<FMSeasonPassRewardItem>();
+				row.SetActive(false);
+				guide.PassItemGrid.m_objModels.Add(row);
+			});
 			UnityHost.RegisterPrefab("Popup_Guide_Season2", typeof(FMSeasonGuidePopup));
 			UnityHost.RegisterPrefab("Popup_Event_07", typeof(FMLuckyBoxEventPopup));
 		}
@@ -72,24 +87,28 @@ namespace Start
 			GameObject card = root.transform.Find("ShopItem").gameObject;
 			card.SetActive(false);
 			card.AddComponent<BoxCollider>();
-			// The rebuy banners hold their labels (the card shows or hides a banner through its label's parent).
-			UILabel rebuy = card.transform.Find("RebuyBanner/labelRebuyPriceSale").gameObject.AddComponent<UILabel>();
-			UILabel rebuyNew = card.transform.Find("RebuyBannerNew/labelRebuyPriceSale_new").gameObject.AddComponent<UILabel>();
-			MBShopInfomation info = card.AddComponent<MBShopInfomation>();
-			info.labelRebuyPriceSale = rebuy;
-			info.labelRebuyPriceSale_new = rebuyNew;
-			UnityEngine.Object.DestroyImmediate(card.transform.Find("labelRebuyPriceSale").gameObject);
-			UnityEngine.Object.DestroyImmediate(card.transform.Find("labelRebuyPriceSale_new").gameObject);
+			RebuyBanners(card.AddComponent<MBShopInfomation>());
 			for (int i = 0; i < s_views.Length; i++)
 			{
 				GameObject view = root.transform.Find("UIRoot/Stretch/" + s_names[i]).gameObject;
 				view.SetActive(false);
 				Scene40xStoreCurrency store = (Scene40xStoreCurrency)view.AddComponent(s_views[i]);
 				store.m_shopGrid.m_objModels = new List<GameObject> { card };
+				store.m_showSuccess = true;
 				slots.m_grids.Add(store.m_shopGrid);
 				selector.m_listUI.Add(view);
 			}
 			root.AddComponent<MBShopPopup>();
+		}
+
+		// The rebuy banners hold their labels: a shop card or a pack popup shows or hides a banner
+		// through its label's parent.
+		static void RebuyBanners(MBShopInfomation info)
+		{
+			UnityEngine.Object.DestroyImmediate(info.labelRebuyPriceSale.gameObject);
+			UnityEngine.Object.DestroyImmediate(info.labelRebuyPriceSale_new.gameObject);
+			info.labelRebuyPriceSale = info.transform.Find("RebuyBanner/labelRebuyPriceSale").gameObject.AddComponent<UILabel>();
+			info.labelRebuyPriceSale_new = info.transform.Find("RebuyBannerNew/labelRebuyPriceSale_new").gameObject.AddComponent<UILabel>();
 		}
 	}
 

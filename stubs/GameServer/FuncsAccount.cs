@@ -8,9 +8,9 @@ namespace GameServer
 {
     public partial class Game
     {
-        // A new player: the start items of catalog.json (played_*: items levelled, or cards in their
-        // nation's deck); no nickname yet, so the client runs the intro and picks a character and a
-        // nickname (FuncChangeNickname).
+        // A new player: the start items and mails of catalog.json (played_*: items levelled, or cards
+        // in their nation's deck); no nickname yet, so the client runs the intro and picks a
+        // character and a nickname (FuncChangeNickname).
         void NewPlayer(Player p)
         {
             JsonObject start = Catalog.Instance.Design["start"].AsObject();
@@ -33,8 +33,9 @@ namespace GameServer
             foreach (CatalogMission m in Catalog.Instance.Daily) p.Daily.Add(Mission(m));
             foreach (CatalogMission m in Catalog.Instance.Weekly) p.Weekly.Add(Mission(m));
             foreach (CatalogMission m in Catalog.Instance.Achieve) p.Achieve.Add(Mission(m));
-            p.Mails.Add(new Mail { Id = p.NextId(), MailType = 0, Title = "Welcome", Message = "A gift to start with",
-                Reward = new Reward(1, 5000), Expire = J.Now() + 7 * 86400, Sender = "0" });
+            foreach (JsonNode m in start["mails"].AsArray())
+                p.Mails.Add(new Mail { Id = p.NextId(), MailType = 0, Title = (string)m["title"], Message = (string)m["message"],
+                    Reward = new Reward((int)m["type"], (double)m["count"]), Expire = J.Now() + 7 * 86400, Sender = "0" });
         }
 
         static MissionState Mission(CatalogMission m)
@@ -77,6 +78,22 @@ namespace GameServer
         {
             Player p = SignIn(r.P.Str("sns_uid"), r.P.Str("deviceid"));
             p.SessionKey = Guid.NewGuid().ToString("N");
+            // The first sign-in of a day is the next day of attendance (attendlist.json's days in
+            // turn, from 1 again after the last), whose reward is given. One after 14 days away or
+            // more starts the comeback event (FuncComebackEvent).
+            DateTime today = DateTime.UtcNow.Date;
+            if (p.LastSignIn < today)
+            {
+                if (p.LastSignIn > DateTime.MinValue && (today - p.LastSignIn).TotalDays >= 14)
+                {
+                    p.ComebackStart = J.Now(); p.ComebackGames = p.Wins + p.Defeats; p.ComebackRewards.Clear();
+                }
+                JsonArray days = Data("attendlist")["attend_info"].AsArray();
+                p.AttendDay = p.AttendDay % days.Count + 1;
+                JsonNode day = days.First(n => (int)n["day_num"] == p.AttendDay);
+                p.Give((int)day["reward_type"], (double)day["reward_amount"]);
+                p.LastSignIn = today;
+            }
             // Last week's ranking rewards are given and announced once.
             JsonObject world = p.RankingReward, friend = p.FriendRankingReward;
             foreach (JsonObject w in new[] { world, friend })
@@ -86,7 +103,7 @@ namespace GameServer
                 ("attend", J.Obj(("set", 1), ("day", p.AttendDay))), ("attend_2", J.Obj(("day", 0))),
                 // The TCP server is this stand-in, never the address the client was built with.
                 ("tcp_server_info", J.Obj(("server_domain", m_settings.host), ("server_port", m_settings.tcpPort), ("server_name", m_settings.tcpServerName))),
-                ("tcp_type", 0), ("dormant_reward_type", 0), ("freecardpack_info", new JsonArray()),
+                ("tcp_type", Room.GameOf(p.Uid) != null ? 1 : 0), ("dormant_reward_type", p.ComebackDay > 0 ? 1 : 0), ("freecardpack_info", new JsonArray()),
                 ("game_setting_info", J.Obj(("pic_onoff", p.PicOnOff), ("back_music", p.BackMusic))));
         }
 
@@ -99,15 +116,32 @@ namespace GameServer
                 ("buff_list", J.Ints(p.Buffs)), ("package_info", new JsonArray()), ("game_setting_info", J.Ints(new[] { 1, 1, 0 })),
                 ("game_money", p.GameMoney), ("game_money_charge_cnt", 0), ("game_money_charge_update_time", "0"),
                 ("game_money_charge_reset_time", "0"), ("game_safe_money", p.SafeMoney), ("open_best_channel", 4), ("open_best_channel_speed", 4),
-                ("gender_type", p.GenderType), ("gender_catergy", p.BornYear), ("is_comebackUser", false), ("my_message_send_cnt", 0),
-                ("is_first_percent", p.KnowBuyIn), ("g_money_percent", p.MoneyPercent), ("is_vip_start", 0));
+                ("gender_type", p.GenderType), ("gender_catergy", p.BornYear), ("is_comebackUser", p.ComebackDay > 0), ("my_message_send_cnt", 0),
+                ("is_first_percent", p.KnowBuyIn), ("g_money_percent", p.MoneyPercent), ("is_vip_start", p.VipEnd > 0 ? 1 : 0),
+                ("vip_chk", J.Obj(("type", p.VipEnd > J.Now() ? 1 : 0), ("chk_money", 0), ("next_need_money", 0), ("start_time", p.VipEnd > 0 ? p.VipEnd - 30 * 86400L : 0), ("expire_time", p.VipEnd))));
         }
 
         [Func("FuncUserInfo")]
         JsonObject UserInfo(Request r) { return UserInfoData(r.Player); }
 
+        // The day events of catalog.json ("day_events": id, unit_type, value), each running from a
+        // day ago for a week.
         [Func("FuncDayEvent")]
-        JsonObject DayEvent(Request r) { return J.Obj(("event", new JsonArray())); }
+        JsonObject DayEvent(Request r)
+        {
+            JsonArray list = Catalog.Instance.Get("day_events").AsArray();
+            foreach (JsonNode e in list)
+            {
+                e["is_avaible"] = 1; e["start_date"] = (J.Now() - 86400).ToString(); e["end_date"] = (J.Now() + 7 * 86400).ToString();
+            }
+            return J.Obj(("event", list));
+        }
+
+        // A table of the data that ships with the client (src/CDN/data).
+        JsonObject Data(string name)
+        {
+            return JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(m_settings.cdnRoot, "data", name + ".json"))).AsObject();
+        }
 
         [Func("FuncDesignData")]
         JsonObject DesignData(Request r) { return Catalog.Instance.Get("design").AsObject(); }
@@ -151,13 +185,14 @@ namespace GameServer
             return J.Obj(("nickname", p.Nickname), ("character_list", J.Arr(p.Characters.Select(c => (JsonNode)c.ToJson()))));
         }
 
-        // 1100 length, 1101 symbols, 1102 taken, 1103 empty (ChangeNameError / NetwriteRetCode).
+        // 1100 length (an empty name too), 1101 symbols, 1102 taken, 1103 a banned word of the slang
+        // data's nickname list (ChangeNameError, and Scene010MainMenu's change by item).
         void CheckNickname(string nick, Player p)
         {
-            if (nick.Length == 0) throw new Refuse(1103);
-            if (nick.Length > 12) throw new Refuse(1100);
+            if (nick.Length == 0 || nick.Length > 12) throw new Refuse(1100);
             if (!Regex.IsMatch(nick, @"^[\p{L}\p{Nd}]+$")) throw new Refuse(1101);
             if (m_players.Values.Any(o => o != p && o.Nickname == nick)) throw new Refuse(1102);
+            if (Data("slang")["nickname"].AsArray().Any(w => nick.ToLowerInvariant().Contains(((string)w["word"]).ToLowerInvariant()))) throw new Refuse(1103);
         }
 
         // type HISTORY: the price of a change; type CHANGE_NICK: the change, paid with diamonds.
@@ -234,10 +269,23 @@ namespace GameServer
             return J.Obj(("is_reward", 1), ("reward", list));
         }
 
+        // The open times ("HH:mm", to the end of that minute) are today's (UTC): each goes with its
+        // start and end as Unix times and whether it is open now; open_remain_timestamp counts the
+        // seconds to the next start (0 while one is open), close_remain_timestamp those to its end.
         [Func("FuncCompetitionDesign")]
         JsonObject CompetitionDesign(Request r)
         {
             JsonObject o = Catalog.Instance.Get("competition_design").AsObject();
+            long now = J.Now(), day = now - now % 86400, open = long.MaxValue, close = 0;
+            foreach (JsonNode t in o["open_time"].AsArray())
+            {
+                long start = day + (long)TimeSpan.Parse((string)t["str_starttime"]).TotalSeconds;
+                long end = day + (long)TimeSpan.Parse((string)t["str_endtime"]).TotalSeconds + 59;
+                t["stmp_starttime"] = start; t["stmp_endtime"] = end; t["is_active"] = start <= now && now <= end;
+                if (start <= now && now <= end) close = end - now;
+                open = Math.Min(open, (start > now ? start : start + 86400) - now);
+            }
+            o["open_remain_timestamp"] = close > 0 ? 0 : open; o["close_remain_timestamp"] = close;
             Player p = r.Player;
             o["challenge_ticket"] = p.ChallengeTickets; o["win"] = p.Wins; o["defeat"] = p.Defeats; o["win_streak"] = p.WinStreak;
             o["win_point"] = p.Wins * 10; o["high_win_point"] = p.Wins * 10; o["trophy"] = p.Trophy;
@@ -263,22 +311,24 @@ namespace GameServer
         [Func("RequestFuncSeasonInfo")]
         JsonObject SeasonInfo(Request r) { return SeasonData(r.Player); }
 
-        // target 0: the tier's reward, 1: the pass reward (needs the pass).
+        // target 1: the tier's grade reward, 2: its pass reward (needs the pass). direct_reward
+        // gives each reward's type with the player's new amount of it (cnt), direct_reward_mail
+        // the rewards sent by mail (none).
         [Func("FuncSeasonReward")]
         JsonObject SeasonReward(Request r)
         {
             Player p = r.Player;
             int tier = r.P.Int("tier_id"), target = r.P.Int("target");
             JsonNode t = Catalog.Instance.Design["season"]["tier_info"].AsArray().FirstOrDefault(n => (int)n["tier_id"] == tier);
-            if (t == null || p.SeasonPoint < (int)t["score"] || (target == 1 && !p.SeasonPass) || !p.SeasonRewards.Add(tier * 10 + target))
+            if (t == null || p.SeasonPoint < (int)t["score"] || (target == 2 && !p.SeasonPass) || !p.SeasonRewards.Add(tier * 10 + target - 1))
                 return J.Obj(("is_reward", 0));
             JsonArray rewards = new JsonArray();
-            foreach (JsonNode n in t[target == 1 ? "speacial_reward" : "grade_reward"].AsArray())
+            foreach (JsonNode n in t[target == 2 ? "speacial_reward" : "grade_reward"].AsArray())
             {
                 p.Give((int)n["type"], (double)n["count"]);
-                rewards.Add(new Reward((int)n["type"], (double)n["count"]).ToJson());
+                rewards.Add(J.Obj(("type", (int)n["type"]), ("cnt", (int)n["type"] == 1 ? p.Gold : (int)n["type"] == 2 ? p.Diamond : p.GameMoney)));
             }
-            return J.Obj(("is_reward", 1), ("reward", rewards), ("season", SeasonData(p)));
+            return J.Obj(("is_reward", 1), ("direct_reward", rewards), ("direct_reward_mail", 0), ("season", SeasonData(p)));
         }
     }
 }

@@ -107,20 +107,35 @@ namespace GameServer
         [Func("FuncAchieveReward")]
         JsonObject AchieveReward(Request r) { return MissionReward(r.Player, r.Player.Achieve, r.P.Int("mission_id"), true); }
 
-        // Progress that a finished game makes (TCP GAME_RESULT): games played and won, dice rolled, lands bought.
-        public void GameEnded(string uid, bool won, int rolls, int lands)
+        // A finished game (TCP, GameEnd.cs) for a player: the record, the missions' progress (games
+        // played and won, dice rolled, lands bought), the season points, the winnings and the
+        // experience, which raises the level where userlevel.json's next level begins (its gifts
+        // given: gift_n of MB_SHOP_TYPE_ITEM, count_n). Gives the experience and season points gained.
+        public (int, int) GameEnded(string uid, bool won, int rolls, int lands, double winnings)
         {
             lock (m_lock)
             {
                 Player p = FindPlayer(uid);
-                if (p == null) return;
+                if (p == null) return (0, 0);
                 if (won) { p.Wins++; p.WinStreak++; } else { p.Defeats++; p.WinStreak = 0; }
-                p.SeasonPoint += won ? 50 : 10;
-                p.Exp += won ? 30 : 10;
+                int exp = won ? 30 : 10, season = won ? 50 : 10;
+                p.SeasonPoint += season;
+                p.Exp += exp;
+                p.GameMoney += winnings;
+                s_levels ??= JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(m_settings.cdnRoot, "data", "userlevel.json")))["userlevel"].AsArray();
+                for (JsonNode next; (next = s_levels.FirstOrDefault(l => (int)l["level"] == p.Level + 1)) != null && p.Exp >= (int)next["exp"]; )
+                {
+                    p.Level++;
+                    for (int i = 1; i <= 5; i++)
+                        if (next["gift_" + i] != null) p.Give((int)next["gift_" + i], (int)next["count_" + i]);
+                }
                 Progress(p.Daily, 101, 1); Progress(p.Daily, 102, rolls); Progress(p.Daily, 103, lands);
                 Progress(p.Weekly, 201, 1); if (won) { Progress(p.Weekly, 202, 1); Progress(p.Achieve, 301, 1); }
+                return (exp, season);
             }
         }
+
+        static JsonArray s_levels;
 
         static void Progress(List<MissionState> list, int id, int add)
         {
@@ -128,8 +143,17 @@ namespace GameServer
             if (m != null) m.Count = Math.Min(m.Max, m.Count + add);
         }
 
+        // The dice missions of catalog.json, counted in games played; is_complete 1 once the player
+        // holds the mission's dice.
         [Func("FuncDiceMission")]
-        JsonObject DiceMission(Request r) { return J.Obj(("mission_list", new JsonArray())); }
+        JsonObject DiceMission(Request r)
+        {
+            Player p = r.Player;
+            return J.Obj(("mission_list", J.Arr(Catalog.Instance.Design["dice_missions"].AsArray().Select(m => (JsonNode)J.Obj(("id", (int)m["id"]),
+                ("name", (string)m["name"]), ("max_cnt", (int)m["max_cnt"]), ("cnt", Math.Min((int)m["max_cnt"], p.Wins + p.Defeats)),
+                ("is_complete", Catalog.Instance.Design["dice_config"].AsArray().Any(d => (int)d["mission_id"] == (int)m["id"]
+                    && p.DiceList.Any(x => x.Id == (int)d["id"])) ? 1 : 0))))));
+        }
 
         [Func("FuncFriendMission")]
         JsonObject FriendMission(Request r) { return J.Obj(("mission_list", new JsonArray()), ("friend_list", new JsonArray())); }
@@ -152,15 +176,30 @@ namespace GameServer
             return J.Obj(("reward", J.Arr(new Reward(1, 1000).ToJson())));
         }
 
-        // The player is no returning player: no comeback event.
+        // The comeback event of a returning player (Player.ComebackStart): the day reached (evt_type),
+        // the games played since the return (evt_count), whether the day's reward was taken, and
+        // the five days' missions (catalog.json "comeback": the games, GOAL, and the reward, item).
         [Func("FuncComebackEvent")]
         JsonObject ComebackEvent(Request r)
         {
-            return J.Obj(("is_reward", "Y"), ("evt_type", 0), ("evt_idx", 0), ("evt_count", 0), ("evt_info", new JsonObject()));
+            Player p = r.Player;
+            int day = p.ComebackDay;
+            return J.Obj(("is_reward", day == 0 || p.ComebackRewards.Contains(day) ? "Y" : "N"), ("evt_type", day), ("evt_idx", day > 0 ? 1 : 0),
+                ("evt_count", p.Wins + p.Defeats - p.ComebackGames), ("evt_info", day > 0 ? Catalog.Instance.Get("comeback") : new JsonObject()));
         }
 
+        // The day's reward, once, when its games were played.
         [Func("FuncComebackReward")]
-        JsonObject ComebackReward(Request r) { return J.Obj(("success", false)); }
+        JsonObject ComebackReward(Request r)
+        {
+            Player p = r.Player;
+            int day = r.P.Int("evt_type");
+            JsonNode mission = Catalog.Instance.Design["comeback"][day.ToString()];
+            if (day == 0 || day != p.ComebackDay || p.Wins + p.Defeats - p.ComebackGames < (int)mission["GOAL"] || !p.ComebackRewards.Add(day))
+                return J.Obj(("success", false));
+            foreach (JsonNode n in mission["item"].AsArray()) p.Give((int)n["type"], (double)n["amount"]);
+            return J.Obj(("success", true));
+        }
 
         // The lucky box event, whose boxes come from waking dormant friends: its window and counts.
         // The player has no dormant friends, so uid_list (the dormant friends, or those woken) is
@@ -206,15 +245,45 @@ namespace GameServer
             }))));
         }
 
+        // The KakaoTalk invitations a player sent and the gifts a player gave ("giver>friend"),
+        // kept while the server runs (its day).
+        readonly Dictionary<string, int> m_invites = new Dictionary<string, int>();
+        readonly HashSet<string> m_gifts = new HashSet<string>();
+        const int INVITES_A_DAY = 30, GIFTS_A_DAY = 20;
+
+        // message_type 0: the friends of invite_list were invited (reward_cnt: no invitation gives
+        // a reward here). 1: a gift to the friend receiver_uid, once a day: the friend gets a
+        // social mail with an energy, the giver 10 friend points (send_result 1; 2 when the
+        // friend had one today).
         [Func("FuncSNSMessageLog")]
         JsonObject SNSMessageLog(Request r)
         {
-            return J.Obj(("msgtime", J.Now().ToString()), ("total_invite_count", "0"), ("reward", new JsonArray()), ("send_result", 2),
-                ("day_energy_send_max_cnt", 0), ("day_remain_energy_send_cnt", 0), ("is_send_emoticon", 0));
+            Player p = r.Player, f = FindPlayer(r.P.Str("receiver_uid"));
+            int invites = m_invites.GetValueOrDefault(p.Uid) + (r.P.Int("message_type") == 0 ? r.P["invite_list"]?.AsArray().Count ?? 0 : 0);
+            m_invites[p.Uid] = invites;
+            JsonObject o = J.Obj(("msgtime", J.Now().ToString()), ("total_invite_count", invites.ToString()), ("reward", new JsonArray()), ("send_result", 2),
+                ("reward_cnt", 0), ("is_send_emoticon", 0));
+            if (r.P.Int("message_type") == 1 && f != null && p.Friends.Contains(f.Uid) && m_gifts.Add(p.Uid + ">" + f.Uid))
+            {
+                f.Mails.Add(new Mail { Id = f.NextId(), MailType = 1, Title = p.Nickname, Message = "A gift from a friend", Reward = new Reward(5, 1),
+                    Expire = J.Now() + 7 * 86400, Sender = p.Uid });
+                p.Give(3, 10);
+                o["send_result"] = 1; o["reward"] = J.Arr(new Reward(3, 10).ToJson());
+            }
+            o["day_energy_send_max_cnt"] = GIFTS_A_DAY;
+            o["day_remain_energy_send_cnt"] = GIFTS_A_DAY - m_gifts.Count(g => g.StartsWith(p.Uid + ">"));
+            return o;
         }
 
+        // today_available_invite_cnt: the invitations left today (the stand-in's name; the
+        // friends popup reads it).
         [Func("FuncSNSFriendInviteInfo")]
-        JsonObject SNSFriendInviteInfo(Request r) { return J.Obj(("total_invite_count", 0), ("reward_cnt", 0), ("invite_list", new JsonArray())); }
+        JsonObject SNSFriendInviteInfo(Request r)
+        {
+            int invites = m_invites.GetValueOrDefault(r.Player.Uid);
+            return J.Obj(("total_invite_count", invites), ("reward_cnt", 0), ("invite_list", new JsonArray()),
+                ("today_available_invite_cnt", Math.Max(0, INVITES_A_DAY - invites)));
+        }
 
         // The friends by this week's score, ranked with the player (the main menu's friend ranking);
         // play_this_week when the score is above 0.
@@ -307,21 +376,29 @@ namespace GameServer
 
         #region Rooms
 
+        // The room channels: a channel is open (is_enter) to a player whose game and safe money reach
+        // its entry money (mieg), the buy-in a rank game takes (Rooms.cs).
         [Func("FuncRoomServerChk")]
-        JsonObject RoomServerChk(Request r) { return Catalog.Instance.Get("room_design").AsObject(); }
-
-        // The room server is this stand-in's TCP port; no game is left running (tcp_type 0).
-        JsonObject RoomServer()
+        JsonObject RoomServerChk(Request r)
         {
-            return J.Obj(("tcp_type", 0), ("server_domain", m_settings.host), ("server_ip", m_settings.host), ("server_port", m_settings.tcpPort),
+            JsonObject design = Catalog.Instance.Get("room_design").AsObject();
+            foreach (JsonNode c in design["list"].AsArray()) c["is_enter"] = r.Player.GameMoney + r.Player.SafeMoney >= (double)c["mieg"] ? 1 : 0;
+            return design;
+        }
+
+        // The room server is this stand-in's TCP port; tcp_type 1: the player's connection dropped
+        // in a game still going on (Restore.cs), else 0.
+        JsonObject RoomServer(string uid)
+        {
+            return J.Obj(("tcp_type", Room.GameOf(uid) != null ? 1 : 0), ("server_domain", m_settings.host), ("server_ip", m_settings.host), ("server_port", m_settings.tcpPort),
                 ("server_name", m_settings.tcpServerName));
         }
 
         [Func("FuncRoomServerInfoS2")]
-        JsonObject RoomServerInfoS2(Request r) { return RoomServer(); }
+        JsonObject RoomServerInfoS2(Request r) { return RoomServer(r.Uid); }
 
         [Func("FuncRoomServerInfo")]
-        JsonObject RoomServerInfo(Request r) { return RoomServer(); }
+        JsonObject RoomServerInfo(Request r) { return RoomServer(r.Uid); }
 
         #endregion
     }

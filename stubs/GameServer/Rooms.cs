@@ -1,26 +1,24 @@
 // Rooms and games of the room server. A rank request waits settings.matchWaitSeconds for other
 // players asking for the same room size, then fills the room with AI players; a friendly room is
-// its owner and one AI player. A room starts with the board size echo (BLOCK_NUMBER) and
-// COMM_ROOM_GAMESTART, and the game goes on from what the clients send.
+// its owner and AI players in the other seats (FriendlyRoom.cs). A room starts with the board size
+// echo (BLOCK_NUMBER) and COMM_ROOM_GAMESTART, and the game goes on from what the clients send.
 //
-// No game rules beyond moving round the board are applied: the dice are random numbers, a
-// player's choice is sent back to every client as done, and the turn passes on. In-game actions
+// The dice are random numbers (or settings.dice), a player's choice is sent back to every client
+// as done, and the turn passes on; the choices of a turn and their rules are in TurnPlay.cs. In-game actions
 // go in room echo packets (COMM_ROOM_DATA_ECHO) as MBActionList data; byte 0 of each action is the
 // chess man order (seat). The ones the stand-in writes:
 //   BLOCK_NUMBER        [0, board size 9]
 //   LOAD_FINISHED       [seat]                      for each AI seat, once the players have loaded
 //   SELECT_ORDER        [seat, card]                for each AI seat, once a player has picked
-//   TURN_START          [seat, prison turns left + 1: 0, a seat is never kept in prison]
+//   TURN_START          [seat, turns left on the island + 1, or 0: not on the island]
 //   DICE_ROLL           [seat, die 1, die 2]
 //   LAND_ARRIVAL        [seat]                      the chess man moves the dice total
 //   LAND_ARRIVAL_NO_OWNER_SELECTING [seat, land]    a player arrived on a land nobody owns: buy it?
 //   LAND_ARRIVAL_NO_OWNER_SELECT    [seat, land, 1, 0]   an AI player bought it (a player's choice is sent back)
 //   LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT [seat, land, owner seat, toll (8)]   a player on another's land paid the toll
-//   GOLDKEY_START       [seat, gold key id]         a player on a gold key land (CHANCE) draws a card of the client's Goldkey table
+//   GOLDKEY_START       [seat, gold key id]         a player on a gold key land (CHANCE) draws the next card of the client's Goldkey table
 //   TURN_FINISHED       [seat, remaining turns of the game]
-//   GAME_RESULT         [seat count, then per seat: seat, rank (1 first)]     friendly rooms
-//   GAME_RESULT_RANK    [seat, win, rank, total exp, con, money, result type, season points]   rank rooms, a seat each
-//   GAME_RESULT_FINISH  [0]                         rank rooms: the result popup
+//   GAME_RESULT, GAME_RESULT_RANK, GAME_RESULT_FRIENDLY, GAME_RESULT_FINISH   the game's end (GameEnd.cs)
 // Actions from the clients (LOAD_FINISHED, SELECT_ORDER, LAND_OPEN_FINISHED, the choices) are sent
 // back to every client of the room. COMM_ROOM_INGAME_START and the first turn follow once every
 // player has sent GAME_START_READY (the lands are shown).
@@ -38,6 +36,8 @@ namespace GameServer
         public double Money;
         public bool Ready, Loaded, Picked, StartReady, Auto;
         public int Pos, Turns, Moved;
+        public int Item, Team, Regame;   // the start item asked for, the team (4-player rooms), the rematch vote
+        public double Stake;             // the buy-in put in the pot (GameEnd.cs)
         public List<Card> AiDeck = new List<Card>();   // an AI player's landmark deck
         public bool AI { get { return S == null; } }
     }
@@ -51,7 +51,7 @@ namespace GameServer
         public Rooms(Settings settings) { m_settings = settings; }
 
         // A rank room of that size: joins a room still matching, or opens one.
-        public void Rank(Session s, int size, List<int> channels, int mode, bool competition)
+        public void Rank(Session s, int size, List<int> channels, int mode, bool competition, int item = 0)
         {
             Leave(s, true);
             int channel = channels.Count > 0 ? channels[0] : 1;
@@ -66,15 +66,16 @@ namespace GameServer
                 {
                     r = new Room(this, m_settings, m_nextRoom++, RoomKind.Rank, size, channel, mode) { Competition = competition };
                     m_rooms.Add(r);
-                    r.Join(s);
+                    r.Join(s, item);
                     r.After(m_settings.matchWaitSeconds, r.MatchFound);
                 }
-                else r.Join(s);
+                else r.Join(s, item);
                 if (r.Humans == size) r.After(0, r.MatchFound);
             }
         }
 
-        // A friendly room: the owner and one AI player, started when the owner is ready.
+        // A friendly room of the member count asked for: the owner and AI players in the other
+        // seats (FriendlyRoom.cs), started when every seat is ready.
         public void Friendly(Session s, int size, int channel, int mode)
         {
             Leave(s, true);
@@ -82,7 +83,7 @@ namespace GameServer
             Room r;
             lock (m_rooms)
             {
-                r = new Room(this, m_settings, m_nextRoom++, RoomKind.Friendly, 2, channel, mode);
+                r = new Room(this, m_settings, m_nextRoom++, RoomKind.Friendly, size, channel, mode);
                 m_rooms.Add(r);
             }
             r.Join(s);
@@ -90,11 +91,20 @@ namespace GameServer
             r.SendRoomInfo();
         }
 
+        // The same seats play again, or wait again, in a new room (a rematch, GameEnd.cs).
+        public void Rematch(Room old, List<Seat> seats, Seat owner, int games, bool play)
+        {
+            Room r = new Room(this, m_settings, m_nextRoom++, old.Kind, old.Size, old.Channel, old.Mode);
+            lock (m_rooms) { m_rooms.Remove(old); m_rooms.Add(r); }
+            r.Replay(seats, owner, games, play);
+        }
+
+        // keepConnection false: the connection dropped, and a player in a game keeps the seat.
         public void Leave(Session s, bool keepConnection)
         {
             Room r = s.Room;
             if (r == null) return;
-            r.Leave(s);
+            r.Leave(s, !keepConnection);
             if (r.Humans == 0) lock (m_rooms) m_rooms.Remove(r);
         }
     }
@@ -105,12 +115,14 @@ namespace GameServer
     {
         const int BOARD_SIZE = 9, LANDS = 32;
         static readonly string[] AI_NAMES = { "Bot Ari", "Bot Bomi", "Bot Chan" };
+        const string AI_CHAT = "Good luck";
 
         readonly Rooms m_rooms;
         readonly Settings m_settings;
         readonly List<Seat> m_seats = new List<Seat>();
         readonly Random m_rand = new Random();
-        public readonly int Id, Size, Channel, Mode;
+        public readonly int Id;
+        public int Size, Channel, Mode;
         public readonly RoomKind Kind;
         public bool Competition;
         public bool Matching = true;
@@ -144,7 +156,7 @@ namespace GameServer
 
         void Next() { m_step++; }
 
-        public void Join(Session s)
+        public void Join(Session s, int item = 0)
         {
             lock (this)
             {
@@ -152,7 +164,7 @@ namespace GameServer
                 Character c = p?.UsingCharacter;
                 Dice d = p?.UsingDice;
                 m_seats.Add(new Seat { S = s, Uid = s.Uid, Nick = p?.Nickname ?? s.Nick, ServerId = s.ServerId, CharId = c?.Id ?? 0,
-                    DiceId = d?.Id ?? 0, DiceLevel = d?.Level ?? 1, Nation = c?.Nation ?? 0, Money = p?.GameMoney ?? 1000000 });
+                    DiceId = d?.Id ?? 0, DiceLevel = d?.Level ?? 1, Nation = c?.Nation ?? 0, Money = p?.GameMoney ?? 1000000, Item = item, Team = m_seats.Count % 2 });
                 s.Room = this;
             }
         }
@@ -165,12 +177,16 @@ namespace GameServer
                 while (m_seats.Count < Size)
                 {
                     CatalogCharacter c = Catalog.Instance.Characters[m_rand.Next(Catalog.Instance.Characters.Count)];
-                    m_seats.Add(new Seat { Uid = "AI", Nick = AI_NAMES[n++ % AI_NAMES.Length], ServerId = 1000000 + Id * 10 + m_seats.Count,
-                        CharId = c.Id, Nation = c.Nation, DiceId = Catalog.Instance.DiceIds[0], Money = 1000000, Ready = true,
-                        AiDeck = Catalog.Instance.Cards.OrderBy(x => x.Nation == c.Nation ? 0 : 1).Take(3)
-                            .Select(x => new Card { Id = x.Id, Grade = x.Grade, Price = x.Price, Deck = 1 }).ToList() });
+                    m_seats.Add(new Seat { Uid = "AI", Nick = AI_NAMES[n++ % AI_NAMES.Length], ServerId = 1000000 + Id * 10 + m_seats.Count, Team = m_seats.Count % 2,
+                        CharId = c.Id, Nation = c.Nation, DiceId = Catalog.Instance.DiceIds[0], Money = 1000000, Ready = true, AiDeck = BotDeck(c.Nation) });
                 }
             }
+        }
+
+        // The landmark deck the server plays with: three cards, of the nation first.
+        static List<Card> BotDeck(int nation)
+        {
+            return Catalog.Instance.Cards.OrderBy(x => x.Nation == nation ? 0 : 1).Take(3).Select(x => new Card { Id = x.Id, Grade = x.Grade, Price = x.Price, Deck = 1 }).ToList();
         }
 
         public void MatchFound()
@@ -184,7 +200,7 @@ namespace GameServer
             After(1, BeginStart);
         }
 
-        public void Leave(Session s)
+        public void Leave(Session s, bool dropped = false)
         {
             lock (this)
             {
@@ -193,6 +209,9 @@ namespace GameServer
                 if (i < 0) return;
                 Seat seat = m_seats[i];
                 if (!m_started) { m_seats.RemoveAt(i); if (!Matching) SendRoomInfo(); return; }
+                // A dropped player's seat waits for the player (Restore.cs): its turns time out
+                // as a player's who does not answer.
+                if (dropped && m_playing) { s_left[seat.Uid] = this; return; }
                 // In a game the seat goes on as an AI player.
                 seat.S = null;
                 seat.Auto = true;
@@ -221,12 +240,14 @@ namespace GameServer
 
         byte[] RoomInfo(Seat to)
         {
-            Body b = new Body().I32(Id).U8(1).U8(Size).U8(Channel).U8(Mode == 2 ? 1 : 0).U8(m_seats.Count);
+            Body b = new Body().I32(Id).U8(Size == 4 ? 2 : 1).U8(Size).U8(Channel).U8(Mode == 2 ? 1 : 0).U8(m_seats.Count);
             for (int i = 0; i < m_seats.Count; i++)
             {
+                // team (4-player rooms: 0 or 1), position (POS_PLAYREADY 5 for a player ready in a
+                // friendly room, else POS_ROOM 4)
                 Seat s = m_seats[i];
                 b.U8(i).I32(s.ServerId).U8(i == OwnerSeat ? 1 : 2).Text(s.Uid, Wire.UID).Text("", Wire.PICURL).Text(s.Nick, Wire.NAME)
-                    .U8(i).U8(4).I32(s.CharId).I32(s.DiceId).U8(i).U8(s.AI ? 1 : 0)
+                    .U8(Size == 4 ? s.Team : i).U8(Kind == RoomKind.Friendly && s.Ready ? 5 : 4).I32(s.CharId).I32(s.DiceId).U8(i).U8(s.AI ? 1 : 0)
                     .U8(0).U8(Catalog.Instance.Character(s.CharId)?.Grade ?? 1).U8(10).U8(s.Nation).U8(0)
                     .I64((long)s.Money).I32(1000);
             }
@@ -242,7 +263,9 @@ namespace GameServer
             return b.ToArray();
         }
 
-        int OwnerSeat { get { int i = m_seats.FindIndex(x => !x.AI); return i < 0 ? 0 : i; } }
+        // The friendly room's owner (CHANGE_HOST_USER, FriendlyRoom.cs), or else the first player.
+        Seat m_owner;
+        int OwnerSeat { get { int i = m_seats.IndexOf(m_owner); if (i < 0) i = m_seats.FindIndex(x => !x.AI); return i < 0 ? 0 : i; } }
 
         public void Handle(Session s, Msg type, byte[] b)
         {
@@ -254,13 +277,42 @@ namespace GameServer
                 {
                     case Msg.READY:
                     case Msg.ROOM_WAITING_RES:
+                        // [start item id (4), unlimited money (4)]
+                        if (b.Length >= 4) m_seats[seat].Item = (b[0] << 24) | (b[1] << 16) | (b[2] << 8) | b[3];
                         m_seats[seat].Ready = !m_seats[seat].Ready || Kind == RoomKind.Rank;
-                        if (!m_started && m_seats.All(x => x.Ready)) BeginStart();
+                        if (Kind == RoomKind.Friendly) Ready(seat);
+                        else if (!m_started && m_seats.All(x => x.Ready)) BeginStart();
                         break;
                     case Msg.MEMBER_RULE_CHANGE:
+                        RuleChange(seat, b);
                         break;
                     case Msg.ROOM_USER_KICK:
                         Kick(seat, b);
+                        break;
+                    case Msg.OPCODE_ROOM_INVITE_FRIEND:
+                        Invite(seat, b);
+                        break;
+                    case Msg.CHANGE_HOST_USER:
+                        ChangeHost(seat, b);
+                        break;
+                    case Msg.ROOM_TEAM_CHANGE:
+                        ChangeTeam(seat, b);
+                        break;
+                    case Msg.MEMBER_REGAME_SELECT:
+                    case Msg.MEMBER_REGAME_BUY_ITEM:
+                        Regame(seat, type, b);
+                        break;
+                    case Msg.ROOM_RESTART:
+                        Restart(seat);
+                        break;
+                    case Msg.GAME_RE_ALL_LANDINFO:
+                        Resume(seat);
+                        break;
+                    case Msg.RWAIT_ROOM:
+                        Rewait(seat);
+                        break;
+                    case Msg.ROOM_INFO:
+                        s.Send(Msg.COMM_ROOM_INFOV2, RoomInfo(m_seats[seat]));
                         break;
                     case Msg.ROOM_START:
                         if (!m_playing && m_started) StartGame();
@@ -287,6 +339,7 @@ namespace GameServer
                         {
                             m_ingameStart = true;
                             Broadcast(Msg.COMM_ROOM_INGAME_START, new byte[0]);
+                            SendItemBuffs();
                             Next();
                             After(1, () => Turn(0));
                         }
@@ -295,8 +348,29 @@ namespace GameServer
                         if (m_playing && seat == m_turnSeat && m_phase == "dice") { Next(); Roll(seat); }
                         break;
                     case Msg.CMD_CHAT_INGAME:
-                        // A chat line or an emoticon, to everyone in the room as it came.
+                        // A chat line or an emoticon, to everyone in the room as it came; each AI
+                        // player answers a chat line [0, size, order, option, text] with its own.
                         Broadcast(Msg.COMM_ECHO, b);
+                        if (b.Length > 7)
+                            foreach (int i in AiSeats().ToList())
+                            {
+                                byte[] line = new byte[b.Length];
+                                Array.Copy(b, line, 4);
+                                line[2] = (byte)i;
+                                byte[] text = System.Text.Encoding.UTF8.GetBytes(AI_CHAT);
+                                Array.Copy(text, 0, line, 4, Math.Min(text.Length, line.Length - 4));
+                                Broadcast(Msg.COMM_ECHO, line);
+                            }
+                        break;
+                    case Msg.CMD_SERVER_COMMON:
+                        // [0, size, command, ...]: chat on/off [0, size, CMD_CHAT_ON_OFF, on, uid (20)]
+                        // goes to everyone as COMM_ECHO [0, size, order, on, uid].
+                        if (b.Length > 3 && b[2] == (byte)Msg.CMD_CHAT_ON_OFF)
+                        {
+                            byte[] echo = (byte[])b.Clone();
+                            echo[2] = (byte)seat;
+                            Broadcast(Msg.COMM_ECHO, echo);
+                        }
                         break;
                     case Msg.COMM_ROOM_DATA_ECHO:
                     case Msg.MSG_CLIENT_ECHO:
@@ -371,7 +445,9 @@ namespace GameServer
             if (m_playing) return;
             m_playing = true;
             Next();
+            BeginGame();
             foreach (Seat s in m_seats.Where(x => x.AI)) { s.Loaded = s.Picked = s.StartReady = true; }
+            if (m_settings.startMoney > 0) foreach (Seat s in m_seats) s.Money = m_settings.startMoney;
             Body b = new Body().U8(m_settings.gameTurns);
             for (int i = 0; i < m_seats.Count; i++)
             {
@@ -391,6 +467,7 @@ namespace GameServer
         {
             Seat s = m_seats[seat];
             if (Competition && CompetitionAction(seat, act)) return;
+            if (Answer(seat, act, data)) return;
             switch (act)
             {
                 case Act.BLOCK_NUMBER:
@@ -439,9 +516,11 @@ namespace GameServer
         {
             if (!m_playing || m_ended) return;
             Next();
+            if (m_broke.Contains(seat)) { m_seats[seat].Turns++; Turn((seat + 1) % m_seats.Count); return; }
             m_turnSeat = seat;
             m_phase = "dice";
-            Echo((Act.TURN_START, new[] { (byte)seat, (byte)0 }));
+            Echo((Act.TURN_START, new[] { (byte)seat, (byte)(Count(m_prison, seat) > 0 ? Count(m_prison, seat) + 1 : 0) }));
+            if (TurnChoice(seat)) return;
             Seat s = m_seats[seat];
             After(s.AI || s.Auto ? m_settings.aiStepSeconds : m_settings.turnTimeoutSeconds, () => Roll(seat));
         }
@@ -450,8 +529,13 @@ namespace GameServer
         void Roll(int seat)
         {
             Next();
+            (int d1, int d2) = Dice();
+            Move(seat, d1, d2);
+        }
+
+        void Move(int seat, int d1, int d2)
+        {
             Seat s = m_seats[seat];
-            int d1 = 1 + m_rand.Next(6), d2 = 1 + m_rand.Next(6);
             s.Pos = (s.Pos + d1 + d2) % LANDS; s.Moved += d1 + d2;
             m_phase = "rolled";
             Echo((Act.DICE_ROLL, new[] { (byte)seat, (byte)d1, (byte)d2 }));
@@ -470,13 +554,8 @@ namespace GameServer
         {
             Seat s = m_seats[seat];
             CatalogLand land = Land(s.Pos);
-            if (m_owners.TryGetValue(s.Pos, out int owner) && owner != seat)
-            {
-                long toll = (long)land.Price / 10;
-                s.Money -= toll; m_seats[owner].Money += toll;
-                Echo((Act.LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT, new Body().U8(seat).U8(s.Pos).U8(owner).I64(toll).ToArray()));
-            }
-            else if (land?.Type == "NORMAL" && !m_owners.ContainsKey(s.Pos))
+            if (ArrivedChoice(seat)) return;
+            if (land?.Type == "NORMAL" && !m_owners.ContainsKey(s.Pos))
             {
                 if (!s.AI && !s.Auto)
                 {
@@ -493,7 +572,9 @@ namespace GameServer
                 if (m_goldKeyIds == null)
                     m_goldKeyIds = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(m_settings.cdnRoot,
                         "textassets", "Goldkey@eng.json")))["goldkey"].AsArray().Select(k => (byte)(int)k["id"]).ToArray();
-                Echo((Act.GOLDKEY_START, new[] { (byte)seat, m_goldKeyIds[m_rand.Next(m_goldKeyIds.Length)] }));
+                byte id = m_goldKeyIds[m_draws++ % m_goldKeyIds.Length];
+                Echo((Act.GOLDKEY_START, new[] { (byte)seat, id }));
+                if (GoldKey(seat, id)) return;
             }
             After(m_settings.aiStepSeconds, () => EndTurn(seat));
         }
@@ -511,33 +592,29 @@ namespace GameServer
             After(0.5, () => Turn((seat + 1) % m_seats.Count));
         }
 
-        // The ranks go by the lands moved; the players' missions and records are updated.
+        // The ranks go by the lands moved; the first takes the pot of buy-ins, the players' missions,
+        // records, experience and levels are updated (GameEnd.cs, Game.GameEnded).
         void EndGame()
         {
             List<int> order = Enumerable.Range(0, m_seats.Count).OrderByDescending(i => m_seats[i].Moved).ThenBy(i => i).ToList();
-            foreach (Seat s in m_seats.Where(x => !x.AI))
-                Game.Instance.GameEnded(s.Uid, order[0] == m_seats.IndexOf(s), s.Turns, 0);
-            if (Kind == RoomKind.Rank && !Competition)
+            if (Competition)
             {
-                // A player's result each (what GameEnded gave), then the result popup.
-                for (int i = 0; i < m_seats.Count; i++)
-                {
-                    Player p = m_seats[i].AI ? null : Game.Instance.FindPlayer(m_seats[i].Uid);
-                    int rank = order.IndexOf(i) + 1;
-                    Echo((Act.GAME_RESULT_RANK, new Body().U8(i).U8(rank == 1 ? 1 : 0).U8(rank).I32(p?.Exp ?? 0).I32(0)
-                        .I64(0).U8(0).I32(p?.SeasonPoint ?? 0).ToArray()));
-                }
-                Echo((Act.GAME_RESULT_FINISH, new byte[] { 0 }));
-            }
-            else if (Competition)
+                foreach (Seat s in m_seats.Where(x => !x.AI))
+                    Game.Instance.GameEnded(s.Uid, order[0] == m_seats.IndexOf(s), s.Turns, 0, 0);
                 CompetitionResult(order);
+            }
             else
             {
-                Body b = new Body().U8(m_seats.Count);
-                for (int i = 0; i < m_seats.Count; i++) b.U8(i).U8(order.IndexOf(i) + 1);
-                Echo((Act.GAME_RESULT, b.ToArray()));
+                if (Kind == RoomKind.Friendly)
+                {
+                    Body b = new Body().U8(m_seats.Count);
+                    for (int i = 0; i < m_seats.Count; i++) b.U8(i).U8(order.IndexOf(i) + 1);
+                    Echo((Act.GAME_RESULT, b.ToArray()));
+                }
+                SendResults(order);
             }
             m_playing = false;
+            foreach (Seat s in m_seats) s_left.TryRemove(s.Uid, out _);
             Next();
             After(1, () => { Broadcast(Msg.COMM_ROOM_GAME_END, new byte[0]); m_ended = true; });
         }

@@ -142,14 +142,21 @@ namespace GameServer
                         List<int> channels = new List<int>();
                         for (int i = 0; i < n && 3 + i < b.Length; i++) channels.Add(b[3 + i]);
                         int mode = 4 + n < b.Length ? b[4 + n] : 1;
-                        m_rooms.Rank(s, Math.Max(2, (int)b[0]), channels, mode, false);
+                        int item = 8 + n < b.Length ? (b[5 + n] << 24) | (b[6 + n] << 16) | (b[7 + n] << 8) | b[8 + n] : 0;
+                        m_rooms.Rank(s, Math.Max(2, (int)b[0]), channels, mode, false, item);
                     }
                     break;
                 // member count, channel, mode
                 case Msg.ROOM_WAITING:
                     m_rooms.Friendly(s, Math.Max(2, (int)b[0]), b.Length > 1 ? b[1] : 1, b.Length > 2 ? b[2] : 1);
                     break;
+                // start item; without the tickets a game takes, the match is cancelled [0]
                 case Msg.ROOM_COM_WAITING:
+                    if ((s.Player?.ChallengeTickets ?? 0) < (int)Catalog.Instance.Design["competition_design"]["game_use_ticket"])
+                    {
+                        s.Send(Msg.COMM_COMPETITION_MATCH_CANCEL, new byte[] { 0 });
+                        break;
+                    }
                     s.Send(Msg.COMM_COMPETITION_ROOM, new Body().I32(m_settings.matchWaitSeconds).ToArray());
                     m_rooms.Rank(s, 2, new List<int> { 1 }, 1, true);
                     break;
@@ -172,8 +179,10 @@ namespace GameServer
                     s.Send(Msg.COMM_GAME_CHECK_START, new byte[] { 1 });
                     break;
                 case Msg.MATCHING_RESPONSE:
-                    // a game to rejoin: there is none
-                    s.Send(Msg.COMM_USER_INFO_NOT_HAVE);
+                    // a game to go back to (Restore.cs)
+                    Room game = Room.GameOf(s.Uid);
+                    if (game != null) game.Rejoin(s);
+                    else s.Send(Msg.COMM_USER_INFO_NOT_HAVE);
                     break;
                 default:
                     Room r = s.Room;
