@@ -465,11 +465,12 @@ namespace GameServer
         // result_price and reward_price are the balance after the request: the client sets its
         // gold or diamonds (result_price_type, reward_type) to them.
 
-        // A slot a nation (the client shows one main slot a nation), open for each nation of the card table.
+        // A slot a nation (the client shows one main slot a nation), open for each nation whose deck
+        // holds a card of the player's.
         JsonArray NationSlots(Player p)
         {
             JsonArray a = new JsonArray();
-            foreach (int nation in Catalog.Instance.Cards.Select(c => c.Nation).Distinct().OrderBy(n => n))
+            foreach (int nation in p.Cards.Where(c => c.Deck == 1).Select(c => c.DeckNation).Distinct().OrderBy(n => n))
             {
                 NationItem held = p.NationItems.FirstOrDefault(n => n.DeckNation == nation && n.DeckOrder == 1);
                 a.Add(J.Obj(("nation_code", nation), ("mission_id", 0), ("is_open", 1), ("name", "Slot 1"), ("max_count", 1),

@@ -5,8 +5,8 @@ using Xunit;
 // characters, dice, nation skills and adventures. Each starts from the returning player's main
 // menu (LobbyRoute); the server stand-in gives that player its start items (catalog.json "start":
 // three building cards with some experience, a deck of three Korean cards and a levelled card;
-// characters besides the one in use, one at its top level and some twice; a dice; a stone
-// equipped in Korea and four spare, two of them at their top level).
+// characters besides the one in use, one at its top level and some twice; a dice; five stones,
+// two of them at their top level).
 [Collection(GameRun.Collection)]
 public class ManageJobTests
 {
@@ -275,8 +275,8 @@ click Popup_BasicBtn2/m_goBtn0:OnBtn0
 wait 3
 ";
 
-    // Job 14: the nation list and the inventory list the player's nations and stones; a stone is
-    // equipped in a nation, levelled up with a stone as material and two at their top level are
+    // Job 14: the nation list and the inventory list the player's nation and stones; a stone is
+    // equipped in the nation, levelled up with a stone as material and two at their top level are
     // merged into one of the next grade, each for the gold the screen shows; one is sold; the
     // collection lists each stone at each grade; a slot for stones is bought with diamonds.
     [Fact]
@@ -348,15 +348,15 @@ list m_lbInvenCount
 ");
 
         Assert.Contains("Scene_300_SkillManage/m_lbInvenCount  label \"5/5\"", output);
-        Assert.Contains("NationRow(Clone)/m_lbNation  label \"인도네시아\"", output);
-        // Equipped in the last nation listed; levelled from +1 to +2 for 100 gold; merged for 200
-        // into a stone of the next grade at +1; that one sold for 30.
+        Assert.Contains("NationRow(Clone)/m_lbNation  label \"대한민국\"", output);
+        // Equipped in Korea, the nation of the player's deck; levelled from +1 to +2 for 100 gold;
+        // two merged for 200 into a stone of the next grade at +1; a spare one sold for 20.
         Assert.Contains("NationDetailRow(Clone)/m_lbName  label \"Build stone\"", output);
         Assert.Contains("Popup_SkillLevelUp/m_rootSkillIcon_02/m_prefabSkillIcon(Clone)/m_lbLevel  label \"+2\"", output);
         Assert.Contains("TopUIPanel/m_lableGold  label \"9,900\"", output);
         Assert.Contains("Popup_SkillMerge/m_rootSkillIcon/m_prefabSkillIcon(Clone)/m_lbLevel  label \"+1\"", output);
         Assert.Contains("TopUIPanel/m_lableGold  label \"9,700\"", output);
-        Assert.Contains("TopUIPanel/m_lableGold  label \"9,730\"", output);
+        Assert.Contains("TopUIPanel/m_lableGold  label \"9,720\"", output);
         Assert.Contains("Scene_300_SkillManage/m_lbInvenCount  label \"2/5\"", output);
         Assert.Equal(8, System.Text.RegularExpressions.Regex.Matches(output, "SkillGrid/SkillIcon\\(Clone\\)/m_sprSkillIcon  sprite").Count);
         Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"menu_skill_tap_skill_slot_buy_success\"", output);
