@@ -75,7 +75,10 @@ namespace Start
 				EventDelegate inven = new EventDelegate(land, "OnClickedManager");
 				inven.parameters[0].obj = land.m_model;
 				Part<UIButton>(land.m_model.m_invenBT_mini, "").onClick.Add(inven);
-				// The deck's card model is loaded on start (its field is null till then).
+				// The deck's card slots are made under a plain object (their frames are looked up by
+				// name), and its card model is loaded on start (its field is null till then).
+				UnityEngine.Object.DestroyImmediate(land.m_model.slotsParent);
+				land.m_model.slotsParent = Slot(land.m_model.gameObject, "slotsParent").gameObject;
 				UnityEngine.Object.DestroyImmediate(land.m_model.m_model);
 				land.m_model.m_model = null;
 				Grades(land.m_model.m_skillIcon);
@@ -133,6 +136,19 @@ namespace Start
 				Elements(scene);
 				foreach (FMShopSkillListItem icon in scene.m_listLevelUpInfoSkill.Concat(scene.m_listMergeInfoSkill))
 					Grades(icon);
+				// The tabs: the player's stones, level-up and merge.
+				for (int i = 0; i < 3; i++)
+					scene.m_tab.m_listElement.Add(Part<Transform>(scene.m_tab.gameObject, "Tab" + i).gameObject);
+				scene.m_tab.onSelect.Add(new EventDelegate(scene, "OnClickedTab"));
+				// The preview's buttons act on the stone it shows: equip, level up and merge.
+				Grades(scene.m_previewSkillIcon);
+				foreach ((GameObject button, string handler) in new[] { (scene.m_objEquipBtn, "OnClickedEquipSkill"),
+					(scene.m_btnPreviewLevelUp.gameObject, "OnClickedGoLevelUp"), (scene.m_btnPreviewMerge.gameObject, "OnClickedGoMerge") })
+				{
+					EventDelegate call = new EventDelegate(scene, handler);
+					call.parameters[0].obj = scene.m_previewSkillIcon;
+					Part<UIButton>(button, "").onClick.Add(call);
+				}
 				root.SetActive(true);
 			});
 
@@ -188,6 +204,35 @@ namespace Start
 					popup.CharParentList.Add(Slot(go, "CharModel" + i));
 			});
 
+			// The friends collection: a character a row, with the toggles and titles of its five
+			// grade filters.
+			UnityHost.RegisterPrefab("Popup_friends_collection", go =>
+			{
+				FMFriendsCollectionListControl list = go.AddComponent<Popup_FriendsCollection>().ListControl;
+				for (int i = 0; i < 5; i++)
+				{
+					list.ToggleList.Add(Part<UIToggle>(list.SortSetObj, "Grade" + i));
+					list.ToggleTitleList.Add(Part<UILabel>(list.SortSetObj, "Grade" + i + "/Title"));
+				}
+				Model<CharacterIcon>(go, list.CharacterGrid, "CharacterIcon").gameObject.AddComponent<UIButton>();
+			});
+
+			// The nation skill collection: a stone a row, and the titles of its five grade filters.
+			UnityHost.RegisterPrefab("Popup_skill_collection", go =>
+			{
+				FMNationSkillCollectionListControl list = go.AddComponent<FMNationSkillCollectionPopup>().ListControl;
+				for (int i = 0; i < 5; i++)
+					list.ToggleTitleList.Add(Part<UILabel>(list.SortSetObj, "Grade" + i + "/Title"));
+				FMShopSkillListItem icon = Model<FMShopSkillListItem>(go, list.SkillGrid, "SkillIcon");
+				Grades(icon);
+				icon.gameObject.AddComponent<UIButton>();
+			});
+			// The results of a nation item's level-up and merge: the item's icon.
+			UnityHost.RegisterPrefab("Popup_SkillLevelUp", go => Grades(Part<FMShopSkillListItem>(go.AddComponent<FMNationSkillLevelUpPopup>().m_prefabSkillIcon, "")));
+			UnityHost.RegisterPrefab("Popup_SkillMerge", go => Grades(Part<FMShopSkillListItem>(go.AddComponent<FMNationSkillMergePopup>().m_prefabSkillIcon, "")));
+			// A nation item's large icon (the collection's chosen one).
+			UnityHost.RegisterPrefab("SkillIcon", go => Grades(go.AddComponent<FMShopSkillListItem>()));
+
 			// The landmark collection: a nation a row, and the titles of the four line buttons.
 			UnityHost.RegisterPrefab("Popup_building_collection_190318", go =>
 			{
@@ -205,13 +250,14 @@ namespace Start
 				for (int i = 0; i < 3; i++)
 					row.RewardItemList.Add(Part<FMGoldLabelCollectionRewardItem>(row.gameObject, "Reward" + i));
 			});
-			// A building card: the four corners of its frame.
-			UnityHost.RegisterPrefab("MBCardFrame2", go =>
-			{
-				MBCardFrame2 card = go.AddComponent<MBCardFrame2>();
-				for (int i = 0; i < card.m_sprFrameCorner.Length; i++)
-					card.m_sprFrameCorner[i] = Part<UISprite>(go, "Corner" + i);
-			});
+			// A building card (and the landmark collection's card): the four corners of its frame.
+			foreach (string name in new[] { "MBCardFrame2", "Building_Card_00_0614" })
+				UnityHost.RegisterPrefab(name, go =>
+				{
+					MBCardFrame2 card = go.AddComponent<MBCardFrame2>();
+					for (int i = 0; i < card.m_sprFrameCorner.Length; i++)
+						card.m_sprFrameCorner[i] = Part<UISprite>(go, "Corner" + i);
+				});
 			// A small character card.
 			UnityHost.RegisterPrefab("N_CardCharacter_Small_0518", go =>
 			{

@@ -8,19 +8,28 @@ namespace GameServer
 {
     public partial class Game
     {
-        // A new player: the start items and mails of catalog.json; no nickname yet, so the client
-        // runs the intro and picks a character and a nickname (FuncChangeNickname).
+        // A new player: the start items and mails of catalog.json (played_*: items levelled, or cards
+        // in their nation's deck); no nickname yet, so the client runs the intro and picks a
+        // character and a nickname (FuncChangeNickname).
         void NewPlayer(Player p)
         {
             JsonObject start = Catalog.Instance.Design["start"].AsObject();
             p.Gold = (int)start["gold"]; p.Diamond = (int)start["diamond"]; p.Energy = (int)start["energy"];
-            p.GameMoney = (double)start["game_money"];
+            p.GameMoney = (double)start["game_money"]; p.NationDeckSize = (int)start["nation_deck_size"];
             foreach (JsonNode id in start["cards"].AsArray()) { Card c = p.AddCard((int)id); c.New = false; c.Exp = (int)start["card_exp"]; }
+            foreach (JsonObject o in start["played_cards"].AsArray())
+            {
+                Card c = p.AddCard(o.Int("id")); c.New = false; c.Level = o.Int("level"); c.Exp = o.Int("exp");
+                c.Deck = o.Int("deck"); c.DeckNation = c.Deck == 1 ? Catalog.Instance.Card(c.Id).Nation : 0;
+            }
             foreach (JsonNode id in start["characters"].AsArray()) p.AddCharacter((int)id);
+            foreach (JsonObject o in start["played_characters"].AsArray()) p.AddCharacter(o.Int("id")).Exp = o.Int("exp");
             foreach (JsonNode id in start["dice"].AsArray()) p.AddDice((int)id).Deck = 1;
             int order = 0;
             foreach (JsonNode id in start["nation_items"].AsArray())
                 p.NationItems.Add(new NationItem { Idx = (int)p.NextId(), Id = (int)id, DeckNation = 1, DeckOrder = ++order });
+            foreach (JsonObject o in start["played_nation_items"].AsArray())
+                p.NationItems.Add(new NationItem { Idx = (int)p.NextId(), Id = o.Int("id"), Level = o.Int("level", 1) });
             foreach (CatalogMission m in Catalog.Instance.Daily) p.Daily.Add(Mission(m));
             foreach (CatalogMission m in Catalog.Instance.Weekly) p.Weekly.Add(Mission(m));
             foreach (CatalogMission m in Catalog.Instance.Achieve) p.Achieve.Add(Mission(m));
