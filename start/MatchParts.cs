@@ -68,8 +68,8 @@ namespace Start
 		}
 
 		// The popup offering a land, with its three nation skill places (skill_1..3): each its
-		// parent, the skill's icon and the empty place's icon, and the balloon with the skill's name
-		// and text.
+		// parent, the skill's icon (its picture, grade and plus marks and level) and the empty place's icon, and the
+		// balloon with the skill's name and text.
 		internal static void BuyLand(GameObject go)
 		{
 			PopupBuyLand popup = go.AddComponent<PopupBuyLand>();
@@ -78,7 +78,16 @@ namespace Start
 			{
 				GameObject skill = go.transform.Find("Root/Skill/skill_" + i).gameObject;
 				popup.m_listSkillParent.Add(skill);
-				popup.m_listObjIcon.Add(Part<FMNationIconSkill>(skill, "Icon"));
+				FMNationIconSkill icon = Part<FMNationIconSkill>(skill, "Icon");
+				icon.m_listobjGrade = new System.Collections.Generic.List<GameObject>();
+				icon.m_listobjPlus = new System.Collections.Generic.List<GameObject>();
+				for (int n = 0; n < 4; n++)
+					icon.m_listobjGrade.Add(icon.transform.Find("Grade" + n).gameObject);
+				for (int n = 0; n < 2; n++)
+					icon.m_listobjPlus.Add(icon.transform.Find("Plus" + n).gameObject);
+				icon.m_labelLev = Part<UILabel>(icon.gameObject, "Lev");
+				icon.m_imgIcon = Part<UISprite>(icon.gameObject, "Img");
+				popup.m_listObjIcon.Add(icon);
 				popup.m_listObjIconNone.Add(Part<UISprite>(skill, "None").gameObject);
 				popup.m_listSkillBalloon.Add(skill.transform.Find("Balloon").gameObject);
 				popup.m_listSkillBalloonTitle.Add(Part<UILabel>(skill, "Balloon/Title").gameObject);
