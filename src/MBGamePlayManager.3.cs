@@ -1089,6 +1089,11 @@ public partial class MBGamePlayManager
                 MBLandManager.Instance().ChangeBlockToNormal();
                 action.ActionFinished(action.e_Type);
                 break;
+            case MB_GAME_ACTION.SPECIAL_MISSION_SELECT:
+                MBPopupManager.Instance().RemoveGamePopupUi(MB_POPUP_TYPE.SPMISSION_SELECT, 0f);
+                MBLandManager.Instance().ClearListSpeedSelectLand();
+                action.ActionFinished(action.e_Type);
+                break;
             // [order, nation skill id (4)]
             case MB_GAME_ACTION.LANDITEM_SELECTING_V2:
                 {
@@ -1204,6 +1209,35 @@ public partial class MBGamePlayManager
                         MBPopupManager.Instance().AddGamePopupUi(MB_POPUP_TYPE.SPEED_SELECT).SpeedBtnSetting(0);
                         MBLandManager.Instance().SetSpeedDarkLand();
                         ChangeGameState(MB_GAME_STATE.SPEED_SELECT, action.e_Type);
+                    }
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            // [order of the teammate asked, reason (0 toll, 1 tax, 2 mission), round, multiplier
+            // (tenths), amount (8)]
+            case MB_GAME_ACTION.COUPLE_PAYFOR_SELECTING:
+                {
+                    int nOffset = 4;
+                    MBPopupManager.Instance().AddPopup_angelSelecting(chessMan, MBUtil.GetInt64(action.byte_Data, ref nOffset), action.byte_Data[2], action.byte_Data[3] / 10f, action.byte_Data[1]);
+                    action.ActionFinished(action.e_Type);
+                }
+                break;
+            // [order, 0: pays (1: does not)]
+            case MB_GAME_ACTION.COUPLE_PAYFOR_SELECT:
+                MBPopupManager.Instance().RemoveAngelSelectPopup();
+                action.ActionFinished(action.e_Type);
+                break;
+            // [order, count, lands the player may pick]
+            case MB_GAME_ACTION.SPECIAL_MISSION_SELECTING:
+                {
+                    int nOffset = 1;
+                    MBLandManager.Instance().ClearListSpeedSelectLand();
+                    foreach (int nLandId in ReadLandList(action.byte_Data, ref nOffset))
+                        MBLandManager.Instance().AddListSpeedSelectLand(nLandId);
+                    if (chessMan.e_UserType == MB_USER_TYPE.LOCAL)
+                    {
+                        MBPopupManager.Instance().AddGamePopupUi(MB_POPUP_TYPE.SPMISSION_SELECT).SPMissionBtnSetting(0);
+                        ChangeGameState(MB_GAME_STATE.SPECIAL_MISSION_SELECT, action.e_Type);
                     }
                     action.ActionFinished(action.e_Type);
                 }

@@ -4,8 +4,10 @@
 // competition's Popup_CompetitionMission, with the lands' nations and the combo stars); the last
 // pang and its end notice; the ladder game with its lines' buttons, places and rewards (named by
 // their line, 1-5) and the players' reward tags; the building skill popup's slots; the skill, lucky
-// and bank popups; the speed delivery choice with its Edit_n texts and Btn_n buttons (the yes/no
-// popup of the card refill is TurnParts').
+// and bank popups; the speed delivery and special mission choices and the angel's (a teammate pays
+// a toll) with their Edit_n texts and Btn_n buttons (the yes/no popup of the card refill is
+// TurnParts'), the angel's notice with its label; the speed mode's popup offering a land and its
+// fever dice root with its animation.
 using UnityEngine;
 
 namespace Start
@@ -39,7 +41,12 @@ namespace Start
 					skill.m_skillLabel[i] = go.transform.Find("Skill" + i + "/Name").gameObject.AddComponent<UILabel>();
 				}
 			});
-			UnityHost.RegisterPrefab("Popup_SpeedSelect", go => Choice(go, MB_POPUP_TYPE.SPEED_SELECT, 1, 3));
+			UnityHost.RegisterPrefab("Popup_SpeedSelect", go => Choice<MBInGamePopupUi>(go, MB_POPUP_TYPE.SPEED_SELECT, 2, 3));
+			UnityHost.RegisterPrefab("Popup_SPMissionSelect", go => Choice<MBInGamePopupUi>(go, MB_POPUP_TYPE.SPMISSION_SELECT, 2, 3));
+			UnityHost.RegisterPrefab("Popup_Angel", go => Choice<FMAngelPopup>(go, MB_POPUP_TYPE.ANGEL_SELECTING_HELPER, 0, 2));
+			UnityHost.RegisterPrefab("popup_Angel_Toast", go =>
+				Choice<MBInGamePopupUi>(go, MB_POPUP_TYPE.ANGEL_SELECTING_OTHER, 0, 0).m_objRoot.transform.Find("Label").gameObject.AddComponent<UILabel>());
+			UnityHost.RegisterPrefab("Popup_Buy_Land_skill_speed", go => go.AddComponent<PopupBuyLand>().m_eType = MB_POPUP_TYPE.BUY_LAND);
 			UnityHost.RegisterPrefab("Popup_LadderGame_new", Ladder);
 		}
 
@@ -77,14 +84,40 @@ namespace Start
 		}
 
 		// A popup of Edit_1..n texts and Btn_1..n buttons under its root.
-		static void Choice(GameObject go, MB_POPUP_TYPE type, int texts, int buttons)
+		static T Choice<T>(GameObject go, MB_POPUP_TYPE type, int texts, int buttons) where T : MBInGamePopupUi
 		{
 			GameObject root = go.transform.Find("Root").gameObject;
 			for (int i = 1; i <= texts; i++)
 				root.transform.Find("Edit_" + i).gameObject.AddComponent<UILabel>();
 			for (int i = 1; i <= buttons; i++)
 				root.transform.Find("Btn_" + i).gameObject.AddComponent<UIButton>();
-			Popup<MBInGamePopupUi>(go, type).m_objRoot = root;
+			T popup = Popup<T>(go, type);
+			popup.m_objRoot = root;
+			return popup;
+		}
+
+		// The speed mode's fever dice root (Scene_013_Game m_objDiceFeverRoot): its animation turns
+		// the dice button in (DiceButtonRoot_in_ani) and out (DiceButtonRoot_out_ani).
+		public static void FeverRoot(GameObject root)
+		{
+			root.AddComponent<Animator>();
+			root.AddComponent<FMFeverDiceRoot>();
+			root.AddComponent<FeverRootClips>();
+		}
+
+		// The event of the out clip's end: the dice are hidden (FMFeverDiceRoot.HideDice).
+		class FeverRootClips : MonoBehaviour
+		{
+			bool m_bEnded;
+
+			void Update()
+			{
+				AnimatorStateInfo state = GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
+				bool bEnded = state.IsName("DiceButtonRoot_out_ani") && state.normalizedTime >= 1f;
+				if (bEnded && !m_bEnded)
+					GetComponent<FMFeverDiceRoot>().HideDice();
+				m_bEnded = bEnded;
+			}
 		}
 
 		// The ladder game: the ladder's span and the players' waiting places, a line's sprite; under

@@ -63,6 +63,7 @@ namespace Start
 			Part(game.m_objGameUI, "Dice", typeof(MBGameUIDice));
 			Part(game.m_objGameUI, "DiceButton", typeof(MBGameDiceButton));
 			Part(game.m_objDiceFeverRoot, "DiceFever", typeof(FMGameDiceFever));
+			EventParts.FeverRoot(game.m_objDiceFeverRoot);
 			Part(game.m_objGameCard, "CardUI", typeof(MBCardUI));
 			Part(game.m_objGameCard, "Card_GoldKey");
 			// The gold key card's front: its title and text, a frame and a picture a card (Goldkey data).

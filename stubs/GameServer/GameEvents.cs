@@ -45,6 +45,13 @@
 //                        (LUCKY_SELECT [seat, id, 1, land]) is sent back, then LUCKY_EFFECT [seat, id]
 //   BUILDING_REFILL_SELECTING [seat]                         turn "refill" (BUILDING_REFILL_SELECT [seat, 1: yes])
 //   SPEED_SELECTING     [seat, count, lands]                 turn "speed", speed rooms (SPEED_SELECT [seat, land])
+//   SPECIAL_MISSION_SELECTING [seat, count, lands]           turn "specialMissionSelect", speed rooms: the
+//                        special mission's lands (none running: the open lands); SPECIAL_MISSION_SELECT
+//                        [seat, mission id, land] is sent back
+//   COUPLE_PAYFOR_SELECTING [helper seat, reason 0 (a toll), round 1, multiplier (tenths), toll (8)]
+//                        turn "angel", 4-player (team) rooms: the teammate of the turn's seat is asked
+//                        whether it pays the toll of the seat's land (COUPLE_PAYFOR_SELECT [0 pays, 1
+//                        not], with no seat: sent to all as [helper seat, answer])
 //   FEVER_GAUGE         [seat, reason 1 (passage), added (4), extra (4), total (4)]   in a speed room a
 //                        seat's gauge fills by "feverGauge" (1000 full) at the end of each of its turns;
 //                        FEVER_ACTION_REQ [seat] is answered FEVER_ACTION_RES [seat, 0: used (1: not
@@ -77,6 +84,8 @@ namespace GameServer
         public int competitionMission { get; set; }
         public int competitionMissionId { get; set; } = 1;
         public int specialMission { get; set; }
+        public int specialMissionSelect { get; set; }
+        public int angel { get; set; }
         public int bankLand { get; set; } = -1;
     }
 
@@ -87,7 +96,8 @@ namespace GameServer
             BD_SKILL_USER_LAND_SELECT = 110, LADDER_GAME_INFO = 112, LADDER_GAME_SELECT = 113, LADDER_GAME_SELECT_FAIL = 114,
             LADDER_GAME_RESULT = 115, INGAME_MISSION_INFO = 124, LAST_PANG_STATE = 125, LAST_PANG_ANSWER = 126,
             LADDER_RETRY_SELECT = 128, GOLDKEY_PREV_SELECT = 130, SPECIAL_MISSION_INFO = 141, COMPETITION_MISSION_INFO = 159,
-            COMPETITION_MISSION_INFO_COMBO = 162, SPEED_SELECTING = 136, SPEED_SELECT = 137, FEVER_GAUGE = 138,
+            COMPETITION_MISSION_INFO_COMBO = 162, COUPLE_PAYFOR_SELECTING = 132, COUPLE_PAYFOR_SELECT = 133, SPEED_SELECTING = 136,
+            SPEED_SELECT = 137, SPECIAL_MISSION_SELECTING = 147, SPECIAL_MISSION_SELECT = 148, FEVER_GAUGE = 138,
             FEVER_ACTION_REQ = 139, FEVER_ACTION_RES = 140, LANDITEM_SELECTING = 151, LANDITEM_SELECT = 152,
             LANDITEM_SELECTING_V2 = 169, LANDITEM_SELECT_V2 = 170, LUCKY_SELECTING = 180, LUCKY_SELECT = 181, LUCKY_EFFECT = 183;
     }
@@ -165,6 +175,8 @@ namespace GameServer
                 (EventAct.BUILDING_REFILL_SELECTING, new byte[] { (byte)seat })));
             if (Events.speed == m_gameTurn && Mode == 2) due.Add(() => Ask(seat, EventAct.SPEED_SELECT, new byte[] { (byte)seat, (byte)s.Pos },
                 (EventAct.SPEED_SELECTING, new Body().U8(seat).U8(OpenLands().Length).Bytes(OpenLands()).ToArray())));
+            if (Events.specialMissionSelect == m_gameTurn && Mode == 2) due.Add(() => SelectSpecialMission(seat));
+            if (Events.angel == m_gameTurn && Size == 4) due.Add(() => Angel(seat));
             if (Events.ladder == m_gameTurn) due.Add(() => Ladder(seat, 1));
             if (Mode == 2 && Events.feverGauge > 0) due.Add(() => Fever(seat));
             return Play(due, () => EndTurn(seat));
@@ -308,6 +320,14 @@ namespace GameServer
             foreach (int land in m.Lands) { b.U8(land); if (Owner(land) == NONE) b.U8(0); else b.U8(1).U8(Owner(land)); }
             b.U8(0);
             Passive(first || state == 2 ? 4 : 0.5, (m.Act, b.ToArray()));
+        }
+
+        // The lands of the special mission (or, with none running, the open lands) to pick one of.
+        void SelectSpecialMission(int seat)
+        {
+            byte[] lands = m_comMission != null ? m_comMission.Lands.Select(l => (byte)l).ToArray() : OpenLands();
+            Ask(seat, EventAct.SPECIAL_MISSION_SELECT, new byte[] { (byte)seat, 0, lands[0] },
+                (EventAct.SPECIAL_MISSION_SELECTING, new Body().U8(seat).U8(lands.Length).Bytes(lands).ToArray()));
         }
 
         // COMPETITION_MISSION_INFO_COMBO: per seat the pairs of neighbouring lands it owns.
@@ -471,6 +491,18 @@ namespace GameServer
             {
                 Echo((EventAct.LUCKY_SELECT, data), (EventAct.LUCKY_EFFECT, new byte[] { (byte)seat, 4 }));
                 After(5, NextEvent);
+            });
+        }
+
+        // The seat owes the toll of its land: its teammate is asked whether it pays it.
+        void Angel(int seat)
+        {
+            int helper = Enumerable.Range(0, m_seats.Count).First(i => i != seat && m_seats[i].Team == m_seats[seat].Team);
+            Echo((EventAct.COUPLE_PAYFOR_SELECTING, new Body().U8(helper).U8(0).U8(1).U8(10).I64(Toll(m_seats[seat].Pos)).ToArray()));
+            Await(helper, EventAct.COUPLE_PAYFOR_SELECT, new byte[] { 1 }, data =>
+            {
+                Echo((EventAct.COUPLE_PAYFOR_SELECT, new byte[] { (byte)helper, data[0] }));
+                After(1, NextEvent);
             });
         }
 

@@ -2,8 +2,8 @@ using System;
 using Xunit;
 
 // Job 9, the in-game events: the missions, the last pang, the skills, the lucky choice, the card
-// refill, the bank land and the ladder game, each on the turn the server stand-in's settings name
-// (the test's own settings over settings.json).
+// refill, the bank land, the ladder game and the speed and team games' choices and fever, each on
+// the turn the server stand-in's settings name (the test's own settings over settings.json).
 [Collection(GameRun.Collection)]
 public class GameEventJobTests
 {
@@ -58,8 +58,8 @@ list Popup_LuckySelect(Clone)/m_labelSelContents
 click Popup_LuckySelect(Clone):OnClickedLuckySelect
 wait 20 ""LuckyEffect(Clone)""
 list LuckyEffect
-wait 20 ""Popup_MyLand_Build(Clone)/Root/Btn_1""
-list Popup_MyLand_Build(Clone)/Root/Edit_
+wait 20 ""Popup_MyLand_Build(Clone)/m_objRoot/Btn_1""
+list Popup_MyLand_Build(Clone)/m_objRoot/Edit_
 click Popup_MyLand_Build(Clone):OnClickedBtn_1
 wait 30 ""Popup_LadderGame_new(Clone)/Root/start_down_btn/btn_2""
 wait 2
@@ -103,6 +103,79 @@ list Popup_LadderGame_new
         // round's gauge ran out): its place takes the player's colour.
         Assert.Contains("start_up/place_3  sprite \"img_ladder_place_red\"", game.Substring(game.IndexOf("> list start_up/place_")));
         Assert.DoesNotContain("Popup_LadderGame_new(Clone)", game.Substring(game.LastIndexOf("> list Popup_LadderGame_new")));
+    }
+
+    // A four-player (team) speed match picked in the game setting popup from the main menu, its dice
+    // fixed. Before the first turn, the special mission (the first nation's lands); the dice button
+    // of the speed mode (under the fever root) is pressed once its entry effect is over, and the land
+    // offer comes at once. After the turn: the speed delivery's land and the special mission's land
+    // are picked, and the fever gauge fills up. On the third turn the player's teammate (the AI of
+    // the third seat, on land 5) owes a toll: the player is asked to pay it (the angel) and does. On
+    // the player's next turn the full gauge's button turns the dice gauge into the fever gauge.
+    [Fact]
+    public void SpeedTeamMatchFromTheMainMenu()
+    {
+        string output = Play("{\"gameTurns\": 2, \"dice\": [[1, 2], [3, 4], [2, 3], [2, 4], [1, 3]], "
+            + "\"events\": {\"specialMission\": 1, \"speed\": 1, \"specialMissionSelect\": 1, \"feverGauge\": 1000, \"angel\": 3}}", MatchJobTests.ToWaitRoom + @"
+click Scene_040_WaitRoom/m_gameSetting:OnClickedLoadMatchUi
+wait 1
+click Popup_GameSetting_190619(Clone)/Player2/m_button
+click Popup_GameSetting_190619(Clone)/Mode2/m_button
+click Popup_GameSetting_190619(Clone):OnclickedSave
+wait 1
+list Scene_040_WaitRoom/m_gameSetting/m_label
+click Scene_040_WaitRoom:OnclickedStart
+wait 3
+click Popup_ReadyItem:OnclickedConfirm
+wait 20 Scene_013_Game
+wait 40 ""Popup_Mission_new(Clone)/SPMission/m_labelTitle""
+wait 1
+list Popup_Mission_new(Clone)/SPMission
+wait 30 m_objDiceFeverRoot/DiceButton/m_ObjEffect
+wait 2.5
+click Scene_013_Game/m_objDiceFeverRoot/DiceButton:OnPress
+wait 0.3
+click Scene_013_Game/m_objDiceFeverRoot/DiceButton:OnRelease
+wait 20 ""Popup_Buy_Land_skill_speed(Clone)""
+click Popup_Buy_Land_skill_speed(Clone):OnClickedBtn_2
+wait 20 ""Popup_SpeedSelect(Clone)/Root/Btn_3""
+click Land_5/obj_TileCurrent:Clicked
+wait 1
+list Popup_SpeedSelect(Clone)/Root/Edit_2
+click Popup_SpeedSelect(Clone):OnClickedBtn_3
+wait 20 ""Popup_SPMissionSelect(Clone)/Root/Btn_3""
+click Land_2/obj_TileCurrent:Clicked
+wait 1
+list Popup_SPMissionSelect(Clone)/Root/Edit_2
+click Popup_SPMissionSelect(Clone):OnClickedBtn_3
+wait 40 ""Popup_Angel(Clone)/Root/Btn_1""
+list DiceFever/m_lbTotalGauge
+list Popup_Angel(Clone)/m_label
+click Popup_Angel(Clone):OnClickedBtn_1
+wait 1
+list Popup_Angel
+wait 40 DiceFever/m_miniFever/m_AnimFeverButton
+click DiceFever/m_miniFever/m_AnimFeverButton:OnClickedFeverAction
+wait 2
+list m_objDiceFeverRoot/DiceButton/m_
+list DiceFever/m_lbTotalGauge
+");
+        string game = output.Substring(output.IndexOf("> list Scene_040_WaitRoom/m_gameSetting/m_label"));
+        string fever = game.Substring(game.LastIndexOf("> list m_objDiceFeverRoot/DiceButton/m_"));
+
+        Assert.Contains("m_gameSetting/m_labelMode  label \"text_mode_speed\"", game);
+        Assert.Contains("m_gameSetting/m_labelPlayerCnt  label \"common_waitroom_team_play\"", game);
+        Assert.Contains("SPMission/m_labelGoal  label \"완료\\n[서울][부산]\"", game);
+        Assert.Contains("> wait 20 \"Popup_Buy_Land_skill_speed(Clone)\"\non screen after", game);
+        Assert.Contains("Popup_SpeedSelect(Clone)/Root/Edit_2  label \"베이징\"", game);
+        Assert.Contains("Popup_SPMissionSelect(Clone)/Root/Edit_2  label \"부산\"", game);
+        Assert.Contains("DiceFever/m_lbTotalGauge  label \"100%\"", game);
+        Assert.Contains("Popup_Angel(Clone)/m_labelInfo  label \"ingame_angel_toll\"", game);
+        Assert.Contains("Popup_Angel(Clone)/m_labelMainPrice  label \"1만\"", game);
+        Assert.DoesNotContain("Popup_Angel(Clone)", game.Substring(game.IndexOf("> list Popup_Angel\n")));
+        Assert.Contains("DiceButton/m_diceGage_fever\n", fever);
+        Assert.DoesNotContain("DiceButton/m_objNormalGauge", fever);
+        Assert.Contains("DiceFever/m_lbTotalGauge  label \"0%\"", fever);
     }
 
     // A competition from the main menu with its mission (Challenge_Mission_Info 160, a combo
