@@ -218,6 +218,9 @@ public partial class MBNetworkTCP
 	/// <param name="obj_Packet"></param>
 	public static void ReceiveIngameStart( MBTcpPacket obj_Packet )
 	{
+		// The game has started (MBGameActionControler's game start clears it too): a drop from now
+		// on reconnects into the game instead of restarting.
+		MBGamePlayManager.Instance().IngameSceneLoading = false;
 		// Repeated start packets are ignored once play is ready.
 		if( MBGamePlayManager.Instance().IsGamePlayReady == true )
 		{

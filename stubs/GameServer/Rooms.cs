@@ -35,7 +35,7 @@ namespace GameServer
         public Session S;          // null: an AI player
         public string Uid, Nick; public int ServerId, CharId, DiceId, DiceLevel = 1, Nation;
         public double Money;
-        public bool Ready, Loaded, Picked, StartReady, Auto;
+        public bool Ready, Loaded, Picked, StartReady, Auto, Away;   // Away: dropped out of the game, not yet back (Restore.cs)
         public int Pos, Turns, Moved;
         public int Item, Team, Regame;   // the start item asked for, the team (4-player rooms), the rematch vote
         public double Stake;             // the buy-in put in the pot (GameEnd.cs)
@@ -212,7 +212,7 @@ namespace GameServer
                 if (!m_started) { m_seats.RemoveAt(i); if (!Matching) SendRoomInfo(); return; }
                 // A dropped player's seat waits for the player (Restore.cs): its turns time out
                 // as a player's who does not answer.
-                if (dropped && m_playing) { s_left[seat.Uid] = this; return; }
+                if (dropped && m_playing) { s_left[seat.Uid] = this; seat.Away = true; return; }
                 // In a game the seat goes on as an AI player.
                 seat.S = null;
                 seat.Auto = true;
@@ -224,7 +224,7 @@ namespace GameServer
 
         void Broadcast(Msg type, byte[] body)
         {
-            foreach (Seat s in m_seats) if (s.S != null) s.S.Send(type, body);
+            foreach (Seat s in m_seats) if (s.S != null && !s.Away) s.S.Send(type, body);
         }
 
         void Echo(params (byte, byte[])[] actions) { Broadcast(Msg.COMM_ROOM_DATA_ECHO, Wire.Actions(actions)); }
@@ -602,6 +602,7 @@ namespace GameServer
         // records, experience and levels are updated (GameEnd.cs, Game.GameEnded).
         void EndGame()
         {
+            foreach (Seat s in m_seats) s.Away = false;
             List<int> order = Enumerable.Range(0, m_seats.Count).OrderByDescending(i => m_seats[i].Moved).ThenBy(i => i).ToList();
             if (Competition)
             {

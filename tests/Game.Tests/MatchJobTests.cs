@@ -47,10 +47,13 @@ click Scene_013_Game/m_objGameUI/DiceButton:OnRelease
     // The server stand-in's AI player joins, the board and the two players come up and the first
     // turn is the player's: the dice button shows the squares the dice can reach; the start item
     // was paid and given: the player has a tenth more cash than the AI player, and its icon shows.
-    // Then the connection drops: the game restarts to the title, whose login finds the game still
-    // going (tcp_type 1) and goes straight back into it, with the same players.
+    // Then (dice fixed) the player goes to land 3 and buys it (80,000), and the connection drops
+    // while the AI player goes to land 5 and buys it (100,000): the game reconnects in place and
+    // the board comes back as the server has it: the owners' colours, the money (102만 and 90만),
+    // and the player on land 3 (the dice button's squares count from there: land 4 is 1 away,
+    // land 15 12). The game plays on to its result.
     [Fact]
-    public void RankMatchFromTheMainMenuReachesTheFirstTurn()
+    public void RankMatchFromTheMainMenuComesBackAfterADrop()
     {
         string output = GameRun.Play(LobbyRoute.ToLobby + ToWaitRoom + @"
 list m_gameSetting/m_labelPlayerCnt
@@ -70,12 +73,21 @@ click Popup_ReadyItem:OnclickedConfirm
 wait 20 Scene_013_Game
 wait 30 ""number4(Clone)/number12""
 list Scene_013_Game
+wait 2.5
+" + RollDice + @"
+wait 20 ""Popup_Buy_Land_skill(Clone)""
+click Popup_Buy_Land_skill(Clone):OnClickedBtn_1
+wait 1
 drop
-wait 60 Scene_002_Title/m_goTouchBtn
-click Scene_002_Title/m_goTouchBtn:OnClickedTouchTheScreen
-wait 60 Scene_013_Game/m_objGameChessMan/Turn_lank(Clone)
-list Turn_lank
-", LobbyRoute.Prefs);
+wait 10 m_objPopUpNetworkError
+wait 30 ""number4(Clone)/number15""
+wait 1
+list Scene_013_Game
+" + RollDice + @"
+wait 20 ""Popup_Buy_Land_skill(Clone)""
+click Popup_Buy_Land_skill(Clone):OnClickedBtn_1
+wait 60 ""Popup_Result(Clone)""
+", LobbyRoute.Prefs, @"{ ""dice"": [[1, 2], [2, 3], [2, 2], [2, 4]], ""gameTurns"": 2 }");
         string[] room = output.Substring(output.IndexOf("> list m_gameSetting/m_labelPlayerCnt")).Split("> list m_gameSetting/m_labelPlayerCnt");
         string game = output.Substring(output.IndexOf("> list Scene_013_Game"));
         string back = game.Substring(game.IndexOf("> drop"));
@@ -99,9 +111,15 @@ list Turn_lank
         Assert.Contains("UserInfo_left_top/User_Info/Money_Gold_me  label \"100만\"", game);
         Assert.Contains("Skill_RandomItem(Clone)/m_spriteItem  sprite \"img_readyitem_01_1\"", game);
 
-        Assert.Contains("> wait 60 Scene_013_Game/m_objGameChessMan/Turn_lank(Clone)\non screen after", back);
-        Assert.Contains("Turn_lank(Clone)/Turn_name/Label  label \"Return..\"", back);
-        Assert.Contains("Turn_lank(Clone)/Turn_name/Label  label \"Bot Ar..\"", back);
+        Assert.Contains("> wait 10 m_objPopUpNetworkError\non screen after", back);
+        Assert.Contains("> wait 30 \"number4(Clone)/number15\"\non screen after", back);
+        Assert.Contains("Land_3/obj_TileCurrent  sprite \"tile_num_line_3_red\"", back);
+        Assert.Contains("Land_5/obj_TileCurrent  sprite \"tile_num_line_3_blue\"", back);
+        Assert.Contains("UserInfo_right_bottom/User_Info/Money_Gold_me  label \"102만\"", back);
+        Assert.Contains("UserInfo_left_top/User_Info/Money_Gold_me  label \"90만\"", back);
+        Assert.Contains("number4(Clone)/number4/Child0/number  label \"1\"", back);
+        Assert.Contains("number4(Clone)/number15/Child0/number  label \"12\"", back);
+        Assert.Contains("> wait 60 \"Popup_Result(Clone)\"\non screen after", back);
     }
 
     // Job 8. The money channel chosen is the all-in one: each seat puts all its game money (a
