@@ -110,15 +110,16 @@ namespace GameServer
         // A finished game (TCP, GameEnd.cs) for a player: the record, the missions' progress (games
         // played and won, dice rolled, lands bought), the season points, the winnings and the
         // experience, which raises the level where userlevel.json's next level begins (its gifts
-        // given: gift_n of MB_SHOP_TYPE_ITEM, count_n). Gives the experience and season points gained.
-        public (int, int) GameEnded(string uid, bool won, int rolls, int lands, double winnings)
+        // given: gift_n of MB_SHOP_TYPE_ITEM, count_n). Gives the experience and season points gained
+        // (none without reward: a friendly game).
+        public (int, int) GameEnded(string uid, bool won, int rolls, int lands, double winnings, bool reward = true)
         {
             lock (m_lock)
             {
                 Player p = FindPlayer(uid);
                 if (p == null) return (0, 0);
                 if (won) { p.Wins++; p.WinStreak++; } else { p.Defeats++; p.WinStreak = 0; }
-                int exp = won ? 30 : 10, season = won ? 50 : 10;
+                int exp = !reward ? 0 : won ? 30 : 10, season = !reward ? 0 : won ? 50 : 10;
                 p.SeasonPoint += season;
                 p.Exp += exp;
                 p.GameMoney += winnings;

@@ -9,7 +9,8 @@
 //   Result (EndGame): a rank room sends GAME_RESULT_RANK [seat, win, rank, exp gained (4), 0 (4),
 //     money won (8: the pot less the buy-in, below 0 for a loss), 0, season points gained (4)] a
 //     seat; a friendly room GAME_RESULT [count, then per seat: seat, rank] and GAME_RESULT_FRIENDLY
-//     [seat, win, 0, 0, 0 (taxes, 4 each), money won (8), 0, 0] a seat; both then GAME_RESULT_FINISH
+//     [seat, win, 0, 0, 0 (taxes, 4 each), money won (8), 0, 0] a seat (no experience or season
+//     points: its reader, FMResultFriendly, has none); both then GAME_RESULT_FINISH
 //     [0] (the result popup).
 //   Rematch: MEMBER_REGAME_SELECT [2] (the result popup is up) answers COMM_REGAME_SELECT_S2 [0, game
 //     number, seconds to choose (REGAME_SECONDS)]; [1] (the player asks for it) tells everyone
@@ -70,7 +71,7 @@ namespace GameServer
             {
                 Seat s = m_seats[i];
                 bool won = order[0] == i;
-                (int exp, int season) = s.AI ? (0, 0) : Game.Instance.GameEnded(s.Uid, won, s.Turns, 0, won ? pot : 0);
+                (int exp, int season) = s.AI ? (0, 0) : Game.Instance.GameEnded(s.Uid, won, s.Turns, 0, won ? pot : 0, Kind == RoomKind.Rank);
                 long money = (long)((won ? pot : 0) - s.Stake);
                 if (Kind == RoomKind.Rank)
                     Echo((Act.GAME_RESULT_RANK, new Body().U8(i).U8(won ? 1 : 0).U8(order.IndexOf(i) + 1).I32(exp).I32(0).I64(money).U8(0).I32(season).ToArray()));
