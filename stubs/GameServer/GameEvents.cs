@@ -16,7 +16,7 @@
 //                        "competitionMission" in a competition (mission "competitionMissionId" of the
 //                        client's Challenge_Mission_Info, the first two nations' lands), turn
 //                        "specialMission" in a speed room (the first Special_Mission_Info, the first
-//                        nation's lands); again after each turn in which one of its lands changed hands
+//                        two nations' lands); again after each turn in which one of its lands changed hands
 //   COMPETITION_MISSION_INFO_COMBO [seat, count, then per seat: seat, pairs of neighbouring lands it
 //                        owns]   after each turn of a competition with its mission
 //   LAST_PANG_STATE     [seat, state (eLAST_PANG_GAMETYPE), count, then per seat: seat, rank (0: the
@@ -137,7 +137,7 @@ namespace GameServer
             if (Events.competitionMission == m_gameTurn && Competition) due.Add(() => StartComMission(seat, EventAct.COMPETITION_MISSION_INFO, Events.competitionMissionId,
                 NationLands(1).Concat(NationLands(2))));
             if (Events.specialMission == m_gameTurn && Mode == 2) due.Add(() => StartComMission(seat, EventAct.SPECIAL_MISSION_INFO, SpecialMission()["id"].GetValue<int>(),
-                NationLands(1)));
+                NationLands(1).Concat(NationLands(2))));
             return Play(due, () => Turn(seat));
         }
 

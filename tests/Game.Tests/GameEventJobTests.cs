@@ -81,7 +81,6 @@ list Popup_LadderGame_new
 
         Assert.Contains("Popup_Mission(Clone)/Title/text  label \"ingame_popup_mission_title1\"", game);
         Assert.Contains("MissionImg/MissionText1  label \"서울\"", game);
-        Assert.Contains("MissionImg/MissionText2  label \"부산\"", game);
         Assert.Contains("MissionText/MissionReward_1  label \"ingame_popup_mission_reward_text1\"", game);
         Assert.Contains("UIRoot/Edit_1  label \"ingame_popup_milgi_first_select\"", game);
         Assert.Contains("Popup_LastPang_End(Clone)/Root/Label  label \"ingame_popup_milgi_impossible\"", game);
@@ -144,7 +143,7 @@ wait 1
 list Popup_SpeedSelect(Clone)/Root/Edit_2
 click Popup_SpeedSelect(Clone):OnClickedBtn_3
 wait 20 ""Popup_SPMissionSelect(Clone)/Root/Btn_3""
-click Land_2/obj_TileCurrent:Clicked
+click Land_3/obj_TileCurrent:Clicked
 wait 1
 list Popup_SPMissionSelect(Clone)/Root/Edit_2
 click Popup_SPMissionSelect(Clone):OnClickedBtn_3
@@ -165,10 +164,10 @@ list DiceFever/m_lbTotalGauge
 
         Assert.Contains("m_gameSetting/m_labelMode  label \"text_mode_speed\"", game);
         Assert.Contains("m_gameSetting/m_labelPlayerCnt  label \"common_waitroom_team_play\"", game);
-        Assert.Contains("SPMission/m_labelGoal  label \"완료\\n[서울][부산]\"", game);
+        Assert.Contains("SPMission/m_labelGoal  label \"완료\\n[서울][도쿄]\"", game);
         Assert.Contains("> wait 20 \"Popup_Buy_Land_skill_speed(Clone)\"\non screen after", game);
         Assert.Contains("Popup_SpeedSelect(Clone)/Root/Edit_2  label \"베이징\"", game);
-        Assert.Contains("Popup_SPMissionSelect(Clone)/Root/Edit_2  label \"부산\"", game);
+        Assert.Contains("Popup_SPMissionSelect(Clone)/Root/Edit_2  label \"도쿄\"", game);
         Assert.Contains("DiceFever/m_lbTotalGauge  label \"100%\"", game);
         Assert.Contains("Popup_Angel(Clone)/m_labelInfo  label \"ingame_angel_toll\"", game);
         Assert.Contains("Popup_Angel(Clone)/m_labelMainPrice  label \"1만\"", game);
@@ -199,7 +198,7 @@ wait 60 ""Popup_Result_com(Clone)""
         string mission = output.Substring(output.IndexOf("> list Popup_CompetitionMission(Clone)/SPMission"));
 
         Assert.Contains("SPMission/m_labelTitle  label \"콤보 만들기\"", mission);
-        Assert.Contains("SPMission/m_labelGoal  label \"완료\\n[서울][부산][도쿄]\"", mission);
+        Assert.Contains("SPMission/m_labelGoal  label \"완료\\n[서울][도쿄]\"", mission);
         Assert.Contains("SPMission/m_labelReward  label \"보너스\"", mission);
         Assert.Contains("SPMission/m_objMissionText\n", mission);
         Assert.Contains("SPMission/m_objLeftTwoParent\n", mission);

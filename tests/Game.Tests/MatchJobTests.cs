@@ -205,8 +205,9 @@ list popup_MoneyShop_190521
         Assert.Contains("TopUIPanel/m_lableDiamond  label \"110\"", room);
         Assert.Contains("TopUIPanel/m_lableMoney  label \"" + (money == 0 ? "0" : money + "만") + "\"", room);
         int season = (won[0] ? 50 : 10) + (won[1] ? 50 : 10);
-        if (season < 100) Assert.Contains("m_labelSeasonPass  label \"" + season + "/100\"", room);
-        else Assert.DoesNotContain("m_labelSeasonPass  label \"0/100\"", room);
+        // The next tier's points (catalog.json "season": 60, 100, 150).
+        int tier = season < 60 ? 60 : season < 100 ? 100 : 150;
+        Assert.Contains("m_labelSeasonPass  label \"" + season + "/" + tier + "\"", room);
         Assert.Contains(money == 0 ? "Scene_040_WaitRoom/m_objStartBtnOff" : "Scene_040_WaitRoom/m_objStartBtnOn", room);
         Assert.Equal(money == 0, room.Contains("\npopup_MoneyShop_190521\n"));
     }
