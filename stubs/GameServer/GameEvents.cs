@@ -89,19 +89,6 @@ namespace GameServer
         public int bankLand { get; set; } = -1;
     }
 
-    public static class EventAct
-    {
-        public const byte BUILD_SKILL = 61, BUILDING_REFILL_SELECT = 67,
-            BUILDING_REFILL_SELECTING = 68, USER_SKILL_ACTIVE = 82, LAND_MISSION_ACTIVE = 84, BD_SKILL_USER_LAND_SELECTING = 109,
-            BD_SKILL_USER_LAND_SELECT = 110, LADDER_GAME_INFO = 112, LADDER_GAME_SELECT = 113, LADDER_GAME_SELECT_FAIL = 114,
-            LADDER_GAME_RESULT = 115, INGAME_MISSION_INFO = 124, LAST_PANG_STATE = 125, LAST_PANG_ANSWER = 126,
-            LADDER_RETRY_SELECT = 128, GOLDKEY_PREV_SELECT = 130, SPECIAL_MISSION_INFO = 141, COMPETITION_MISSION_INFO = 159,
-            COMPETITION_MISSION_INFO_COMBO = 162, COUPLE_PAYFOR_SELECTING = 132, COUPLE_PAYFOR_SELECT = 133, SPEED_SELECTING = 136,
-            SPEED_SELECT = 137, SPECIAL_MISSION_SELECTING = 147, SPECIAL_MISSION_SELECT = 148, FEVER_GAUGE = 138,
-            FEVER_ACTION_REQ = 139, FEVER_ACTION_RES = 140, LANDITEM_SELECTING = 151, LANDITEM_SELECT = 152,
-            LANDITEM_SELECTING_V2 = 169, LANDITEM_SELECT_V2 = 170, LUCKY_SELECTING = 180, LUCKY_SELECT = 181, LUCKY_EFFECT = 183;
-    }
-
     public partial class Room
     {
         const int LADDER_LINES = 5, LADDER_ROWS = 5, FEVER_FULL = 1000;
@@ -134,9 +121,9 @@ namespace GameServer
             List<Action> due = new List<Action>();
             if (Events.mission == m_gameTurn) due.Add(() => { m_missionLands = NationLands(1); SendMission(seat); });
             if (Events.lastPang == m_gameTurn) due.Add(() => LastPang(seat));
-            if (Events.competitionMission == m_gameTurn && Competition) due.Add(() => StartComMission(seat, EventAct.COMPETITION_MISSION_INFO, Events.competitionMissionId,
+            if (Events.competitionMission == m_gameTurn && Competition) due.Add(() => StartComMission(seat, Act.COMPETITION_MISSION_INFO, Events.competitionMissionId,
                 NationLands(1).Concat(NationLands(2))));
-            if (Events.specialMission == m_gameTurn && Mode == 2) due.Add(() => StartComMission(seat, EventAct.SPECIAL_MISSION_INFO, SpecialMission()["id"].GetValue<int>(),
+            if (Events.specialMission == m_gameTurn && Mode == 2) due.Add(() => StartComMission(seat, Act.SPECIAL_MISSION_INFO, SpecialMission()["id"].GetValue<int>(),
                 NationLands(1).Concat(NationLands(2))));
             return Play(due, () => Turn(seat));
         }
@@ -158,23 +145,23 @@ namespace GameServer
         {
             Seat s = m_seats[seat];
             List<Action> due = new List<Action>();
-            if (m_missionLands != null && m_missionLands.Contains(s.Pos)) due.Add(() => Passive(1, (EventAct.LAND_MISSION_ACTIVE, new byte[] { (byte)seat, (byte)s.Pos, 0 })));
+            if (m_missionLands != null && m_missionLands.Contains(s.Pos)) due.Add(() => Passive(1, (Act.LAND_MISSION_ACTIVE, new byte[] { (byte)seat, (byte)s.Pos, 0 })));
             if (m_missionLands != null && Owners(m_missionLands) != m_missionOwners) due.Add(() => SendMission(seat));
             if (m_comMission != null && m_comMission.Owners != Owners(m_comMission.Lands)) due.Add(() => SendComMission(seat));
-            if (m_comMission != null && m_comMission.Act == EventAct.COMPETITION_MISSION_INFO) due.Add(() => Passive(0.5, (EventAct.COMPETITION_MISSION_INFO_COMBO, Combos())));
-            if (Events.buildSkill == m_gameTurn) due.Add(() => Passive(3, (EventAct.BUILD_SKILL, new byte[] { (byte)seat, 1 })));
-            if (Events.charSkill == m_gameTurn) due.Add(() => Passive(3, (EventAct.USER_SKILL_ACTIVE, new Body().U8(seat).U8(15).I32(10).ToArray())));
-            if (Events.buildSkillSelect == m_gameTurn) due.Add(() => Ask(seat, EventAct.BD_SKILL_USER_LAND_SELECT, new byte[] { (byte)seat, 8 },
-                (EventAct.BD_SKILL_USER_LAND_SELECTING, new byte[] { (byte)seat, 8 })));
-            if (Events.landItem == m_gameTurn) due.Add(() => Ask(seat, EventAct.LANDITEM_SELECT, new Body().U8(seat).U8(0).U8(0).I32(NationItem(s)).ToArray(),
-                (EventAct.LANDITEM_SELECTING, new Body().U8(seat).I32(NationItem(s)).U8(OpenLands().Length).Bytes(OpenLands()).ToArray())));
-            if (Events.skillSelect == m_gameTurn) due.Add(() => Ask(seat, EventAct.LANDITEM_SELECT_V2, new byte[] { (byte)seat, 0, NONE, 0 },
-                (EventAct.LANDITEM_SELECTING_V2, new Body().U8(seat).I32(NationItem(s)).ToArray())));
+            if (m_comMission != null && m_comMission.Act == Act.COMPETITION_MISSION_INFO) due.Add(() => Passive(0.5, (Act.COMPETITION_MISSION_INFO_COMBO, Combos())));
+            if (Events.buildSkill == m_gameTurn) due.Add(() => Passive(3, (Act.BUILD_SKILL, new byte[] { (byte)seat, 1 })));
+            if (Events.charSkill == m_gameTurn) due.Add(() => Passive(3, (Act.USER_SKILL_ACTIVE, new Body().U8(seat).U8(15).I32(10).ToArray())));
+            if (Events.buildSkillSelect == m_gameTurn) due.Add(() => Ask(seat, Act.BD_SKILL_USER_LAND_SELECT, new byte[] { (byte)seat, 8 },
+                (Act.BD_SKILL_USER_LAND_SELECTING, new byte[] { (byte)seat, 8 })));
+            if (Events.landItem == m_gameTurn) due.Add(() => Ask(seat, Act.LANDITEM_SELECT, new Body().U8(seat).U8(0).U8(0).I32(NationItem(s)).ToArray(),
+                (Act.LANDITEM_SELECTING, new Body().U8(seat).I32(NationItem(s)).U8(OpenLands().Length).Bytes(OpenLands()).ToArray())));
+            if (Events.skillSelect == m_gameTurn) due.Add(() => Ask(seat, Act.LANDITEM_SELECT_V2, new byte[] { (byte)seat, 0, NONE, 0 },
+                (Act.LANDITEM_SELECTING_V2, new Body().U8(seat).I32(NationItem(s)).ToArray())));
             if (Events.lucky == m_gameTurn) due.Add(() => Lucky(seat));
-            if (Events.refill == m_gameTurn) due.Add(() => Ask(seat, EventAct.BUILDING_REFILL_SELECT, new byte[] { (byte)seat, 0 },
-                (EventAct.BUILDING_REFILL_SELECTING, new byte[] { (byte)seat })));
-            if (Events.speed == m_gameTurn && Mode == 2) due.Add(() => Ask(seat, EventAct.SPEED_SELECT, new byte[] { (byte)seat, (byte)s.Pos },
-                (EventAct.SPEED_SELECTING, new Body().U8(seat).U8(OpenLands().Length).Bytes(OpenLands()).ToArray())));
+            if (Events.refill == m_gameTurn) due.Add(() => Ask(seat, Act.BUILDING_REFILL_SELECT, new byte[] { (byte)seat, 0 },
+                (Act.BUILDING_REFILL_SELECTING, new byte[] { (byte)seat })));
+            if (Events.speed == m_gameTurn && Mode == 2) due.Add(() => Ask(seat, Act.SPEED_SELECT, new byte[] { (byte)seat, (byte)s.Pos },
+                (Act.SPEED_SELECTING, new Body().U8(seat).U8(OpenLands().Length).Bytes(OpenLands()).ToArray())));
             if (Events.specialMissionSelect == m_gameTurn && Mode == 2) due.Add(() => SelectSpecialMission(seat));
             if (Events.angel == m_gameTurn && Size == 4) due.Add(() => Angel(seat));
             if (Events.ladder == m_gameTurn) due.Add(() => Ladder(seat, 1));
@@ -235,14 +222,14 @@ namespace GameServer
         // A client's action of an event; true when it is handled here.
         bool EventAction(int seat, byte act, byte[] data)
         {
-            if (act == EventAct.FEVER_ACTION_REQ && Mode == 2)
+            if (act == Act.FEVER_ACTION_REQ && Mode == 2)
             {
                 int total = m_fever.GetValueOrDefault(seat);
                 if (total >= FEVER_FULL) m_fever[seat] = 0;
-                Echo((EventAct.FEVER_ACTION_RES, new Body().U8(seat).U8(total >= FEVER_FULL ? 0 : 1).I32(m_fever.GetValueOrDefault(seat)).ToArray()));
+                Echo((Act.FEVER_ACTION_RES, new Body().U8(seat).U8(total >= FEVER_FULL ? 0 : 1).I32(m_fever.GetValueOrDefault(seat)).ToArray()));
                 return true;
             }
-            if (act == EventAct.GOLDKEY_PREV_SELECT && data.Length > 5 && data[5] == 1) { Echo((act, data)); return true; }
+            if (act == Act.GOLDKEY_PREV_SELECT && data.Length > 5 && data[5] == 1) { Echo((act, data)); return true; }
             if (m_waitAct == 0 || act != m_waitAct) return false;
             if (seat == m_waitSeat) Answer(data);
             return true;
@@ -283,7 +270,7 @@ namespace GameServer
             Body b = new Body().U8(seat).U8(1).U8(1).U8(1);
             for (int i = 0; i < 3; i++) b.U8(i < m_missionLands.Length ? m_missionLands[i] : 0).U8(i < owners.Length ? owners[i] : NONE);
             b.U8(owners.Distinct().Count() == 1 && owners[0] != NONE ? owners[0] : NONE).U8(1).I64(2);
-            Passive(6, (EventAct.INGAME_MISSION_INFO, b.ToArray()));
+            Passive(6, (Act.INGAME_MISSION_INFO, b.ToArray()));
         }
 
         #endregion
@@ -315,7 +302,7 @@ namespace GameServer
             int state = first ? 0 : m.Lands.Select(Owner).Distinct().Count() == 1 && Owner(m.Lands[0]) != NONE ? 2 : 1;
             // Success type: a special mission visits its land, a competition mission owns them; 160
             // and 161 (the client's combo missions) count combos.
-            int type = m.Act == EventAct.SPECIAL_MISSION_INFO ? 1 : m.Id >= 160 ? 4 : 2;
+            int type = m.Act == Act.SPECIAL_MISSION_INFO ? 1 : m.Id >= 160 ? 4 : 2;
             Body b = new Body().U8(seat).U8(state).U8(m.Id).U8(type).U8(first ? 1 : 0).U8(0).U8(m.Lands.Length);
             foreach (int land in m.Lands) { b.U8(land); if (Owner(land) == NONE) b.U8(0); else b.U8(1).U8(Owner(land)); }
             b.U8(0);
@@ -326,8 +313,8 @@ namespace GameServer
         void SelectSpecialMission(int seat)
         {
             byte[] lands = m_comMission != null ? m_comMission.Lands.Select(l => (byte)l).ToArray() : OpenLands();
-            Ask(seat, EventAct.SPECIAL_MISSION_SELECT, new byte[] { (byte)seat, 0, lands[0] },
-                (EventAct.SPECIAL_MISSION_SELECTING, new Body().U8(seat).U8(lands.Length).Bytes(lands).ToArray()));
+            Ask(seat, Act.SPECIAL_MISSION_SELECT, new byte[] { (byte)seat, 0, lands[0] },
+                (Act.SPECIAL_MISSION_SELECTING, new Body().U8(seat).U8(lands.Length).Bytes(lands).ToArray()));
         }
 
         // COMPETITION_MISSION_INFO_COMBO: per seat the pairs of neighbouring lands it owns.
@@ -345,15 +332,15 @@ namespace GameServer
         void LastPang(int seat)
         {
             SendLastPang(1);
-            Await(0, EventAct.LAST_PANG_ANSWER, new byte[] { 0, 1 }, lead =>
+            Await(0, Act.LAST_PANG_ANSWER, new byte[] { 0, 1 }, lead =>
             {
-                Echo((EventAct.LAST_PANG_ANSWER, lead));
+                Echo((Act.LAST_PANG_ANSWER, lead));
                 if (lead[1] != 1) { EndLastPang(); return; }
                 SendLastPang(2);
                 int joiner = m_seats.Count > 1 ? 1 : 0;
-                Await(joiner, EventAct.LAST_PANG_ANSWER, new byte[] { (byte)joiner, 1 }, join =>
+                Await(joiner, Act.LAST_PANG_ANSWER, new byte[] { (byte)joiner, 1 }, join =>
                 {
-                    Echo((EventAct.LAST_PANG_ANSWER, join));
+                    Echo((Act.LAST_PANG_ANSWER, join));
                     if (join[1] != 1) { EndLastPang(); return; }
                     SendLastPang(5);
                     After(3, NextEvent);
@@ -365,7 +352,7 @@ namespace GameServer
         {
             Body b = new Body().U8(0).U8(state).U8(m_seats.Count);
             for (int i = 0; i < m_seats.Count; i++) b.U8(i).U8(i);
-            Echo((EventAct.LAST_PANG_STATE, b.ToArray()));
+            Echo((Act.LAST_PANG_STATE, b.ToArray()));
         }
 
         void EndLastPang()
@@ -390,7 +377,7 @@ namespace GameServer
                 for (int c = 0; c < LADDER_LINES; c++)
                     m_ladder[c + "x" + r] = c > 0 && m_ladder[(c - 1) + "x" + r] == 1 ? 2
                         : r > 0 && r < LADDER_ROWS - 1 && c < LADDER_LINES - 1 && m_rand.Next(2) == 1 ? 1 : 0;
-            Echo((EventAct.LADDER_GAME_INFO, LadderBody(seat, round, true)));
+            Echo((Act.LADDER_GAME_INFO, LadderBody(seat, round, true)));
             LadderPick(seat);
         }
 
@@ -402,7 +389,7 @@ namespace GameServer
                 LadderPicked(ai, Enumerable.Range(1, LADDER_LINES).First(l => !m_ladderLine.ContainsValue(l)), true);
             int human = Enumerable.Range(0, m_seats.Count).FirstOrDefault(i => InLadder(i) && !m_ladderLine.ContainsKey(i), -1);
             if (human < 0) { LadderResult(seat); return; }
-            Await(human, EventAct.LADDER_GAME_SELECT, new byte[] { (byte)human, 1, 0 }, data =>
+            Await(human, Act.LADDER_GAME_SELECT, new byte[] { (byte)human, 1, 0 }, data =>
             {
                 int line = data.Length > 2 ? data[2] : 0;
                 if (line < 1 || line > LADDER_LINES || m_ladderLine.ContainsValue(line)) line = Enumerable.Range(1, LADDER_LINES).First(l => !m_ladderLine.ContainsValue(l));
@@ -415,7 +402,7 @@ namespace GameServer
         {
             m_ladderLine[seat] = line;
             m_ladderJoin[seat] = 1;
-            Echo((EventAct.LADDER_GAME_SELECT_FAIL, new byte[] { (byte)seat, 1, 0, (byte)line, (byte)(ai ? 1 : 0) }));
+            Echo((Act.LADDER_GAME_SELECT_FAIL, new byte[] { (byte)seat, 1, 0, (byte)line, (byte)(ai ? 1 : 0) }));
         }
 
         int Prize(int place) { return LADDER_PRIZES[m_ladderRound - 1][place]; }
@@ -433,7 +420,7 @@ namespace GameServer
             List<int> winners = m_ladderLine.Keys.Where(i => Prize(LadderEnd(m_ladderLine[i])) > 0).ToList();
             bool last = m_ladderRound == 2 || !winners.Any(i => !m_seats[i].AI);
             foreach (int i in m_ladderLine.Keys) m_ladderJoin[i] = winners.Contains(i) ? (last ? 4 : 7) : 5;
-            Echo((EventAct.LADDER_GAME_RESULT, LadderBody(seat, last ? 1 : 0, false)));
+            Echo((Act.LADDER_GAME_RESULT, LadderBody(seat, last ? 1 : 0, false)));
             foreach (int i in m_ladderLine.Keys) m_seats[i].Money += Prize(LadderEnd(m_ladderLine[i])) * 10000.0 * (last ? 1 : 0);
             if (last) { After(15, NextEvent); return; }
             foreach (int ai in winners.Where(i => m_seats[i].AI)) Retry(ai, 4, true);
@@ -445,10 +432,10 @@ namespace GameServer
             if (humans.Count == 0)
             {
                 if (m_ladderJoin.Values.Contains(6)) After(15, () => Ladder(seat, 2));
-                else { Echo((EventAct.LADDER_GAME_RESULT, new Body().U8(seat).U8(1).U8(0).U8(0).ToArray())); After(15, NextEvent); }
+                else { Echo((Act.LADDER_GAME_RESULT, new Body().U8(seat).U8(1).U8(0).U8(0).ToArray())); After(15, NextEvent); }
                 return;
             }
-            Await(humans[0], EventAct.LADDER_RETRY_SELECT, new byte[] { (byte)humans[0], 4 }, data =>
+            Await(humans[0], Act.LADDER_RETRY_SELECT, new byte[] { (byte)humans[0], 4 }, data =>
             {
                 Retry(humans[0], data.Length > 1 && data[1] == 6 ? 6 : 4, false);
                 LadderRetry(seat, humans.Skip(1).ToList());
@@ -459,7 +446,7 @@ namespace GameServer
         {
             m_ladderJoin[seat] = join;
             if (join == 4) m_seats[seat].Money += Prize(LadderEnd(m_ladderLine[seat])) * 10000.0;
-            Echo((EventAct.LADDER_RETRY_SELECT, new byte[] { (byte)seat, (byte)join, (byte)(ai ? 1 : 0) }));
+            Echo((Act.LADDER_RETRY_SELECT, new byte[] { (byte)seat, (byte)join, (byte)(ai ? 1 : 0) }));
         }
 
         // The players (join type, line, money won) and every line's reward place; with the ladder itself.
@@ -486,10 +473,10 @@ namespace GameServer
         void Lucky(int seat)
         {
             byte[] lands = OpenLands();
-            Echo((EventAct.LUCKY_SELECTING, new Body().U8(seat).U8(4).U8(0).U8(lands.Length).Bytes(lands).ToArray()));
-            Await(seat, EventAct.LUCKY_SELECT, new byte[] { (byte)seat, 4, 1, lands[0] }, data =>
+            Echo((Act.LUCKY_SELECTING, new Body().U8(seat).U8(4).U8(0).U8(lands.Length).Bytes(lands).ToArray()));
+            Await(seat, Act.LUCKY_SELECT, new byte[] { (byte)seat, 4, 1, lands[0] }, data =>
             {
-                Echo((EventAct.LUCKY_SELECT, data), (EventAct.LUCKY_EFFECT, new byte[] { (byte)seat, 4 }));
+                Echo((Act.LUCKY_SELECT, data), (Act.LUCKY_EFFECT, new byte[] { (byte)seat, 4 }));
                 After(5, NextEvent);
             });
         }
@@ -498,10 +485,10 @@ namespace GameServer
         void Angel(int seat)
         {
             int helper = Enumerable.Range(0, m_seats.Count).First(i => i != seat && m_seats[i].Team == m_seats[seat].Team);
-            Echo((EventAct.COUPLE_PAYFOR_SELECTING, new Body().U8(helper).U8(0).U8(1).U8(10).I64(Toll(m_seats[seat].Pos)).ToArray()));
-            Await(helper, EventAct.COUPLE_PAYFOR_SELECT, new byte[] { 1 }, data =>
+            Echo((Act.COUPLE_PAYFOR_SELECTING, new Body().U8(helper).U8(0).U8(1).U8(10).I64(Toll(m_seats[seat].Pos)).ToArray()));
+            Await(helper, Act.COUPLE_PAYFOR_SELECT, new byte[] { 1 }, data =>
             {
-                Echo((EventAct.COUPLE_PAYFOR_SELECT, new byte[] { (byte)helper, data[0] }));
+                Echo((Act.COUPLE_PAYFOR_SELECT, new byte[] { (byte)helper, data[0] }));
                 After(1, NextEvent);
             });
         }
@@ -511,7 +498,7 @@ namespace GameServer
             int total = Math.Min(FEVER_FULL, m_fever.GetValueOrDefault(seat) + Events.feverGauge);
             int added = total - m_fever.GetValueOrDefault(seat);
             m_fever[seat] = total;
-            Passive(added > 0 ? 2 : 0, (EventAct.FEVER_GAUGE, new Body().U8(seat).U8(1).I32(added).I32(0).I32(total).ToArray()));
+            Passive(added > 0 ? 2 : 0, (Act.FEVER_GAUGE, new Body().U8(seat).U8(1).I32(added).I32(0).I32(total).ToArray()));
         }
     }
 }

@@ -33,14 +33,14 @@
 //   USER_CASH_UPDATE 89       [seat, cash (8), total (8)]             a seat's money after a choice or a card
 //   GOLDKEY_MOVE_SELECTING 43 [seat, count, lands]                     a card lets the seat pick a land to go to
 //   GOLDKEY_MOVE_SELECT 31    client [seat, 1 / 0, land]; GOLDKEY_MOVE_SELECT_RESULT 93 [seat, land] the seat goes there
-//   GOLDKEY_OTHERS_LAND_BUY_SALE_SELECTING 46 [seat, count, lands]     which of another's lands to buy (at value0 per cent)?
-//   GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT 34    client [seat, 1 / 0, land]; sent back [seat, 1, land, price (8)] or [seat, 0, 0]
-//   GOLDKEY_EXCHANGE_SELECTING 47 [seat]                               which own land to swap for which of another's?
-//   GOLDKEY_EXCHANGE_SELECT 35    client [seat, 1 / 0, own land, other land]; sent back as it came (or [seat, 0, 0, 0])
-//   GOLDKEY_KINGKONG_SELECTING 41 [seat]                               whose land loses its buildings?
-//   GOLDKEY_KINGKONG_SELECT 40    client [seat, land, building type]; sent back [seat, land, toll (8)]
-//   GOLDKEY_SELECTING_NATION 178  [seat, gold key id, count, lands]    which of another's lands does the card hit?
-//   GOLDKEY_SELECT_NATION 179     client [seat, gold key id, 1, land]; sent back as it came
+//   Act.GOLDKEY_OTHERS_LAND_BUY_SALE_SELECTING 46 [seat, count, lands]     which of another's lands to buy (at value0 per cent)?
+//   Act.GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT 34    client [seat, 1 / 0, land]; sent back [seat, 1, land, price (8)] or [seat, 0, 0]
+//   Act.GOLDKEY_EXCHANGE_SELECTING 47 [seat]                               which own land to swap for which of another's?
+//   Act.GOLDKEY_EXCHANGE_SELECT 35    client [seat, 1 / 0, own land, other land]; sent back as it came (or [seat, 0, 0, 0])
+//   Act.GOLDKEY_KINGKONG_SELECTING 41 [seat]                               whose land loses its buildings?
+//   Act.GOLDKEY_KINGKONG_SELECT 40    client [seat, land, building type]; sent back [seat, land, toll (8)]
+//   Act.GOLDKEY_SELECTING_NATION 178  [seat, gold key id, count, lands]    which of another's lands does the card hit?
+//   Act.GOLDKEY_SELECT_NATION 179     client [seat, gold key id, 1, land]; sent back as it came
 //   GOLDKEY_PREV_SELECT 130       client [gold key id, seat, 1, land, step, 0] a land tapped before the choice: sent back as it came (Rooms.cs)
 //   GOLDKEY_FREE_PASSAGE_SELECTING 104 [seat, land, toll (8)]        the seat holds a free pass: use it for this toll?
 //   GOLDKEY_FREE_PASSAGE_SELECT 105    client [seat, 1 use / 0]; sent back as it came
@@ -102,13 +102,9 @@ namespace GameServer
             else After(m_settings.turnTimeoutSeconds, () => Answer(seat, reply, timeout));
         }
 
-        // The gold key choices' MB_GAME_ACTION values.
-        const byte GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT = 34, GOLDKEY_EXCHANGE_SELECT = 35, GOLDKEY_KINGKONG_SELECT = 40, GOLDKEY_KINGKONG_SELECTING = 41,
-            GOLDKEY_OTHERS_LAND_BUY_SALE_SELECTING = 46, GOLDKEY_EXCHANGE_SELECTING = 47, GOLDKEY_SELECTING_NATION = 178, GOLDKEY_SELECT_NATION = 179;
-
         static readonly byte[] REPLIES = { Act.PRISON_EXIT_SELECT, Act.TRAVEL_SELECT, Act.LAND_ARRIVAL_START_SELECT, Act.LAND_ARRIVAL_OLYMPIC_SELECT,
             Act.LAND_ARRIVAL_MINE_BUILDING_SELECT, Act.LAND_ARRIVAL_OTHERS_SELL_SELECT, Act.LAND_ARRIVAL_OTHERS_TO_MINE_SELECT, Act.GOLDKEY_MOVE_SELECT,
-            Act.GOLDKEY_FREE_PASSAGE_SELECT, GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT, GOLDKEY_EXCHANGE_SELECT, GOLDKEY_KINGKONG_SELECT, GOLDKEY_SELECT_NATION };
+            Act.GOLDKEY_FREE_PASSAGE_SELECT, Act.GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT, Act.GOLDKEY_EXCHANGE_SELECT, Act.GOLDKEY_KINGKONG_SELECT, Act.GOLDKEY_SELECT_NATION };
 
         // A reply to the question asked of the seat whose turn it is; true when it was a reply (one
         // that comes too late, after the AI's or the time-out's choice, is dropped).
@@ -384,19 +380,19 @@ namespace GameServer
                         // Another's land for value0 per cent of its worth.
                         List<int> lands = Others(seat).Where(l => s.Money >= Worth(l) * value / 100).ToList();
                         if (lands.Count == 0) return false;
-                        After(2, () => Ask(seat, GOLDKEY_OTHERS_LAND_BUY_SALE_SELECTING, Lands(seat, lands), GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT,
+                        After(2, () => Ask(seat, Act.GOLDKEY_OTHERS_LAND_BUY_SALE_SELECTING, Lands(seat, lands), Act.GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT,
                             new byte[] { (byte)seat, 1, (byte)lands[0] }, new byte[] { (byte)seat, 0, 0 }, (i, d) =>
                             {
                                 if (d[1] == 1 && d.Length > 2 && lands.Contains(d[2]))
                                 {
                                     int owner = m_owners[d[2]];
                                     double price = Worth(d[2]) * value / 100;
-                                    Echo((GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT, new Body().U8(i).U8(1).U8(d[2]).I64((long)price).ToArray()));
+                                    Echo((Act.GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT, new Body().U8(i).U8(1).U8(d[2]).I64((long)price).ToArray()));
                                     s.Money -= price; m_seats[owner].Money += price;
                                     m_owners[d[2]] = i;
                                     Cash(i); Cash(owner);
                                 }
-                                else Echo((GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT, new byte[] { (byte)i, 0, 0 }));
+                                else Echo((Act.GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT, new byte[] { (byte)i, 0, 0 }));
                                 Phase(i);
                             }));
                         return true;
@@ -406,11 +402,11 @@ namespace GameServer
                         // An own land for another's.
                         List<int> mine = Own(seat), others = Others(seat);
                         if (mine.Count == 0 || others.Count == 0) return false;
-                        After(2, () => Ask(seat, GOLDKEY_EXCHANGE_SELECTING, new[] { (byte)seat }, GOLDKEY_EXCHANGE_SELECT,
+                        After(2, () => Ask(seat, Act.GOLDKEY_EXCHANGE_SELECTING, new[] { (byte)seat }, Act.GOLDKEY_EXCHANGE_SELECT,
                             new byte[] { (byte)seat, 1, (byte)mine[0], (byte)others[0] }, new byte[] { (byte)seat, 0, 0, 0 }, (i, d) =>
                             {
                                 bool swap = d[1] == 1 && d.Length > 3 && mine.Contains(d[2]) && others.Contains(d[3]);
-                                Echo((GOLDKEY_EXCHANGE_SELECT, swap ? d.Take(4).ToArray() : new byte[] { (byte)i, 0, 0, 0 }));
+                                Echo((Act.GOLDKEY_EXCHANGE_SELECT, swap ? d.Take(4).ToArray() : new byte[] { (byte)i, 0, 0, 0 }));
                                 if (swap)
                                 {
                                     int owner = m_owners[d[3]];
@@ -427,11 +423,11 @@ namespace GameServer
                         List<int> others = Others(seat).OrderBy(l => m_buildings.ContainsKey(l) ? 0 : 1).ToList();
                         if (others.Count == 0) return false;
                         byte[] first = { (byte)seat, (byte)others[0] };
-                        After(2, () => Ask(seat, GOLDKEY_KINGKONG_SELECTING, new[] { (byte)seat }, GOLDKEY_KINGKONG_SELECT, first, first, (i, d) =>
+                        After(2, () => Ask(seat, Act.GOLDKEY_KINGKONG_SELECTING, new[] { (byte)seat }, Act.GOLDKEY_KINGKONG_SELECT, first, first, (i, d) =>
                             {
                                 int land = others.Contains(d[1]) ? d[1] : others[0];
                                 m_buildings.Remove(land);
-                                Echo((GOLDKEY_KINGKONG_SELECT, new Body().U8(i).U8(land).I64(Toll(land)).ToArray()));
+                                Echo((Act.GOLDKEY_KINGKONG_SELECT, new Body().U8(i).U8(land).I64(Toll(land)).ToArray()));
                                 Cash(m_owners[land]);
                                 Phase(i);
                             }));
@@ -445,11 +441,11 @@ namespace GameServer
                         Body ask = new Body().U8(seat).U8(id).U8(others.Count);
                         foreach (int l in others) ask.U8(l);
                         byte[] first = { (byte)seat, id, 1, (byte)others[0] };
-                        After(2, () => Ask(seat, GOLDKEY_SELECTING_NATION, ask.ToArray(), GOLDKEY_SELECT_NATION, first, first, (i, d) =>
+                        After(2, () => Ask(seat, Act.GOLDKEY_SELECTING_NATION, ask.ToArray(), Act.GOLDKEY_SELECT_NATION, first, first, (i, d) =>
                             {
                                 int land = d.Length > 3 && others.Contains(d[3]) ? d[3] : others[0];
                                 int owner = m_owners[land];
-                                Echo((GOLDKEY_SELECT_NATION, new byte[] { (byte)i, id, 1, (byte)land }));
+                                Echo((Act.GOLDKEY_SELECT_NATION, new byte[] { (byte)i, id, 1, (byte)land }));
                                 m_seats[owner].Money += Worth(land);
                                 m_owners.Remove(land); m_buildings.Remove(land);
                                 if (m_festival == land) m_festival = -1;
