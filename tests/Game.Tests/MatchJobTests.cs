@@ -205,9 +205,9 @@ list popup_MoneyShop_190521
         Assert.Contains("TopUIPanel/m_lableDiamond  label \"110\"", room);
         Assert.Contains("TopUIPanel/m_lableMoney  label \"" + (money == 0 ? "0" : money + "만") + "\"", room);
         int season = (won[0] ? 50 : 10) + (won[1] ? 50 : 10);
-        // The next tier's points (catalog.json "season": 60, 100, 150).
-        int tier = season < 60 ? 60 : season < 100 ? 100 : 150;
-        Assert.Contains("m_labelSeasonPass  label \"" + season + "/" + tier + "\"", room);
+        // The points within the tier group (catalog.json "season": Beginner from 0, Bronze from 60, Silver from 200).
+        string pass = season < 60 ? season + "/60" : (season - 60) + "/140";
+        Assert.Contains("m_labelSeasonPass  label \"" + pass + "\"", room);
         Assert.Contains(money == 0 ? "Scene_040_WaitRoom/m_objStartBtnOff" : "Scene_040_WaitRoom/m_objStartBtnOn", room);
         Assert.Equal(money == 0, room.Contains("\npopup_MoneyShop_190521\n"));
     }

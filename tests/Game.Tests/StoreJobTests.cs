@@ -117,7 +117,8 @@ list Popup_OpenPack/CardControl/CardGrid/Building_Card_01_reward(Clone)/m_lbLeve
     // is claimed; the next page shows Bronze and its season reward. The pass is sold for real money,
     // which the store refuses. In the main menu the top bar has the 500 gold beside the level-up's
     // 2,000 (the game's experience reaches level 4, userlevel.json), and the dice mission
-    // the game completed (one game played) shows its dice.
+    // the game completed (one game played) shows its dice; after a loss, which leaves no money, the
+    // main menu's event queue offers the free refill first and waits on it (MBEventQueue.CoMoneyRefill).
     [Fact]
     public void TheSeasonPassTakesAGamesPointsAndGivesTheTiersReward()
     {
@@ -158,6 +159,7 @@ wait 15 Scene_010_MainMenu
 wait 15 Popup_DiceMission/m_diceRes
 list TopUIPanel/m_lableGold
 list Popup_DiceMission/m_diceRes
+list popup_MoneyShop_190521/RefillMoney/RefillMoneyCount
 ", LobbyRoute.Prefs);
 
         string result = Between(output, "> list Popup_Result(Clone)/m_labelRankPoint", "> click");
@@ -179,7 +181,10 @@ list Popup_DiceMission/m_diceRes
 
         string menu = output.Substring(output.IndexOf("> wait 15 Scene_010_MainMenu"));
         Assert.Contains("m_lableGold  label \"12,500\"", menu);
-        Assert.Contains("Popup_DiceMission/m_diceRes  sprite \"dice_03\"", menu);
+        if (points == "50")
+            Assert.Contains("Popup_DiceMission/m_diceRes  sprite \"dice_03\"", menu);
+        else
+            Assert.Contains("popup_MoneyShop_190521/RefillMoney/RefillMoneyCount  label \"500만\"", menu);
     }
 
     // Job 19. The lobby's lucky box (its icon shows while the event runs; the test taps the icon's
