@@ -39,7 +39,7 @@ namespace GameServer
         void Restart(int seat)
         {
             if (!m_playing) { m_seats[seat].S.Send(Msg.COMM_GAME_LAST_PLAY_RESTART, new byte[] { 0 }); return; }
-            Body b = new Body().U8(1).U8(m_settings.gameTurns - m_seats.Min(x => x.Turns));
+            Body b = new Body().U8(1).U8(TurnsLeft());
             for (int i = 0; i < m_seats.Count; i++)
             {
                 Seat s = m_seats[i];
@@ -79,7 +79,7 @@ namespace GameServer
             After(2, () =>
             {
                 if (m_phase == "dice" && m_turnSeat == seat)
-                    session.Send(Msg.COMM_ROOM_DATA_ECHO, Wire.Actions((Act.TURN_START, new[] { (byte)seat, (byte)(Count(m_prison, seat) > 0 ? Count(m_prison, seat) + 1 : 0) })));
+                    session.Send(Msg.COMM_ROOM_DATA_ECHO, Wire.Actions((Act.TURN_START, new[] { (byte)seat, IslandTurns(seat) })));
             });
         }
 
@@ -94,8 +94,8 @@ namespace GameServer
             Body b = new Body().U8(1).U8(0).U8(m_prison.Count(p => p.Value > 0)).U8(m_seats.Count);
             for (int i = 0; i < m_seats.Count; i++)
                 b.U8(i).U8(m_seats[i].Pos).U8(m_broke.Contains(i) ? 1 : 0).U8(m_seats[i].Auto ? 1 : 0).U8(ranks.IndexOf(i))
-                    .U8(Count(m_prison, i) > 0 ? Count(m_prison, i) + 1 : 0);
-            b.U8(m_settings.gameTurns - m_seats.Min(x => x.Turns)).U8(255).I64(0).U8(0).U8(255).I64(0).U8(m_turnSeat < 0 ? 255 : m_turnSeat)
+                    .U8(IslandTurns(i));
+            b.U8(TurnsLeft()).U8(255).I64(0).U8(0).U8(255).I64(0).U8(m_turnSeat < 0 ? 255 : m_turnSeat)
                 .I32(0).U8(0).U8(0).U8(255).U8(0).U8(255).U8(0);
             return b.ToArray();
         }
@@ -111,7 +111,7 @@ namespace GameServer
             Body b = new Body().U8(3).U8(lands.Count);
             foreach (CatalogLand land in lands)
             {
-                int owner = m_owners.TryGetValue(land.Id, out int o) ? o : 255;
+                int owner = Owner(land.Id);
                 List<double> buildings = owner != 255 && m_buildings.TryGetValue(land.Id, out List<double> l) ? l : new List<double>();
                 b.U8(land.Id).U8(land.Id).U8(LandEvent(land.Id, land)).I64((long)land.Price).I64((long)Worth(land.Id)).I64(Toll(land.Id))
                     .I32(land.Id == m_festival ? 200 : 100).I32(100).I64((long)buildings.Sum()).U8(owner).U8(buildings.Count);

@@ -524,7 +524,7 @@ namespace GameServer
             if (m_broke.Contains(seat)) { m_seats[seat].Turns++; Turn((seat + 1) % m_seats.Count); return; }
             m_turnSeat = seat;
             m_phase = "dice";
-            Echo((Act.TURN_START, new[] { (byte)seat, (byte)(Count(m_prison, seat) > 0 ? Count(m_prison, seat) + 1 : 0) }));
+            Echo((Act.TURN_START, new[] { (byte)seat, IslandTurns(seat) }));
             if (TurnChoice(seat)) return;
             Seat s = m_seats[seat];
             After(s.AI || s.Auto ? m_settings.aiStepSeconds : m_settings.turnTimeoutSeconds, () => Roll(seat));
@@ -593,7 +593,7 @@ namespace GameServer
             Seat s = m_seats[seat];
             s.Turns++;
             m_phase = "";
-            Echo((Act.TURN_FINISHED, new[] { (byte)seat, (byte)(m_settings.gameTurns - m_seats.Min(x => x.Turns)) }));
+            Echo((Act.TURN_FINISHED, new[] { (byte)seat, (byte)TurnsLeft() }));
             if (m_seats.All(x => x.Turns >= m_settings.gameTurns)) { EndGame(); return; }
             After(0.5, () => Turn((seat + 1) % m_seats.Count));
         }

@@ -74,6 +74,11 @@ namespace GameServer
 
         int Count(Dictionary<int, int> d, int seat) { return d.TryGetValue(seat, out int n) ? n : 0; }
 
+        // A seat's island turns as TURN_START and the land info give them: the turns left + 1, 0 when free.
+        byte IslandTurns(int seat) { return (byte)(Count(m_prison, seat) > 0 ? Count(m_prison, seat) + 1 : 0); }
+
+        int TurnsLeft() { return m_settings.gameTurns - m_seats.Min(x => x.Turns); }
+
         // The dice: settings.dice in turn when it is given, else random.
         (int, int) Dice()
         {
