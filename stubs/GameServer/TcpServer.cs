@@ -150,6 +150,11 @@ namespace GameServer
                 case Msg.ROOM_WAITING:
                     m_rooms.Friendly(s, Math.Max(2, (int)b[0]), b.Length > 1 ? b[1] : 1, b.Length > 2 ? b[2] : 1);
                     break;
+                // the channel wait room's join (member count, play type, owner, channel, ...): the owner
+                // and guest ready times and the send type (0, no competition)
+                case Msg.ROOM_JOIN_RECONNECT:
+                    s.Send(Msg.COMM_JOIN_ROOM, new Body().U8(30).U8(30).U8(0).I32(0).ToArray());
+                    break;
                 // start item; without the tickets a game takes, the match is cancelled [0]
                 case Msg.ROOM_COM_WAITING:
                     if ((s.Player?.ChallengeTickets ?? 0) < (int)Catalog.Instance.Design["competition_design"]["game_use_ticket"])
