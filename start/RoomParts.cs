@@ -1,10 +1,10 @@
 // The parts of the room popups that the prefab data would put in their lists: the friend row of the
 // invite popup (Popup_InviteFriend_WaitRoom_new, its MBGridOptimized shows copies of it), and the
 // four report reasons of the block popup (Popup_Block: buttons Btn1-Btn4, each with its highlight
-// and label), and the channel wait room (Scene_012_WaitRoom): its four wait seats, its three daily mission rows (label and stamp), the three parts
-// of its automatic matching toggle (the third stops the matching), the match type highlights (one
-// a Scene011MakeRoom.FM_MATCH_BTN_TYPE from Single_2) and the channel row its grid copies, whose
-// picture is drawn from an atlas.
+// and label). And the channel wait room (Scene_012_WaitRoom): its four wait seats, its three daily
+// mission rows (label and stamp), the three parts of its automatic matching toggle (the third stops
+// the matching), the match type highlights (one a Scene011MakeRoom.FM_MATCH_BTN_TYPE from Single_2)
+// and the channel row its grid copies, whose picture is drawn from an atlas.
 using UnityEngine;
 
 namespace Start
