@@ -1,10 +1,10 @@
 // The competition's parts that the scene and prefab data hold: the row models of the competition
 // scene's grids (open times, top 100, trophy shop), the trophy shop's four buttons for the items
 // that fit without the grid (Item0..3) and its top 100 panel, hidden until its button opens it;
-// the guide's pages (Tutorial_Competition); the popup offering a land (Popup_Buy_Land_com); in the
-// game scene (Scene_013_Game) the order select's card picker (FMOrderSelectCard on its competition
-// frame) with its three cards, each with its animator, face, pick mark, check and shade, and its
-// button calling OnClickedSelectCard with the card.
+// the guide's pages (Tutorial_Competition); the win streak popup's slots; the popup offering a land
+// (Popup_Buy_Land_com); in the game scene (Scene_013_Game) the order select's card picker
+// (FMOrderSelectCard on its competition frame) with its three cards, each with its animator, face,
+// pick mark, check and shade, and its button calling OnClickedSelectCard with the card.
 using UnityEngine;
 using static Start.ManageParts;
 
@@ -21,6 +21,18 @@ namespace Start
 				FMCompetitionGuide guide = go.AddComponent<FMCompetitionGuide>();
 				for (int i = 0; i < 2; i++)
 					guide.m_pageList.Add(go.transform.Find("Page" + i).gameObject);
+			});
+			// The win streak popup's slots "01" to "05" (the reward of one to five wins in a row) and
+			// "06" (a defeat's trophies), each with its amount and the mark of the streak reached.
+			UnityHost.RegisterPrefab("Popup_CompetitionWinStreak", go =>
+			{
+				FMCompetitionWinStreake popup = go.AddComponent<FMCompetitionWinStreake>();
+				for (int i = 1; i <= 6; i++)
+				{
+					GameObject slot = popup.m_gridList.Find("0" + i).gameObject;
+					Part<UILabel>(slot, "Label1");
+					slot.transform.Find("On").gameObject.SetActive(false);
+				}
 			});
 			UnityHost.RegisterScene(MBSceneManager.Instance().GetSceneName(MB_SCENE._013_GAME), sceneRoot =>
 			{

@@ -33,13 +33,20 @@ namespace Start
 
 			// The attendance popup (its path is a property, which RegisterPopups does not read): the
 			// days of the set, every seventh in the second grid; a day shows its number, the reward
-			// icon and amount, and the stamp.
+			// icon and amount, and the stamp. With VIP open the days are fixed slots instead, a week
+			// in the regular form and a week in the VIP form: a slot shows its mark, the reward icon
+			// and amount, the stamp, the VIP reward and the day.
 			Action<GameObject> dailyBonus = go =>
 			{
-				go.AddComponent<MBDailyBonusPopup>();
+				MBDailyBonusPopup popup = go.AddComponent<MBDailyBonusPopup>();
 				GameObject day = Binder(go, "DayCell", "Day", "Icon", "Reward", "Stamp", "StampEffect");
 				foreach (string grid in new[] { "UIRoot/Root/Grid1", "UIRoot/Root/Grid2" })
 					Part<MBGrid>(go, grid).m_objModels.Add(day);
+				for (int i = 1; i <= 7; i++)
+				{
+					popup.m_listAttendReward.Add(DaySlot(popup.m_objGeneral, "Day" + i));
+					popup.m_listAttendRewardVIP.Add(DaySlot(popup.m_objVIP, "Day" + i));
+				}
 			};
 			UnityHost.RegisterPrefab("Popup_DailyBonus2_180802", dailyBonus);
 			UnityHost.RegisterPrefab("Popup_DailyBonus2_181224", dailyBonus);
@@ -119,6 +126,9 @@ namespace Start
 				points.SetActive(true);
 				rank.m_UiBinderFriendPoint = points.GetComponent<MBUIBinder>();
 				LobbyParts.EventIcons(root.GetComponent<Scene010MainMenu>());
+				// The mail badge holds its count, which hides with it.
+				LeftMenu left = root.GetComponent<Scene010MainMenu>().LeftBtnGroup;
+				left.MailNewCount.transform.SetParent(left.MailNewObj.transform, false);
 				root.SetActive(true);
 			});
 
@@ -158,6 +168,14 @@ namespace Start
 				binder.m_UIElements[i] = new MBUIBinder.UIElement { uiKey = parts[i], obj = binder.transform.Find(parts[i]).gameObject };
 			binder.gameObject.SetActive(false);
 			return binder.gameObject;
+		}
+
+		// An attendance slot under root: as a row model, but shown.
+		static MBUIBinder DaySlot(GameObject root, string name)
+		{
+			GameObject slot = Binder(root, name, "Mark", "Icon", "Reward", "Stamp", "StampEffect", "VipReward", "Day");
+			slot.SetActive(true);
+			return slot.GetComponent<MBUIBinder>();
 		}
 
 		// The tab buttons of an MBUiTab, in order; choosing one calls handler on target.

@@ -5,7 +5,7 @@
 // model card for all grids), laid out in the prefab as a fixed number of slots; the views start
 // hidden and the selector shows one, and each shows its success popups. The pack, season pass and
 // lucky box popups: their class (the code builds their path in place) and the parts of their
-// prefab the code indexes.
+// prefab the code indexes. The money shop's packs.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -14,7 +14,7 @@ namespace Start
 {
 	public static class StorePopup
 	{
-		const int Slots = 6, BoardSquares = 32;
+		const int Slots = 6, BoardSquares = 32, MoneyPacks = 3;
 
 		static readonly Type[] s_views = { typeof(MBUIStoreGold), typeof(MBUIStoreGem), typeof(MBUIStoreCharacter), typeof(MBUIStoreBuilding),
 			typeof(MBUIStorePackage), typeof(MBUIStoreStone), typeof(MBUIStoreBuilding) };
@@ -74,6 +74,19 @@ namespace Start
 				guide.PassItemGrid.m_objModels.Add(row);
 			});
 			UnityHost.RegisterPrefab("Popup_Guide_Season2", typeof(FMSeasonGuidePopup));
+			// The money shop: the slots of its packs (the shop's rows in order), a tap on one offering it.
+			UnityHost.RegisterPrefab("popup_MoneyShop_190521", go =>
+			{
+				FMPopupMoneyShop shop = go.AddComponent<FMPopupMoneyShop>();
+				for (int i = 0; i < MoneyPacks; i++)
+				{
+					FMMoneyShopItem item = go.transform.Find("ShopItem" + i).gameObject.AddComponent<FMMoneyShopItem>();
+					EventDelegate tap = new EventDelegate(shop, "OnclickedItem");
+					tap.parameters[0].obj = item;
+					item.gameObject.AddComponent<UIButton>().onClick.Add(tap);
+					shop.m_listShopItem.Add(item);
+				}
+			});
 			UnityHost.RegisterPrefab("Popup_Event_07", typeof(FMLuckyBoxEventPopup));
 		}
 

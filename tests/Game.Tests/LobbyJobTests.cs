@@ -111,7 +111,7 @@ list MBMissionTickerManager/labelTitle
         Assert.Contains("TopUIPanel/m_lableDiamond  label \"100\"", output);
         Assert.Contains("TopUIPanel/m_lableMoney  label \"100만\"", output);
         // The start mails, the player's character and dice, the countdown to the ranking week's end.
-        Assert.Contains("Scene_010_MainMenu/LeftBtnGroup/MailNewCount  label \"3\"", output);
+        Assert.Contains("Scene_010_MainMenu/LeftBtnGroup/MailNewObj/MailNewCount  label \"3\"", output);
         Assert.Contains("Scene_010_MainMenu/CharacterUI/m_objRootCharacter/M07(Clone)", output);
         Assert.Contains("Scene_010_MainMenu/CharacterUI/m_DiceRoot/ready(Clone)", output);
         Assert.Contains("Scene_010_MainMenu/m_viewRank/m_RankResetTime  label \"", output);
@@ -230,9 +230,10 @@ list EventGuide_new
 
     // Jobs 24, 27 and 30: a VIP player back after 20 days away ("away", uid 100006, on the third
     // attendance day when last seen). The attendance is the next day (the fourth: 2,000 gold) in
-    // its VIP form; the comeback event's first day, whose reward needs a game played first; the
-    // start banner of the running day event; a landmark pack gives its star points; the options'
-    // coupon entry: no code and an unknown one are refused, WELCOME is taken.
+    // its VIP form, whose first day shows the gold's icon; the comeback event's first day, whose
+    // reward needs a game played first; the start banner of the running day event; a landmark pack
+    // gives its star points; the options' coupon entry: no code and an unknown one are refused,
+    // WELCOME is taken.
     [Fact]
     public void ReturningVipGetsAttendanceComebackStarPointsAndCoupon()
     {
@@ -249,6 +250,7 @@ wait 1
 wait 10 Popup_ImageNotice
 click Popup_ImageNotice/m_objBGCloseButton:CloseStart
 wait 10 Popup_DailyBonus2_181224
+list Popup_DailyBonus2_181224/m_objVIP/Day1/
 list TopUIPanel/m_lableGold
 click Popup_DailyBonus2_181224/m_objBGCloseButton:CloseStart
 click PopupMission_170706/m_objBGCloseButton:CloseStart
@@ -276,6 +278,7 @@ wait 3
             LobbyRoute.Prefs.Replace("returning", "away").Replace("100001", "100006"));
 
         Assert.Contains("> wait 10 Popup_DailyBonus2_181224\non screen after", output);
+        Assert.Contains("Popup_DailyBonus2_181224/m_objVIP/Day1/Icon  sprite \"package_icon_01\"", output);
         Assert.Contains("TopUIPanel/m_lableGold  label \"12,000\"", output);
         Assert.Contains("Popup_Event_03_Return/m_dayCntLabel  label \"복귀 1일차\"", output);
         Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"보상 받기 실패\"", output);

@@ -7,7 +7,7 @@ public class SocialJobTests
 {
     // Job 20: the mail box lists the server's mails (the start gifts: gold, gems, energy); one is
     // taken, and the main menu's badge counts the two left; "take all" shows their rewards in its
-    // result popup, which gives them on its close, and the badge goes.
+    // result popup, which gives them on its close, and the badge goes with its count.
     [Fact]
     public void MailBoxListsTheMailsAndTakesOneThenAll()
     {
@@ -44,7 +44,7 @@ list LeftBtnGroup/MailNew
         Assert.Contains("PopUpMailBox/m_labelNorCnt  label \"2\"", output);
         string badge = Between(output, "> list LeftBtnGroup/MailNew", "> click");
         Assert.Contains("LeftBtnGroup/MailNewObj", badge);
-        Assert.Contains("LeftBtnGroup/MailNewCount  label \"2\"", badge);
+        Assert.Contains("LeftBtnGroup/MailNewObj/MailNewCount  label \"2\"", badge);
 
         string all = Between(output, "> list Popup_BasicBtn5_NEW_170707", "> click");
         Assert.Contains("goldRewardBinder/reward_amount  label \"x5,000\"", all);
@@ -55,6 +55,7 @@ list LeftBtnGroup/MailNew
         Assert.Contains("m_lableDiamond  label \"120\"", taken);
         Assert.Contains("PopUpMailBox/m_labelNorCnt  label \"0\"", taken);
         Assert.DoesNotContain("MailNewObj", output.Substring(output.LastIndexOf("> list LeftBtnGroup/MailNew")));
+        Assert.DoesNotContain("MailNewCount", output.Substring(output.LastIndexOf("> list LeftBtnGroup/MailNew")));
     }
 
     // Job 23: the missions popup lists the server's daily missions with their progress, and its

@@ -118,7 +118,8 @@ list Popup_OpenPack/CardControl/CardGrid/Building_Card_01_reward(Clone)/m_lbLeve
     // which the store refuses. In the main menu the top bar has the 500 gold beside the level-up's
     // 2,000 (the game's experience reaches level 4, userlevel.json), and the dice mission
     // the game completed (one game played) shows its dice; after a loss, which leaves no money, the
-    // main menu's event queue offers the free refill first and waits on it (MBEventQueue.CoMoneyRefill).
+    // main menu's event queue offers the free refill first and waits on it (MBEventQueue.CoMoneyRefill),
+    // beside the money shop's packs.
     [Fact]
     public void TheSeasonPassTakesAGamesPointsAndGivesTheTiersReward()
     {
@@ -160,6 +161,7 @@ wait 15 Popup_DiceMission/m_diceRes
 list TopUIPanel/m_lableGold
 list Popup_DiceMission/m_diceRes
 list popup_MoneyShop_190521/RefillMoney/RefillMoneyCount
+list popup_MoneyShop_190521/ShopItem0/m_
 ", LobbyRoute.Prefs);
 
         string result = Between(output, "> list Popup_Result(Clone)/m_labelRankPoint", "> click");
@@ -184,7 +186,10 @@ list popup_MoneyShop_190521/RefillMoney/RefillMoneyCount
         if (points == "50")
             Assert.Contains("Popup_DiceMission/m_diceRes  sprite \"dice_03\"", menu);
         else
+        {
             Assert.Contains("popup_MoneyShop_190521/RefillMoney/RefillMoneyCount  label \"500만\"", menu);
+            Assert.Contains("popup_MoneyShop_190521/ShopItem0/m_labelPrice  label \"1000\"", menu);
+        }
     }
 
     // Job 19. The lobby's lucky box (its icon shows while the event runs; the test taps the icon's
