@@ -5,7 +5,7 @@
 // model card for all grids), laid out in the prefab as a fixed number of slots; the views start
 // hidden and the selector shows one, and each shows its success popups. The pack, season pass and
 // lucky box popups: their class (the code builds their path in place) and the parts of their
-// prefab the code indexes. The money shop's packs.
+// prefab the code indexes. The money shop: the slots of its packs.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
