@@ -292,7 +292,7 @@ public class Scene011MakeRoom : MonoBehaviour
 
     #region Match buttons
     /// <summary>
-    /// Restores the game type chosen last time (kept in PlayerPrefs).
+    /// Restores the game type chosen last time (kept in PlayerPrefs) and fills the channel list.
     /// </summary>
     public void LoadRoomInfoAndBTSetting()
     {
@@ -304,6 +304,7 @@ public class Scene011MakeRoom : MonoBehaviour
 
         SetMatchBtn(eBtn);
         UpdateCouplePlayerRegisterBtn();
+        SetChannel();
     }
 
     /// <summary>

@@ -78,9 +78,9 @@ namespace GameServer
         {
             Player p = SignIn(r.P.Str("sns_uid"), r.P.Str("deviceid"));
             p.SessionKey = Guid.NewGuid().ToString("N");
-            // The first sign-in of a day is the next day of attendance (attendlist.json's days in
-            // turn, from 1 again after the last), whose reward is given. One after 14 days away or
-            // more starts the comeback event (FuncComebackEvent).
+            // The first sign-in of a day is the next day of attendance (attendlist.json's days of set
+            // 1 in turn, from 1 again after the last), whose reward is given: a VIP player's from the
+            // VIP set, 101. One after 14 days away or more starts the comeback event (FuncComebackEvent).
             DateTime today = DateTime.UtcNow.Date;
             if (p.LastSignIn < today)
             {
@@ -89,8 +89,9 @@ namespace GameServer
                     p.ComebackStart = J.Now(); p.ComebackGames = p.Wins + p.Defeats; p.ComebackRewards.Clear();
                 }
                 JsonArray days = Data("attendlist")["attend_info"].AsArray();
-                p.AttendDay = p.AttendDay % days.Count + 1;
-                JsonNode day = days.First(n => (int)n["day_num"] == p.AttendDay);
+                int set = p.VipEnd > J.Now() ? 101 : 1;
+                p.AttendDay = p.AttendDay % days.Count(n => (int)n["set_num"] == 1) + 1;
+                JsonNode day = days.First(n => (int)n["set_num"] == set && (int)n["day_num"] == p.AttendDay);
                 p.Give((int)day["reward_type"], (double)day["reward_amount"]);
                 p.LastSignIn = today;
             }

@@ -229,11 +229,11 @@ list EventGuide_new
     }
 
     // Jobs 24, 27 and 30: a VIP player back after 20 days away ("away", uid 100006, on the third
-    // attendance day when last seen). The attendance is the next day (the fourth: 2,000 gold) in
-    // its VIP form, whose first day shows the gold's icon; the comeback event's first day, whose
-    // reward needs a game played first; the start banner of the running day event; a landmark pack
-    // gives its star points; the options' coupon entry: no code and an unknown one are refused,
-    // WELCOME is taken.
+    // attendance day when last seen). The attendance is the next day in its VIP form (set 101),
+    // whose first day shows the gold's icon and whose fourth gives 4,000 gold; the comeback event's
+    // first day, whose reward needs a game played first; the start banner of the running day
+    // event; a landmark pack gives its star points; the options' coupon entry: no code and an
+    // unknown one are refused, WELCOME is taken.
     [Fact]
     public void ReturningVipGetsAttendanceComebackStarPointsAndCoupon()
     {
@@ -279,7 +279,8 @@ wait 3
 
         Assert.Contains("> wait 10 Popup_DailyBonus2_181224\non screen after", output);
         Assert.Contains("Popup_DailyBonus2_181224/m_objVIP/Day1/Icon  sprite \"package_icon_01\"", output);
-        Assert.Contains("TopUIPanel/m_lableGold  label \"12,000\"", output);
+        Assert.Contains("Popup_DailyBonus2_181224/m_objVIP/Day4/Reward  label \"Gold\\nx4,000\"", output);
+        Assert.Contains("TopUIPanel/m_lableGold  label \"14,000\"", output);
         Assert.Contains("Popup_Event_03_Return/m_dayCntLabel  label \"복귀 1일차\"", output);
         Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"보상 받기 실패\"", output);
         Assert.Contains("Scene_010_MainMenu/m_startEvent", output);
