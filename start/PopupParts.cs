@@ -126,8 +126,9 @@ namespace Start
 				points.SetActive(true);
 				rank.m_UiBinderFriendPoint = points.GetComponent<MBUIBinder>();
 				LobbyParts.EventIcons(root.GetComponent<Scene010MainMenu>());
-				// The mail badge holds its count, which hides with it.
+				// The friends' and the mail badge each hold their count, which hides with it.
 				LeftMenu left = root.GetComponent<Scene010MainMenu>().LeftBtnGroup;
+				left.FriendsNewCount.transform.SetParent(left.FriendsNewObj.transform, false);
 				left.MailNewCount.transform.SetParent(left.MailNewObj.transform, false);
 				root.SetActive(true);
 			});

@@ -152,7 +152,7 @@ list TextVal
     public void FriendIsInvitedAndAnAcceptedRequestJoinsTheRankingAndGetsAGift()
     {
         string output = GameRun.Play(LobbyRoute.ToLobby + @"
-click Scene_010_MainMenu/LeftBtnGroup/FriendsNewCount:OnpenPopupInviteFriends
+click Scene_010_MainMenu/LeftBtnGroup:OnpenPopupInviteFriends
 wait 5
 click ""PopUpInviteFriends/m_tabObj/Invite""
 wait 3
@@ -181,7 +181,7 @@ wait 2
 list Popup_BasicBtn1/m_lDesc
 click Popup_BasicBtn1:OnBtn0
 wait 1
-click Scene_010_MainMenu/LeftBtnGroup/FriendsNewCount:OnpenPopupInviteFriends
+click Scene_010_MainMenu/LeftBtnGroup:OnpenPopupInviteFriends
 wait 5
 click ""PopUpInviteFriends/m_tabObj/Search""
 wait 3
@@ -274,7 +274,7 @@ list m_lDesc
     public void FriendSearchForAnUnknownNicknameSaysNoSuchPlayer()
     {
         string output = GameRun.Play(LobbyRoute.ToLobby + @"
-click Scene_010_MainMenu/LeftBtnGroup/FriendsNewCount:OnpenPopupInviteFriends
+click Scene_010_MainMenu/LeftBtnGroup:OnpenPopupInviteFriends
 wait 5
 click ""PopUpInviteFriends/m_tabObj/Search""
 wait 3
