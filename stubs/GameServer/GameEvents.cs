@@ -32,7 +32,8 @@
 //                        round, then the players and lines as in the info]. Every place pays in the
 //                        first round: a player may play a second round (LADDER_RETRY_SELECT [seat, 6])
 //                        or keep the money (4), sent to all as LADDER_RETRY_SELECT [seat, join type, 1:
-//                        an AI's; AI players keep it]
+//                        an AI's; AI players keep it]; the money kept or won in the last round goes
+//                        to the cash (USER_CASH_UPDATE, TurnPlay.cs)
 //   BUILD_SKILL         [seat, building skill id 1]           turn "buildSkill"
 //   USER_SKILL_ACTIVE   [seat, character skill 15 (my buildings up), experience (4)]   turn "charSkill"
 //   BD_SKILL_USER_LAND_SELECTING [seat, skill 8 (building change)]   turn "buildSkillSelect": the player
@@ -51,7 +52,8 @@
 //   COUPLE_PAYFOR_SELECTING [helper seat, reason 0 (a toll), round 1, multiplier (tenths), toll (8)]
 //                        turn "angel", 4-player (team) rooms: the teammate of the turn's seat is asked
 //                        whether it pays the toll of the seat's land (COUPLE_PAYFOR_SELECT [0 pays, 1
-//                        not], with no seat: sent to all as [helper seat, answer])
+//                        not], with no seat: sent to all as [helper seat, answer]); a yes moves the
+//                        toll from the teammate's cash to the seat's (USER_CASH_UPDATE of both)
 //   FEVER_GAUGE         [seat, reason 1 (passage), added (4), extra (4), total (4)]   in a speed room a
 //                        seat's gauge fills by "feverGauge" (1000 full) at the end of each of its turns;
 //                        FEVER_ACTION_REQ [seat] is answered FEVER_ACTION_RES [seat, 0: used (1: not
@@ -421,8 +423,7 @@ namespace GameServer
             bool last = m_ladderRound == 2 || !winners.Any(i => !m_seats[i].AI);
             foreach (int i in m_ladderLine.Keys) m_ladderJoin[i] = winners.Contains(i) ? (last ? 4 : 7) : 5;
             Echo((Act.LADDER_GAME_RESULT, LadderBody(seat, last ? 1 : 0, false)));
-            foreach (int i in m_ladderLine.Keys) m_seats[i].Money += Prize(LadderEnd(m_ladderLine[i])) * 10000.0 * (last ? 1 : 0);
-            if (last) { After(15, NextEvent); return; }
+            if (last) { foreach (int i in m_ladderLine.Keys) Won(i); After(15, NextEvent); return; }
             foreach (int ai in winners.Where(i => m_seats[i].AI)) Retry(ai, 4, true);
             LadderRetry(seat, winners.Where(i => !m_seats[i].AI).ToList());
         }
@@ -445,8 +446,15 @@ namespace GameServer
         void Retry(int seat, int join, bool ai)
         {
             m_ladderJoin[seat] = join;
-            if (join == 4) m_seats[seat].Money += Prize(LadderEnd(m_ladderLine[seat])) * 10000.0;
             Echo((Act.LADDER_RETRY_SELECT, new byte[] { (byte)seat, (byte)join, (byte)(ai ? 1 : 0) }));
+            if (join == 4) Won(seat);
+        }
+
+        // The money of the seat's reward place is added to its cash.
+        void Won(int seat)
+        {
+            m_seats[seat].Money += Prize(LadderEnd(m_ladderLine[seat])) * 10000.0;
+            Cash(seat);
         }
 
         // The players (join type, line, money won) and every line's reward place; with the ladder itself.
@@ -481,14 +489,21 @@ namespace GameServer
             });
         }
 
-        // The seat owes the toll of its land: its teammate is asked whether it pays it.
+        // The seat owes the toll of its land: its teammate is asked whether it pays it (and gives
+        // the seat back what it paid).
         void Angel(int seat)
         {
             int helper = Enumerable.Range(0, m_seats.Count).First(i => i != seat && m_seats[i].Team == m_seats[seat].Team);
-            Echo((Act.COUPLE_PAYFOR_SELECTING, new Body().U8(helper).U8(0).U8(1).U8(10).I64(Toll(m_seats[seat].Pos)).ToArray()));
+            long toll = Toll(m_seats[seat].Pos);
+            Echo((Act.COUPLE_PAYFOR_SELECTING, new Body().U8(helper).U8(0).U8(1).U8(10).I64(toll).ToArray()));
             Await(helper, Act.COUPLE_PAYFOR_SELECT, new byte[] { 1 }, data =>
             {
                 Echo((Act.COUPLE_PAYFOR_SELECT, new byte[] { (byte)helper, data[0] }));
+                if (data[0] == 0)
+                {
+                    m_seats[helper].Money -= toll; m_seats[seat].Money += toll;
+                    Cash(helper); Cash(seat);
+                }
                 After(1, NextEvent);
             });
         }
