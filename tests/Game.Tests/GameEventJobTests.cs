@@ -18,7 +18,8 @@ public class GameEventJobTests
     // is let go: the turn goes on after 10 s): the building skill, the character skill's banner and
     // balloon, the nation skill's land choice (then, while no choice is open, a tap of the bank land,
     // 28, shows the bank's popup), the skill choice (cancelled), the lucky choice with its effect, the card refill (yes) and the
-    // ladder game: every place pays in its first round, the player plays a second round on a line
+    // ladder game: every place pays in its first round (the AI player keeps its money: its cash on
+    // the board is its place's added to the 100만 it had), the player plays a second round on a line
     // of its own and the game closes.
     [Fact]
     public void EventsOfARankMatchFromTheMainMenu()
@@ -74,6 +75,7 @@ list Popup_LadderGame_new(Clone)/lbRoundText
 click Popup_LadderGame_new(Clone)/Root/start_down_btn/btn_3:OnClickedSelectButton
 wait 2
 list start_up/place_
+list Money_Gold_me
 wait 60 ""Popup_Notice_result_competition(Clone)""
 list Popup_LadderGame_new
 ");
@@ -101,6 +103,7 @@ list Popup_LadderGame_new
         // The second round's line is the player's own pick (not one made for it after the first
         // round's gauge ran out): its place takes the player's colour.
         Assert.Contains("start_up/place_3  sprite \"img_ladder_place_red\"", game.Substring(game.IndexOf("> list start_up/place_")));
+        Assert.Matches("UserInfo_left_top/User_Info/Money_Gold_me  label \"(200|150|400|130)만\"", game.Substring(game.IndexOf("> list Money_Gold_me")));
         Assert.DoesNotContain("Popup_LadderGame_new(Clone)", game.Substring(game.LastIndexOf("> list Popup_LadderGame_new")));
     }
 
@@ -109,12 +112,14 @@ list Popup_LadderGame_new
     // of the speed mode (under the fever root) is pressed once its entry effect is over, and the land
     // offer comes at once. After the turn: the speed delivery's land and the special mission's land
     // are picked, and the fever gauge fills up. On the third turn the player's teammate (the AI of
-    // the third seat, on land 5) owes a toll: the player is asked to pay it (the angel) and does. On
-    // the player's next turn the full gauge's button turns the dice gauge into the fever gauge.
+    // the third seat) pays the toll of land 5 (1만) to the second seat, which bought it, and takes
+    // the land over: the player is asked to pay the toll (the angel) and does: the player's cash
+    // goes from 100만 to 99만, the teammate's from 89만 to 90만. On the player's next turn the full
+    // gauge's button turns the dice gauge into the fever gauge.
     [Fact]
     public void SpeedTeamMatchFromTheMainMenu()
     {
-        string output = Play("{\"gameTurns\": 2, \"dice\": [[1, 2], [3, 4], [2, 3], [2, 4], [1, 3]], "
+        string output = Play("{\"gameTurns\": 2, \"dice\": [[1, 2], [2, 3], [2, 3], [2, 4], [1, 3]], "
             + "\"events\": {\"specialMission\": 1, \"speed\": 1, \"specialMissionSelect\": 1, \"feverGauge\": 1000, \"angel\": 3}}", MatchJobTests.ToWaitRoom + @"
 click Scene_040_WaitRoom/m_gameSetting:OnClickedLoadMatchUi
 wait 1
@@ -153,6 +158,8 @@ list Popup_Angel(Clone)/m_label
 click Popup_Angel(Clone):OnClickedBtn_1
 wait 1
 list Popup_Angel
+wait 2
+list Money_Gold_me
 wait 40 DiceFever/m_miniFever/m_AnimFeverButton
 click DiceFever/m_miniFever/m_AnimFeverButton:OnClickedFeverAction
 wait 2
@@ -172,6 +179,8 @@ list DiceFever/m_lbTotalGauge
         Assert.Contains("Popup_Angel(Clone)/m_labelInfo  label \"ingame_angel_toll\"", game);
         Assert.Contains("Popup_Angel(Clone)/m_labelMainPrice  label \"1만\"", game);
         Assert.DoesNotContain("Popup_Angel(Clone)", game.Substring(game.IndexOf("> list Popup_Angel\n")));
+        Assert.Contains("UserInfo_right_bottom/User_Info/Money_Gold_me  label \"99만\"", game.Substring(game.IndexOf("> list Money_Gold_me")));
+        Assert.Contains("UserInfo_left_top/User_Info/Money_Gold_me  label \"90만\"", game.Substring(game.IndexOf("> list Money_Gold_me")));
         Assert.Contains("DiceButton/m_diceGage_fever\n", fever);
         Assert.DoesNotContain("DiceButton/m_objNormalGauge", fever);
         Assert.Contains("DiceFever/m_lbTotalGauge  label \"0%\"", fever);
