@@ -49,6 +49,10 @@ namespace Start
 			{
 				Popup_StarPoint star = go.AddComponent<Popup_StarPoint>();
 				star.m_slider.backgroundWidget = Part<UISprite>(star.m_slider.gameObject, "Background");
+				// A tier's button takes its reward (the tier is given).
+				EventDelegate tap = new EventDelegate(star, "ReceiveReward");
+				tap.parameters[0].obj = star.m_elementReward.gameObject;
+				star.m_elementReward.m_bt.onClick.Add(tap);
 			});
 
 			// The options: a tap on the button of option i (Root/Lgrid/0-4, Root/Lgrid2/5-8, its

@@ -92,7 +92,7 @@ namespace GameServer
             {
                 int points = (int)per["point"] * repeat;
                 p.StarPoint += points;
-                o["star_reward"] = J.Obj(("reward_cnt", p.StarRewardStep), ("total", p.StarPoint), ("update_total_point", points), ("update_point", points),
+                o["star_reward"] = J.Obj(("reward_cnt", StarRound(p)), ("total", p.StarPoint), ("update_total_point", points), ("update_point", points),
                     ("update_multiple", 1), ("arr_update_point_multipe", J.Arr(J.Obj(("update_point", points), ("multiple", 1)))));
             }
             o["bdinven_size"] = p.CardSlots; o["character_inven_size"] = p.CharacterSlots;
@@ -164,6 +164,10 @@ namespace GameServer
                 ("key_cnt", p.LuckyKeys), ("box_cnt", p.LuckyBoxes), ("achievement_ticker", J.Ints(first != null ? new[] { 303 } : new int[0])));
         }
 
+        // The round of the gauge, from 1: a round ends when its last tier is taken (StarRewardStep counts
+        // the tiers taken in all rounds).
+        static int StarRound(Player p) { return p.StarRewardStep / Catalog.Instance.Design["star_point"]["reward_info"].AsArray().Count + 1; }
+
         JsonObject StarPointData(Player p)
         {
             JsonObject sp = Catalog.Instance.Design["star_point"].AsObject();
@@ -172,30 +176,34 @@ namespace GameServer
                 rewards.Add(J.Obj(("target_point", (int)n["point"]), ("reward_desc", (int)n["count"] + ""),
                     ("reward_items", J.Arr(J.Obj(("item_type", (int)n["type"]), ("COUNT", (double)n["count"]))))));
             JsonArray got = new JsonArray();
-            for (int i = 1; i <= p.StarRewardStep; i++) got.Add(i);
+            for (int i = 1; i <= p.StarRewardStep % sp["reward_info"].AsArray().Count; i++) got.Add(i);
             // The points an item bought gives; a round of the gauge ends at the last tier's points.
             JsonArray perItem = J.Arr(sp["points_per_item"].AsArray().Select(n => (JsonNode)J.Obj(("item_type", (int)n["type"]), ("point", (int)n["point"]),
                 ("min", (int)n["point"]), ("max", (int)n["point"]))));
             int round = sp["reward_info"].AsArray().Max(n => (int)n["point"]);
             return J.Obj(("start_date", (J.Now() - 86400).ToString()), ("end_date", (J.Now() + 7 * 86400).ToString()),
                 ("max_count", (int)sp["max_count"]), ("points_per_item", perItem), ("total_reward_point", round * (int)sp["max_count"]),
-                ("my_star_point", p.StarPoint), ("reward_cnt", p.StarRewardStep), ("recive_info", got), ("reward_info", rewards), ("type", "landmark"));
+                ("my_star_point", p.StarPoint), ("reward_cnt", StarRound(p)), ("recive_info", got), ("reward_info", rewards), ("type", "landmark"));
         }
 
         [Func("FuncStarPointInfo")]
         JsonObject StarPointInfo(Request r) { return StarPointData(r.Player); }
 
-        // Step n once, when the player has its points; 1064: already taken.
+        // Step n of the round once, when the player has its points in the round; 1064: already taken,
+        // 1063: every round done. The reward goes to the mail box.
         [Func("FuncStarPointReward")]
         JsonObject StarPointReward(Request r)
         {
             Player p = r.Player;
-            int step = r.P.Int("step");
+            int step = r.P.Int("step"), round = StarRound(p);
             JsonArray info = Catalog.Instance.Design["star_point"]["reward_info"].AsArray();
-            if (step <= p.StarRewardStep) throw new Refuse(1064);
-            if (step != p.StarRewardStep + 1 || step > info.Count || p.StarPoint < (int)info[step - 1]["point"]) throw new Refuse(CONDITION_FAIL);
-            p.StarRewardStep = step;
-            p.Give((int)info[step - 1]["type"], (double)info[step - 1]["count"]);
+            if (round > (int)Catalog.Instance.Design["star_point"]["max_count"]) throw new Refuse(1063);
+            if (step <= p.StarRewardStep % info.Count) throw new Refuse(1064);
+            int points = p.StarPoint - (round - 1) * info.Max(n => (int)n["point"]);
+            if (step != p.StarRewardStep % info.Count + 1 || step > info.Count || points < (int)info[step - 1]["point"]) throw new Refuse(CONDITION_FAIL);
+            p.StarRewardStep++;
+            p.Mails.Add(new Mail { Id = p.NextId(), Title = "Star point reward", Reward = new Reward((int)info[step - 1]["type"], (double)info[step - 1]["count"]),
+                Expire = J.Now() + 7 * 86400 });
             return StarPointData(p);
         }
     }
