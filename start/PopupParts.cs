@@ -55,6 +55,13 @@ namespace Start
 				star.m_elementReward.m_bt.onClick.Add(tap);
 			});
 
+			// The comeback event: the day's mission, a label under its title.
+			UnityHost.RegisterPrefab("Popup_Event_03_Return", go =>
+			{
+				FMReturnPopup comeback = go.AddComponent<FMReturnPopup>();
+				Part<UILabel>(comeback.m_missionTitle, "Label");
+			});
+
 			// The options: a tap on the button of option i (Root/Lgrid/0-4, Root/Lgrid2/5-8, its
 			// ButtonOn) switches the option.
 			UnityHost.RegisterPrefab("PopUpOption_190514", go =>

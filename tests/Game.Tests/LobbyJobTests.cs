@@ -230,7 +230,8 @@ list EventGuide_new
 
     // Jobs 24, 27 and 30: a VIP player back after 20 days away ("away", uid 100006, on the third
     // attendance day when last seen). The attendance is the next day (the fourth: 2,000 gold) in
-    // its VIP form; the comeback event's first day, whose reward needs a game played first; the
+    // its VIP form; the comeback event's first day (its mission), whose reward needs a game played
+    // first, and its five days listed, each with its two rewards (the fifth's gold); the
     // start banner of the running day event; a landmark pack gives its star points; the options'
     // coupon entry: no code and an unknown one are refused, WELCOME is taken.
     [Fact]
@@ -253,7 +254,12 @@ list TopUIPanel/m_lableGold
 click Popup_DailyBonus2_181224/m_objBGCloseButton:CloseStart
 click PopupMission_170706/m_objBGCloseButton:CloseStart
 wait 10 Popup_Event_03_Return
-list Popup_Event_03_Return/m_dayCntLabel
+list Popup_Event_03_Return/m_
+click Popup_Event_03_Return/m_objRoot:OnClickedShowAll
+wait 2
+list Popup_Event_03_List/Day5
+click Popup_Event_03_List/m_objBGCloseButton:CloseStart
+wait 1
 click Popup_Event_03_Return/m_objRoot:ReceiveReward
 wait 2
 list Popup_BasicBtn1/m_lDesc
@@ -278,6 +284,8 @@ wait 3
         Assert.Contains("> wait 10 Popup_DailyBonus2_181224\non screen after", output);
         Assert.Contains("TopUIPanel/m_lableGold  label \"12,000\"", output);
         Assert.Contains("Popup_Event_03_Return/m_dayCntLabel  label \"복귀 1일차\"", output);
+        Assert.Contains("Popup_Event_03_Return/m_missionTitle/Label  label \"게임 1판 하기 (0/1)\"", output);
+        Assert.Contains("Popup_Event_03_List/Day5/m_rewardIcon2  sprite \"package_icon_01\"", output);
         Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"보상 받기 실패\"", output);
         Assert.Contains("Scene_010_MainMenu/m_startEvent", output);
         Assert.Contains("Popup_OpenPack/StarPoint/StarPoint  label \"10\"", output);
