@@ -85,7 +85,10 @@ namespace GameServer
             }
             else if (type == 20) p.SeasonPass = true;
             else p.Give(type, count);
-            o["excute_item"] = J.Arr(J.Obj(("item_type", type), ("item_amount", count), ("send_mail", 0)));
+            // The purchase's reward (MBRewardInfo.Reward) counts gold, gems and the like; what it leaves
+            // (trophies, tickets, beads, lucky boxes and keys) comes in excute_item.
+            if (type == 17 || type == 18 || (type >= 21 && type <= 23))
+                o["excute_item"] = J.Arr(J.Obj(("item_type", type), ("item_amount", count), ("send_mail", 0)));
             // The star point event: an item of a type that gives points (star_point.points_per_item) adds them.
             JsonNode per = Catalog.Instance.Design["star_point"]["points_per_item"].AsArray().FirstOrDefault(n => (int)n["type"] == type);
             if (per != null)
