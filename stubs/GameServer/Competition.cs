@@ -10,8 +10,8 @@
 // order: order, rank (0 first), end type 0 (turns over), total win point, win point won, exp, bonus
 // exp, trophies won, bonus trophies (int32 each)]: a win gives the trophies of the win streak
 // reached (win_streak_reward, its last row past the end) and the bonus trophies
-// (add_ladder_win_trophy), a defeat basic_defeat_trophy; the players' tickets, trophies (up to
-// max_trophy) and records are updated.
+// (add_ladder_win_trophy), a defeat basic_defeat_trophy; the exp event's share is the bonus exp;
+// the players' tickets, trophies (up to max_trophy) and records are updated.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -93,7 +93,7 @@ namespace GameServer
                     p.ChallengeTickets = Math.Max(0, p.ChallengeTickets - (int)design["game_use_ticket"]);
                     p.Trophy = Math.Min((int)design["max_trophy"], p.Trophy + trophy + bonus);
                 }
-                b.U8(i).U8(order.IndexOf(i)).U8(0).I32((p?.Wins ?? 0) * 10).I32(won ? 10 : 0).I32(won ? 30 : 10).I32(0).I32(trophy).I32(bonus);
+                b.U8(i).U8(order.IndexOf(i)).U8(0).I32((p?.Wins ?? 0) * 10).I32(won ? 10 : 0).I32(won ? 30 : 10).I32((won ? 30 : 10) * (Game.ExpEvent() - 1)).I32(trophy).I32(bonus);
             }
             Echo((Act.GAME_RESULT_COMPETITION, b.ToArray()));
         }

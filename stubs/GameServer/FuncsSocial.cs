@@ -119,7 +119,7 @@ namespace GameServer
                 Player p = FindPlayer(uid);
                 if (p == null) return (0, 0);
                 if (won) { p.Wins++; p.WinStreak++; } else { p.Defeats++; p.WinStreak = 0; }
-                int exp = !reward ? 0 : won ? 30 : 10, season = !reward ? 0 : won ? 50 : 10;
+                int exp = !reward ? 0 : (won ? 30 : 10) * ExpEvent(), season = !reward ? 0 : won ? 50 : 10;
                 p.SeasonPoint += season;
                 p.Exp += exp;
                 p.GameMoney += winnings;
@@ -137,6 +137,9 @@ namespace GameServer
         }
 
         static JsonArray s_levels;
+
+        // The exp event (day event 1, INGAME_REWARD_EXP) multiplies a game's experience by its value.
+        internal static int ExpEvent() { return (int)(Catalog.Instance.Design["day_events"].AsArray().FirstOrDefault(e => (int)e["id"] == 1)?["value"] ?? 1); }
 
         static void Progress(List<MissionState> list, int id, int add)
         {
