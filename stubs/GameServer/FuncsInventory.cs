@@ -155,7 +155,10 @@ namespace GameServer
             return J.Obj(("card_info", up.ToJson()), ("excute_price", price), ("level_bouns", 1), ("grade_bouns", 1));
         }
 
-        // The material's experience goes into the main card.
+        // The material's experience goes into the main card, at the share the mix popup shows
+        // (MBUIBuildingInfoPopup.GetMixCard, by the design grades): a main card n grades above the
+        // material takes (n + 1) times it, one 1-5 grades below 20, 15, 10, 5 or 1 percent; an E
+        // grade material gives none.
         [Func("FuncCardMix")]
         JsonObject CardMix(Request r)
         {
@@ -164,7 +167,8 @@ namespace GameServer
             Card mat = FindCard(p, r.P.Long("material_inven_id"));
             if (main == mat) throw new Refuse(CONDITION_FAIL);
             p.Cards.Remove(mat);
-            int add = 10 * mat.Grade * (mat.Level + 1);
+            int m = Catalog.Instance.Card(mat.Id)?.Grade ?? 1, g = Catalog.Instance.Card(main.Id)?.Grade ?? 1;
+            int add = m <= 1 ? 0 : (int)Math.Ceiling(mat.Exp * (g >= m ? 100 * (g - m + 1) : new[] { 20, 15, 10, 5, 1 }[m - g - 1]) / 100.0);
             main.Exp += add;
             return J.Obj(("card_info", main.ToJson()), ("delete_card_idx", mat.InvenId), ("action_add_exp", add));
         }

@@ -63,6 +63,7 @@ wait 1
 click Popup_Upgrade_181022(Clone):OnClickedSeleCard_2
 click Popup_Upgrade_181022(Clone):OnCardMix
 wait 1
+list Popup_BasicBtn2_sell/m_lbSellPrice
 click Popup_BasicBtn2_sell/m_goBtn0:OnBtn0
 wait 4
 list m_uiGridEquip/BuildingInven_ListItem2/MBCardFrame2(Clone)/m_lbGauge
@@ -92,9 +93,10 @@ list NationGrid/NationItem(Clone)/
         Assert.Contains("Popup_Upgrade_181022(Clone)/m_lbLevel_Cur  label \"Lv.2\"", output);
         Assert.DoesNotContain("label", closed.Substring(0, closed.IndexOf("> click")));
         Assert.Contains("Popup_Upgrade_181022(Clone)/m_lbGrade_Cur  label \"2등급\"", output);
-        // The material (level 3) gives the second deck card 30 experience; the third deck card
-        // makes way for the card changed in.
-        Assert.Contains("m_uiGridEquip/BuildingInven_ListItem2/MBCardFrame2(Clone)/m_lbGauge  label \"30/10\"", output);
+        // The material gives the second deck card the experience the mix popup says: none from an
+        // E grade card; the third deck card makes way for the card changed in.
+        Assert.Contains("Popup_BasicBtn2_sell/m_lbSellPrice  label \"불국사의 경험치가 0 오릅니다.\"", output);
+        Assert.Contains("m_uiGridEquip/BuildingInven_ListItem2/MBCardFrame2(Clone)/m_lbGauge  label \"0/10\"", output);
         Assert.Contains(changed, l => l.EndsWith("CardFrame_1/m_lbName  label \"남산타워\""));
         Assert.DoesNotContain(changed.TakeWhile(l => !l.StartsWith("> click")), l => l.Contains("창덕궁"));
         // The landmark collection: a nation a row, each card marked in use, owned or missing.
