@@ -56,6 +56,17 @@ namespace Start
 			{
 				Popup_StarPoint star = go.AddComponent<Popup_StarPoint>();
 				star.m_slider.backgroundWidget = Part<UISprite>(star.m_slider.gameObject, "Background");
+				// A tier's button takes its reward (the tier is given).
+				EventDelegate tap = new EventDelegate(star, "ReceiveReward");
+				tap.parameters[0].obj = star.m_elementReward.gameObject;
+				star.m_elementReward.m_bt.onClick.Add(tap);
+			});
+
+			// The comeback event: the day's mission, a label under its title.
+			UnityHost.RegisterPrefab("Popup_Event_03_Return", go =>
+			{
+				FMReturnPopup comeback = go.AddComponent<FMReturnPopup>();
+				Part<UILabel>(comeback.m_missionTitle, "Label");
 			});
 
 			// The options: a tap on the button of option i (Root/Lgrid/0-4, Root/Lgrid2/5-8, its
