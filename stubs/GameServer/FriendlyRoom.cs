@@ -9,7 +9,8 @@
 //     kick answers COMM_ROOM_KICK_USER [reason]: 1 not a wait room, 3 not the owner, 4 the owner himself.
 //   OPCODE_ROOM_INVITE_FRIEND [uid (20), wait position, ...]: the friend comes at once, played by the
 //     server (no second client is here), ready: into an AI player's seat (the one at that wait
-//     position, else the first) or a free one.
+//     position, else the first) or a free one. A room whose seats are all ready then starts, as
+//     after READY.
 //   CHANGE_HOST_USER [wait position]: that seat becomes the owner: COMM_ROOM_CHANGE_HOST [0] to
 //     everyone, [1] to a sender who is not the owner.
 //   ROOM_TEAM_CHANGE [wait position]: the owner moves that seat to the other team; the first seat of
@@ -58,7 +59,7 @@ namespace GameServer
             if (friend.AiDeck.Count == 0) friend.AiDeck = BotDeck(friend.Nation);
             if (pos < 0) { friend.Team = m_seats.Count % 2; m_seats.Add(friend); }
             else { friend.Team = m_seats[pos].Team; m_seats[pos] = friend; }
-            SendRoomInfo();
+            Ready(seat);
         }
 
         void ChangeHost(int seat, byte[] b)

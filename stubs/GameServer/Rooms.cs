@@ -18,6 +18,8 @@
 //   LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT [seat, land, owner seat, toll (8)]   a player on another's land paid the toll
 //   GOLDKEY_START       [seat, gold key id]         a player on a gold key land (CHANCE) draws the next card of the client's Goldkey table (or of settings.goldKeys)
 //   TURN_FINISHED       [seat, remaining turns of the game]
+//   COMM_GAME_GAGE_TIMEOUT []                       a player left a choice to time out: the client's popup closes (its
+//                       ReceiveActionPass); the choice is then answered as the client's last button would (TurnPlay.cs Ask)
 //   GAME_RESULT, GAME_RESULT_RANK, GAME_RESULT_FRIENDLY, GAME_RESULT_FINISH   the game's end (GameEnd.cs)
 // Actions from the clients (LOAD_FINISHED, SELECT_ORDER, LAND_OPEN_FINISHED, the choices) are sent
 // back to every client of the room. COMM_ROOM_INGAME_START and the first turn follow once every
@@ -348,6 +350,9 @@ namespace GameServer
                     case Msg.GAME_DICE:
                         if (m_playing && seat == m_turnSeat && m_phase == "dice") { Next(); Roll(seat); }
                         break;
+                    case Msg.CMD_BANKRUPT_GAME_EXIT:
+                        if (m_playing && m_broke.Contains(seat) && seat != m_turnSeat) BankruptExit(seat);
+                        break;
                     case Msg.CMD_EVENT_LAND_INFO_NEW:
                         EventLandInfo(s, b);
                         break;
@@ -552,20 +557,20 @@ namespace GameServer
             });
         }
 
-        // On a land nobody owns the player is offered it (an AI player buys it); the choice ends
-        // the turn. On another's land the toll (the one LandInfo gave) is paid. Elsewhere no choice
-        // is asked: the turn ends. On a gold key land a card is drawn.
+        // On a land nobody owns the player is offered it when the cash covers its price (an AI
+        // player buys it); the choice ends the turn. On another's land the toll (the one LandInfo
+        // gave) is paid. Elsewhere no choice is asked: the turn ends. On a gold key land a card is drawn.
         void Arrived(int seat)
         {
             Seat s = m_seats[seat];
             CatalogLand land = Land(s.Pos);
             if (ArrivedChoice(seat)) return;
-            if (land?.Type == "NORMAL" && !m_owners.ContainsKey(s.Pos))
+            if (land?.Type == "NORMAL" && !m_owners.ContainsKey(s.Pos) && s.Money >= land.Price)
             {
                 if (!s.AI && !s.Auto)
                 {
                     Echo((Act.LAND_ARRIVAL_NO_OWNER_SELECTING, new[] { (byte)seat, (byte)s.Pos }));
-                    After(m_settings.turnTimeoutSeconds, () => EndTurn(seat));
+                    After(m_settings.turnTimeoutSeconds, () => { Broadcast(Msg.COMM_GAME_GAGE_TIMEOUT, new byte[0]); Action(seat, Act.LAND_ARRIVAL_NO_OWNER_SELECT, new byte[] { (byte)seat, (byte)s.Pos, 0, 0 }); });
                     return;
                 }
                 m_owners[s.Pos] = seat;

@@ -8,7 +8,7 @@
 // unless it rolls a double, pays 100,000 (a tenth of the start money) or uses a key; a building
 // is the seat's deck card of the land's nation.
 // An AI seat (or one on autoplay) takes the first choice; a player who does not answer in
-// settings.turnTimeoutSeconds takes the last.
+// settings.turnTimeoutSeconds takes the last, once COMM_GAME_GAGE_TIMEOUT has closed its popup.
 //
 // Wire layouts (byte 0 the seat, numbers big-endian), the stand-in's own where no reader in src gives them:
 //   PRISON_EXIT_SELECTING 23  [seat, exit price (8), keys held]      the seat on the island: how to leave?
@@ -95,7 +95,7 @@ namespace GameServer
         }
 
         // Sends a question to the seat; the reply (or the AI's first choice, or on time-out the
-        // last) goes to answer.
+        // last, once the time-out has closed the player's popup) goes to answer.
         void Ask(int seat, byte act, byte[] data, byte reply, byte[] aiChoice, byte[] timeout, Action<int, byte[]> answer)
         {
             Next();
@@ -104,7 +104,7 @@ namespace GameServer
             Echo((act, data));
             Seat s = m_seats[seat];
             if (s.AI || s.Auto) After(m_settings.aiStepSeconds, () => Answer(seat, reply, aiChoice));
-            else After(m_settings.turnTimeoutSeconds, () => Answer(seat, reply, timeout));
+            else After(m_settings.turnTimeoutSeconds, () => { Broadcast(Msg.COMM_GAME_GAGE_TIMEOUT, new byte[0]); Answer(seat, reply, timeout); });
         }
 
         static readonly byte[] REPLIES = { Act.PRISON_EXIT_SELECT, Act.TRAVEL_SELECT, Act.LAND_ARRIVAL_START_SELECT, Act.LAND_ARRIVAL_OLYMPIC_SELECT,
@@ -349,6 +349,25 @@ namespace GameServer
             Cash(owner);
             if (m_seats.Count - m_broke.Count <= 1) { Next(); After(2, EndGame); return; }
             Phase(seat);
+        }
+
+        // CMD_BANKRUPT_GAME_EXIT: a bankrupt player leaves the game the others play on (three or more
+        // seats), its loss counted now: COMM_GAME_EXIT [count, then per seat: order, rank (0 first), exp,
+        // points, gold and their bonuses (4 each), diamond, bankrupt, 5 flags, last score (4), 5 bytes;
+        // then per seat: order, exp (4) three times; then order, VIP character, value (8), level, room
+        // server closed] (MBNetworkTCP.RecvBankruptGameExit).
+        void BankruptExit(int seat)
+        {
+            Seat s = m_seats[seat];
+            List<int> order = Enumerable.Range(0, m_seats.Count).OrderByDescending(i => m_seats[i].Moved).ThenBy(i => i).ToList();
+            (int exp, int season) = Game.Instance.GameEnded(s.Uid, false, s.Turns, 0, 0, Kind == RoomKind.Rank);
+            Body b = new Body().U8(m_seats.Count);
+            for (int i = 0; i < m_seats.Count; i++)
+                b.U8(i).U8(order.IndexOf(i)).I32(i == seat ? exp : 0).I32(i == seat ? season : 0).I32(0).I32(0).I32(0).I32(0).U8(0).U8(m_broke.Contains(i) ? 1 : 0)
+                    .Bytes(new byte[5]).I32(0).Bytes(new byte[5]);
+            for (int i = 0; i < m_seats.Count; i++) b.U8(i).I32(0).I32(0).I32(0);
+            s.S.Send(Msg.COMM_GAME_EXIT, b.U8(seat).U8(0).I64(0).U8(0).U8(0).ToArray());
+            m_rooms.Leave(s.S, true);
         }
 
         // The gold key card drawn does what its type says (Goldkey@eng.json "type", "value0").

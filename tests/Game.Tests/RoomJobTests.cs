@@ -88,7 +88,7 @@ list TopUIPanel/m_lableLevel
     // Job 4, the owner's menu: a tap on the friend shows its icons (profile, owner change, kick);
     // the kick icon (the last) sends the kick and the room comes back without that player. Alone,
     // the player's ready (the start button is off) does not start a game (a game needs two
-    // players); an invite brings the friend back.
+    // players); an invite brings the friend back, ready: every seat is, and the game starts.
     [Fact]
     public void OwnerKicksTheOtherPlayerFromTheFriendlyRoom()
     {
@@ -112,6 +112,7 @@ wait 1
 click Popup_BasicBtn2/m_goBtn0:OnBtn0
 wait 10 WaitSlot1/m_userinfoUi/m_labelName
 list m_userinfoUi/m_labelName
+wait 20 Scene_013_Game
 ", LobbyRoute.Prefs);
         string[] kick = output.Substring(output.IndexOf("> click WaitSlot1:OnclickedCharter")).Split("> list m_userinfoUi/m_labelName");
 
@@ -123,6 +124,7 @@ list m_userinfoUi/m_labelName
         Assert.Contains("WaitSlot0/m_userinfoUi/m_objReady", kick[1]);
         Assert.DoesNotContain("Scene_013_Game", kick[1]);
         Assert.Contains("WaitSlot1/m_userinfoUi/m_labelName  label \"Buddy\"", kick[2]);
+        Assert.Contains("> wait 20 Scene_013_Game\non screen after", kick[2]);
     }
 
     // Job 7: in a game the player sends an emoticon and a line of chat (each comes back from the

@@ -57,12 +57,13 @@ list Land_10/obj_TileCurrent
         return "wait 60 \"number4(Clone)/number" + land + "\"\nwait 1.5\n" + MatchJobTests.RollDice;
     }
 
-    // With 90,000 each: the player buys land 3 and has 10,000 left; the AI player buys land 7
-    // (120,000). The player's toll there (12,000) is short by 2,000: the sale popup picks land 3
-    // (80,000, its price over the land), a tap on the land takes it off and puts it back, and the
-    // loan (the third button) opens the loan popup, whose loan pays the toll: the player's cash
-    // is 0. Short again on the AI player's land 9 (14,000), the player gives up: bankrupt, its land
-    // goes back to nobody and the game ends.
+    // With 85,000 each: the player buys land 3 and has 5,000 left; the AI player buys land 2
+    // (70,000); a land the cash does not cover is not offered. Round the board on the AI player's
+    // land 2, the player's toll (7,000) is short by 2,000: the sale popup picks land 3 (80,000,
+    // its price over the land), a tap on the land takes it off and puts it back, and the loan (the
+    // third button) opens the loan popup, whose loan pays the toll: the player's cash is 0. Short
+    // again there a round later, the player gives up: bankrupt, its land goes back to nobody and
+    // the game ends.
     [Fact]
     public void SaleLoanAndBankruptcy()
     {
@@ -72,7 +73,11 @@ wait 2
 " + MatchJobTests.RollDice + @"
 wait 30 ""Popup_Buy_Land_skill(Clone)""
 click Popup_Buy_Land_skill(Clone):OnClickedBtn_1
-" + Roll(15) + @"
+" + Roll(15) + Roll(27) + @"
+wait 10
+list Popup_Buy_Land_skill(Clone)/m_objRoot
+list Land_2/obj_TileCurrent
+" + Roll(7) + @"
 wait 30 ""Popup_SellLand(Clone)""
 list Popup_SellLand(Clone)/m_objRoot/Edit_1
 list sellObj/Label
@@ -86,17 +91,19 @@ list Popup_LoanSelect
 click Popup_LoanSelect(Clone)/m_objRoot/Btn_2
 wait 4
 list UserInfo_right_bottom/User_Info/Money_Gold_me
-" + Roll(19) + @"
+" + Roll(14) + Roll(26) + Roll(6) + @"
 wait 30 ""Popup_SellLand(Clone)""
 click Popup_SellLand(Clone)/m_objRoot/Btn_1
 wait 10 ""Popup_Bankruptcy(Clone)""
 wait 30 ""Popup_Result(Clone)""
 list Land_3/obj_TileCurrent
-", LobbyRoute.Prefs, @"{ ""gameTurns"": 3, ""startMoney"": 90000, ""dice"": [[1, 2], [3, 4], [2, 2], [1, 1], [1, 1], [1, 1]] }");
+", LobbyRoute.Prefs, @"{ ""gameTurns"": 7, ""startMoney"": 85000, ""dice"": [[1, 2], [1, 1], [6, 6], [6, 6], [6, 6], [6, 6], [3, 4], [1, 2], [6, 6], [6, 6], [6, 6], [6, 6], [4, 4]] }");
         string sale = output.Substring(output.IndexOf("> list Popup_SellLand(Clone)/m_objRoot/Edit_1"));
         string end = sale.Substring(sale.IndexOf("> click Popup_SellLand(Clone)/m_objRoot/Btn_1"));
 
-        Assert.Contains("Popup_SellLand(Clone)/m_objRoot/Edit_1  label \"1만2000\"", sale);
+        Assert.Contains("> list Popup_Buy_Land_skill(Clone)/m_objRoot\n> list Land_2/obj_TileCurrent\n", output);
+        Assert.Contains("Land_2/obj_TileCurrent  sprite \"tile_num_line_3_blue\"", output);
+        Assert.Contains("Popup_SellLand(Clone)/m_objRoot/Edit_1  label \"7,000\"", sale);
         Assert.Contains("Land_3/sellObj/Label  label \"8만\"", sale);
         Assert.Contains("Btn_2/Edit_1  label \"0\"\n> click Land_3:Clicked", sale);
         Assert.Contains("Btn_2/Edit_1  label \"8만\"\n> click Popup_SellLand(Clone)/m_objRoot/Btn_3", sale);
