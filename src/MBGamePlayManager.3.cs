@@ -1011,7 +1011,7 @@ public partial class MBGamePlayManager
                     int nOffset = 0;
                     FMResultRank rankData = new FMResultRank();
                     rankData.SetData(MBUtil.GetUInt8(action.byte_Data, ref nOffset), MBUtil.GetUInt8(action.byte_Data, ref nOffset), MBUtil.GetUInt8(action.byte_Data, ref nOffset),
-                        MBUtil.GetInt32(action.byte_Data, ref nOffset), MBUtil.GetInt32(action.byte_Data, ref nOffset), 0, 0, 0, 0, 0, 0, 0, MBUtil.GetInt64(action.byte_Data, ref nOffset),
+                        MBUtil.GetInt32(action.byte_Data, ref nOffset), MBUtil.GetInt32(action.byte_Data, ref nOffset), 0, 0, 0, MBUtil.GetInt32(action.byte_Data, ref nOffset), 0, 0, 0, MBUtil.GetInt64(action.byte_Data, ref nOffset),
                         0, 0, 0, 0, 0, 0, new List<FMScoreData>(), MBUtil.GetUInt8(action.byte_Data, ref nOffset), MBUtil.GetInt32(action.byte_Data, ref nOffset), false, false);
                     chessMan.SetMyRank((MB_CHESSMAN)(rankData.m_nRank - 1));
                     chessMan.SetRank(rankData.m_nRank);

@@ -7,8 +7,8 @@
 //     buff), 0; then 0] to everyone. The start cash item (19007, skill 1007) adds a tenth to the
 //     seat's cash.
 //   Result (EndGame): a rank room sends GAME_RESULT_RANK [seat, win, rank, exp gained (4), 0 (4),
-//     money won (8: the pot less the buy-in, below 0 for a loss), 0, season points gained (4)] a
-//     seat; a friendly room GAME_RESULT [count, then per seat: seat, rank] and GAME_RESULT_FRIENDLY
+//     the exp event's multiplier (4), money won (8: the pot less the buy-in, below 0 for a loss), 0,
+//     season points gained (4)] a seat; a friendly room GAME_RESULT [count, then per seat: seat, rank] and GAME_RESULT_FRIENDLY
 //     [seat, win, 0, 0, 0 (taxes, 4 each), money won (8), 0, 0] a seat (no experience or season
 //     points: its reader, FMResultFriendly, has none); both then GAME_RESULT_FINISH
 //     [0] (the result popup).
@@ -74,7 +74,7 @@ namespace GameServer
                 (int exp, int season) = s.AI ? (0, 0) : Game.Instance.GameEnded(s.Uid, won, s.Turns, 0, won ? pot : 0, Kind == RoomKind.Rank);
                 long money = (long)((won ? pot : 0) - s.Stake);
                 if (Kind == RoomKind.Rank)
-                    Echo((Act.GAME_RESULT_RANK, new Body().U8(i).U8(won ? 1 : 0).U8(order.IndexOf(i) + 1).I32(exp).I32(0).I64(money).U8(0).I32(season).ToArray()));
+                    Echo((Act.GAME_RESULT_RANK, new Body().U8(i).U8(won ? 1 : 0).U8(order.IndexOf(i) + 1).I32(exp).I32(0).I32(exp > 0 ? Game.ExpEvent() : 1).I64(money).U8(0).I32(season).ToArray()));
                 else
                     Echo((Act.GAME_RESULT_FRIENDLY, new Body().U8(i).U8(won ? 1 : 0).I32(0).I32(0).I32(0).I64(money).U8(0).U8(0).ToArray()));
             }

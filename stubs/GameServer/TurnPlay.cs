@@ -16,7 +16,7 @@
 //                             die 1, die 2 (0 unless rolled)]
 //   TRAVEL_SELECTING 24       [seat]                                  the seat on the travel land: where to fly?
 //   TRAVEL_SELECT 10          client [seat, 1 fly / 0 stay, land]; TRAVEL_SELECT_RESULT 92 [seat, land] the flight
-//   LAND_ARRIVAL_START_SELECTING 25   [seat, count, lands]           on the start land: which own land to build on?
+//   LAND_ARRIVAL_START_SELECTING 25   [seat, count, lands]           on the start land: which own land to build on (of those the cash covers)?
 //   LAND_ARRIVAL_START_SELECT 14      client [seat, 1 / 0, land]; sent back as it came
 //   LAND_ARRIVAL_OLYMPIC_SELECTING 26 [seat]                         on the festival land: which own land holds it?
 //   LAND_ARRIVAL_OLYMPIC_SELECT 15    client [seat, 1, land]; sent back [seat, 1, land, toll (8)]
@@ -187,7 +187,8 @@ namespace GameServer
                 case "TRAVEL": m_travel.Add(seat); return false;
                 case "START":
                     {
-                        List<int> own = m_owners.Where(o => o.Value == seat).Select(o => o.Key).OrderBy(l => l).ToList();
+                        // The own lands whose building the cash covers, as on an own land.
+                        List<int> own = m_owners.Where(o => o.Value == seat && DeckCard(seat, o.Key).Price <= s.Money).Select(o => o.Key).OrderBy(l => l).ToList();
                         if (own.Count == 0) return false;
                         Body b = new Body().U8(seat).U8(own.Count);
                         foreach (int l in own) b.U8(l);

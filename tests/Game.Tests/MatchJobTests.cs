@@ -127,9 +127,9 @@ wait 60 ""Popup_Result(Clone)""
     // out), the AI player rolls, the pieces move and the game ends: the popup telling why it ended
     // comes up, then the result popup with the player's win or loss and what the server gave for
     // it: the pot less the buy-in (a win: +100만, a loss: -100만), the experience gained (30 or 10,
-    // twice that in the running exp event, catalog.json day_events) and the season points (50 or
-    // 10). "Returning" had 150 experience: level 4 begins at 160
-    // (userlevel.json), whose rewards the level-up popup shows. The rematch button comes up; the
+    // twice that in the running exp event, catalog.json day_events, shown as X2) and the season
+    // points (50 or 10). "Returning" had 150 experience: level 4 begins at 160 (userlevel.json),
+    // whose rewards the level-up popup shows. The rematch button comes up; the
     // player asks for the rematch (the AI player agrees at once), picks no start item and the same
     // players play again. After that game's result its button leaves the room for the rank wait
     // room, where the top bar is back (level 4; its gold and gems reward: 12,000 and 110; the game
@@ -188,6 +188,7 @@ list popup_MoneyShop_190521
             won[i] = result[i + 1].Contains("Popup_Result(Clone)/m_objWinParent\n");
             Assert.NotEqual(won[i], result[i + 1].Contains("Popup_Result(Clone)/m_objLoseParent\n"));
             Assert.Contains("Popup_Result(Clone)/m_labelExp  label \"" + (won[i] ? 60 : 20) + "\"", result[i + 1]);
+            Assert.Contains("m_labelExpEvent  label \"X2\"", result[i + 1]);
             Assert.Contains("Popup_Result(Clone)/m_labelRankPoint  label \"" + (won[i] ? 50 : 10) + "\"", result[i + 1]);
         }
         Assert.Contains(won[0] ? "m_labelWinPriceText  label \"+100만\"" : "m_labelLosePriceText  label \"-100만\"", result[1]);
