@@ -96,7 +96,7 @@ list Popup_LadderGame_new
         Assert.Contains("Root/Edit_1  label \"popup_NoCardTitle\"", game);
         Assert.Contains("reward_1/price  label \"100만\"", game);
         Assert.Contains("reward_3/price  label \"300만\"", game);
-        Assert.Contains("lbTakeMoney  label \"ladder_game_btn_getmoney\"", game);
+        Assert.Matches("lbTakeMoney  label \"[0-9]+만 받기\"", game);
         Assert.Contains("lbRoundText  label \"2Round\"", game);
         // The second round's line is the player's own pick (not one made for it after the first
         // round's gauge ran out): its place takes the player's colour.

@@ -359,7 +359,7 @@ list m_lbInvenCount
         Assert.Contains("TopUIPanel/m_lableGold  label \"9,720\"", output);
         Assert.Contains("Scene_300_SkillManage/m_lbInvenCount  label \"2/5\"", output);
         Assert.Equal(8, System.Text.RegularExpressions.Regex.Matches(output, "SkillGrid/SkillIcon\\(Clone\\)/m_sprSkillIcon  sprite").Count);
-        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"menu_skill_tap_skill_slot_buy_success\"", output);
+        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"스킬 슬롯이 6칸이 되었습니다.\"", output);
         Assert.Contains("Scene_300_SkillManage/m_lbInvenCount  label \"2/6\"", output);
     }
 

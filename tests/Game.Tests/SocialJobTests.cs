@@ -189,14 +189,14 @@ list m_PendingFriendsGrid/FriendRow
 
         Assert.Contains("InvitableRow(Clone)/m_nameLabel  label \"Dana\"", output);
         Assert.Contains("InvitableRow(Clone)/m_nameLabel  label \"Eli\"", output);
-        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"popup_sns_msg_invite_success\"", output);
+        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"Eli님을 초대했습니다.\"", output);
         Assert.Contains("PopUpInviteFriends/m_labelInvitedSendCnt  label \"1\"", output);
         Assert.Contains("m_PendingFriendsGrid/FriendRow(Clone)/m_descMain  label \"Neighbor\"", output);
         Assert.Contains("m_RecommendFriendsGrid/FriendRow(Clone)/m_descMain  label \"Shopper\"", output);
         string ranking = Between(output, "> list m_gridRanking/Friend/m_labelName", "> click");
         Assert.Contains("m_gridRanking/Friend/m_labelName  label \"Buddy\"", ranking);
         Assert.Contains("m_gridRanking/Friend/m_labelName  label \"Neighbor\"", ranking);
-        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"popup_friendpoint_request_txt\"", Between(output, "> click \"m_gridRanking/Friend/m_btnSend\"", "> click"));
+        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"Neighbor님에게 우정 포인트를 보냈습니다. (오늘 19회 남음)\"", Between(output, "> click \"m_gridRanking/Friend/m_btnSend\"", "> click"));
         int accepted = output.IndexOf("> list m_PendingFriendsGrid/FriendRow");
         Assert.True(accepted > 0);
         Assert.DoesNotContain("m_PendingFriendsGrid/FriendRow(Clone)", output.Substring(accepted));
@@ -262,8 +262,9 @@ wait 0.5
 list m_lDesc
 ", LobbyRoute.Prefs);
 
-        int off = output.IndexOf("m_lDesc  label \"public_push_dual_block\"");
-        int on = output.IndexOf("m_lDesc  label \"public_push_agree\"");
+        string day = System.DateTime.Now.ToString("yyyy.MM.dd");
+        int off = output.IndexOf("m_lDesc  label \"" + day + " 알림 수신을 거부했습니다.\"");
+        int on = output.IndexOf("m_lDesc  label \"" + day + " 알림 수신에 동의했습니다.\"");
         Assert.True(off > 0 && on > off, output);
     }
 
@@ -283,7 +284,7 @@ wait 2
 list m_lDesc
 ", LobbyRoute.Prefs);
 
-        Assert.Contains("m_lDesc  label \"popup_friendsearch_nouser_msg\"", output);
+        Assert.Contains("m_lDesc  label \"'Nobody' 사용자를 찾을 수 없습니다.\"", output);
         Assert.DoesNotContain("알 수 없는 오류", output);   // the failed-request popup (MBText.unknown_error)
     }
 
