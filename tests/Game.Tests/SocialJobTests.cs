@@ -82,8 +82,9 @@ list ElementAchieve(Clone)/mTitle
         Assert.Contains("ElementAchieve(Clone)/mTitle  label \"첫 승리\"", output);
     }
 
-    // Job 24: the attendance tab shows the week's rewards, today (the first day) stamped; the
-    // star point event shows the server's reward tiers.
+    // Job 24: the attendance tab shows the week's days and rewards, today (the first day) stamped;
+    // the star point event shows the points held (none: the gauge at 0, in the first round) and the
+    // server's reward tiers.
     [Fact]
     public void AttendanceShowsTheWeekAndStarPointShowsItsTiers()
     {
@@ -95,12 +96,15 @@ wait 3
 list DayCell
 click Scene_010_MainMenu/m_objRoot:StarPointEvent2Popup
 wait 4
-list Popup_StarPoint/m_elementReward
+list Popup_StarPoint
 ", LobbyRoute.Prefs);
 
+        Assert.Contains("Grid1/DayCell(Clone)/Day  label \"1일째 출석\"", output);
         Assert.Contains("Grid1/DayCell(Clone)/Reward  label \"Gold x1,000\"", output);
         Assert.Contains("Grid1/DayCell(Clone)/Reward  label \"Energy x3\"", output);
         Assert.Contains("Grid1/DayCell(Clone)/Stamp", output);
+        Assert.Contains("Popup_StarPoint/m_myInfo  label \"보유 스타 포인트 0 (남은 회차 5)\"", output);
+        Assert.Contains("Popup_StarPoint/m_curPos  label \"0\"", output);
         Assert.Contains("Popup_StarPoint/m_elementReward/m_targetPoint  label \"10\"", output);
         Assert.Contains("Popup_StarPoint/m_elementReward(Clone)/m_targetPoint  label \"30\"", output);
     }
