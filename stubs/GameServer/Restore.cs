@@ -90,7 +90,7 @@ namespace GameServer
         // type 0, tax owner 255, gold key multiplier 0]
         byte[] AllLandInfo()
         {
-            List<int> ranks = Enumerable.Range(0, m_seats.Count).OrderByDescending(i => m_seats[i].Moved).ThenBy(i => i).ToList();
+            List<int> ranks = Ranking();
             Body b = new Body().U8(1).U8(0).U8(m_prison.Count(p => p.Value > 0)).U8(m_seats.Count);
             for (int i = 0; i < m_seats.Count; i++)
                 b.U8(i).U8(m_seats[i].Pos).U8(m_broke.Contains(i) ? 1 : 0).U8(m_seats[i].Auto ? 1 : 0).U8(ranks.IndexOf(i))

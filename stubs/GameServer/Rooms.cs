@@ -603,12 +603,15 @@ namespace GameServer
             After(0.5, () => Turn((seat + 1) % m_seats.Count));
         }
 
+        // The seats by the lands moved, the first first (a bankrupt seat's -1 puts it last).
+        List<int> Ranking() { return Enumerable.Range(0, m_seats.Count).OrderByDescending(i => m_seats[i].Moved).ThenBy(i => i).ToList(); }
+
         // The ranks go by the lands moved; the first takes the pot of buy-ins, the players' missions,
         // records, experience and levels are updated (GameEnd.cs, Game.GameEnded).
         void EndGame()
         {
             foreach (Seat s in m_seats) s.Away = false;
-            List<int> order = Enumerable.Range(0, m_seats.Count).OrderByDescending(i => m_seats[i].Moved).ThenBy(i => i).ToList();
+            List<int> order = Ranking();
             if (Competition)
             {
                 foreach (Seat s in m_seats.Where(x => !x.AI))

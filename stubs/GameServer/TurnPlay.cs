@@ -360,7 +360,7 @@ namespace GameServer
         void BankruptExit(int seat)
         {
             Seat s = m_seats[seat];
-            List<int> order = Enumerable.Range(0, m_seats.Count).OrderByDescending(i => m_seats[i].Moved).ThenBy(i => i).ToList();
+            List<int> order = Ranking();
             (int exp, int season) = Game.Instance.GameEnded(s.Uid, false, s.Turns, 0, 0, Kind == RoomKind.Rank);
             Body b = new Body().U8(m_seats.Count);
             for (int i = 0; i < m_seats.Count; i++)
