@@ -77,7 +77,7 @@ list Scene_030_Competition/m_lbT
         Assert.Contains("m_objTrophyButtons/Item1/price  label \"10\"", entry);
         Assert.Contains("m_objTrophyButtons/Item2/name  label \"Gem 10\"", entry);
         Assert.DoesNotContain("m_objTrophyButtons/Item3", entry);
-        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"competition_shop_buy_fail_text\"", entry);
+        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"구매에 필요한 재화가 부족합니다.\"", entry);
         Assert.Matches("Card0/Face  sprite \"img_dice_0[1-6]\"", cards);
         Assert.Contains("Card1/Check  sprite \"img_check_", cards);
         Assert.Contains("  sprite \"img_check_red\"", cards);
@@ -129,7 +129,7 @@ list TopUIPanel/m_lableGold
         Assert.Contains("Scene_030_Competition/m_goTicketBtn_Off\n", bought);
         Assert.DoesNotContain("Scene_030_Competition/m_goTicketBtn\n", bought);
         Assert.Contains("TopUIPanel/m_lableGold  label \"8,000\"", bought);
-        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"competition_buy_ticket_max\"", refused);
+        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"티켓을 이미 최대로 가지고 있습니다.\"", refused);
         Assert.Contains("TopUIPanel/m_lableGold  label \"8,000\"", refused);
     }
 }

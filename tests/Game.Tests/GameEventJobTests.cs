@@ -81,21 +81,21 @@ list Popup_LadderGame_new
 ");
         string game = output.Substring(output.IndexOf("> wait 40 \"Popup_Mission(Clone)/Title\""));
 
-        Assert.Contains("Popup_Mission(Clone)/Title/text  label \"ingame_popup_mission_title1\"", game);
+        Assert.Contains("Popup_Mission(Clone)/Title/text  label \"땅 미션\"", game);
         Assert.Contains("MissionImg/MissionText1  label \"서울\"", game);
-        Assert.Contains("MissionText/MissionReward_1  label \"ingame_popup_mission_reward_text1\"", game);
-        Assert.Contains("UIRoot/Edit_1  label \"ingame_popup_milgi_first_select\"", game);
-        Assert.Contains("Popup_LastPang_End(Clone)/Root/Label  label \"ingame_popup_milgi_impossible\"", game);
+        Assert.Contains("MissionText/MissionReward_1  label \"통행료 보너스\"", game);
+        Assert.Contains("UIRoot/Edit_1  label \"마지막 승부를 하시겠습니까?\"", game);
+        Assert.Contains("Popup_LastPang_End(Clone)/Root/Label  label \"거절한 플레이어가 있어 마지막 승부는 열리지 않습니다.\"", game);
         Assert.Contains("Popup_skill(Clone)/Skill0/Name  label \"Free Dice\"", game);
         Assert.Contains("CharSkill_new(Clone)/m_spriteIcon  sprite \"M07_thumb\"", game);
-        Assert.Contains("CharSkillBalloon_R(Clone)/m_labelTitle  label \"char_stat_name_15\"", game);
-        Assert.Contains("Popup_Event_Bank(Clone)/m_TitleText  label \"ingame_popup_bank_title\"", game);
+        Assert.Contains("CharSkillBalloon_R(Clone)/m_labelTitle  label \"국가 통행료 증가\"", game);
+        Assert.Contains("Popup_Event_Bank(Clone)/m_TitleText  label \"은행\"", game);
         Assert.Matches("Popup_Event_Bank\\(Clone\\)/m_moveCntText  label \"[0-9]+\"", game);
         Assert.Contains("labelNationName  label \"베이징\"", game);
-        Assert.Contains("m_labelTitle  label \"ingame_popup_select_skill_50026_title\"", game);
+        Assert.Contains("m_labelTitle  label \"스킬 사용\"", game);
         Assert.Contains("m_labelSelContents  label \"상하이\"", game);
         Assert.Contains("m_objChessManOver/LuckyEffect(Clone)", game);
-        Assert.Contains("Root/Edit_1  label \"popup_NoCardTitle\"", game);
+        Assert.Contains("Root/Edit_1  label \"카드 없음\"", game);
         Assert.Contains("reward_1/price  label \"100만\"", game);
         Assert.Contains("reward_3/price  label \"300만\"", game);
         Assert.Matches("lbTakeMoney  label \"[0-9]+만 받기\"", game);
@@ -169,14 +169,14 @@ list DiceFever/m_lbTotalGauge
         string game = output.Substring(output.IndexOf("> list Scene_040_WaitRoom/m_gameSetting/m_label"));
         string fever = game.Substring(game.LastIndexOf("> list m_objDiceFeverRoot/DiceButton/m_"));
 
-        Assert.Contains("m_gameSetting/m_labelMode  label \"text_mode_speed\"", game);
-        Assert.Contains("m_gameSetting/m_labelPlayerCnt  label \"common_waitroom_team_play\"", game);
+        Assert.Contains("m_gameSetting/m_labelMode  label \"스피드\"", game);
+        Assert.Contains("m_gameSetting/m_labelPlayerCnt  label \"팀전\"", game);
         Assert.Contains("SPMission/m_labelGoal  label \"완료\\n[서울][도쿄]\"", game);
         Assert.Contains("> wait 20 \"Popup_Buy_Land_skill_speed(Clone)\"\non screen after", game);
         Assert.Contains("Popup_SpeedSelect(Clone)/Root/Edit_2  label \"베이징\"", game);
         Assert.Contains("Popup_SPMissionSelect(Clone)/Root/Edit_2  label \"도쿄\"", game);
         Assert.Contains("DiceFever/m_lbTotalGauge  label \"100%\"", game);
-        Assert.Contains("Popup_Angel(Clone)/m_labelInfo  label \"ingame_angel_toll\"", game);
+        Assert.Contains("Popup_Angel(Clone)/m_labelInfo  label \"천사가 되어 팀원의 통행료를 대신 내 주시겠습니까?\"", game);
         Assert.Contains("Popup_Angel(Clone)/m_labelMainPrice  label \"1만\"", game);
         Assert.DoesNotContain("Popup_Angel(Clone)", game.Substring(game.IndexOf("> list Popup_Angel\n")));
         Assert.Contains("UserInfo_right_bottom/User_Info/Money_Gold_me  label \"99만\"", game.Substring(game.IndexOf("> list Money_Gold_me")));

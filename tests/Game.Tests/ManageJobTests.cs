@@ -123,7 +123,7 @@ list Popup_BasicBtn1/m_lDesc
         Assert.Contains("Building_Card_01_reward(Clone)/m_lbName  label \"남산타워\"", output);
         Assert.Contains("Building_Card_01_reward(Clone)/m_lbLevel  label \"LV.1\"", output);
         // Its reward is refused below the grade it asks for, with the server's reason.
-        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"goldlabel_rwd_cond\"", output);
+        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"컬렉션을 아직 완성하지 않았습니다.\"", output);
     }
 
     // Job 12: the owned tab lists the player's characters on entry; a character at its top level
@@ -223,7 +223,7 @@ list Popup_BasicBtn1
         Assert.Contains("m_usedDiceInfo/m_level  label \"Lv.2/5\"", output);
         // Past the top level the server refuses, and the screen tells why in its own popup.
         Assert.Contains("m_usedDiceInfo/m_level  label \"Lv.5(MAX)\"", output);
-        Assert.Contains("Popup_BasicBtn1/m_lTitle  label \"dice_deck_levelup_failed_title\"", output);
+        Assert.Contains("Popup_BasicBtn1/m_lTitle  label \"강화 실패\"", output);
         Assert.DoesNotContain("unknown_error", output);
     }
 
@@ -263,7 +263,7 @@ list DiceCard(Clone)/m_lv
         Assert.Contains("DiceCard(Clone)/m_name  label \"Rainbow dice\"", output);
         Assert.Contains("m_usedDiceInfo/m_name  label \"Golden dice\"", output);
         Assert.Contains("m_selectDiceInfo/m_preview", output);
-        Assert.Contains("Popup_BasicBtn1/m_lTitle  label \"dice_sell_button\"", output);
+        Assert.Contains("Popup_BasicBtn1/m_lTitle  label \"주사위 판매\"", output);
         // 10,000 gold paid for the dice, 200 back for the level 1 dice sold; one dice left owned.
         Assert.Contains("TopUIPanel/m_lableGold  label \"200\"", output);
         Assert.Single(System.Text.RegularExpressions.Regex.Matches(output.Substring(output.LastIndexOf("> list DiceCard")), "m_lv  label \"Lv.1\""));
@@ -380,7 +380,7 @@ list Popup_BasicBtn2/m_lTitle
 list m_lbInvenCount
 ");
 
-        Assert.Contains("Popup_BasicBtn2/m_lTitle  label \"popup_lack_dia_title\"", output);
+        Assert.Contains("Popup_BasicBtn2/m_lTitle  label \"다이아 부족\"", output);
         Assert.Contains("Scene_300_SkillManage/m_lbInvenCount  label \"5/7\"", output);
     }
 
@@ -412,6 +412,6 @@ list Popup_BasicBtn1/m_lDesc
         Assert.Contains("popup_Adventure_result/Title  label \"Island trip\"", output);
         Assert.Contains("popup_Adventure_result/CharModel0/", output);
         // Its reward, asked before the end, is refused with the reason.
-        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"adventure_notend\"", output);
+        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"아직 모험이 끝나지 않았습니다.\"", output);
     }
 }

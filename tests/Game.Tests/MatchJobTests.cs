@@ -92,12 +92,12 @@ wait 60 ""Popup_Result(Clone)""
         string game = output.Substring(output.IndexOf("> list Scene_013_Game"));
         string back = game.Substring(game.IndexOf("> drop"));
 
-        Assert.Contains("m_gameSetting/m_labelPlayerCnt  label \"common_waitroom_3people_play\"", room[1]);
-        foreach (string button in new[] { "Player0/m_labelDefault  label \"text_2people_play\"", "Player1/m_labelDefault  label \"text_3people_play\"",
-            "Player2/m_labelDefault  label \"text_team_play\"", "Mode1/m_labelDefault  label \"text_mode_origin\"",
+        Assert.Contains("m_gameSetting/m_labelPlayerCnt  label \"3인전\"", room[1]);
+        foreach (string button in new[] { "Player0/m_labelDefault  label \"2인전\"", "Player1/m_labelDefault  label \"3인전\"",
+            "Player2/m_labelDefault  label \"팀전\"", "Mode1/m_labelDefault  label \"오리지널\"",
             "RankMoney0/m_labelDefaultMoney  label \"100만\"", "RankMoney1/m_labelDefaultMoney" })
             Assert.Contains("Popup_GameSetting_190619(Clone)/" + button, room[1]);
-        Assert.Contains("m_gameSetting/m_labelPlayerCnt  label \"common_waitroom_2people_play\"", room[2]);
+        Assert.Contains("m_gameSetting/m_labelPlayerCnt  label \"2인전\"", room[2]);
         Assert.Contains("m_labelPriceOn  label \"500\"\nScene_040", room[2]);
         Assert.Contains("m_labelPriceOn  label \"1000\"", room[2]);
         Assert.Contains("Popup_ReadyItem/m_labelItemInfo  label \"start item: more cash at the start\"", room[2]);
@@ -105,7 +105,7 @@ wait 60 ""Popup_Result(Clone)""
         Assert.Contains("Scene_013_Game/m_objGameChessMan/M07(Clone)", game);
         Assert.Contains("Turn_lank(Clone)/Turn_name/Label  label \"Return..\"", game);
         Assert.Contains("Turn_lank(Clone)/Turn_name/Label  label \"Bot ", game);
-        Assert.Contains("Turn_count(Clone)/Remain_Turn  label \"play_board_remain_lastturn\"", game);
+        Assert.Contains("Turn_count(Clone)/Remain_Turn  label \"마지막\"", game);
         Assert.Contains("number4(Clone)/number2/Child0/number  label \"2\"", game);
         Assert.Contains("UserInfo_right_bottom/User_Info/Money_Gold_me  label \"110만\"", game);
         Assert.Contains("UserInfo_left_top/User_Info/Money_Gold_me  label \"100만\"", game);
@@ -195,7 +195,7 @@ list popup_MoneyShop_190521
         Assert.Contains("Popup_Levelup_new/UIRoot/Stretch/shop_building/pop/Edit_8  label \"4\"", result[1]);
         Assert.Contains("rewardGroup/reward_0/count  label \"X2000\"", result[1]);
         Assert.Contains("rewardGroup/reward_1/count  label \"X10\"", result[1]);
-        Assert.Contains("UserInfo_right_bottom/m_labelReamtchText  label \"waiting_room_regame_text\"", result[1]);
+        Assert.Contains("UserInfo_right_bottom/m_labelReamtchText  label \"한 판 더 하시겠습니까?\"", result[1]);
         Assert.Contains("> wait 20 Scene_Loading\non screen after", result[1]);
 
         // All-in: the first game leaves 2 or 0 millions; the rematch stakes all of it against the AI

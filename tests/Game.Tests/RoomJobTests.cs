@@ -116,8 +116,8 @@ wait 20 Scene_013_Game
 ", LobbyRoute.Prefs);
         string[] kick = output.Substring(output.IndexOf("> click WaitSlot1:OnclickedCharter")).Split("> list m_userinfoUi/m_labelName");
 
-        Assert.Contains("m_labelText  label \"waitroom_master_info_view\"", kick[0]);
-        Assert.Contains("m_labelText  label \"waitroom_master_kick_out\"\n> click", kick[0]);
+        Assert.Contains("m_labelText  label \"정보 보기\"", kick[0]);
+        Assert.Contains("m_labelText  label \"내보내기\"\n> click", kick[0]);
         Assert.Contains("WaitSlot0/m_userinfoUi/m_labelName  label \"Returning\"", kick[1]);
         Assert.DoesNotContain("Buddy", kick[1].Substring(0, kick[1].IndexOf("> click")));
         Assert.Contains("Scene_040_WaitRoom/m_objStartBtnOff", kick[1]);

@@ -126,7 +126,7 @@ list Popup_Credit
 ", LobbyRoute.Prefs);
 
         Assert.Contains("PopUpOption_190514/Root/bottomMenu/idLabel  label \"returning\"", output);
-        Assert.Contains("m_lDesc  label \"option_search_friends_off\"", output);
+        Assert.Contains("m_lDesc  label \"이제 다른 사람이 나를 검색할 수 없습니다.\"", output);
         Assert.Contains("Popup_Credit/creaditPlayer", output);
     }
 

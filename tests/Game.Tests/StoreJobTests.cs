@@ -58,7 +58,7 @@ list TopUIPanel/m_lable
         Assert.Contains("shop_gold/m_shopGrid/ShopItem0/m_labelPrice  label \"10\"", output);
 
         string bought = Between(output, "> list Popup_BasicBtn1/m_lDesc", "> click Popup_BasicBtn1:OnBtn0");
-        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"shop_popup_success\"", bought);
+        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"구매를 완료했습니다.\"", bought);
         Assert.Contains("m_lableGold  label \"20,000\"", bought);
         Assert.Contains("m_lableDiamond  label \"90\"", bought);
 
@@ -67,7 +67,7 @@ list TopUIPanel/m_lable
         Assert.Contains("m_lableDiamond  label \"80\"", again);
 
         string tooFew = Between(output, "> click shop_gold/m_shopGrid/ShopItem1/m_buyBT", "> click Popup_BasicBtn2/m_goBtn1:OnBtn1");
-        Assert.Contains("Popup_BasicBtn2/m_lTitle  label \"popup_lack_dia_title\"", tooFew);
+        Assert.Contains("Popup_BasicBtn2/m_lTitle  label \"다이아 부족\"", tooFew);
         Assert.Contains("m_lableDiamond  label \"80\"", tooFew);
 
         string closed = Between(output, "> list Popup_Shop(Clone)/m_objRoot", "> click MBMainFrame/TopUIPanel:OnClickedBtnDiamond");
@@ -173,7 +173,7 @@ list popup_MoneyShop_190521/ShopItem0/m_
         Assert.Contains("UI_SeasonPassParentItem(Clone)/RewardItem/RewardValue  label \"Gold\\nx500\"", pass);
         Assert.Contains("UI_SeasonPassParentItem(Clone)/RewardableMark", pass);
 
-        Assert.Contains("Popup_BasicBtnWithIcon/m_lTitle  label \"season_reward_title\"", output);
+        Assert.Contains("Popup_BasicBtnWithIcon/m_lTitle  label \"등급 보상\"", output);
         string claimed = Between(output, "> list UI_SeasonPassParentItem(Clone)/RewardableMark", "> click");
         Assert.DoesNotContain("RewardableMark", claimed.Substring(claimed.IndexOf('\n')));
         Assert.Contains("RewardInfo/Reward0/RewardValue  label \"Gold\\nx1000\"", output);
@@ -216,12 +216,12 @@ list TopUIPanel/m_lable
         string opened = Between(output, "> list Popup_Event_07/EventInfo/", "> click Popup_Event_07/EventInfo:OnClickLuckyBox");
         Assert.Contains("럭키박스 열쇠 1개 지급", opened);
         Assert.Matches("EventDate  label \"[0-9]+/[0-9]+ .* ~ [0-9]+/[0-9]+ ", opened);
-        Assert.DoesNotContain("event_201803_event1_none_text", opened);
+        Assert.DoesNotContain("열쇠 없음", opened);
         Assert.Matches("RewardIcon  sprite \"package_icon_0[12]\"", Between(output, "> list Popup_Event_07/EventInfo/RewardIcon", "> click"));
 
         string confirmed = Between(output, "> click Popup_Event_07/EventInfo/RewardConfirmButton:OnClickRewardConfirm", "> quit");
-        Assert.Contains("KeyCount  label \"event_201803_event1_none_text\"", confirmed);
-        Assert.Contains("BoxCount  label \"event_201803_event2_none_text\"", confirmed);
+        Assert.Contains("KeyCount  label \"열쇠 없음\"", confirmed);
+        Assert.Contains("BoxCount  label \"상자 없음\"", confirmed);
         string before = Between(output, "> list TopUIPanel/m_lable", "> click Scene_010_MainMenu:OnClickLuckyBox");
         string after = confirmed.Substring(confirmed.IndexOf("> list TopUIPanel/m_lable"));
         Assert.NotEqual(Labels(before), Labels(after));
