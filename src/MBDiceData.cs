@@ -139,6 +139,8 @@ public class MBDiceData{
 
 		SimpleJSON.JSONArray arrDataDiceList = jsonData ["dice_config"].AsArray;
 		MBDesignData.m_maxDiceStat = jsonData ["max_skill_point"].AsInt;
+		MBMainFrame.s_fDiceSellPercent = jsonData ["sell_percent"].AsFloat;
+		MBMainFrame.s_fDiceSellUpgradePercent = jsonData ["sell_upgrade_percent"].AsFloat;
 
 		for (int i = 0; i < s_listDice.Count; i++) {
 			

@@ -20,6 +20,7 @@ namespace GameServer
         public readonly List<CatalogCard> Cards = new List<CatalogCard>();
         public readonly List<CatalogCharacter> Characters = new List<CatalogCharacter>();
         public readonly List<int> DiceIds = new List<int>();
+        public readonly Dictionary<int, JsonArray> DiceLevelPrices = new Dictionary<int, JsonArray>();   // grade -> price of each level
         public readonly List<CatalogLand> Lands = new List<CatalogLand>();
         public readonly List<CatalogMission> Daily = new List<CatalogMission>();
         public readonly List<CatalogMission> Weekly = new List<CatalogMission>();
@@ -38,6 +39,7 @@ namespace GameServer
             foreach (JsonNode n in Read(data, "characterlist")["chracterlist"].AsArray())
                 Characters.Add(new CatalogCharacter { Id = (int)n["id"], Grade = (int)n["grade"], Nation = (int)n["nation_code"] });
             foreach (JsonNode n in Read(data, "dicelist")["dicelist"].AsArray()) DiceIds.Add((int)n["id"]);
+            foreach (JsonNode n in Read(data, "dicelist")["dicepriceinfo"].AsArray()) DiceLevelPrices[(int)n["grade"]] = n["price_data"].AsArray();
             foreach (JsonNode n in Read(data, "ingame_land")["LandInfo"].AsArray())
                 Lands.Add(new CatalogLand { Id = int.Parse((string)n["id"]), Type = (string)n["type"], Price = double.Parse((string)n["buy_price_1"]), Nation = int.Parse((string)n["nation_code"]) });
             Missions(Read(data, "dayilymissionlist")["dayilymission_info"], Daily);

@@ -63,7 +63,8 @@ namespace GameServer
         [Func("FuncDiceConfig", NoLogin = true)]
         JsonObject DiceConfig(Request r)
         {
-            return J.Obj(("dice_config", Catalog.Instance.Get("dice_config")), ("max_skill_point", Catalog.Instance.Get("dice_max_skill_point")));
+            return J.Obj(("dice_config", Catalog.Instance.Get("dice_config")), ("max_skill_point", Catalog.Instance.Get("dice_max_skill_point")),
+                ("sell_percent", Catalog.Instance.Get("dice_sell_percent")), ("sell_upgrade_percent", Catalog.Instance.Get("dice_sell_upgrade_percent")));
         }
 
         // Which building cards are open (MBCard.SetCardOpen): all of them.

@@ -440,6 +440,19 @@ namespace GameServer
             return o;
         }
 
+        // The client's quote (Scene200DiceManage.OnClickedDiceSell): the sell share (catalog.json) of the
+        // gold price, cut to whole gold, plus the upgrade share of the level prices of levels 0 to the
+        // dice's (the grade's dicepriceinfo), cut to whole gold; in the client's float and double.
+        static int DiceSellPrice(Dice d)
+        {
+            JsonNode dice = Catalog.Instance.Design["dice_config"].AsArray().First(n => (int)n["id"] == d.Id);
+            JsonArray prices = Catalog.Instance.DiceLevelPrices[(int)dice["grade"]];
+            double paid = 0.0;
+            for (int lv = 0; lv <= d.Level && lv < prices.Count; lv++) paid += (int)prices[lv];
+            return (int)((float)Catalog.Instance.Design["dice_sell_percent"] * (float)(int)dice["price_2"])
+                + (int)(paid * (float)Catalog.Instance.Design["dice_sell_upgrade_percent"]);
+        }
+
         [Func("FuncDiceSell")]
         JsonObject DiceSell(Request r)
         {
@@ -447,7 +460,7 @@ namespace GameServer
             Dice d = p.DiceList.FirstOrDefault(x => x.InvenId == r.P.Long("inven_id")) ?? throw new Refuse(CONDITION_FAIL);
             if (d.Deck == 1 || p.DiceList.Count == 1) throw new Refuse(CONDITION_FAIL);
             p.DiceList.Remove(d);
-            int gold = 200 * (d.Level + 1);
+            int gold = DiceSellPrice(d);
             p.Gold += gold;
             return J.Obj(("reward_type", 1), ("reward_price", gold), ("gold", p.Gold), ("dice_list", DiceList(p)));
         }
