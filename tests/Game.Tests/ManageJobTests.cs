@@ -252,9 +252,10 @@ wait 1
 list m_selectDiceInfo/m_preview
 click Scene_200_DiceManage/m_selectDiceInfo/m_goDiceSellBtn:OnClickedDiceSell
 wait 2
+list Popup_BasicBtn2_sell/m_lbSellPrice
 click Popup_BasicBtn2_sell/m_goBtn0:OnBtn0
 wait 3
-list Popup_BasicBtn1/m_lTitle
+list Popup_BasicBtn1/m_l
 list TopUIPanel/m_lableGold
 list DiceCard(Clone)/m_lv
 ");
@@ -264,8 +265,11 @@ list DiceCard(Clone)/m_lv
         Assert.Contains("m_usedDiceInfo/m_name  label \"Golden dice\"", output);
         Assert.Contains("m_selectDiceInfo/m_preview", output);
         Assert.Contains("Popup_BasicBtn1/m_lTitle  label \"dice_sell_button\"", output);
-        // 10,000 gold paid for the dice, 200 back for the level 1 dice sold; one dice left owned.
-        Assert.Contains("TopUIPanel/m_lableGold  label \"200\"", output);
+        // 10,000 gold paid for the dice; the level 1 dice sold is quoted and pays half its gold price
+        // (0) and 0.3 of its level 1 price (500), the dice config's shares: 150. One dice left owned.
+        Assert.Contains("Popup_BasicBtn2_sell/m_lbSellPrice  label \"150 골드\"", output);
+        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"Basic dice 주사위를 팔아 150 골드를 받았습니다.\"", output);
+        Assert.Contains("TopUIPanel/m_lableGold  label \"150\"", output);
         Assert.Single(System.Text.RegularExpressions.Regex.Matches(output.Substring(output.LastIndexOf("> list DiceCard")), "m_lv  label \"Lv.1\""));
     }
 
