@@ -181,6 +181,7 @@ public class MBCommonData
 		JSONNode jsonUserLv = JsonParseBundle(MBResConst.data, "userlevel");
 		if (jsonUserLv == null) yield break;
 		MBUserLevelData.LoadData(jsonUserLv);
+		MBMainFrame.s_nUserMaxLevel = MBUserLevelData.dicUserLevelData.Count;
 
 		//패키지 아이콘 정보
 		JSONNode jsonPackageInfo = JsonParseBundle(MBResConst.data, "Packageiconlist");

@@ -20,9 +20,12 @@ wait 1
     // face down and picked: the player takes the middle card, the AI player another one (the first
     // to pick gets the red check, the other the blue one). The game (one turn each) ends with the
     // competition's result, won or lost, with the player's win points (10 a win; the player had
-    // none) and the trophies: a win at a streak of 1 gives 10 and 10 bonus trophies, a defeat 5. A
-    // tap goes back to the competition scene, which shows the tickets, the record and the trophies
-    // after the game; a ticket bought for 5 trophies gives the ticket back.
+    // none), the experience (30 or 10, and as much again as bonus in the running exp event: 100%)
+    // and the trophies: a win at a streak of 1 gives 10 and 10 bonus trophies, a defeat 5.
+    // "Returning" had 150 experience: level 4 begins at 160 (userlevel.json), and the level-up popup
+    // comes up over the result; after its OK a tap goes back to the competition scene, which shows
+    // the tickets, the record and the trophies after the game; a ticket bought for 5 trophies gives
+    // the ticket back.
     [Fact]
     public void CompetitionMatchPlaysFromTheCardPickToTheResult()
     {
@@ -48,6 +51,10 @@ click Popup_Buy_Land_com(Clone):OnClickedBtn_1
 wait 60 ""Popup_Result_com(Clone)""
 wait 3
 list Popup_Result_com
+wait 5 Popup_Levelup_new/UIRoot
+list Popup_Levelup_new/UIRoot/Stretch/shop_building/pop/Edit_8
+click Popup_Levelup_new:OnClickOK
+wait 1
 click Popup_Result_com(Clone):OnClickedBackGround
 wait 20 Scene_030_Competition
 wait 2
@@ -87,6 +94,9 @@ list Scene_030_Competition/m_lbT
         Assert.Contains("Popup_Result_com(Clone)/labelTrophy  label \"" + (won ? 20 : 5) + "\"", result);
         Assert.Contains("Popup_Result_com(Clone)/labelBonusTrophy  label \"" + (won ? "+10" : "") + "\"", result);
         Assert.Contains("Popup_Result_com(Clone)/labelWinPoint  label \"총" + (won ? 10 : 0) + "점\"", result);
+        Assert.Contains("Popup_Result_com(Clone)/labelExp  label \"" + (won ? 60 : 20) + "\"", result);
+        Assert.Contains("Popup_Result_com(Clone)/labelPercentBonusExp  label \"100%\"", result);
+        Assert.Contains("Popup_Levelup_new/UIRoot/Stretch/shop_building/pop/Edit_8  label \"4\"", result);
         Assert.Contains("> wait 20 Scene_030_Competition\non screen after", result);
         Assert.Contains("Scene_030_Competition/m_lbTicket  label \"2/5\"", after);
         Assert.Contains("Scene_030_Competition/m_lbTrophy  label \"" + (won ? 20 : 5) + "/1000\"", after);

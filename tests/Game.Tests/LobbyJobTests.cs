@@ -105,8 +105,12 @@ list MBMissionTickerManager/labelTitle
 ", LobbyRoute.Prefs);
 
         Assert.DoesNotContain("Game_Tutorial_Intro", output);
-        // The top bar: level, gold, gems and game money (1,000,000 in the Korean units).
+        // The top bar: level, gold, gems and game money (1,000,000 in the Korean units); the
+        // experience, 150, is where level 3 begins (userlevel.json: level 4 at 160), and level 3 is
+        // below the table's top level (6), which alone shows the max marker.
         Assert.Contains("TopUIPanel/m_lableLevel  label \"3\"", output);
+        Assert.Contains("TopUIPanel/m_lableExp  label \"0.0%\"", output);
+        Assert.DoesNotContain("TopUIPanel/m_goMaxLevel", output);
         Assert.Contains("TopUIPanel/m_lableGold  label \"10,000\"", output);
         Assert.Contains("TopUIPanel/m_lableDiamond  label \"100\"", output);
         Assert.Contains("TopUIPanel/m_lableMoney  label \"100만\"", output);

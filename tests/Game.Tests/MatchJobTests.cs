@@ -133,8 +133,8 @@ wait 60 ""Popup_Result(Clone)""
     // player asks for the rematch (the AI player agrees at once), picks no start item and the same
     // players play again. After that game's result its button leaves the room for the rank wait
     // room, where the top bar is back (level 4; its gold and gems reward: 12,000 and 110; the game
-    // money won) and the season points count both games. With no game money left the start button
-    // is off and the money refill popup opens.
+    // money won; the experience of both games, of level 4's 160 to 400) and the season points count
+    // both games. With no game money left the start button is off and the money refill popup opens.
     [Fact]
     public void GamePlaysToItsResult()
     {
@@ -203,6 +203,8 @@ list popup_MoneyShop_190521
         long money = won[1] ? (won[0] ? 300 : 100) : 0;
         Assert.Contains("> wait 20 Scene_040_WaitRoom\non screen after", room);
         Assert.Contains("TopUIPanel/m_lableLevel  label \"4\"", room);
+        // 150 and 20 or 60 a game: 190, 230 or 270.
+        Assert.Contains("TopUIPanel/m_lableExp  label \"" + new[] { "12.5%", "29.2%", "45.8%" }[(won[0] ? 1 : 0) + (won[1] ? 1 : 0)] + "\"", room);
         Assert.Contains("TopUIPanel/m_lableGold  label \"12,000\"", room);
         Assert.Contains("TopUIPanel/m_lableDiamond  label \"110\"", room);
         Assert.Contains("TopUIPanel/m_lableMoney  label \"" + (money == 0 ? "0" : money + "만") + "\"", room);
