@@ -37,6 +37,13 @@ namespace Start
 					grade.value = true;
 					levelUp.m_selectGradePop.m_listGradeToggle.Add(grade);
 				}
+				// The level-up discount event's badges, a grade each, under the hidden model holder
+				// (CheckLvEvent puts those of the grades on discount into the event grid).
+				GameObject eventModels = (GameObject)Field(levelUp, "m_eventModels").GetValue(levelUp);
+				eventModels.SetActive(false);
+				List<GameObject> eventGrades = (List<GameObject>)Field(levelUp, "m_leftLvEventGrade").GetValue(levelUp);
+				for (int i = 0; i < 6; i++)
+					eventGrades.Add(eventModels.transform.Find("Grade" + i).gameObject);
 				// The cards deep in the panels get their parts too, and the fixed arrays of the panels
 				// (the stage's two floors, the grade-up slots) their entries; the scene's cameras
 				// are the 3D and the 2D one.
