@@ -2,10 +2,10 @@
 //   Buy-in: when a game starts each seat puts the room channel's entry money (room_design "mieg";
 //     an all-in channel: the player's whole game money) in the pot; the first at the end takes it.
 //   Start item (READY / ROOM_WAITING_RES / ROOM_WAITING_REQ): paid when the game starts, at its price
-//     in shop 19, and given: COMM_ROOM_BUY_ITEM [item id (4), 1, 0] to its player and, once the
-//     game is on screen, COMM_ROOMITEM_BUFF [count, then per seat: order, item id % 10 (the client's
-//     buff), 0; then 0] to everyone. The start cash item (19007, skill 1007) adds a tenth to the
-//     seat's cash.
+//     in shop 19 (the client shows it with the next user info: its COMM_ROOM_BUY_ITEM reader charges
+//     a wait room item by id % 10, so none is sent), and given: once the game is on screen,
+//     COMM_ROOMITEM_BUFF [count, then per seat: order, item id % 10 (the client's buff), 0; then 0]
+//     to everyone. The start cash item (19007, skill 1007) adds a tenth to the seat's cash.
 //   Result (EndGame): a rank room sends GAME_RESULT_RANK [seat, win, rank, exp gained (4), 0 (4),
 //     the exp event's multiplier (4), money won (8: the pot less the buy-in, below 0 for a loss), 0,
 //     season points gained (4)] a seat; a friendly room GAME_RESULT [count, then per seat: seat, rank] and GAME_RESULT_FRIENDLY
@@ -48,7 +48,6 @@ namespace GameServer
                     }
                     JsonObject item = s.Item == 0 || p == null ? null : Game.ShopItem(19, s.Item);
                     if (item == null || !p.Pay((int)item["price_type"], (double)item["price"])) { s.Item = 0; continue; }
-                    s.S.Send(Msg.COMM_ROOM_BUY_ITEM, new Body().I32(s.Item).U8(1).U8(0).ToArray());
                     if (s.Item == 19007) s.Money += s.Money / 10;
                 }
             }

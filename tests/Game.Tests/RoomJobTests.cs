@@ -27,10 +27,12 @@ list m_userinfoUi/m_labelName
     // Jobs 4 and 8: the friendly room shows both players, the player as its owner; a tap on the
     // friend opens the owner's menu, whose owner change (the second icon) makes the friend the
     // owner. The player's ready (with the start items) shows, and the start button turns to cancel;
-    // the cancel takes it back. Ready again: the owner (played by the server) starts the game. The
-    // player rolls, the game ends, and the friendly result popup shows the money won or lost (the
-    // all-in channel: the pot of both players' millions less the player's); its button takes the
-    // player back to the room with the friend, the top bar back.
+    // the cancel takes it back. Ready again, with the dice point start item (19005, 800 gold): the
+    // owner (played by the server) starts the game. The player rolls, the game ends, and the
+    // friendly result popup shows the money won or lost (the all-in channel: the pot of both
+    // players' millions less the player's); its button takes the player back to the room with the
+    // friend, the top bar back with the gold as it was (10,000: the client charges no start item);
+    // the money refill popup reads the user info, and the top bar shows the server's 9,200.
     [Fact]
     public void FriendlyRoomFromTheMainMenuStartsTheGame()
     {
@@ -51,6 +53,7 @@ wait 1
 list m_objReady
 click Scene_040_WaitRoom/m_objStartBtnOn:OnclickedStart
 wait 3
+click Popup_ReadyItem/m_grid/m_objModelItem#1:OnClickedItem
 click Popup_ReadyItem:OnclickedConfirm
 wait 20 Scene_013_Game
 wait 30 ""number4(Clone)/number12""
@@ -62,7 +65,10 @@ click Popup_Result_friendly(Clone):OnclickedEnd
 wait 20 Scene_040_WaitRoom
 wait 3
 list m_userinfoUi/m_labelName
-list TopUIPanel/m_lableLevel
+list TopUIPanel/m_lable
+click MBMainFrame/TopUIPanel:onClickedRefillMoney
+wait 3
+list TopUIPanel/m_lableGold
 ", LobbyRoute.Prefs);
         string room = output.Substring(output.IndexOf("> click Scene_040_WaitRoom:OnclickedInviteFriend"));
         string[] ready = room.Split("> list m_objReady");
@@ -83,6 +89,9 @@ list TopUIPanel/m_lableLevel
         Assert.Contains("> wait 20 Scene_040_WaitRoom\non screen after", result);
         Assert.Contains("WaitSlot1/m_userinfoUi/m_labelName  label \"Buddy\"", result);
         Assert.Contains("TopUIPanel/m_lableLevel  label", result);
+        string[] gold = result.Split("> click MBMainFrame/TopUIPanel:onClickedRefillMoney");
+        Assert.Contains("TopUIPanel/m_lableGold  label \"10,000\"", gold[0]);
+        Assert.Contains("TopUIPanel/m_lableGold  label \"9,200\"", gold[1]);
     }
 
     // Job 4, the owner's menu: a tap on the friend shows its icons (profile, owner change, kick);
