@@ -86,7 +86,7 @@ namespace GameServer
             {
                 if (p.LastSignIn > DateTime.MinValue && (today - p.LastSignIn).TotalDays >= 14)
                 {
-                    p.ComebackStart = J.Now(); p.ComebackGames = p.Wins + p.Defeats; p.ComebackRewards.Clear();
+                    p.ComebackStart = J.Now(); p.ComebackCounts = new double[6]; p.ComebackRewards.Clear();
                 }
                 JsonArray days = Data("attendlist")["attend_info"].AsArray();
                 int set = p.VipEnd > J.Now() ? 101 : 1;

@@ -107,11 +107,11 @@ namespace GameServer
         [Func("FuncAchieveReward")]
         JsonObject AchieveReward(Request r) { return MissionReward(r.Player, r.Player.Achieve, r.P.Int("mission_id"), true); }
 
-        // A finished game (TCP, GameEnd.cs) for a player: the record, the missions' progress (games
-        // played and won, dice rolled, lands bought), the season points, the winnings and the
-        // experience, which raises the level where userlevel.json's next level begins (its gifts
-        // given: gift_n of MB_SHOP_TYPE_ITEM, count_n). Gives the experience and season points gained
-        // (none without reward: a friendly game).
+        // A finished game (TCP, GameEnd.cs) for a player: the record, the missions' and the comeback
+        // days' progress (games played and won, dice rolled, lands bought, the winnings), the season
+        // points, the winnings and the experience, which raises the level where userlevel.json's next
+        // level begins (its gifts given: gift_n of MB_SHOP_TYPE_ITEM, count_n). Gives the experience
+        // and season points gained (none without reward: a friendly game).
         public (int, int) GameEnded(string uid, bool won, int rolls, int lands, double winnings, bool reward = true)
         {
             lock (m_lock)
@@ -132,6 +132,7 @@ namespace GameServer
                 }
                 Progress(p.Daily, 101, 1); Progress(p.Daily, 102, rolls); Progress(p.Daily, 103, lands);
                 Progress(p.Weekly, 201, 1); if (won) { Progress(p.Weekly, 202, 1); Progress(p.Achieve, 301, 1); }
+                p.ComebackCounts[1]++; if (won) p.ComebackCounts[2]++; p.ComebackCounts[4] += lands; p.ComebackCounts[5] += winnings;
                 return (exp, season);
             }
         }
@@ -181,27 +182,29 @@ namespace GameServer
         }
 
         // The comeback event of a returning player (Player.ComebackStart): the day reached (evt_type),
-        // the games played since the return (evt_count), whether the day's reward was taken, and
-        // the five days' missions (catalog.json "comeback": the games, GOAL, and the reward, item).
+        // what the day counts since the return (evt_count: day 1 games played, 2 games won, 3 friends
+        // invited, 4 lands bought, 5 game money won), whether the day's reward was taken, and the
+        // five days' missions (catalog.json "comeback": the count to reach, GOAL, and the reward, item).
         [Func("FuncComebackEvent")]
         JsonObject ComebackEvent(Request r)
         {
             Player p = r.Player;
             int day = p.ComebackDay;
             return J.Obj(("is_reward", day == 0 || p.ComebackRewards.Contains(day) ? "Y" : "N"), ("evt_type", day), ("evt_idx", day > 0 ? 1 : 0),
-                ("evt_count", p.Wins + p.Defeats - p.ComebackGames), ("evt_info", day > 0 ? Catalog.Instance.Get("comeback") : new JsonObject()));
+                ("evt_count", p.ComebackCounts[day]), ("evt_info", day > 0 ? Catalog.Instance.Get("comeback") : new JsonObject()));
         }
 
-        // The day's reward, once, when its games were played.
+        // The day's reward, once, when its count reached the goal: to the mail box, a mail each item.
         [Func("FuncComebackReward")]
         JsonObject ComebackReward(Request r)
         {
             Player p = r.Player;
             int day = r.P.Int("evt_type");
             JsonNode mission = Catalog.Instance.Design["comeback"][day.ToString()];
-            if (day == 0 || day != p.ComebackDay || p.Wins + p.Defeats - p.ComebackGames < (int)mission["GOAL"] || !p.ComebackRewards.Add(day))
+            if (day == 0 || day != p.ComebackDay || p.ComebackCounts[day] < (double)mission["GOAL"] || !p.ComebackRewards.Add(day))
                 return J.Obj(("success", false));
-            foreach (JsonNode n in mission["item"].AsArray()) p.Give((int)n["type"], (double)n["amount"]);
+            foreach (JsonNode n in mission["item"].AsArray())
+                p.Mails.Add(new Mail { Id = p.NextId(), Title = "Comeback reward", Reward = new Reward((int)n["type"], (double)n["amount"]), Expire = J.Now() + 7 * 86400 });
             return J.Obj(("success", true));
         }
 
@@ -255,16 +258,17 @@ namespace GameServer
         readonly HashSet<string> m_gifts = new HashSet<string>();
         const int INVITES_A_DAY = 30, GIFTS_A_DAY = 20;
 
-        // message_type 0: the friends of invite_list were invited (reward_cnt: no invitation gives
-        // a reward here). 1: a gift to the friend receiver_uid, once a day: the friend gets a
-        // social mail with an energy, the giver 10 friend points (send_result 1; 2 when the
-        // friend had one today).
+        // message_type 0: the friends of invite_list were invited, counted for the comeback's day 3
+        // (reward_cnt: no invitation gives a reward here). 1: a gift to the friend receiver_uid, once
+        // a day: the friend gets a social mail with an energy, the giver 10 friend points
+        // (send_result 1; 2 when the friend had one today).
         [Func("FuncSNSMessageLog")]
         JsonObject SNSMessageLog(Request r)
         {
             Player p = r.Player, f = FindPlayer(r.P.Str("receiver_uid"));
-            int invites = m_invites.GetValueOrDefault(p.Uid) + (r.P.Int("message_type") == 0 ? r.P["invite_list"]?.AsArray().Count ?? 0 : 0);
+            int invited = r.P.Int("message_type") == 0 ? r.P["invite_list"]?.AsArray().Count ?? 0 : 0, invites = m_invites.GetValueOrDefault(p.Uid) + invited;
             m_invites[p.Uid] = invites;
+            p.ComebackCounts[3] += invited;
             JsonObject o = J.Obj(("msgtime", J.Now().ToString()), ("total_invite_count", invites.ToString()), ("reward", new JsonArray()), ("send_result", 2),
                 ("reward_cnt", 0), ("is_send_emoticon", 0));
             if (r.P.Int("message_type") == 1 && f != null && p.Friends.Contains(f.Uid) && m_gifts.Add(p.Uid + ">" + f.Uid))

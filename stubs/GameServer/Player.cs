@@ -101,7 +101,7 @@ namespace GameServer
         public double GameMoney = 1000000; public double SafeMoney; public int MoneyPercent = 100; public int KnowBuyIn;
         public int Tutorial; public int GenderType; public int BornYear; public int PicOnOff = 1; public int BackMusic = 1;
         public int AttendDay; public DateTime LastSignIn = DateTime.MinValue;   // the attendance day reached, on the day of the last sign-in
-        public long ComebackStart; public int ComebackGames; public HashSet<int> ComebackRewards = new HashSet<int>();   // a returning player's event: its start, the games played before it, the days rewarded
+        public long ComebackStart; public double[] ComebackCounts = new double[6]; public HashSet<int> ComebackRewards = new HashSet<int>();   // a returning player's event: its start, what each day counts since it (by day: games played, games won, friends invited, lands bought, game money won), the days rewarded
         public long VipEnd;   // the end of the player's VIP month (0: never VIP)
         public int CardSlots = 100; public int CharacterSlots = 100; public int NationDeckSize = 4;
         public int StarPoint; public int StarRewardStep; public int GameMoneyCharges;

@@ -38,7 +38,7 @@ namespace GameServer
         public string Uid, Nick; public int ServerId, CharId, DiceId, DiceLevel = 1, Nation;
         public double Money;
         public bool Ready, Loaded, Picked, StartReady, Auto, Away;   // Away: dropped out of the game, not yet back (Restore.cs)
-        public int Pos, Turns, Moved;
+        public int Pos, Turns, Moved, Bought;   // Bought: the lands bought of nobody (Game.GameEnded counts them)
         public int Item, Team, Regame;   // the start item asked for, the team (4-player rooms), the rematch vote
         public double Stake;             // the buy-in put in the pot (GameEnd.cs)
         public List<Card> AiDeck = new List<Card>();   // an AI player's landmark deck
@@ -505,6 +505,7 @@ namespace GameServer
                     {
                         m_owners[data[1]] = seat;
                         s.Money -= Land(data[1])?.Price ?? 0;
+                        s.Bought++;
                     }
                     goto default;
                 case Act.TURN_FINISHED:
@@ -575,6 +576,7 @@ namespace GameServer
                 }
                 m_owners[s.Pos] = seat;
                 s.Money -= land.Price;
+                s.Bought++;
                 Echo((Act.LAND_ARRIVAL_NO_OWNER_SELECT, new byte[] { (byte)seat, (byte)s.Pos, 1, 0 }));
             }
             else if (land?.Type == "CHANCE")
@@ -615,7 +617,7 @@ namespace GameServer
             if (Competition)
             {
                 foreach (Seat s in m_seats.Where(x => !x.AI))
-                    Game.Instance.GameEnded(s.Uid, order[0] == m_seats.IndexOf(s), s.Turns, 0, 0);
+                    Game.Instance.GameEnded(s.Uid, order[0] == m_seats.IndexOf(s), s.Turns, s.Bought, 0);
                 CompetitionResult(order);
             }
             else

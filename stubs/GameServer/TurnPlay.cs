@@ -361,7 +361,7 @@ namespace GameServer
         {
             Seat s = m_seats[seat];
             List<int> order = Ranking();
-            (int exp, int season) = Game.Instance.GameEnded(s.Uid, false, s.Turns, 0, 0, Kind == RoomKind.Rank);
+            (int exp, int season) = Game.Instance.GameEnded(s.Uid, false, s.Turns, s.Bought, 0, Kind == RoomKind.Rank);
             Body b = new Body().U8(m_seats.Count);
             for (int i = 0; i < m_seats.Count; i++)
                 b.U8(i).U8(order.IndexOf(i)).I32(i == seat ? exp : 0).I32(i == seat ? season : 0).I32(0).I32(0).I32(0).I32(0).U8(0).U8(m_broke.Contains(i) ? 1 : 0)

@@ -232,7 +232,8 @@ list EventGuide_new
     // attendance day when last seen). The attendance is the next day in its VIP form (set 101),
     // whose first day shows the gold's icon and whose fourth gives 4,000 gold; the comeback event's
     // first day (its mission), whose reward needs a game played first, and its five days listed,
-    // each with its two rewards (the fifth's gold); the start banner of the running day event; a
+    // each with its goal (games, wins, friends invited with no number, lands, game money) and its
+    // two rewards (the fifth's gold); the start banner of the running day event; a
     // landmark pack gives its star points; the options' coupon entry: no code and an unknown one
     // are refused, WELCOME is taken.
     [Fact]
@@ -259,7 +260,7 @@ wait 10 Popup_Event_03_Return
 list Popup_Event_03_Return/m_
 click Popup_Event_03_Return/m_objRoot:OnClickedShowAll
 wait 2
-list Popup_Event_03_List/Day5
+list Popup_Event_03_List/Day
 click Popup_Event_03_List/m_objBGCloseButton:CloseStart
 wait 1
 click Popup_Event_03_Return/m_objRoot:ReceiveReward
@@ -289,6 +290,11 @@ wait 3
         Assert.Contains("TopUIPanel/m_lableGold  label \"14,000\"", output);
         Assert.Contains("Popup_Event_03_Return/m_dayCntLabel  label \"복귀 1일차\"", output);
         Assert.Contains("Popup_Event_03_Return/m_missionTitle/Label  label \"게임 1판 하기 (0/1)\"", output);
+        Assert.Contains("Popup_Event_03_List/Day1/m_title  label \"게임을 1판 하세요.\"", output);
+        Assert.Contains("Popup_Event_03_List/Day2/m_title  label \"게임에서 2번 이기세요.\"", output);
+        Assert.Contains("Popup_Event_03_List/Day3/m_title  label \"친구를 게임에 초대하세요.\"", output);
+        Assert.Contains("Popup_Event_03_List/Day4/m_title  label \"땅을 4개 사세요.\"", output);
+        Assert.Contains("Popup_Event_03_List/Day5/m_title  label \"게임 머니 100만을(를) 모으세요.\"", output);
         Assert.Contains("Popup_Event_03_List/Day5/m_rewardIcon2  sprite \"package_icon_01\"", output);
         Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"보상 받기 실패\"", output);
         Assert.Contains("Scene_010_MainMenu/m_startEvent", output);
