@@ -728,6 +728,19 @@ public partial class MBNetworkTCP
 
 		MBGamePlayManager.Instance().m_bBankruptExit = true;
 		MBGamePlayManager.Instance().ChangeGameState( MB_GAME_STATE.RESULT, MB_GAME_ACTION.NONE );
+
+		// The rank result popup, as GAME_RESULT_FINISH opens it, from the local player's rank and end
+		// data read above. Called by exit (1): its end drops the room server connection and goes back
+		// to the wait room (FMResultPopup.OutProcess).
+		MBChessMan localUser = MBChessManManager.Instance().GetLocalUser();
+		SMBChessManEndData endData = localUser.GetEndData();
+		MBGamePlayManager.FMResultRank rankData = new MBGamePlayManager.FMResultRank();
+		rankData.SetData( (int)localUser.e_Order, localUser.GetMyRank() == MB_CHESSMAN.ORDER_0 ? 1 : 0, (int)localUser.GetMyRank() + 1, endData.nEarnEXP, endData.nEarnWinGold, 0, 0, 0, endData.expEvent, 0, 0, 0,
+			localUser.GetMoneyTotal(), 0, 0, 0, 0, 0, 1, new List<MBGamePlayManager.FMScoreData>(), (int)eGAME_RESULT_TYPE.GAME_RESULT_TYPE_BANKRUPT, endData.nEarnPoint, false, false );
+		MBGamePlayManager.Instance().m_objResultPopup = MBUtil.LoadPrefabOrigTransform( MBResConst.UI_POPUP_PATH + "Popup_Result", MBGamePlayManager.Instance().m_SceneGame.m_objGameUIPopup, true, 1 );
+		FMResultPopup resultPopup = MBGamePlayManager.Instance().m_objResultPopup.GetComponent<FMResultPopup>();
+		resultPopup.Init();
+		resultPopup.SetData( rankData, 0, 0, 0 );
 	}
 
 	/// <summary>

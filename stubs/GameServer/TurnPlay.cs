@@ -354,9 +354,10 @@ namespace GameServer
 
         // CMD_BANKRUPT_GAME_EXIT: a bankrupt player leaves the game the others play on (three or more
         // seats), its loss counted now: COMM_GAME_EXIT [count, then per seat: order, rank (0 first), exp,
-        // points, gold and their bonuses (4 each), diamond, bankrupt, 5 flags, last score (4), 5 bytes;
-        // then per seat: order, exp (4) three times; then order, VIP character, value (8), level, room
-        // server closed] (MBNetworkTCP.RecvBankruptGameExit).
+        // points, gold and their bonuses (4 each), diamond, bankrupt, 5 flags, last score (4), 5 bytes
+        // (the third the exp event's multiplier, as GAME_RESULT_RANK sends it); then per seat: order,
+        // exp (4) three times; then order, VIP character, value (8), level, room server closed]
+        // (MBNetworkTCP.RecvBankruptGameExit, which opens the result popup from it).
         void BankruptExit(int seat)
         {
             Seat s = m_seats[seat];
@@ -365,7 +366,7 @@ namespace GameServer
             Body b = new Body().U8(m_seats.Count);
             for (int i = 0; i < m_seats.Count; i++)
                 b.U8(i).U8(order.IndexOf(i)).I32(i == seat ? exp : 0).I32(i == seat ? season : 0).I32(0).I32(0).I32(0).I32(0).U8(0).U8(m_broke.Contains(i) ? 1 : 0)
-                    .Bytes(new byte[5]).I32(0).Bytes(new byte[5]);
+                    .Bytes(new byte[5]).I32(0).U8(0).U8(0).U8(i == seat && exp > 0 ? Game.ExpEvent() : 1).U8(0).U8(0);
             for (int i = 0; i < m_seats.Count; i++) b.U8(i).I32(0).I32(0).I32(0);
             s.S.Send(Msg.COMM_GAME_EXIT, b.U8(seat).U8(0).I64(0).U8(0).U8(0).ToArray());
             m_rooms.Leave(s.S, true);
