@@ -538,19 +538,20 @@ public static partial class MBUtil
 		return strKey;
 	}
 
-	// 스탯 이름과 설명 : 텍스트 표의 char_stat_name_N, char_stat_substance_N (N 은 스탯 번호)
+	// 스탯 이름과 설명 : 텍스트 표의 char_stat_name_N, char_stat_substance_N (N 은 1부터 센 스탯 번호:
+	// FMSkillBalloon 의 파산 면제는 char_stat_name_10)
 	public static string GetCharacterStatText(MB_CHARACTER_STAT eStat)
 	{
 		if (eStat == MB_CHARACTER_STAT.NULL)
 			return MBText.stat_name_none;
-		return GetTextByKey("char_stat_name_" + (int)eStat);
+		return GetTextByKey("char_stat_name_" + ((int)eStat + 1));
 	}
 
 	public static string GetCharacterStatContentText(MB_CHARACTER_STAT eStat)
 	{
 		if (eStat == MB_CHARACTER_STAT.NULL)
 			return MBText.stat_name_none;
-		return GetTextByKey("char_stat_substance_" + (int)eStat);
+		return GetTextByKey("char_stat_substance_" + ((int)eStat + 1));
 	}
 
 	public static string GetDiceStatText(MB_DICE_STAT eStat)

@@ -228,7 +228,7 @@ list Popup_FriendPoint_new/m_friendCnt
         Assert.Contains("m_gridRanking/Me/m_labelName  label \"Returning\"", output);
         Assert.Contains("m_gridRanking/Me/m_labelRank  label \"2\"", output);
         Assert.Contains("Popup_UserInfo_0516(Clone)/m_userName  label \"Buddy\"", output);
-        Assert.Contains("Popup_FriendPoint_new/m_friendCnt  label \"1text_friendCounter\"", output);
+        Assert.Contains("Popup_FriendPoint_new/m_friendCnt  label \"1명\"", output);
     }
 
     // Job 22: the world tab lists the sign-in service's world leaderboard, which holds no other
