@@ -552,6 +552,17 @@ public partial class MBGamePlayManager
     }
 
     /// <summary>
+    /// Opens the local player's rank result popup (GAME_RESULT_FINISH, and the bankrupt exit's result).
+    /// </summary>
+    public void OpenRankResult(FMResultRank rankData)
+    {
+        m_objResultPopup = MBUtil.LoadPrefabOrigTransform(MBResConst.UI_POPUP_PATH + "Popup_Result", m_SceneGame.m_objGameUIPopup, true, 1);
+        FMResultPopup resultPopup = m_objResultPopup.GetComponent<FMResultPopup>();
+        resultPopup.Init();
+        resultPopup.SetData(rankData, 0, 0, 0);
+    }
+
+    /// <summary>
     /// Plays one action from the server, as AddGameTutorialAction plays the tutorial's. Byte 0 is
     /// the order of the chess man it belongs to. TURN_START [order, prison turns left + 1 (0:
     /// free)] starts the dice step, DICE_ROLL [order, die 1, die 2] shows the dice, LAND_ARRIVAL
@@ -1050,10 +1061,7 @@ public partial class MBGamePlayManager
                 }
                 else
                 {
-                    m_objResultPopup = MBUtil.LoadPrefabOrigTransform(MBResConst.UI_POPUP_PATH + "Popup_Result", m_SceneGame.m_objGameUIPopup, true, 1);
-                    FMResultPopup resultPopup = m_objResultPopup.GetComponent<FMResultPopup>();
-                    resultPopup.Init();
-                    resultPopup.SetData(m_rankResultData, 0, 0, 0);
+                    OpenRankResult(m_rankResultData);
                 }
                 action.ActionFinished(action.e_Type);
                 break;

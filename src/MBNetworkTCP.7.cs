@@ -737,10 +737,7 @@ public partial class MBNetworkTCP
 		MBGamePlayManager.FMResultRank rankData = new MBGamePlayManager.FMResultRank();
 		rankData.SetData( (int)localUser.e_Order, localUser.GetMyRank() == MB_CHESSMAN.ORDER_0 ? 1 : 0, (int)localUser.GetMyRank() + 1, endData.nEarnEXP, endData.nEarnWinGold, 0, 0, 0, endData.expEvent, 0, 0, 0,
 			localUser.GetMoneyTotal(), 0, 0, 0, 0, 0, 1, new List<MBGamePlayManager.FMScoreData>(), (int)eGAME_RESULT_TYPE.GAME_RESULT_TYPE_BANKRUPT, endData.nEarnPoint, false, false );
-		MBGamePlayManager.Instance().m_objResultPopup = MBUtil.LoadPrefabOrigTransform( MBResConst.UI_POPUP_PATH + "Popup_Result", MBGamePlayManager.Instance().m_SceneGame.m_objGameUIPopup, true, 1 );
-		FMResultPopup resultPopup = MBGamePlayManager.Instance().m_objResultPopup.GetComponent<FMResultPopup>();
-		resultPopup.Init();
-		resultPopup.SetData( rankData, 0, 0, 0 );
+		MBGamePlayManager.Instance().OpenRankResult( rankData );
 	}
 
 	/// <summary>
