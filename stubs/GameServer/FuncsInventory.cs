@@ -210,7 +210,8 @@ namespace GameServer
         }
 
         // collect_idx: a gold label collection; collection_id: a card collection (collectionlist).
-        // The reward is given once, when the player holds the collection's cards.
+        // The reward is given once, when the player holds the collection's cards; a gold label
+        // collection's goes to the mail box, a mail each item, as its popup says (goldlabel_mailbox).
         [Func("FuncBDCollectionReward")]
         JsonObject BDCollectionReward(Request r)
         {
@@ -238,7 +239,7 @@ namespace GameServer
             // grade, 1452 taken before); a card collection answers is_reward 0.
             if (r.P["collect_idx"] != null && (!ok || p.CollectionRewards.Contains(key))) throw new Refuse(ok ? GOLDLABEL_RWD_OVER : GOLDLABEL_RWD_COND);
             if (!ok || !p.CollectionRewards.Add(key)) return J.Obj(("is_reward", 0), ("result", J.Obj(("success", 0))));
-            foreach ((int t, double a) in rewards) p.Give(t, a);
+            foreach ((int t, double a) in rewards) if (r.P["collect_idx"] != null) p.SendMail("컬렉션 보상", new Reward(t, a)); else p.Give(t, a);
             return J.Obj(("is_reward", 1), ("result", J.Obj(("success", 1))), ("reward", J.Arr(rewards.Select(x => (JsonNode)new Reward(x.Item1, x.Item2).ToJson()))));
         }
 

@@ -204,7 +204,7 @@ namespace GameServer
             if (day == 0 || day != p.ComebackDay || p.ComebackCounts[day] < (double)mission["GOAL"] || !p.ComebackRewards.Add(day))
                 return J.Obj(("success", false));
             foreach (JsonNode n in mission["item"].AsArray())
-                p.Mails.Add(new Mail { Id = p.NextId(), Title = "Comeback reward", Reward = new Reward((int)n["type"], (double)n["amount"]), Expire = J.Now() + 7 * 86400 });
+                p.SendMail("Comeback reward", new Reward((int)n["type"], (double)n["amount"]));
             return J.Obj(("success", true));
         }
 

@@ -158,6 +158,12 @@ namespace GameServer
             return d;
         }
 
+        // A reward to the mail box, kept there for a week.
+        public void SendMail(string title, Reward reward)
+        {
+            Mails.Add(new Mail { Id = NextId(), Title = title, Reward = reward, Expire = J.Now() + 7 * 86400 });
+        }
+
         // Pays a price of a MB_SHOP_TYPE_PRICE; false (and nothing paid) when it cannot be paid here.
         public bool Pay(int priceType, double price)
         {
