@@ -19,6 +19,7 @@ namespace GameServer
 
         public readonly List<CatalogCard> Cards = new List<CatalogCard>();
         public readonly List<CatalogCharacter> Characters = new List<CatalogCharacter>();
+        public readonly Dictionary<int, List<int>> CharacterLevelExps = new Dictionary<int, List<int>>();   // grade -> the experience each level starts at
         public readonly List<int> DiceIds = new List<int>();
         public readonly Dictionary<int, JsonArray> DiceLevelPrices = new Dictionary<int, JsonArray>();   // grade -> price of each level
         public readonly List<CatalogLand> Lands = new List<CatalogLand>();
@@ -38,6 +39,8 @@ namespace GameServer
             foreach (JsonNode n in Read(data, "bdcardlist")["bdcard_grade_info"].AsArray()) CardLevelPrices[(int)n["grade"]] = n["price_data"].AsArray();
             foreach (JsonNode n in Read(data, "characterlist")["chracterlist"].AsArray())
                 Characters.Add(new CatalogCharacter { Id = (int)n["id"], Grade = (int)n["grade"], Nation = (int)n["nation_code"] });
+            foreach (JsonNode n in Read(data, "characterlist")["chracter_grade_info"].AsArray())
+                CharacterLevelExps[(int)n["grade"]] = n["exp_data"].AsArray().Take((int)n["max_level"]).Select(e => (int)e).ToList();
             foreach (JsonNode n in Read(data, "dicelist")["dicelist"].AsArray()) DiceIds.Add((int)n["id"]);
             foreach (JsonNode n in Read(data, "dicelist")["dicepriceinfo"].AsArray()) DiceLevelPrices[(int)n["grade"]] = n["price_data"].AsArray();
             foreach (JsonNode n in Read(data, "ingame_land")["LandInfo"].AsArray())

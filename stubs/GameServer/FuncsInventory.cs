@@ -336,16 +336,20 @@ namespace GameServer
             {
                 a["status"] = end > now ? 1 : 2;
                 a["use_info"] = J.Arr(J.Obj(("advt_start_time", end - (long)a["advt_time"]), ("advt_end_time", end),
-                    ("advt_remain_ticktime", Math.Max(0, end - now)), ("success_pct", (int)a["basic_pct"]),
+                    ("advt_remain_ticktime", Math.Max(0, end - now)), ("success_pct", p.AdventurePcts[idx]),
                     ("deck_list", J.Arr(p.AdventureChars[idx].Select(id => (JsonNode)id)))));
             }
             return a;
         }
 
+        // The points a character adds to a party (FMAdventureData.GetGradeLevelBonus): by its grade
+        // (from 1) and by its level (from 0, to the top level, 9: characterlist max_level).
+        static readonly int[] AdventureGradePt = { 10, 20, 30, 40, 50, 60 }, AdventureLevelPt = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 };
+
         [Func("FuncCharacterAdvtList")]
         JsonObject CharacterAdvtList(Request r)
         {
-            return J.Obj(("add_pt_by_character_grade", J.Ints(new[] { 10, 20, 30, 40, 50, 60 })), ("add_pt_by_character_lv", J.Ints(new[] { 1, 2, 3, 4, 5 })),
+            return J.Obj(("add_pt_by_character_grade", J.Ints(AdventureGradePt)), ("add_pt_by_character_lv", J.Ints(AdventureLevelPt)),
                 ("add_pt_by_option", new JsonArray()),
                 ("advt_list", J.Arr(Catalog.Instance.Design["adventures"].AsArray().Select(a => (JsonNode)Adventure(a, r.Player)))));
         }
@@ -353,6 +357,22 @@ namespace GameServer
         static JsonNode AdventureDesign(int idx)
         {
             return Catalog.Instance.Design["adventures"].AsArray().FirstOrDefault(a => (int)a["advt_idx"] == idx) ?? throw new Refuse(CONDITION_FAIL);
+        }
+
+        // The party's success rate as its ready popup computes it (FMAdventureReadyEquipControl.
+        // RefreshSucceccRate): its characters' points over the adventure's bonus_total, at most 1, in
+        // whole percent cut down, in the client's float. The adventures ask no bonus conditions
+        // (bonus_pct) and add_pt_by_option is empty: no points for conditions.
+        static int AdventurePct(JsonNode design, Player p, List<long> chars)
+        {
+            int pt = 0;
+            foreach (Character c in chars.Select(id => FindCharacter(p, id)))
+            {
+                // The level as the client reads it from the experience (MBDataCharacterLevel.GetLevel).
+                int grade = Catalog.Instance.Character(c.Id)?.Grade ?? 1;
+                pt += AdventureGradePt[grade - 1] + AdventureLevelPt[Math.Max(0, Catalog.Instance.CharacterLevelExps[grade].FindLastIndex(e => c.Exp >= e))];
+            }
+            return (int)Math.Floor(Math.Min((float)pt / (int)design["bonus_total"], 1.0f) * 100f);
         }
 
         [Func("FuncCharacterAdvtSet")]
@@ -365,8 +385,8 @@ namespace GameServer
             if (p.Adventures.ContainsKey(idx) || chars.Count < (int)design["deck_min_count"] || chars.Any(id => p.Characters.All(c => c.InvenId != id)))
                 throw new Refuse(CONDITION_FAIL);
             long now = J.Now(), end = now + (long)design["advt_time"];
-            p.Adventures[idx] = end; p.AdventureChars[idx] = chars;
-            return J.Obj(("advt_index", idx), ("success_pct", (int)design["basic_pct"]), ("advt_start_time", now), ("advt_end_time", end),
+            p.Adventures[idx] = end; p.AdventureChars[idx] = chars; p.AdventurePcts[idx] = AdventurePct(design, p, chars);
+            return J.Obj(("advt_index", idx), ("success_pct", p.AdventurePcts[idx]), ("advt_start_time", now), ("advt_end_time", end),
                 ("deck_list", J.Arr(chars.Select(id => (JsonNode)id))));
         }
 
@@ -385,14 +405,14 @@ namespace GameServer
                 ruby = 10;
                 if (!p.Pay(2, ruby)) throw new Refuse(NOT_ENOUGH_MONEY);
             }
-            bool success = Catalog.Instance.Random(0, 100) < (int)design["basic_pct"];
+            bool success = Catalog.Instance.Random(0, 100) < p.AdventurePcts[idx];
             JsonArray rewards = new JsonArray();
             foreach (JsonNode n in design[success ? "success_reward_list" : "fail_reward_list"].AsArray())
             {
                 p.Give((int)n["type"], (double)n["count"]);
                 rewards.Add(new Reward((int)n["type"], (double)n["count"]).ToJson());
             }
-            p.Adventures.Remove(idx); p.AdventureChars.Remove(idx);
+            p.Adventures.Remove(idx); p.AdventureChars.Remove(idx); p.AdventurePcts.Remove(idx);
             return J.Obj(("advt_index", idx), ("is_success_reward", success ? 1 : 0), ("used_ruby_amount", ruby), ("reward", rewards));
         }
 
@@ -401,7 +421,7 @@ namespace GameServer
         {
             int idx = r.P.Int("advt_index");
             bool cancel = r.Player.Adventures.Remove(idx);
-            r.Player.AdventureChars.Remove(idx);
+            r.Player.AdventureChars.Remove(idx); r.Player.AdventurePcts.Remove(idx);
             return J.Obj(("advt_index", idx), ("is_cancle", cancel ? 1 : 0));
         }
 

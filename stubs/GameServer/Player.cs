@@ -123,6 +123,7 @@ namespace GameServer
         public List<MissionState> Achieve = new List<MissionState>();
         public Dictionary<int, long> Adventures = new Dictionary<int, long>();   // adventure index -> end time
         public Dictionary<int, List<long>> AdventureChars = new Dictionary<int, List<long>>();
+        public Dictionary<int, int> AdventurePcts = new Dictionary<int, int>();   // adventure index -> the party's success rate
 
         long m_nextId = 1000;
         public long NextId() { return ++m_nextId; }

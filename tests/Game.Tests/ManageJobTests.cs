@@ -389,8 +389,8 @@ list m_lbInvenCount
     }
 
     // Job 15: an adventure starts with a character of the player's; the list then shows it
-    // running with its success rate, the start popup names it and shows the party's model, and
-    // its reward asked before the end is refused.
+    // running with the success rate its ready popup showed for the party, the start popup names it
+    // and shows the party's model, and its reward asked before the end is refused.
     [Fact]
     public void AdventureStartsWithACharacter()
     {
@@ -402,6 +402,7 @@ click AdventureItem(Clone)/FuncButton:OnClickAdventure
 wait 3 CharacterGrid/CharacterIcon(Clone)
 click CharacterGrid/CharacterIcon(Clone)
 wait 1
+list EquipControl/SuccessRate
 click Popup_Adventure_Friends/StartButton:OnClickStart
 wait 3
 list AdventureItemRunning(Clone)
@@ -412,7 +413,9 @@ list Popup_BasicBtn1/m_lDesc
 ");
 
         Assert.Contains("AdventureItem(Clone)/Title  label \"Island trip\"", output);
-        Assert.Contains("AdventureItemRunning(Clone)/DetailInfo/SuccessRate  label \"50%\"", output);
+        // A grade 1 character at level 0 (Lv.1): 10 + 1 points of the adventure's 100.
+        Assert.Contains("Popup_Adventure_Friends/EquipControl/SuccessRate  label \"성공 확률 11%\"", output);
+        Assert.Contains("AdventureItemRunning(Clone)/DetailInfo/SuccessRate  label \"11%\"", output);
         Assert.Contains("popup_Adventure_result/Title  label \"Island trip\"", output);
         Assert.Contains("popup_Adventure_result/CharModel0/", output);
         // Its reward, asked before the end, is refused with the reason.
