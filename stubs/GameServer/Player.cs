@@ -123,6 +123,7 @@ namespace GameServer
         public List<MissionState> Achieve = new List<MissionState>();
         public Dictionary<int, long> Adventures = new Dictionary<int, long>();   // adventure index -> end time
         public Dictionary<int, List<long>> AdventureChars = new Dictionary<int, List<long>>();
+        public Dictionary<int, int> AdventurePcts = new Dictionary<int, int>();   // adventure index -> the party's success rate
 
         long m_nextId = 1000;
         public long NextId() { return ++m_nextId; }
@@ -156,6 +157,12 @@ namespace GameServer
             Dice d = new Dice { InvenId = NextId(), Id = diceId };
             DiceList.Add(d);
             return d;
+        }
+
+        // A reward to the mail box, kept there for a week.
+        public void SendMail(string title, Reward reward)
+        {
+            Mails.Add(new Mail { Id = NextId(), Title = title, Reward = reward, Expire = J.Now() + 7 * 86400 });
         }
 
         // Pays a price of a MB_SHOP_TYPE_PRICE; false (and nothing paid) when it cannot be paid here.
