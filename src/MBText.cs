@@ -93,7 +93,14 @@ public class MBText
 	/// </summary>
 	public static string Get(TEXTID id)
 	{
-		string key = id.ToString();
+		return Get(id.ToString());
+	}
+
+	/// <summary>
+	/// The text of the row with the key; the key when the table has no such row.
+	/// </summary>
+	public static string Get(string key)
+	{
 		string text;
 
 		if (s_dicText.TryGetValue(key, out text))

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using SimpleJSON;
 using UnityEngine;
 
@@ -531,15 +530,11 @@ public static partial class MBUtil
 	// 텍스트 표에서 키로 찾기 (없으면 키)
 	static string GetTextByKey(string strKey)
 	{
-		FieldInfo field = typeof(MBText).GetField(strKey, BindingFlags.Public | BindingFlags.Static);
-		if (field != null && field.FieldType == typeof(string))
-			return (string)field.GetValue(null);
-
-		return strKey;
+		return MBText.Get(strKey);
 	}
 
 	// 스탯 이름과 설명 : 텍스트 표의 char_stat_name_N, char_stat_substance_N (N 은 1부터 센 스탯 번호:
-	// FMSkillBalloon 의 파산 면제는 char_stat_name_10)
+	// FMSkillBalloon 의 파산 면제는 char_stat_name_10). 주사위 스탯도 같은 번호의 dice_stat_name_N, dice_stat_substance_N
 	public static string GetCharacterStatText(MB_CHARACTER_STAT eStat)
 	{
 		if (eStat == MB_CHARACTER_STAT.NULL)
@@ -558,14 +553,14 @@ public static partial class MBUtil
 	{
 		if (eStat == MB_DICE_STAT.NULL)
 			return MBText.stat_name_none;
-		return GetTextByKey("dice_stat_name_" + (int)eStat);
+		return GetTextByKey("dice_stat_name_" + ((int)eStat + 1));
 	}
 
 	public static string GetDiceStatContentText(MB_DICE_STAT eStat)
 	{
 		if (eStat == MB_DICE_STAT.NULL)
 			return MBText.stat_name_none;
-		return GetTextByKey("dice_stat_substance_" + (int)eStat);
+		return GetTextByKey("dice_stat_substance_" + ((int)eStat + 1));
 	}
 
 	// 서버 스탯 번호는 1부터, 클라이언트는 0부터

@@ -202,7 +202,8 @@ list Grid/CharacterIcon(Clone)/m_img
         Assert.Contains("M07_thumb", equipped[2]);
     }
 
-    // Job 13: the dice in use levels up for gold and shows its new level, up to its top level.
+    // Job 13: the dice in use (its stat shown by name) levels up for gold and shows its new level,
+    // up to its top level.
     [Fact]
     public void DiceLevelUpShowsTheNewLevel()
     {
@@ -219,6 +220,7 @@ list Popup_BasicBtn1
 ");
 
         Assert.Contains("m_usedDiceInfo/m_name  label \"Basic dice\"", output);
+        Assert.Contains("m_objModelStat(Clone)/m_labelName  label \"주사위 컨트롤\"", output);
         Assert.Contains("m_usedDiceInfo/m_level  label \"Lv.1/5\"", output);
         Assert.Contains("m_usedDiceInfo/m_level  label \"Lv.2/5\"", output);
         // Past the top level the server refuses, and the screen tells why in its own popup.

@@ -140,11 +140,13 @@ click MBMainFrame/TopUIPanel:onClickedMyInfo
 wait 4
 list Popup_UserInfo_0516(Clone)/m_user
 list TextVal
+list TextName
 ", LobbyRoute.Prefs);
 
         Assert.Contains("Popup_UserInfo_0516(Clone)/m_userName  label \"Returning\"", output);
         Assert.Contains("Popup_UserInfo_0516(Clone)/m_userLv  label \"3\"", output);
         Assert.Contains("m_objModelStat(Clone)/TextVal  label \"1\"", output);
+        Assert.Contains("m_objModelStat(Clone)/TextName  label \"스킬 0\"", output);
     }
 
     // Job 21: the invite tab lists the sign-in service's KakaoTalk friends who do not play; one
