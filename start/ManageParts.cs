@@ -16,7 +16,7 @@ namespace Start
 		{
 			MBSceneManager sm = MBSceneManager.Instance();
 			// The characters: the three tabs (owned, level-up, grade-up), whose choice the scene
-			// takes, and a card row of the inventory grid.
+			// takes, a card row of the inventory grid and a row of the stat tooltip.
 			UnityHost.RegisterScene(sm.GetSceneName(MB_SCENE._100_CHARACTER_MANAGE), root =>
 			{
 				root.SetActive(false);
@@ -57,6 +57,7 @@ namespace Start
 					tab.m_listElement.Add(root.transform.Find("UIRoot/Tab/TabElement/Tab" + i).gameObject);
 				tab.onSelect.Add(new EventDelegate(scene, "OnClickedTab"));
 				Model<CharacterIcon>(root, Part<MBGridOptimized>(root, "UIRoot/Inven/ScrollView/Grid"), "CharacterIcon").gameObject.AddComponent<UIButton>();
+				TooltipRow(root, (GameObject)Field(scene, "m_helpTooltip").GetValue(scene));
 				root.SetActive(true);
 			});
 
@@ -114,11 +115,7 @@ namespace Start
 				EventDelegate tap = new EventDelegate(scene, "OnClickedUserDice");
 				tap.parameters[0].obj = card.gameObject;
 				card.gameObject.AddComponent<UIButton>().onClick.Add(tap);
-				GameObject tip = Slot(root, "TooltipRow").gameObject;
-				Slot(tip, "txt1");
-				Slot(tip, "txt2");
-				tip.SetActive(false);
-				Part<MBGridOptimized>((GameObject)Field(scene, "m_toolTip").GetValue(scene), "Scroll/grid").m_objModels.Add(tip);
+				TooltipRow(root, (GameObject)Field(scene, "m_toolTip").GetValue(scene));
 				root.SetActive(true);
 			});
 
@@ -292,6 +289,16 @@ namespace Start
 				toggles.Add(toggle);
 				toggleTitles.Add(Part<UILabel>(toggle.gameObject, "Title"));
 			}
+		}
+
+		// The row model of a stat tooltip's grid: a stat a row, its description (txt1) and name (txt2).
+		static void TooltipRow(GameObject root, GameObject tooltip)
+		{
+			GameObject tip = Slot(root, "TooltipRow").gameObject;
+			Slot(tip, "txt1").gameObject.AddComponent<UILabel>();
+			Slot(tip, "txt2").gameObject.AddComponent<UILabel>();
+			tip.SetActive(false);
+			Part<MBGridOptimized>(tooltip, "Scroll/grid").m_objModels.Add(tip);
 		}
 
 		// A nation skill icon's grade badges C, B, A and S.
