@@ -108,11 +108,12 @@ namespace GameServer
         JsonObject AchieveReward(Request r) { return MissionReward(r.Player, r.Player.Achieve, r.P.Int("mission_id"), true); }
 
         // A finished game (TCP, GameEnd.cs) for a player: the record, the missions' and the comeback
-        // days' progress (games played and won, dice rolled, lands bought, the winnings), the season
-        // points, the winnings and the experience, which raises the level where userlevel.json's next
-        // level begins (its gifts given: gift_n of MB_SHOP_TYPE_ITEM, count_n). Gives the experience
-        // and season points gained (none without reward: a friendly game).
-        public (int, int) GameEnded(string uid, bool won, int rolls, int lands, double winnings, bool reward = true)
+        // days' progress (games played and won, dice rolled, lands bought, the money won: the winnings
+        // less the stake, as the result shows it, when above 0), the season points, the winnings and
+        // the experience, which raises the level where userlevel.json's next level begins (its gifts
+        // given: gift_n of MB_SHOP_TYPE_ITEM, count_n). Gives the experience and season points gained
+        // (none without reward: a friendly game).
+        public (int, int) GameEnded(string uid, bool won, int rolls, int lands, double winnings, bool reward = true, double stake = 0)
         {
             lock (m_lock)
             {
@@ -132,7 +133,7 @@ namespace GameServer
                 }
                 Progress(p.Daily, 101, 1); Progress(p.Daily, 102, rolls); Progress(p.Daily, 103, lands);
                 Progress(p.Weekly, 201, 1); if (won) { Progress(p.Weekly, 202, 1); Progress(p.Achieve, 301, 1); }
-                p.ComebackCounts[1]++; if (won) p.ComebackCounts[2]++; p.ComebackCounts[4] += lands; p.ComebackCounts[5] += winnings;
+                p.ComebackCounts[1]++; if (won) p.ComebackCounts[2]++; p.ComebackCounts[4] += lands; p.ComebackCounts[5] += Math.Max(0, winnings - stake);
                 return (exp, season);
             }
         }
@@ -253,22 +254,22 @@ namespace GameServer
         }
 
         // The KakaoTalk invitations a player sent and the gifts a player gave ("giver>friend"),
-        // kept while the server runs (its day).
+        // kept while the server runs (its day), and the friends a player invited ("player>friend").
         readonly Dictionary<string, int> m_invites = new Dictionary<string, int>();
-        readonly HashSet<string> m_gifts = new HashSet<string>();
+        readonly HashSet<string> m_gifts = new HashSet<string>(), m_invited = new HashSet<string>();
         const int INVITES_A_DAY = 30, GIFTS_A_DAY = 20;
 
-        // message_type 0: the friends of invite_list were invited, counted for the comeback's day 3
-        // (reward_cnt: no invitation gives a reward here). 1: a gift to the friend receiver_uid, once
-        // a day: the friend gets a social mail with an energy, the giver 10 friend points
-        // (send_result 1; 2 when the friend had one today).
+        // message_type 0: the friends of invite_list were invited, each friend counted once for the
+        // comeback's day 3 (reward_cnt: no invitation gives a reward here). 1: a gift to the friend
+        // receiver_uid, once a day: the friend gets a social mail with an energy, the giver 10 friend
+        // points (send_result 1; 2 when the friend had one today).
         [Func("FuncSNSMessageLog")]
         JsonObject SNSMessageLog(Request r)
         {
             Player p = r.Player, f = FindPlayer(r.P.Str("receiver_uid"));
             int invited = r.P.Int("message_type") == 0 ? r.P["invite_list"]?.AsArray().Count ?? 0 : 0, invites = m_invites.GetValueOrDefault(p.Uid) + invited;
             m_invites[p.Uid] = invites;
-            p.ComebackCounts[3] += invited;
+            if (invited > 0) p.ComebackCounts[3] += r.P["invite_list"].AsArray().Count(n => m_invited.Add(p.Uid + ">" + (string)n["sns_uid"]));
             JsonObject o = J.Obj(("msgtime", J.Now().ToString()), ("total_invite_count", invites.ToString()), ("reward", new JsonArray()), ("send_result", 2),
                 ("reward_cnt", 0), ("is_send_emoticon", 0));
             if (r.P.Int("message_type") == 1 && f != null && p.Friends.Contains(f.Uid) && m_gifts.Add(p.Uid + ">" + f.Uid))

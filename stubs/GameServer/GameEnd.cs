@@ -70,7 +70,7 @@ namespace GameServer
             {
                 Seat s = m_seats[i];
                 bool won = order[0] == i;
-                (int exp, int season) = s.AI ? (0, 0) : Game.Instance.GameEnded(s.Uid, won, s.Turns, s.Bought, won ? pot : 0, Kind == RoomKind.Rank);
+                (int exp, int season) = s.AI ? (0, 0) : Game.Instance.GameEnded(s.Uid, won, s.Turns, s.Bought, won ? pot : 0, Kind == RoomKind.Rank, s.Stake);
                 long money = (long)((won ? pot : 0) - s.Stake);
                 if (Kind == RoomKind.Rank)
                     Echo((Act.GAME_RESULT_RANK, new Body().U8(i).U8(won ? 1 : 0).U8(order.IndexOf(i) + 1).I32(exp).I32(0).I32(exp > 0 ? Game.ExpEvent() : 1).I64(money).U8(0).I32(season).ToArray()));
