@@ -41,7 +41,7 @@ namespace GameServer
         {
             int shop = r.P.Int("shop");
             JsonObject o = J.Obj(("shop", shop), ("iteminfo", ShopItems(shop)), ("user_history", new JsonArray()));
-            if (shop == 18) { o["refresh_remain_timestamp"] = 86400; o["refresh_ui"] = ""; }
+            if (shop == 18) { o["refresh_remain_timestamp"] = 86400; o["refresh_ui"] = "매일"; }
             return o;
         }
 
@@ -128,7 +128,8 @@ namespace GameServer
         [Func("FuncChannelGoodsBuy")]
         JsonObject ChannelGoodsBuy(Request r) { throw new Refuse(CONDITION_FAIL); }
 
-        // Refills the game money to the basic amount, up to the day's count.
+        // Adds the refill to the game money, up to the day's count: the charge total, or the basic
+        // amount when that is 0 (what the money shop says it refilled).
         [Func("FuncGameMoneyCharge")]
         JsonObject GameMoneyCharge(Request r)
         {
@@ -136,7 +137,8 @@ namespace GameServer
             JsonObject refill = Catalog.Instance.Design["design"]["refill_money"].AsObject();
             if (p.GameMoneyCharges >= (int)refill["game_money_max_charge_cnt"]) throw new Refuse(CONDITION_FAIL);
             p.GameMoneyCharges++;
-            p.GameMoney = Math.Max(p.GameMoney, (double)refill["game_money_basic_charge_quantity"]);
+            double total = (double)refill["game_money_charge_total"];
+            p.GameMoney += total != 0 ? total : (double)refill["game_money_basic_charge_quantity"];
             return J.Obj(("game_money", p.GameMoney), ("game_money_charge_cnt", p.GameMoneyCharges), ("game_money_charge_reset_time", 0));
         }
 
