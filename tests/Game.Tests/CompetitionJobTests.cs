@@ -15,7 +15,8 @@ wait 1
 ";
 
     // The day's competition is open (00:00-23:59): the start button is the enabled one, a game takes
-    // a ticket (the player holds 3 of 5) and the trophy shop lists its three items; with no trophies
+    // a ticket (the player holds 3 of 5) and the trophy shop lists its three items and says when
+    // they change (every day: the server's refresh_ui, its next refresh a day away); with no trophies
     // the gold is refused, the top 100 panel is hidden. The three cards are dealt face up, shuffled
     // face down and picked: the player takes the middle card, the AI player another one (the first
     // to pick gets the red check, the other the blue one). The game (one turn each) ends with the
@@ -84,6 +85,7 @@ list Scene_030_Competition/m_lbT
         Assert.Contains("m_objTrophyButtons/Item1/price  label \"10\"", entry);
         Assert.Contains("m_objTrophyButtons/Item2/name  label \"Gem 10\"", entry);
         Assert.DoesNotContain("m_objTrophyButtons/Item3", entry);
+        Assert.Contains("Scene_030_Competition/m_lbNotice  label \"매일 상품이 바뀝니다.\"", entry);
         Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"구매에 필요한 재화가 부족합니다.\"", entry);
         Assert.Matches("Card0/Face  sprite \"img_dice_0[1-6]\"", cards);
         Assert.Contains("Card1/Check  sprite \"img_check_", cards);

@@ -42,8 +42,9 @@ click Scene_013_Game/m_objGameUI/DiceButton:OnRelease
 
     // Job 3. The wait room's setting names the player count of the saved choice (the second of the
     // design data's member_btn_list: three players); the game setting popup has a button for each
-    // player count, mode and money channel of the design data, and two players are chosen. The
-    // start items (shop 19) show their prices; the start cash item (19007, the third) is picked.
+    // player count, mode and money channel of the design data (a channel's multiple, its tran: x1),
+    // and two players are chosen. The start items (shop 19) show their prices; the start cash item
+    // (19007, the third) is picked.
     // The server stand-in's AI player joins, the board and the two players come up and the first
     // turn is the player's: the dice button shows the squares the dice can reach; the start item
     // was paid and given: the player has a tenth more cash than the AI player, and its icon shows.
@@ -95,7 +96,8 @@ wait 60 ""Popup_Result(Clone)""
         Assert.Contains("m_gameSetting/m_labelPlayerCnt  label \"3인전\"", room[1]);
         foreach (string button in new[] { "Player0/m_labelDefault  label \"2인전\"", "Player1/m_labelDefault  label \"3인전\"",
             "Player2/m_labelDefault  label \"팀전\"", "Mode1/m_labelDefault  label \"오리지널\"",
-            "RankMoney0/m_labelDefaultMoney  label \"100만\"", "RankMoney1/m_labelDefaultMoney" })
+            "RankMoney0/m_labelDefaultMoney  label \"100만\"", "RankMoney0/m_labelDefaultMulty  label \"x1\"", "RankMoney1/m_labelDefaultMoney",
+            "RankMoney1/m_labelDefaultMulty  label \"x1\"" })
             Assert.Contains("Popup_GameSetting_190619(Clone)/" + button, room[1]);
         Assert.Contains("m_gameSetting/m_labelPlayerCnt  label \"2인전\"", room[2]);
         Assert.Contains("m_labelPriceOn  label \"500\"\nScene_040", room[2]);
