@@ -86,7 +86,7 @@ list Popup_LadderGame_new
         Assert.Contains("MissionText/MissionReward_1  label \"통행료 보너스\"", game);
         Assert.Contains("UIRoot/Edit_1  label \"마지막 승부를 하시겠습니까?\"", game);
         Assert.Contains("Popup_LastPang_End(Clone)/Root/Label  label \"거절한 플레이어가 있어 마지막 승부는 열리지 않습니다.\"", game);
-        Assert.Contains("Popup_skill(Clone)/Skill0/Name  label \"Free Dice\"", game);
+        Assert.Contains("Popup_skill(Clone)/Skill0/Name  label \"무료 주사위\"", game);
         Assert.Contains("CharSkill_new(Clone)/m_spriteIcon  sprite \"M07_thumb\"", game);
         Assert.Contains("CharSkillBalloon_R(Clone)/m_labelTitle  label \"국가 통행료 증가\"", game);
         Assert.Contains("Popup_Event_Bank(Clone)/m_TitleText  label \"은행\"", game);

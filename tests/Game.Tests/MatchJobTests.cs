@@ -100,7 +100,7 @@ wait 60 ""Popup_Result(Clone)""
         Assert.Contains("m_gameSetting/m_labelPlayerCnt  label \"2인전\"", room[2]);
         Assert.Contains("m_labelPriceOn  label \"500\"\nScene_040", room[2]);
         Assert.Contains("m_labelPriceOn  label \"1000\"", room[2]);
-        Assert.Contains("Popup_ReadyItem/m_labelItemInfo  label \"start item: more cash at the start\"", room[2]);
+        Assert.Contains("Popup_ReadyItem/m_labelItemInfo  label \"시작 아이템: 시작할 때 돈을 더 받아요\"", room[2]);
 
         Assert.Contains("Scene_013_Game/m_objGameChessMan/M07(Clone)", game);
         Assert.Contains("Turn_lank(Clone)/Turn_name/Label  label \"Return..\"", game);
