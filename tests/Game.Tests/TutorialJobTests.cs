@@ -44,8 +44,8 @@ list TopUIPanel/m_lableGold
         Assert.Contains("Scene_002_Title/m_lableVersion  label", output);
         Assert.Contains("Popup_InputName/m_inputText holds \"Hero\"", output);
         // The tutorial game: its balloons, the rolled dice and the two players.
-        Assert.Contains("m_label_TutoText2  label \"Tap the dice button to roll.\"", output);
-        Assert.Contains("m_label_TutoText2  label \"Now it is your friend's turn.\"", output);
+        Assert.Contains("m_label_TutoText2  label \"주사위 버튼을 눌러 굴려 보세요.\"", output);
+        Assert.Contains("m_label_TutoText2  label \"이제 친구의 차례예요.\"", output);
         Assert.Contains("Turn_name/Label  label \"Hero\"", output);
         // The main menu: the player by the nickname and the picked character, with the tutorial's reward of 1,000 gold and
         // the first day's attendance reward of 1,000 gold; the menu tutorial's balloons.
