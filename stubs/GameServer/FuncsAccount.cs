@@ -265,7 +265,7 @@ namespace GameServer
             foreach (JsonNode n in rewards.AsArray())
             {
                 Reward rw = new Reward((int)n["type"], (double)n["count"]);
-                r.Player.Mails.Add(new Mail { Id = r.Player.NextId(), Title = "Coupon " + code, Reward = rw, Expire = J.Now() + 7 * 86400 });
+                r.Player.Mails.Add(new Mail { Id = r.Player.NextId(), Title = "쿠폰 " + code, Reward = rw, Expire = J.Now() + 7 * 86400 });
                 list.Add(rw.ToJson());
             }
             return J.Obj(("is_reward", 1), ("reward", list));

@@ -204,7 +204,7 @@ namespace GameServer
             if (day == 0 || day != p.ComebackDay || p.ComebackCounts[day] < (double)mission["GOAL"] || !p.ComebackRewards.Add(day))
                 return J.Obj(("success", false));
             foreach (JsonNode n in mission["item"].AsArray())
-                p.Mails.Add(new Mail { Id = p.NextId(), Title = "Comeback reward", Reward = new Reward((int)n["type"], (double)n["amount"]), Expire = J.Now() + 7 * 86400 });
+                p.Mails.Add(new Mail { Id = p.NextId(), Title = "복귀 보상", Reward = new Reward((int)n["type"], (double)n["amount"]), Expire = J.Now() + 7 * 86400 });
             return J.Obj(("success", true));
         }
 
@@ -273,7 +273,7 @@ namespace GameServer
                 ("reward_cnt", 0), ("is_send_emoticon", 0));
             if (r.P.Int("message_type") == 1 && f != null && p.Friends.Contains(f.Uid) && m_gifts.Add(p.Uid + ">" + f.Uid))
             {
-                f.Mails.Add(new Mail { Id = f.NextId(), MailType = 1, Title = p.Nickname, Message = "A gift from a friend", Reward = new Reward(5, 1),
+                f.Mails.Add(new Mail { Id = f.NextId(), MailType = 1, Title = p.Nickname, Message = "친구가 보낸 선물이에요", Reward = new Reward(5, 1),
                     Expire = J.Now() + 7 * 86400, Sender = p.Uid });
                 p.Give(3, 10);
                 o["send_result"] = 1; o["reward"] = J.Arr(new Reward(3, 10).ToJson());

@@ -80,9 +80,9 @@ list Scene_030_Competition/m_lbT
         Assert.Contains("Scene_030_Competition/m_lbUseTicketCnt  label \"티켓 1장\"", entry);
         Assert.Contains("Scene_030_Competition/m_lbTicket  label \"3/5\"", entry);
         Assert.Contains("Scene_030_Competition/m_lbTrophy  label \"0/1000\"", entry);
-        Assert.Contains("m_objTrophyButtons/Item0/name  label \"Challenge ticket\"", entry);
+        Assert.Contains("m_objTrophyButtons/Item0/name  label \"도전 티켓\"", entry);
         Assert.Contains("m_objTrophyButtons/Item1/price  label \"10\"", entry);
-        Assert.Contains("m_objTrophyButtons/Item2/name  label \"Gem 10\"", entry);
+        Assert.Contains("m_objTrophyButtons/Item2/name  label \"다이아 10\"", entry);
         Assert.DoesNotContain("m_objTrophyButtons/Item3", entry);
         Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"구매에 필요한 재화가 부족합니다.\"", entry);
         Assert.Matches("Card0/Face  sprite \"img_dice_0[1-6]\"", cards);
@@ -101,7 +101,7 @@ list Scene_030_Competition/m_lbT
         Assert.Contains("Scene_030_Competition/m_lbTicket  label \"2/5\"", after);
         Assert.Contains("Scene_030_Competition/m_lbTrophy  label \"" + (won ? 20 : 5) + "/1000\"", after);
         Assert.Contains("Scene_030_Competition/m_lbCompetitionWinLose  label \"" + (won ? "1승 0패" : "0승 1패") + "\"", after);
-        Assert.Contains("Popup_BasicBtn2/m_lDesc  label \"Challenge ticket을(를) 트로피 5개로 구매하시겠습니까?\"", after);
+        Assert.Contains("Popup_BasicBtn2/m_lDesc  label \"도전 티켓을(를) 트로피 5개로 구매하시겠습니까?\"", after);
         Assert.Contains("Scene_030_Competition/m_lbTicket  label \"3/5\"", bought);
         Assert.Contains("Scene_030_Competition/m_lbTrophy  label \"" + (won ? 15 : 0) + "/1000\"", bought);
     }

@@ -290,7 +290,7 @@ wait 3
 
         Assert.Contains("> wait 10 Popup_DailyBonus2_181224\non screen after", output);
         Assert.Contains("Popup_DailyBonus2_181224/m_objVIP/Day1/Icon  sprite \"package_icon_01\"", output);
-        Assert.Contains("Popup_DailyBonus2_181224/m_objVIP/Day4/Reward  label \"Gold\\nx4,000\"", output);
+        Assert.Contains("Popup_DailyBonus2_181224/m_objVIP/Day4/Reward  label \"골드\\nx4,000\"", output);
         Assert.Contains("TopUIPanel/m_lableGold  label \"14,000\"", output);
         Assert.Contains("Popup_Event_03_Return/m_dayCntLabel  label \"복귀 1일차\"", output);
         Assert.Contains("Popup_Event_03_Return/m_missionTitle/Label  label \"게임 1판 하기 (0/1)\"", output);

@@ -119,7 +119,7 @@ wait 2
 list Popup_BasicBtn1/m_lDesc
 ");
 
-        Assert.Contains("CollectionItem(Clone)/Title  label \"Asian landmarks\"", output);
+        Assert.Contains("CollectionItem(Clone)/Title  label \"아시아의 랜드마크\"", output);
         Assert.Contains("Building_Card_01_reward(Clone)/m_lbName  label \"남산타워\"", output);
         Assert.Contains("Building_Card_01_reward(Clone)/m_lbLevel  label \"LV.1\"", output);
         // Its reward is refused below the grade it asks for, with the server's reason.
@@ -218,7 +218,7 @@ list m_usedDiceInfo/m_level
 list Popup_BasicBtn1
 ");
 
-        Assert.Contains("m_usedDiceInfo/m_name  label \"Basic dice\"", output);
+        Assert.Contains("m_usedDiceInfo/m_name  label \"기본\"", output);
         Assert.Contains("m_usedDiceInfo/m_level  label \"Lv.1/5\"", output);
         Assert.Contains("m_usedDiceInfo/m_level  label \"Lv.2/5\"", output);
         // Past the top level the server refuses, and the screen tells why in its own popup.
@@ -260,15 +260,15 @@ list TopUIPanel/m_lableGold
 list DiceCard(Clone)/m_lv
 ");
 
-        Assert.Contains("DiceCard(Clone)/m_name  label \"Basic dice\"", output);
-        Assert.Contains("DiceCard(Clone)/m_name  label \"Rainbow dice\"", output);
-        Assert.Contains("m_usedDiceInfo/m_name  label \"Golden dice\"", output);
+        Assert.Contains("DiceCard(Clone)/m_name  label \"기본\"", output);
+        Assert.Contains("DiceCard(Clone)/m_name  label \"무지개\"", output);
+        Assert.Contains("m_usedDiceInfo/m_name  label \"황금\"", output);
         Assert.Contains("m_selectDiceInfo/m_preview", output);
         Assert.Contains("Popup_BasicBtn1/m_lTitle  label \"주사위 판매\"", output);
         // 10,000 gold paid for the dice; the level 1 dice sold is quoted and pays half its gold price
         // (0) and 0.3 of its level 1 price (500), the dice config's shares: 150. One dice left owned.
         Assert.Contains("Popup_BasicBtn2_sell/m_lbSellPrice  label \"150 골드\"", output);
-        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"Basic dice 주사위를 팔아 150 골드를 받았습니다.\"", output);
+        Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"기본 주사위를 팔아 150 골드를 받았습니다.\"", output);
         Assert.Contains("TopUIPanel/m_lableGold  label \"150\"", output);
         Assert.Single(System.Text.RegularExpressions.Regex.Matches(output.Substring(output.LastIndexOf("> list DiceCard")), "m_lv  label \"Lv.1\""));
     }
@@ -357,7 +357,7 @@ list m_lbInvenCount
         Assert.Contains("NationRow(Clone)/m_lbNation  label \"대한민국\"", output);
         // Equipped in Korea, the nation of the player's deck; levelled from +1 to +2 for 100 gold;
         // two merged for 200 into a stone of the next grade at +1; a spare one sold for 20.
-        Assert.Contains("NationDetailRow(Clone)/m_lbName  label \"Build stone\"", output);
+        Assert.Contains("NationDetailRow(Clone)/m_lbName  label \"건설 스톤\"", output);
         Assert.Contains("Popup_SkillLevelUp/m_rootSkillIcon_02/m_prefabSkillIcon(Clone)/m_lbLevel  label \"+2\"", output);
         Assert.Contains("TopUIPanel/m_lableGold  label \"9,900\"", output);
         Assert.Contains("Popup_SkillMerge/m_rootSkillIcon/m_prefabSkillIcon(Clone)/m_lbLevel  label \"+1\"", output);
@@ -411,9 +411,9 @@ wait 2
 list Popup_BasicBtn1/m_lDesc
 ");
 
-        Assert.Contains("AdventureItem(Clone)/Title  label \"Island trip\"", output);
+        Assert.Contains("AdventureItem(Clone)/Title  label \"섬 여행\"", output);
         Assert.Contains("AdventureItemRunning(Clone)/DetailInfo/SuccessRate  label \"50%\"", output);
-        Assert.Contains("popup_Adventure_result/Title  label \"Island trip\"", output);
+        Assert.Contains("popup_Adventure_result/Title  label \"섬 여행\"", output);
         Assert.Contains("popup_Adventure_result/CharModel0/", output);
         // Its reward, asked before the end, is refused with the reason.
         Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"아직 모험이 끝나지 않았습니다.\"", output);

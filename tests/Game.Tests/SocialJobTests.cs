@@ -37,7 +37,7 @@ list LeftBtnGroup/MailNew
 ", LobbyRoute.Prefs);
 
         string box = Between(output, "> list PopUpMailBox/m_grid", "> click");
-        Assert.Contains("ElementMail(Clone)/m_title  label \"Welcome\"", box);
+        Assert.Contains("ElementMail(Clone)/m_title  label \"환영합니다\"", box);
         Assert.Contains("ElementMail(Clone)/m_rewardCnt  label \"x5,000\"", box);
         Assert.Contains("ElementMail(Clone)/m_rewardCnt  label \"x20\"", box);
         Assert.Contains("ElementMail(Clone)/m_rewardCnt  label \"x3\"", box);
@@ -100,8 +100,8 @@ list Popup_StarPoint
 ", LobbyRoute.Prefs);
 
         Assert.Contains("Grid1/DayCell(Clone)/Day  label \"1일째 출석\"", output);
-        Assert.Contains("Grid1/DayCell(Clone)/Reward  label \"Gold x1,000\"", output);
-        Assert.Contains("Grid1/DayCell(Clone)/Reward  label \"Energy x3\"", output);
+        Assert.Contains("Grid1/DayCell(Clone)/Reward  label \"골드 x1,000\"", output);
+        Assert.Contains("Grid1/DayCell(Clone)/Reward  label \"에너지 x3\"", output);
         Assert.Contains("Grid1/DayCell(Clone)/Stamp", output);
         Assert.Contains("Popup_StarPoint/m_myInfo  label \"보유 스타 포인트 0 (남은 회차 5)\"", output);
         Assert.Contains("Popup_StarPoint/m_curPos  label \"0\"", output);

@@ -169,15 +169,15 @@ list popup_MoneyShop_190521/ShopItem0/m_
         Assert.Contains("m_labelRankPoint  label \"" + points + "\"", result);
         string pass = Between(output, "> list Popup_SeasonPass2/ListControl/", "> click UI_SeasonPassParentItem(Clone):OnClickItem");
         Assert.Contains("Popup_SeasonPass2/ListControl/Score  label \"" + points + "\"", pass);
-        Assert.Contains("Popup_SeasonPass2/ListControl/UserTierName  label \"Beginner\"", pass);
-        Assert.Contains("UI_SeasonPassParentItem(Clone)/RewardItem/RewardValue  label \"Gold\\nx500\"", pass);
+        Assert.Contains("Popup_SeasonPass2/ListControl/UserTierName  label \"입문\"", pass);
+        Assert.Contains("UI_SeasonPassParentItem(Clone)/RewardItem/RewardValue  label \"골드\\nx500\"", pass);
         Assert.Contains("UI_SeasonPassParentItem(Clone)/RewardableMark", pass);
 
         Assert.Contains("Popup_BasicBtnWithIcon/m_lTitle  label \"등급 보상\"", output);
         string claimed = Between(output, "> list UI_SeasonPassParentItem(Clone)/RewardableMark", "> click");
         Assert.DoesNotContain("RewardableMark", claimed.Substring(claimed.IndexOf('\n')));
-        Assert.Contains("RewardInfo/Reward0/RewardValue  label \"Gold\\nx1000\"", output);
-        Assert.Contains("ListControl/UserTierName  label \"Bronze\"", output);
+        Assert.Contains("RewardInfo/Reward0/RewardValue  label \"골드\\nx1000\"", output);
+        Assert.Contains("ListControl/UserTierName  label \"브론즈\"", output);
         Assert.Contains("Popup_SeasonPass_Buy/Price  label \"[fdd900ff]\\ [ffffffff]9,900\"", output);
         Assert.Contains("Popup_BasicBtn1/m_lTitle  label \"PurchaseFailed\"", output);
 
