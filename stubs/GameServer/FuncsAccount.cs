@@ -209,7 +209,7 @@ namespace GameServer
                 CheckNickname(nick, p);
                 if (!p.Pay(2, price)) throw new Refuse(NOT_ENOUGH_MONEY);
                 p.Nickname = nick;
-                return J.Obj(("nickname", nick), ("price_type", 2), ("current_item_cnt", 0), ("diamond", p.Diamond));
+                return J.Obj(("nickname", nick), ("price_type", 2), ("current_item_cnt", p.Diamond), ("diamond", p.Diamond));
             }
             return J.Obj(("is_free", 0), ("price_type", 2), ("price", price), ("current_item_cnt", 0));
         }
@@ -265,7 +265,7 @@ namespace GameServer
             foreach (JsonNode n in rewards.AsArray())
             {
                 Reward rw = new Reward((int)n["type"], (double)n["count"]);
-                r.Player.Mails.Add(new Mail { Id = r.Player.NextId(), Title = "쿠폰 " + code, Reward = rw, Expire = J.Now() + 7 * 86400 });
+                r.Player.SendMail("쿠폰 " + code, rw);
                 list.Add(rw.ToJson());
             }
             return J.Obj(("is_reward", 1), ("reward", list));

@@ -207,8 +207,7 @@ namespace GameServer
             int points = p.StarPoint - (round - 1) * info.Max(n => (int)n["point"]);
             if (step != p.StarRewardStep % info.Count + 1 || step > info.Count || points < (int)info[step - 1]["point"]) throw new Refuse(CONDITION_FAIL);
             p.StarRewardStep++;
-            p.Mails.Add(new Mail { Id = p.NextId(), Title = "스타 포인트 보상", Reward = new Reward((int)info[step - 1]["type"], (double)info[step - 1]["count"]),
-                Expire = J.Now() + 7 * 86400 });
+            p.SendMail("스타 포인트 보상", new Reward((int)info[step - 1]["type"], (double)info[step - 1]["count"]));
             return StarPointData(p);
         }
     }
