@@ -118,7 +118,7 @@ namespace GameServer
     {
         const int BOARD_SIZE = 9, LANDS = 32;
         static readonly string[] AI_NAMES = { "Bot Ari", "Bot Bomi", "Bot Chan" };
-        const string AI_CHAT = "Good luck";
+        const string AI_CHAT = "행운을 빌어요";
 
         readonly Rooms m_rooms;
         readonly Settings m_settings;

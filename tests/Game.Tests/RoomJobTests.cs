@@ -180,7 +180,7 @@ list (Clone)/m_label
         Assert.DoesNotContain("not on screen", chat);
         Assert.Contains("emo_balloonRD(Clone)/m_emoticonSprite  sprite \"0_0_0\"", chat);
         Assert.Contains("emo_balloonRD(Clone)/m_label  label \"hello there\"", chat);
-        Assert.Contains("emo_balloon(Clone)/m_label  label \"Good luck\"", block[0]);
+        Assert.Contains("emo_balloon(Clone)/m_label  label \"행운을 빌어요\"", block[0]);
         Assert.Contains("chatOff_new2/NormalChat", block[1]);
         Assert.Contains("Popup_Block(Clone)/Btn2/On", block[1]);
         Assert.DoesNotContain("Btn1/On", block[1]);
@@ -189,6 +189,6 @@ list (Clone)/m_label
         Assert.DoesNotContain("NormalChat", block[2]);
         string after = block[2].Substring(block[2].IndexOf("> list (Clone)/m_label"));
         Assert.Contains("emo_balloonRD(Clone)/m_label  label \"once more\"", after);
-        Assert.DoesNotContain("Good luck", after);
+        Assert.DoesNotContain("행운을 빌어요", after);
     }
 }
