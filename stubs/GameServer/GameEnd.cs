@@ -1,4 +1,6 @@
 // A game's money and what follows its end (Rooms.cs StartGame and EndGame call in here).
+//   Start cash: a channel of fixed money (room_design s_gmoney_type FIX) seats everyone with its
+//     s_gmoney; in the others a seat plays with the player's own game money.
 //   Buy-in: when a game starts each seat puts the room channel's entry money (room_design "mieg";
 //     an all-in channel: the player's whole game money) in the pot; the first at the end takes it.
 //   Start item (READY / ROOM_WAITING_RES / ROOM_WAITING_REQ): paid when the game starts, at its price
@@ -41,6 +43,7 @@ namespace GameServer
                 foreach (Seat s in m_seats)
                 {
                     Player p = s.AI ? null : Game.Instance.FindPlayer(s.Uid);
+                    if ((string)channel["s_gmoney_type"] == "FIX") s.Money = (double)channel["s_gmoney"];
                     if (!Competition)
                     {
                         s.Stake = Math.Min((string)channel["s_gmoney_type"] == "ALLIN" ? s.Money : (double)channel["mieg"], p?.GameMoney ?? s.Money);

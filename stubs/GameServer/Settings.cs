@@ -46,7 +46,7 @@ namespace GameServer
         public int gameTurns { get; set; } = 5;              // turns of each player in a game
         public int[][] dice { get; set; }                    // the dice of the game's rolls in turn ([die 1, die 2] each), or random
         public int[] goldKeys { get; set; }                 // the ids of the gold key cards drawn in turn, or the Goldkey table's in its order
-        public double startMoney { get; set; }               // each seat's money at the start of a game, or the player's own
+        public double startMoney { get; set; }               // each seat's money at the start of a game, or the channel's (GameEnd.cs)
         public KnownPlayer[] players { get; set; } = new KnownPlayer[0];   // players who signed in before this start
         public EventSettings events { get; set; } = new EventSettings();   // the turns of the in-game events (GameEvents.cs)
 
