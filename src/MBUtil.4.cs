@@ -507,24 +507,21 @@ public static partial class MBUtil
 		return GetChannelName(nChannel, bSpeed);
 	}
 
-	// 국가 스킬 등급 이름 : 5, 4, 3 등급은 각자, 2 이하는 하나로
+	// 국가 스킬 등급 이름 : 스톤의 등급 (N등급)
 	public static string GetSkillGradeName(int nGrade)
 	{
-		if (nGrade >= 5)	return MBText.menu_skill_grade_1;
-		if (nGrade == 4)	return MBText.menu_skill_grade_2;
-		if (nGrade == 3)	return MBText.menu_skill_grade_3;
-		return MBText.menu_skill_grade_4;
+		return string.Format(MBText.building_grade_format, nGrade);
 	}
 
-	// 캐릭터 등급 글자 (1부터 : 1 = C ... 10 = SSS+)
+	// 캐릭터 등급 글자 (0부터 : 0 = C ... 9 = SSS+, MB_CARD_GRADE 처럼)
 	public static string GetCharacterGradeText(int nGrade)
 	{
 		string[] arrGrade = { "C", "B", "A", "A+", "S", "S+", "SS", "SS+", "SSS", "SSS+" };
-		if (nGrade < 1)
+		if (nGrade < 0)
 			return arrGrade[0];
-		if (nGrade > arrGrade.Length)
+		if (nGrade >= arrGrade.Length)
 			return arrGrade[arrGrade.Length - 1];
-		return arrGrade[nGrade - 1];
+		return arrGrade[nGrade];
 	}
 
 	// 텍스트 표에서 키로 찾기 (없으면 키)
