@@ -8,9 +8,9 @@
 //     COMM_EXIT_ROOM [1] (the kick-out popup), the others the room info without that seat. A refused
 //     kick answers COMM_ROOM_KICK_USER [reason]: 1 not a wait room, 3 not the owner, 4 the owner himself.
 //   OPCODE_ROOM_INVITE_FRIEND [uid (20), wait position, ...]: the friend comes at once, played by the
-//     server (no second client is here), ready: into an AI player's seat (the one at that wait
-//     position, else the first) or a free one. A room whose seats are all ready then starts, as
-//     after READY.
+//     server (no second client is here), ready: into a free seat (one a kick left, on the team short
+//     of a seat), else an AI player's seat (the one at that wait position, else the first). A room
+//     whose seats are all ready then starts, as after READY.
 //   CHANGE_HOST_USER [wait position]: that seat becomes the owner: COMM_ROOM_CHANGE_HOST [0] to
 //     everyone, [1] to a sender who is not the owner.
 //   ROOM_TEAM_CHANGE [wait position]: the owner moves that seat to the other team; the first seat of
@@ -50,14 +50,14 @@ namespace GameServer
         {
             Player f = Game.Instance.FindPlayer(Wire.Text(b, 0, Wire.UID));
             if (m_started || Kind != RoomKind.Friendly || f == null || m_seats.Any(x => x.Uid == f.Uid)) return;
-            int pos = b.Length > Wire.UID && b[Wire.UID] < m_seats.Count && m_seats[b[Wire.UID]].Uid == "AI" ? b[Wire.UID] : m_seats.FindIndex(x => x.Uid == "AI");
+            int pos = m_seats.Count < Size ? -1 : b.Length > Wire.UID && b[Wire.UID] < m_seats.Count && m_seats[b[Wire.UID]].Uid == "AI" ? b[Wire.UID] : m_seats.FindIndex(x => x.Uid == "AI");
             if (pos < 0 && m_seats.Count >= Size) return;
             Character c = f.UsingCharacter;
             Dice d = f.UsingDice;
             Seat friend = new Seat { Uid = f.Uid, Nick = f.Nickname, ServerId = 1000000 + Id * 10 + m_seats.Count, CharId = c?.Id ?? 0, Nation = c?.Nation ?? 0,
                 DiceId = d?.Id ?? 0, DiceLevel = d?.Level ?? 1, Money = f.GameMoney, Ready = true, AiDeck = f.Cards.Where(x => x.Deck == 1).ToList() };
             if (friend.AiDeck.Count == 0) friend.AiDeck = BotDeck(friend.Nation);
-            if (pos < 0) { friend.Team = m_seats.Count % 2; m_seats.Add(friend); }
+            if (pos < 0) { friend.Team = m_seats.Count(x => x.Team == 0) > m_seats.Count(x => x.Team == 1) ? 1 : 0; m_seats.Add(friend); }
             else { friend.Team = m_seats[pos].Team; m_seats[pos] = friend; }
             Ready(seat);
         }

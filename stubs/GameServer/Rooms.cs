@@ -463,7 +463,7 @@ namespace GameServer
                 Seat s = m_seats[i];
                 int cards = s.AI ? s.AiDeck.Count : Game.Instance.FindPlayer(s.Uid)?.Cards.Count(c => c.Deck == 1) ?? 0;
                 b.I32(s.ServerId).U8(i).U8(1 + m_rand.Next(6)).U8(s.AI ? 1 : 0).U8(cards).I64((long)s.Money).I64((long)s.Money)
-                    .I32(s.CharId).I32(s.DiceId).U8(s.DiceLevel).U8(i).Text(s.Nick, Wire.NAME).Text("", Wire.PICURL).U8(0).Text("", Wire.PICURL);
+                    .I32(s.CharId).I32(s.DiceId).U8(s.DiceLevel).U8(Size == 4 ? s.Team : i).Text(s.Nick, Wire.NAME).Text("", Wire.PICURL).U8(0).Text("", Wire.PICURL);
             }
             b.I64((long)m_seats[0].Money);
             Broadcast(Msg.COMM_ROOM_GAMESTART, b.ToArray());

@@ -49,9 +49,13 @@ public class EventDelegate
 
 	public EventDelegate() { }
 
+	// The callback's script and method answer target and methodName, as a named handler's do; a
+	// lambda's target is no script (null). The callback itself is what runs.
 	public EventDelegate(Callback call)
 	{
 		mCachedCallback = call;
+		mTarget = call?.Target as MonoBehaviour;
+		mMethodName = call?.Method.Name;
 	}
 
 	public EventDelegate(MonoBehaviour target, string methodName)
