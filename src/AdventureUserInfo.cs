@@ -29,7 +29,7 @@ public struct AdventureUserInfo
 		};
 		// Deck entries keep the server order; an empty or missing deck_list leaves the list empty.
 		JSONArray asArray = _json["deck_list"].AsArray;
-		for (int i = 0; i < asArray.Count; i++)
+		for (int i = 0; asArray != null && i < asArray.Count; i++)
 		{
 			result.CharacterIndexList.Add(asArray[i].AsLong);
 		}
