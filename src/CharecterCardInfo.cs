@@ -54,7 +54,8 @@ public class CharecterCardInfo : MonoBehaviour
     {
         // Keeps the label's designer-set text as the format for the passage line; ApplyStatus
         // overwrites the label text, so it must be read before that.
-        passageLabel = m_lbPassage.text;
+        if (m_lbPassage != null)
+            passageLabel = m_lbPassage.text;
     }
 
     public void StartExpAni(MBInfoCharacterData srcInfoChar, int expFrom, int expTo, System.Action<int> onLvup = null, System.Action onEnd = null)
@@ -181,7 +182,7 @@ public class CharecterCardInfo : MonoBehaviour
 
         if(srcInfoChar != null)
         {
-            if (m_CardFrame.obj_bdCardFrame != null && m_objLevelMax != null)
+            if (m_CardFrame.obj_bdCardFrame != null && m_CardFrame.obj_bdCardFrame.GetComponent<MBCharacterCard3D>())
             {
                 m_CardFrame.obj_bdCardFrame.GetComponent<MBCharacterCard3D>().ChangeLv(srcInfoChar.m_nLevel);
             }
