@@ -919,10 +919,10 @@ public class DiceCardInfo : MonoBehaviour
 
 	public void ApplyStatus(MBInfoDiceData BaseDice, bool ani = true, STATUS_BAR_COLOR before = STATUS_BAR_COLOR.GREEN)
 	{
-		// The && binds tighter than ||, so the rows are rebuilt when the toggle pass is set and
-		// this is the used dice, or when it is another dice and no level-up is running, or
-		// whenever an equip is in progress.
-		if (m_bTogglePass && MBUserInfo.Instance.usingDice.m_i64InvenId == BaseDice.m_i64InvenId || (MBUserInfo.Instance.usingDice.m_i64InvenId != BaseDice.m_i64InvenId
+		// The && binds tighter than ||, so the rows are rebuilt when this is the used dice and the
+		// toggle pass is set or no level-up is running, or when it is another dice and no level-up
+		// is running, or whenever an equip is in progress.
+		if ((m_bTogglePass || m_bReinforceProgress == false) && MBUserInfo.Instance.usingDice.m_i64InvenId == BaseDice.m_i64InvenId || (MBUserInfo.Instance.usingDice.m_i64InvenId != BaseDice.m_i64InvenId
 			&& m_bReinforceProgress == false || m_bEquipProcess == true))
         {
 			// Rebuilding destroys and re-instantiates every row, so skipping it during a level-up
