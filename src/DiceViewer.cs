@@ -37,7 +37,7 @@ public class DiceViewer : MonoBehaviour
 
         if (m_listDiceCur.Count > 0)
         {
-            m_nCurDiceIndex = m_listDiceCur[0].m_mission_id;
+            m_nCurDiceIndex = 0;
             _LoadDice(m_nCurDiceIndex);
         }
 
