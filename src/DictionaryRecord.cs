@@ -82,6 +82,7 @@ public class DictionaryRecord : SPRecord
         {
             m_dicRecord.Add(key, value);            
         }
+        save();
     }     //end Record...
 
     //===============================================
