@@ -117,7 +117,7 @@ public class ElementAchieve : MonoBehaviour
 
                             // 완료안내 팝업 출력
                             MBBasicBtnPopupWithIcon popup = MBUIStateManager.Instance.PushMissionCompleteNoticePopup(
-                                                                                    data, mParent.transform, MBText.popup_mission_reward_title_1, data.m_title, mission );
+                                                                                    data, mParent != null ? mParent.transform : null, MBText.popup_mission_reward_title_1, data.m_title, mission );
                             if( mParent != null )
                             {
                                 if( mParent.completPopup != null )
@@ -276,7 +276,7 @@ public class ElementAchieve : MonoBehaviour
                             // rebuilt instead of stamping this row.
                             if( null != nextAchive )
                             {
-                                MBInfoAchievement newAchive = new MBInfoAchievement( nextAchive["id"].AsInt, nextAchive["gp_id"].ToString(), nextAchive["current_count"].AsInt );
+                                MBInfoAchievement newAchive = new MBInfoAchievement( nextAchive["id"].AsInt, nextAchive["gp_id"].Value, nextAchive["current_count"].AsInt );
                                 if( null != newAchive.GetMissionData() )
                                 {
                                     MBUserInfo.Instance.listAchievement.Add( newAchive );
@@ -308,7 +308,7 @@ public class ElementAchieve : MonoBehaviour
 
                             // 완료안내 팝업 출력
                             MBBasicBtnPopupWithIcon popup = MBUIStateManager.Instance.PushMissionCompleteNoticePopup(
-                                                                                        data, mParent.transform, MBText.popup_mission_reward_title_2, data.m_title, achievement );
+                                                                                        data, mParent != null ? mParent.transform : null, MBText.popup_mission_reward_title_2, data.m_title, achievement );
                             if( mParent != null )
                             {
                                 if( mParent.completPopup != null )
