@@ -304,8 +304,8 @@ public class Emoticon : MonoBehaviour
                 loop_count = divid - loop_temp;
             }
             loop_count += loop_count3;
-            // Exactly ten phrase cells are built, whatever loop_count3 is.
-            for (int i = 0; i < 10; i++)
+            // Phrase cells are built for every phrase, padded to a full row.
+            for (int i = 0; i < loop_count; i++)
             {
                 yy = i / divid;
                 xx = i % divid;
