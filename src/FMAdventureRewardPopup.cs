@@ -179,7 +179,7 @@ public class FMAdventureRewardPopup : MBPopupLayer
 					m_characterAnimList.Add(chessMan.gameObject.GetComponent<Animator>());
 					if (!m_bStart)
 					{
-						m_characterAnimList[index].SetTrigger("run01");
+						m_characterAnimList[m_characterAnimList.Count - 1].SetTrigger("run01");
 					}
 				}, false));
 				m_characterDataList.Add(data);
@@ -247,7 +247,7 @@ public class FMAdventureRewardPopup : MBPopupLayer
 					m_characterAnimList.Add(chessMan.gameObject.GetComponent<Animator>());
 					if (!m_bStart)
 					{
-						m_characterAnimList[index].SetTrigger("run01");
+						m_characterAnimList[m_characterAnimList.Count - 1].SetTrigger("run01");
 					}
 				}, false));
 				index++;
