@@ -12,11 +12,15 @@ public class FMBoardSkill : MonoBehaviour
 
 		if( null != m_labelCnt )
 		{
-			// 99 marks an unlimited duration, so the counter is hidden. The label is never
+			// 99 marks an unlimited duration, so the counter is hidden. The label is
 			// switched back on here for other values.
 			if( nRemainTurn == 99 )
 			{
 				m_labelCnt.gameObject.SetActive( false );
+			}
+			else
+			{
+				m_labelCnt.gameObject.SetActive( true );
 			}
 
 			m_labelCnt.text = nRemainTurn.ToString();
