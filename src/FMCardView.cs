@@ -15,9 +15,8 @@ public class FMCardView : MonoBehaviour
 	private MBChessMan				m_targetChessman;			// Card 대상 chessman
 	public int m_nMaxLandGrade;
 	/// <summary>
-	/// This is a MonoBehaviour constructor and it calls SetParentObj. That builds scene objects
-	/// through MBGamePlayManager, so the game scene must already exist when the component is
-	/// created.
+	/// This is a MonoBehaviour constructor. The parents are built in Awake through SetParentObj,
+	/// which uses MBGamePlayManager, so the game scene must already exist when Awake runs.
 	/// </summary>
 	public FMCardView()
 	{
@@ -38,7 +37,14 @@ public class FMCardView : MonoBehaviour
 		{
 			m_slotCardData = new List<MBResultSlotData>();
 		}
-		SetParentObj();
+	}
+
+	void Awake()
+	{
+		if( null == m_cloneParentArr || 0 == m_cloneParentArr.Length || null == m_cloneParentArr[ 0 ] )
+		{
+			SetParentObj();
+		}
 	}
 
 	/// <summary>
