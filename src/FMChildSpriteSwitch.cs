@@ -32,6 +32,7 @@ public class FMChildSpriteSwitch : MonoBehaviour {
         }
 
         // Starting with -1 hides every sprite unless a child has key -1.
+        m_nSprite = int.MinValue;
         ChangeSprite(-1);
 	}
 
