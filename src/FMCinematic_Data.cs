@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using SimpleJSON;
 
 public class FMCinematicCharData
@@ -179,7 +180,7 @@ public class FMCinematicData
             float[] fTmpArr = new float[3];
             for (int j = 0; j < cTmpCutOne.Length; ++j)
             {
-                fTmpArr[j] = float.Parse(cTmpCutOne[j]);
+                fTmpArr[j] = float.Parse(cTmpCutOne[j], CultureInfo.InvariantCulture);
             }
             // Fewer than three pieces leave the position at zero instead of partly filled.
             if (cTmpCutOne.Length > 2)
@@ -194,7 +195,7 @@ public class FMCinematicData
             fTmpArr = new float[3];
             for (int j = 0; j < cTmpCutOne.Length; ++j)
             {
-                fTmpArr[j] = float.Parse(cTmpCutOne[j]);
+                fTmpArr[j] = float.Parse(cTmpCutOne[j], CultureInfo.InvariantCulture);
             }
             if (cTmpCutOne.Length > 2)
                 tempCT3TutoDataOne.m_vRotation = new Vector3(fTmpArr[0], fTmpArr[1], fTmpArr[2]);
@@ -206,7 +207,7 @@ public class FMCinematicData
             fTmpArr = new float[3];
             for (int j = 0; j < cTmpCutOne.Length; ++j)
             {
-                fTmpArr[j] = float.Parse(cTmpCutOne[j]);
+                fTmpArr[j] = float.Parse(cTmpCutOne[j], CultureInfo.InvariantCulture);
             }
             if (cTmpCutOne.Length > 2)
                 tempCT3TutoDataOne.m_vFocusPos = new Vector3(fTmpArr[0], fTmpArr[1], fTmpArr[2]);
@@ -218,7 +219,7 @@ public class FMCinematicData
             fTmpArr = new float[2];
             for (int j = 0; j < cTmpCutOne.Length; ++j)
             {
-                fTmpArr[j] = float.Parse(cTmpCutOne[j]);
+                fTmpArr[j] = float.Parse(cTmpCutOne[j], CultureInfo.InvariantCulture);
             }
             // Two-value fields need both pieces, otherwise zero is used.
             if (cTmpCutOne.Length > 1)
@@ -231,7 +232,7 @@ public class FMCinematicData
             fTmpArr = new float[2];
             for (int j = 0; j < cTmpCutOne.Length; ++j)
             {
-                fTmpArr[j] = float.Parse(cTmpCutOne[j]);
+                fTmpArr[j] = float.Parse(cTmpCutOne[j], CultureInfo.InvariantCulture);
             }
             if (cTmpCutOne.Length > 1)
                 tempCT3TutoDataOne.m_vDiceNum = new Vector2(fTmpArr[0], fTmpArr[1]);
