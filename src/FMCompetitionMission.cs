@@ -122,8 +122,9 @@ public class FMCompetitionMission : MonoBehaviour
 
 	private void StartInit()
 	{
-		m_objMissionBtn = transform.parent.Find("MissionBtn").gameObject;
-		if (m_objMissionBtn != null) {
+		Transform trMissionBtn = transform.parent.Find("MissionBtn");
+		if (trMissionBtn != null) {
+			m_objMissionBtn = trMissionBtn.gameObject;
 			m_objMissionBtn.GetComponent<UIPanel> ().depth = 10;
 			m_objMissionBtn.transform.parent = transform.parent.parent;
 		}
@@ -615,13 +616,13 @@ public class FMCompetitionMission : MonoBehaviour
 					if (MBUtil.IsSameTeam((MB_CHESSMAN)nCheckOrder, (MB_CHESSMAN)m_listLandInfo[j].listOrder[k]))
 					{
 						nCheckCnt += 1;
+						break;
 					}
 				}
 			}
 			
-			// The count can reach the land total only if each land adds one match, so a land
-			// listing two teammates adds two and can tip a player who missed another land over the
-			// total.
+			// Each land adds at most one match, so the count reaches the land total only if the
+			// order or a teammate is on every land.
 			if (m_listLandInfo.Count == nCheckCnt)
 			{
 				listOrder.Add(nCheckOrder);
