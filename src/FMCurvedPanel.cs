@@ -82,10 +82,22 @@ public class FMCurvedPanel : MonoBehaviour {
 
 	public void InitCurvedPanel() {
 		if (!m_bInitComplete) {
-			// Forces notch handling without a device check. Baselines are not captured here; it
-			// uses whatever Awake stored.
+			// Forces notch handling without a device check. Baselines are captured here because
+			// Awake did not complete.
 			m_bIPhoneX = true;
 			m_nOrientation = MBGlobal.Instance ().m_MainFrame.Orientation;
+			if (type == eType.kWidget) {
+				UIWidget widget = gameObject.GetComponent<UIWidget> ();
+				if (widget != null) {
+					m_nWidgetLeft = widget.leftAnchor.absolute;
+					m_nWidgetRight = widget.rightAnchor.absolute;
+				}
+			} else {
+				UIAnchor anchor = gameObject.GetComponent<UIAnchor> ();
+				if (anchor != null) {
+					m_fAnchorX = anchor.pixelOffset.x;
+				}
+			}
 			SetNotch ();
 			m_bInitComplete = true;
 		}
