@@ -278,8 +278,8 @@ public class FMDayEvent
 	{
 		bool isAvaible = false;
 
-		// Each loop checks three consecutive codes from the named start: here 16–18, then 34–36.
-		for(int i = (int)DAY_EVENT_TYPE.EVENT_KON_SOLOPLAY_2; i < (int)DAY_EVENT_TYPE.EVENT_KON_SOLOPLAY_2+3; ++i)
+		// Each loop checks four consecutive codes from the named start: here 16–19, then 34–37.
+		for(int i = (int)DAY_EVENT_TYPE.EVENT_KON_SOLOPLAY_2; i < (int)DAY_EVENT_TYPE.EVENT_KON_SOLOPLAY_2+4; ++i)
 		{
 			FMDayEvent myevent = GetDayEvent((FMDayEvent.DAY_EVENT_TYPE)i);
 			if( myevent != null )
@@ -292,7 +292,7 @@ public class FMDayEvent
 			}
 		}
 
-		for(int i = (int)DAY_EVENT_TYPE.EVENT_KON_SPEED_SOLOPLAY_2; i < (int)DAY_EVENT_TYPE.EVENT_KON_SPEED_SOLOPLAY_2+3; ++i)
+		for(int i = (int)DAY_EVENT_TYPE.EVENT_KON_SPEED_SOLOPLAY_2; i < (int)DAY_EVENT_TYPE.EVENT_KON_SPEED_SOLOPLAY_2+4; ++i)
 		{
 			FMDayEvent myevent = GetDayEvent((FMDayEvent.DAY_EVENT_TYPE)i);
 			if( myevent != null )
@@ -313,9 +313,9 @@ public class FMDayEvent
 	{
 		bool isAvaible = false;
 		
-		// Checks codes 20–22, then 38–40. All are scanned without stopping early, which gives the
+		// Checks codes 20–23, then 38–41. All are scanned without stopping early, which gives the
 		// same result as breaking on the first hit.
-		for(int i = (int)DAY_EVENT_TYPE.EVENT_EXP_SOLOPLAY_2; i < (int)DAY_EVENT_TYPE.EVENT_EXP_SOLOPLAY_2+3; ++i)
+		for(int i = (int)DAY_EVENT_TYPE.EVENT_EXP_SOLOPLAY_2; i < (int)DAY_EVENT_TYPE.EVENT_EXP_SOLOPLAY_2+4; ++i)
 		{
 			FMDayEvent myevent = GetDayEvent((FMDayEvent.DAY_EVENT_TYPE)i);
 			if( myevent != null )
@@ -325,7 +325,7 @@ public class FMDayEvent
 			}	
 		}
 
-		for(int i = (int)DAY_EVENT_TYPE.EVENT_EXP_SPEED_SOLOPLAY_2; i < (int)DAY_EVENT_TYPE.EVENT_EXP_SPEED_SOLOPLAY_2+3; ++i)
+		for(int i = (int)DAY_EVENT_TYPE.EVENT_EXP_SPEED_SOLOPLAY_2; i < (int)DAY_EVENT_TYPE.EVENT_EXP_SPEED_SOLOPLAY_2+4; ++i)
 		{
 			FMDayEvent myevent = GetDayEvent((FMDayEvent.DAY_EVENT_TYPE)i);
 			if( myevent != null )
