@@ -315,8 +315,8 @@ public class FMFriendsCollectionViewControl : MonoBehaviour
 		this.m_nAfterAnimIndex = this.m_nCurAnimIndex;
 		string text2 = this.m_listAnimParam[this.m_nCurAnimIndex];
 		bool flag = false;
-		// Parameters are matched by name; Bool parameters that do not match reset the chosen
-		// name's bool to false rather than their own.
+		// Parameters are matched by name; Bool parameters before the match reset the chosen
+		// name's bool to false, those after it reset their own.
 		for (int i = 0; i < this.m_animCurCharacter.parameters.Length; i++)
 		{
 			AnimatorControllerParameterType type = this.m_animCurCharacter.parameters[i].type;
@@ -341,7 +341,7 @@ public class FMFriendsCollectionViewControl : MonoBehaviour
 			}
 			else if (flag)
 			{
-				this.m_animCurCharacter.SetBool(text2, false);
+				this.m_animCurCharacter.SetBool(this.m_animCurCharacter.parameters[i].name, false);
 			}
 			else if (text2.CompareTo(this.m_animCurCharacter.parameters[i].name) == 0)
 			{
