@@ -138,6 +138,7 @@ public class FMGoldLabelCollectionItem : MonoBehaviour
 		else
 		{
 			RewardButton.gameObject.SetActive( false );
+			RewardEnd.enabled = false;
 			CollectProg.gameObject.SetActive( true );
 
 			// Example: 2 of 5 owned gives a bar value of 0.4 and the text "2/5".
@@ -193,9 +194,9 @@ public class FMGoldLabelCollectionItem : MonoBehaviour
 			MBUtil.SetTextMultiLabel( RewardButtonTitle, RewardButtonTitle.text, Color.white, _rBtnBGColor );
 			RewardButtonTitle.effectStyle = RewardButton.isEnabled ? UILabel.Effect.Outline8 : UILabel.Effect.None;
 
-			// The state is set to BEFORE_REWARD and saved whenever the button is visible, even
-			// when not every card meets the requirement.
-			m_collectionInfo.UserRewardState = GOLDLABEL_COLLECTION_STATE.BEFORE_REWARD;
+			// The state is set to BEFORE_REWARD when every card meets the requirement, else READY,
+			// and saved whenever the button is visible.
+			m_collectionInfo.UserRewardState = RewardButton.isEnabled ? GOLDLABEL_COLLECTION_STATE.BEFORE_REWARD : GOLDLABEL_COLLECTION_STATE.READY;
 			FMGoldLabelCollectionData.SetGoldLabelCollectionInfo( m_collectionInfo );
 		}
 	}
