@@ -109,10 +109,19 @@ public class FMGuestInfiSetting : MonoBehaviour
             fSlideValue = m_slider.value;
         }
 
-        // This branch writes the friendly value only, whatever the match type.
+        // This branch writes the 10 jo minimum for the current match type.
         if(nMoneyJo == 10)
         {
-            FMGamePlayInfoFriendly.Instance().m_nInfinityMoneyJo = 10;
+            m_nCurMoneyJo = 10;
+
+            if (FMMatchingInfo.Instance().m_eMatchType == Scene040WaitRoom.FM_WAIT_PLAY_TYPE.Normal)
+            {
+                FMGamePlayInfoFriendly.Instance().m_nInfinityMoneyJo = m_nCurMoneyJo;
+            }
+            else
+            {
+                FMGamePlayInfoRank.Instance().m_nInfinityMoneyJo = m_nCurMoneyJo;
+            }
 
             m_slider.value = 1f;
 
@@ -123,6 +132,7 @@ public class FMGuestInfiSetting : MonoBehaviour
         {
             m_slider.value = 0.01f;
             fSlideValue = 0.01f;
+            m_nCurMoneyJo = 10;
 
             if (m_labelMoneyAmount != null)
             {
@@ -145,6 +155,8 @@ public class FMGuestInfiSetting : MonoBehaviour
         // its collider disabled to block dragging.
         if(nMoneyJo < 20)
         {
+            m_nCurMoneyJo = 10;
+
             if (m_labelMoneyAmount != null)
             {
                 m_labelMoneyAmount.text = "10조";
