@@ -64,10 +64,12 @@ public class FMImageDownLoadManager : Singleton<FMImageDownLoadManager>
             // www로 가져온 텍스쳐가 DXT1 포맷으로 만들어져 있는데
             // 이는 요즘 지원되지 않는 포맷이라서  PNG로 인코딩하면 색이 완전 깨져 나옴.
             // 그래서 일반적으로 다룰 수 있는 ARGB32 텍스쳐를 새로 만들어서 복사해 줌
-            Texture2D newTex = new Texture2D(www.texture.width,
-                www.texture.height, TextureFormat.ARGB32, false);
-            newTex.SetPixels(0, 0, www.texture.width, www.texture.height, www.texture.GetPixels());
+            Texture2D srcTex = www.texture;
+            Texture2D newTex = new Texture2D(srcTex.width,
+                srcTex.height, TextureFormat.ARGB32, false);
+            newTex.SetPixels(0, 0, srcTex.width, srcTex.height, srcTex.GetPixels());
             newTex.Apply();
+            UnityEngine.Object.Destroy(srcTex);
 
             _SaveImage(newTex, strFileName);
             _AddTexture(url, newTex);
