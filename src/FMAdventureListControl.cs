@@ -121,8 +121,10 @@ public class FMAdventureListControl : MonoBehaviour
             }
             else
             {
-                // Extra elements are removed while the loop moves forward by index.
+                // Extra elements are removed; the index steps back to the element shifted into its
+                // place.
                 AdventureGrid.RemoveObject(i, true);
+                --i;
             }
         }
 

@@ -69,6 +69,7 @@ public class FMLandMarkCollectionNationList : MonoBehaviour
                 if (i > _nationDic.Count - 1)
                 {
                     this.NationGrid.RemoveObject(i, true);
+                    i--;
                     continue;
                 }
 
