@@ -153,6 +153,7 @@ public class FMLuckyBoxFriendList : MonoBehaviour
         SocialExtension.Instance.ComebackFriendList = newFriendList;
 
         m_nSelectedCount = 0;
+        selectedUserDic.Clear();
         SocialExtension.Instance.ComebackMsgTodaySendCount_Cur += _uIDList.Count;
         SocialExtension.Instance.ComebackMsgTotalSendCount_Cur += _uIDList.Count;
         // Synced from the shared counter so the re-initialised list starts from the new daily
