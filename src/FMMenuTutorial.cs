@@ -234,12 +234,12 @@ public class FMMenuTutorial : MonoBehaviour
 	}
 
     /// <summary>
-    /// Only Scene011_3 runs its registered action here; every other step passed in returns without
-    /// doing anything.
+    /// Runs the action registered for the given step; a step with no registered action does
+    /// nothing.
     /// </summary>
     void ExcuteTouchAction(FM_MENU_TUTOBALLOON step)
     {
-        if(step == FM_MENU_TUTOBALLOON.Scene011_3)
+        if(mTouchAction != null)
         {
 			if (mTouchAction.ContainsKey(step))
 	        {
