@@ -23,8 +23,8 @@ public class FMMoneyFlow : Singleton<FMMoneyFlow> {
 			return;
 
 		MBChessMan CurrentMachine = MBChessManManager.Instance().GetChessManByOrder(e_Order);
-		// The same amount is added to both total and cash.
-		CurrentMachine.SetMoneyData(_dMoney + CurrentMachine.GetMoneyTotal(), _dMoney + CurrentMachine.GetMoneyCash());
+		// The amount is added to the total, and also to cash unless only the total asset changes.
+		CurrentMachine.SetMoneyData(_dMoney + CurrentMachine.GetMoneyTotal(), _bTotalAsset ? CurrentMachine.GetMoneyCash() : _dMoney + CurrentMachine.GetMoneyCash());
 		CurrentMachine.CashMoneyAni(true, true);
 	}
 	
