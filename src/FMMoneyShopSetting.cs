@@ -282,6 +282,7 @@ public class FMMoneyShopSetting : MonoBehaviour {
 		m_ePriceType = _priceType;
 		m_dPrice = _dPrice;
 		m_nitemCnt = 1;
+		m_bPushConfirm = false;
 		m_shopItem = _shopItem;
 		m_sprBackGround = _sprBackGround;
 		m_confirmAction = _action;
