@@ -407,13 +407,14 @@ public class FMOpenLandMarkPackPopup : MBPopupLayer
 
     public void OnClickRetry()
     {
-        // Debounce: a tap within 0.2s of the last ignored one is dropped, and the timestamp is
-        // only updated on dropped taps.
+        // Debounce: a tap within 0.2s of the previous tap is dropped, and the timestamp is
+        // updated on every tap.
         if (Time.realtimeSinceStartup - m_fRealtimeSinceStartupLast < 0.2f)
         {
             m_fRealtimeSinceStartupLast = Time.realtimeSinceStartup;
             return;
         }
+        m_fRealtimeSinceStartupLast = Time.realtimeSinceStartup;
 
         if (ShopInfomation != null)
         {
@@ -431,6 +432,7 @@ public class FMOpenLandMarkPackPopup : MBPopupLayer
             m_fRealtimeSinceStartupLast = Time.realtimeSinceStartup;
             return;
         }
+        m_fRealtimeSinceStartupLast = Time.realtimeSinceStartup;
 
         string itemName = string.Empty;
         // Always claims the first landmark mail; the list is non-empty only when NextButton is

@@ -549,12 +549,13 @@ public class MBUIBuildingCardDeck : MonoBehaviour {
         if (curInfo != null)
         {
             // Ignores a second click that comes within 0.2 s of the previous guarded click. The
-            // timestamp is updated only when a click is rejected.
+            // timestamp is updated on every click.
             if ((Time.realtimeSinceStartup - this.lastInfoPopupTimeStamp) < 0.2f)
             {
                 this.lastInfoPopupTimeStamp = Time.realtimeSinceStartup;
                 return;
             }
+            this.lastInfoPopupTimeStamp = Time.realtimeSinceStartup;
 
             // CheckBuildingDeck is given this error callback first and the success callback
             // second.
@@ -979,6 +980,7 @@ public class MBUIBuildingCardDeck : MonoBehaviour {
             this.lastInfoPopupTimeStamp = Time.realtimeSinceStartup;
             return;
         }
+        this.lastInfoPopupTimeStamp = Time.realtimeSinceStartup;
 
         int emptySlotIndex = GetEmptySlotIndex();
         if (emptySlotIndex == -1 || inventory.GetUnEquipCardCount() == 0) {

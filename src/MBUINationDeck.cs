@@ -665,13 +665,13 @@ public class MBUINationDeck : MonoBehaviour
             return;
         }
 
-        // Two taps within 0.2 s are treated as one; the timestamp is updated only on a rejected
-        // tap.
+        // Two taps within 0.2 s are treated as one; the timestamp is updated on every tap.
         if ((Time.realtimeSinceStartup - lastInfoPopupTimeStamp) < 0.2f)//팝업타임가드
         {
             lastInfoPopupTimeStamp = Time.realtimeSinceStartup;
             return;
         }
+        lastInfoPopupTimeStamp = Time.realtimeSinceStartup;
 
 		// A slot holding an unused card opens the deck window for the selected nation instead of
 		// the card info popup.

@@ -1343,6 +1343,7 @@ public class PopUpInviteFriends : MBPopupLayer
 					    realtimeSinceStartupLast = Time.realtimeSinceStartup;
 					    return;
 					}
+					realtimeSinceStartupLast = Time.realtimeSinceStartup;
 
 					Container<bool> isSuccess = new Container<bool>();
 					MBUtil.AddFriendRequestOrAccept(
@@ -1373,6 +1374,7 @@ public class PopUpInviteFriends : MBPopupLayer
 						realtimeSinceStartupLast = Time.realtimeSinceStartup;
 						return;
 					}
+					realtimeSinceStartupLast = Time.realtimeSinceStartup;
 
 					// The pending entry is removed whatever the reject response says.
 					StartCoroutine(MBNetworkHTTP.Instance().RequestFuncFriendAction(friendInfo.strUID, MBNetworkHTTP.FRIEND_ACTION_TYPE.REJECT, null, new NetResponse((reuslt) => {

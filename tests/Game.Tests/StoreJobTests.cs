@@ -79,8 +79,8 @@ list TopUIPanel/m_lable
     }
 
     // Job 17. A landmark (building) pack bought with gems opens: the pack popup deals the new
-    // building card, and the gems are 30 fewer; "buy again" in the popup buys another pack (30
-    // more gems) and deals its card.
+    // building card, and the gems are 30 fewer; "buy again" in the popup, tapped twice quickly,
+    // asks once and buys another pack (30 more gems) and deals its card.
     [Fact]
     public void ABuildingPackBoughtWithGemsOpensOnItsCardAndIsBoughtAgain()
     {
@@ -96,11 +96,13 @@ list Popup_OpenPack/CardControl/CardGrid/Building_Card_01_reward(Clone)/m_lb
 list Popup_OpenPack/ConfirmButton
 list TopUIPanel/m_lableDiamond
 click Popup_OpenPack:OnClickRetry
+click Popup_OpenPack:OnClickRetry
 wait 2
 click Popup_BasicBtn2/m_goBtn0:OnBtn0
 wait 8
 list TopUIPanel/m_lableDiamond
 list Popup_OpenPack/CardControl/CardGrid/Building_Card_01_reward(Clone)/m_lbLevel
+list Popup_BasicBtn2
 ", LobbyRoute.Prefs);
 
         Assert.Contains("shop_landmark_new/m_shopGrid/ShopItem0/m_labelPrice  label \"30\"", output);
@@ -110,6 +112,7 @@ list Popup_OpenPack/CardControl/CardGrid/Building_Card_01_reward(Clone)/m_lbLeve
         string again = Between(output, "> click Popup_OpenPack:OnClickRetry", "> quit");
         Assert.Contains("m_lableDiamond  label \"40\"", again);
         Assert.Contains("Building_Card_01_reward(Clone)/m_lbLevel  label \"LV.1\"", again);
+        Assert.DoesNotContain("Popup_BasicBtn2/", Between(output, "> list Popup_BasicBtn2", "> quit"));
     }
 
     // Jobs 18 and 23 after a rank game. Back in the wait room, the season pass shows the points the
