@@ -139,7 +139,7 @@ public class FMPopupBlockWR : MBPopupLayer
 		m_inputText.value = string.Empty;
 		m_labelInputText.text = MBText.ingame_report_input_text;
 		
-		Debug.Log1("m_criminalPlayer.str_Name : " + m_criminalPlayer.str_Name);
+		Debug.Log1("m_criminalPlayer.str_Name : " + (m_criminalPlayer != null ? m_criminalPlayer.str_Name : ""));
 	}
 
 	public void OnclickedReport()
