@@ -4042,6 +4042,7 @@ public class MBPopupManager
 
         // 골드키 대기 팝업 해제
         obj_Retry.gameObject.SetActive(false);
+        obj_Root.gameObject.SetActive(true);
 
         GameObject objTitle = obj_Root.Find("Edit_1").gameObject;
         MBNGUIUtil.SetLabelText(objTitle, obj_GoldKey.str_Name);
