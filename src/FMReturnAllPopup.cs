@@ -123,7 +123,7 @@ public class ReturnEvent
             dSrcMoney                   = dSrcMoney - (dDecimalBig * dDecimal);
             
             // Any leftover of 10000 or more continues to the hundred-million step; a leftover
-            // below 10^8 then takes the else branch, which drops the larger part already built.
+            // below 10^8 then takes the else branch, which keeps the larger part already built.
             if(dSrcMoney < 10000.0d)
                 return strOut;
         }    
@@ -150,6 +150,8 @@ public class ReturnEvent
         { 
             // Amounts under 10^8 show as 0 of the hundred-million unit, and the minus sign is lost
             // here.
+            if(d_SrcMoney >= dDecimal)
+                return strOut;
             return string.Format("{0}{1}", 0, MBText.game_hundredMillion);
         }
         
