@@ -80,7 +80,7 @@ public class FMSeasonPassListControl : MonoBehaviour
                 m_passItemList.Add(item);
             }
         }
-        else if (m_passItemList.Count >= m_tierInfoList.Count)
+        if (m_passItemList.Count >= m_tierInfoList.Count)
         {
             for (int i = 0; i < m_passItemList.Count; ++i)
             {
