@@ -333,7 +333,7 @@ public class FMSeasonPassPopup : MBPopupLayer
 
     /// <summary>
     /// Applies a claimed tier reward. _nTarget 1 marks the grade reward complete and 2 the pass
-    /// reward; each flag is overwritten, so the other one is reset to false.
+    /// reward; the other flag keeps its current value.
     /// </summary>
     public void PostReward(JSONNode _rewardJson, int _nTierID, int _nTarget)
     {
@@ -367,8 +367,8 @@ public class FMSeasonPassPopup : MBPopupLayer
             {
                 newTierInfo = ListControl.TierInfoList[nIndex];
 
-                newTierInfo.IsGradeRewardComplete = (_nTarget == 1) ? true : false;
-                newTierInfo.IsPassRewardComplete = (_nTarget == 2) ? true : false;
+                newTierInfo.IsGradeRewardComplete = (_nTarget == 1) ? true : newTierInfo.IsGradeRewardComplete;
+                newTierInfo.IsPassRewardComplete = (_nTarget == 2) ? true : newTierInfo.IsPassRewardComplete;
 
                 int nBasePoint = ListControl.PassItemList[nIndex].BasePoint;
                 ListControl.PassItemList[nIndex].InitPassItem(nIndex, nBasePoint, ListControl.PassItemList[nIndex].TierTitle, newTierInfo);
