@@ -69,13 +69,11 @@ public class FMShopMonthItemData : MonoBehaviour {
         // lBonusGetTime is taken as epoch time and compared in local time with the current time.
         System.DateTime bonusTime = MBUtil.ToDateTimeFromEpoch(history.lBonusGetTime).ToLocalTime();
         System.DateTime nowDate = MBUtil.ToDateTimeFromNow().ToLocalTime();
-        // The bonus is treated as unavailable when no bonus time is stored, or when it falls in
-        // the current month on a different day; any other case, including the same day, counts as
+        // The bonus is treated as unavailable when no bonus time is stored, or when it falls on
+        // a different date than today; only the same day counts as
         // available.
         if (0 >= history.lBonusGetTime
-            || (bonusTime.Year == nowDate.Year 
-            && bonusTime.Month == nowDate.Month 
-            && bonusTime.Day != nowDate.Day))
+            || bonusTime.Date != nowDate.Date)
         {
             bCanBonus = false;
         }
@@ -107,6 +105,7 @@ public class FMShopMonthItemData : MonoBehaviour {
 
             m_lbTime.text = string.Format(MBText.shop_Month_reset_time, hour, min);
             // Started by name so that OnDisable can stop it by name.
+            StopCoroutine("co_UpdateTime");
             StartCoroutine("co_UpdateTime");
         }
         m_goDate.SetActive(true);

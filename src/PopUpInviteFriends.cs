@@ -1030,9 +1030,8 @@ public class PopUpInviteFriends : MBPopupLayer
 		DateTime kNowDateTime = MBUtil.ToDateTimeFromNow().ToLocalTime();
 
 		// Sending is enabled when nothing has been sent yet (timestamp 0), or when the last send
-		// was in the same year and month but on a different day. Both dates are compared in local
-		// time.
-		if (kTs == 0 || (kFromDateTime.Year == kNowDateTime.Year && kFromDateTime.Month == kNowDateTime.Month && kFromDateTime.Day != kNowDateTime.Day))
+		// was on a different date. Both dates are compared in local time.
+		if (kTs == 0 || kFromDateTime.Date != kNowDateTime.Date)
 		{
 			m_goSlot.enabled = true;
 			MBNGUIUtil.SetColorRecursive(m_goSlot.transform, new Color(1.0f, 1.0f, 1.0f, 1.0f));
