@@ -168,9 +168,9 @@ public class FMShopSkillListItem : MonoBehaviour
 
 #region Sale
         // When the sale popup is on top, the check mark reflects whether this skill is already
-        // selected for sale. nationSkillData is dereferenced here for any view type.
+        // selected for sale. nationSkillData is only read here when it is present.
         SaleNationSkillPopup saleSkillPopup = MBPopupLayer.GetTopPopup() as SaleNationSkillPopup;
-        if (saleSkillPopup != null)
+        if (saleSkillPopup != null && nationSkillData != null)
         {
             SetChecked(nationSkillData.IsSaleSelect, eCheckType.CheckType_Check);
         }
