@@ -35,8 +35,8 @@ public class FMSpritePool
     {
         for (int i = 0; i < m_listSprite.Count; i++)
         {
-            m_listSprite[i].height = width;
-            m_listSprite[i].width = height;
+            m_listSprite[i].height = height;
+            m_listSprite[i].width = width;
             m_listSprite[i].pivot = UIWidget.Pivot.TopLeft;
             m_listSprite[i].gameObject.SetActive(false);
         }
