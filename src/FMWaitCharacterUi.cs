@@ -405,6 +405,7 @@ public class FMWaitCharacterUi : MonoBehaviour {
                 else
                 {
                     bUserinfoClick = false;
+                    bUserInfoSet = false;
                 }
             })
             , isMe, true, isKakaoFriend));
@@ -642,6 +643,7 @@ public class FMWaitCharacterUi : MonoBehaviour {
 
 		    if(m_diceIdx != _nDiceIdx)
 		    {
+			    m_diceIdx = _nDiceIdx;
 			    MBDiceData diceData = MBDiceData.GetDiceById_Exception(_nDiceIdx);
 			    if (diceData != null)
 			    {
