@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Animatorのイベントに沿って、インデックスで指定したターゲットのアルファ値を更新する。
@@ -30,7 +31,7 @@ public class FM_AnimatorAlpha : MonoBehaviour
 				if(false == int.TryParse(para[0], out index)) { index = 0; continue; }
 
 				float alpha = 1.0f;
-				if(false == float.TryParse(para[1], out alpha)) { alpha = 1.0f; continue; }
+				if(false == float.TryParse(para[1], NumberStyles.Float, CultureInfo.InvariantCulture, out alpha)) { alpha = 1.0f; continue; }
 
 				// Only the first target with a matching index is changed.
 				for( int i=0; i<listEventData.Length; i++ ) {

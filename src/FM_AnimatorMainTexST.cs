@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// スキンメッシュレンダラを持ったキャラクター上の、
@@ -66,9 +67,9 @@ public class FM_AnimatorMainTexST : MonoBehaviour
 
 					float x = 0;
 					float y = 0;
-					if (false == float.TryParse(vec2[0], out x))
+					if (false == float.TryParse(vec2[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x))
 						return;
-					if (false == float.TryParse(vec2[1], out y))
+					if (false == float.TryParse(vec2[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
 						return;
 					
 					if( target.Length > 0 ) {
