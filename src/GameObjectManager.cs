@@ -162,6 +162,10 @@ public class GameObjectManager : MonoBehaviour
             objectInstance = cache.CreateObject();
             if (objectInstance != null)
             {
+                objectInstance.transform.position = position;
+                objectInstance.transform.rotation = rotation;
+                objectInstance.SetActive(true);
+
                 // An instance taken again may still be a key if it was returned without going
                 // through DestroyObject/HideObject.
                 if (activeCachedObjects.ContainsKey(objectInstance) == false)
@@ -184,9 +188,9 @@ public class GameObjectManager : MonoBehaviour
             Debug.LogWarning("캐쉬되지 않은 오브젝트가 생성되었습니다. prefab:" + prefab.name);
         }
 
-        // Sets localPosition even on pooled objects, which get no rotation, so position is
-        // relative to the current parent.
-        objectInstance.transform.localPosition = position;
+        // Pooled and instantiated objects both take the given world position and rotation.
+        objectInstance.transform.position = position;
+        objectInstance.transform.rotation = rotation;
 
         return objectInstance;
     }
