@@ -355,15 +355,15 @@ internal class Kakao3 : MonoBehaviour
                 Debug.Log("kakao3 - accessToken:" + (string.IsNullOrEmpty(accToken) ? "(none)" : "(set)") + "\n");
                 Debug.Log("kakao3 - idpProfile:" + idpProfile + "\n");
                 s_strGuestPlayerID = playerid;
-                s_strGuestIdpUserID = idpProfile.idpUserId;
                 s_strGuestAccessToken = accToken;
 
                 if (idpProfile != null)
                 {
+                    s_strGuestIdpUserID = idpProfile.idpUserId;
                     string idpAccToken = idpProfile.idpAccessToken;
                 }
                 IsLoggedin = true;
-				IsSNSConnect = idpProfile.idpCode == KGIdpCode.KGIdpCodeNone.ToString() ? false : true;
+				IsSNSConnect = (idpProfile == null || idpProfile.idpCode == KGIdpCode.KGIdpCodeNone.ToString()) ? false : true;
 				success();
             }
             else
@@ -874,9 +874,11 @@ internal class Kakao3 : MonoBehaviour
 				if (currentState != null)
 				{
 					Scene010MainMenu nowScene = currentState as Scene010MainMenu;
-					// This assumes the current scene is the main menu; the cast result is not
-					// checked.
-					nowScene.OnClickedGameStart();
+					// The link only acts when the current scene is the main menu.
+					if (nowScene != null)
+					{
+						nowScene.OnClickedGameStart();
+					}
 				}
 				break;
 			}
@@ -1049,7 +1051,10 @@ internal class Kakao3 : MonoBehaviour
 		{
 			if (result.isSuccess)
 			{
-				resultAction();
+				if (resultAction != null)
+				{
+					resultAction();
+				}
 			}
 			else
 			{
