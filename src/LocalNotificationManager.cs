@@ -701,9 +701,9 @@ public class LocalNotificationManager
                 DateTime bonusGetTime = MBUtil.ToDateTimeFromEpoch(monthlyData.lBonusGetTime).ToLocalTime();
                 // If today's bonus was already claimed, the offset-0 alert is not scheduled.
                 if (0 < monthlyData.lBonusGetTime &&
-                    bonusGetTime.Year == retainTime.Year &&
-                    bonusGetTime.Month == retainTime.Month &&
-                    bonusGetTime.Day == retainTime.Day)
+                    bonusGetTime.Year == retainTime.ToLocalTime().Year &&
+                    bonusGetTime.Month == retainTime.ToLocalTime().Month &&
+                    bonusGetTime.Day == retainTime.ToLocalTime().Day)
                 {
                     //오늘 보상을 받으셨다면 푸쉬 알림을 설정하지 않아요.
                 }
@@ -750,7 +750,7 @@ public class LocalNotificationManager
             {
                 // Only entries whose stored date matches the claim date are removed. Missing
                 // entries read as 1970 and never match a real claim.
-                DateTime retain = Read(type);
+                DateTime retain = Read(type).ToLocalTime();
 
                 if (0 < monthlyData.lBonusGetTime &&
                     bonusGetTime.Year == retain.Year &&
