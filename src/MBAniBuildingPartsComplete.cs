@@ -127,6 +127,7 @@ public class MBAniBuildingPartsComplete : MonoBehaviour
     /// </summary>
     public void Play()
     {
+        StopAllCoroutines();
         StartCoroutine(PlayStart());
     }
 
