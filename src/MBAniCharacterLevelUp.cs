@@ -117,7 +117,7 @@ public class MBAniCharacterLevelUp : MonoBehaviour
             StopAllCoroutines();
 
             // 애니메이션이 재생되고 있는 놈들을 모두 꺼 버린다.
-            var progress = this.characterCardInfo.m_ExpProgressBar.GetComponent<MBTweenProgressBar>();
+            var progress = this.characterCardInfo.m_ExpProgressBar != null ? this.characterCardInfo.m_ExpProgressBar.GetComponent<MBTweenProgressBar>() : null;
             if (progress != null)
                 progress.enabled = false;
 
@@ -149,7 +149,7 @@ public class MBAniCharacterLevelUp : MonoBehaviour
 
         MBTweenSlider tweenSliderExp = null;
         if (this.characterCardInfo.m_ExpSlider != null)
-            this.characterCardInfo.m_ExpSlider.GetComponent<MBTweenSlider>();
+            tweenSliderExp = this.characterCardInfo.m_ExpSlider.GetComponent<MBTweenSlider>();
 
         MBTweenProgressBar tweenProgressExp = null;
         if (this.characterCardInfo.m_ExpProgressBar != null)
@@ -164,7 +164,7 @@ public class MBAniCharacterLevelUp : MonoBehaviour
         // Each pass fills one level's bar. Levels below the target go from the current fill to
         // full, and the target level goes from start to end fill. For example, with 100 experience
         // per level, going from 150 to 320 fills 0.5→1, then 0→1, then 0→0.2. Only the first pass
-        // keeps its start offset, because expFrom is measured against each level.
+        // keeps its start offset, because expFrom is moved to the start of each following level.
         while (levelCurrent <= levelTo)
         {
             var expCurrentFrom = expFrom - this.infoCharacterData.GetCharacterData().GetLVData().GetExp(levelCurrent);
@@ -247,6 +247,7 @@ public class MBAniCharacterLevelUp : MonoBehaviour
                 // 레벨업 되었을 때.
                 // 1. 레벨 숫자 표시.
                 this.characterCardInfo.SetLevel(levelCurrent + 1);
+                expFrom = this.infoCharacterData.GetCharacterData().GetLVData().GetExp(levelCurrent + 1);
 
                 // 2. 레벨 업 연출 표시.
                 yield return StartCoroutine(PlayLevelUpEffect(this.characterCardInfo.m_CardFrame.transform));
