@@ -40,16 +40,17 @@ public class MBAnimation : MonoBehaviour {
             
             // Completion fires once: bUpdated goes false after the first overrun, so CompleteFunc
             // is not called again and the unit reports itself finished.
-            if (fTimeDuration < fTimeElapse) {
+            float fTimeActive = fTimeElapse - fTimeDelay;
+            if (fTimeDuration < fTimeActive) {
                 if (bUpdated && CompleteFunc != null) {
 					CompleteFunc();
                 }
                 bUpdated = false;
             } else {
-				// Linear interpolation by elapsed time; with fFrom 0, fTo 1 and fTimeDuration 2,
+				// Linear interpolation by time elapsed after the delay; with fFrom 0, fTo 1 and fTimeDuration 2,
 				// an elapsed 0.5 passes 0.25. A zero duration never reaches this branch after any
 				// positive elapsed time.
-				UpdateFunc( fFrom + (fTo - fFrom) * fTimeElapse / fTimeDuration );
+				UpdateFunc( fFrom + (fTo - fFrom) * fTimeActive / fTimeDuration );
             }
             return bUpdated;
         }
