@@ -1368,6 +1368,7 @@ public class MBAutoPlay
                     {
                         MBNetworkTCP.Send_RoomEcho_GoldKeySelect((int)curChessman.e_Order, m_l_nParams[1], 1, m_l_nParams[2]);
                     }
+                    ActionEnd();
                 }
                 break;
             case MB_AUTOPLAYTYPE.LUCKEY_SELECTING:
@@ -1383,6 +1384,7 @@ public class MBAutoPlay
                     {
                         MBNetworkTCP.Send_RoomEcho_LuckySelect((int)curChessman.e_Order, m_l_nParams[1], 1, m_l_nParams[2]);
                     }
+                    ActionEnd();
                 }
                 break;
         }
