@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Both extra buttons record 1, the same value as button 1. On removal both callbacks run if they
-/// are set.
+/// The invite button records 2 and the refresh button records 3. On removal only the callback of
+/// the pressed button runs.
 /// </summary>
 public class MBBasicBtn2AndInvitePopup : MBBasicBtn2Popup
 {
@@ -33,28 +33,30 @@ public class MBBasicBtn2AndInvitePopup : MBBasicBtn2Popup
 
     public void OnBtnInvite()
     {
-        m_msgResponse.SetData((int)Key.ClickedBtn, 1);
+        m_msgResponse.SetData((int)Key.ClickedBtn, 2);
         CloseStart();
     }
 
     public void OnBtnRefresh()
     {
-        m_msgResponse.SetData((int)Key.ClickedBtn, 1);
+        m_msgResponse.SetData((int)Key.ClickedBtn, 3);
         CloseStart();
     }
 
     protected override void RemovePopup()
     {
-        // Runs the base removal first, so m_onBtn1 also fires before the invite and refresh
-        // callbacks.
+        // Runs the base removal first, then the invite or refresh callback of the pressed button.
         base.RemovePopup();
-        if (m_msgResponse.GetData((int)Key.ClickedBtn, -1) == 1)
+        int clicked = m_msgResponse.GetData((int)Key.ClickedBtn, -1);
+        if (clicked == 2)
         {
             if (m_onBtnInvite != null)
             {
                 m_onBtnInvite();
             }
-
+        }
+        else if (clicked == 3)
+        {
             if (m_onBtnRefresh != null)
             {
                 m_onBtnRefresh();
