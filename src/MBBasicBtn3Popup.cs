@@ -26,7 +26,7 @@ public class MBBasicBtn3Popup : MBBasicBtn2Popup
     protected override void Start()
     {
         base.Start();
-        m_lBtn1.text = m_msgRequest.GetData((int)Key.Btn1Text, string.Empty);
+        m_lBtn2.text = m_msgRequest.GetData((int)Key.Btn2Text, string.Empty);
     }
 
     public override void OnClickedBackKey()
