@@ -707,6 +707,8 @@ public class MBCardFrame2 : MonoBehaviour
     public virtual void SetCardOtherPlayer(MBInfoCard infoCard, int depth = 20, bool showExp = false, eFrameType type = eFrameType.Normal)
     {
         SetCard(infoCard, depth, showExp, type);
+        if (infoCard == null)
+            return;
 
         if (m_objNew != null)            m_objNew.SetActive(false);
         Set100Buff(infoCard.isBuffTag);
