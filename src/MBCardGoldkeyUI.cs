@@ -134,6 +134,7 @@ public class MBCardGoldkeyUI
 			case MB_GOLDKEY_TYPE.TRANSFER_FREEPASS:
 			case MB_GOLDKEY_TYPE.TRANSFER_OLYMPIC:
 			case MB_GOLDKEY_TYPE.POOR_EVALUATION:
+			case MB_GOLDKEY_TYPE.START:
 
 				MBNGUIUtil.SetLabelText(m_objTextInfo, obj_Gk.str_CardText);
 				break;
