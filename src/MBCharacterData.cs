@@ -331,7 +331,7 @@ public class MBCharacterData
 				}
 			}
 
-			temp = arr[UnityEngine.Random.Range(0, arr.Count)];
+			temp = arr.Count > 0 ? arr[UnityEngine.Random.Range(0, arr.Count)] : null;
 
 			arr.Clear();
 		}
@@ -364,6 +364,9 @@ public class MBCharacterData
 		JSONArray arr = node["character_config"].AsArray;
 
 		MBDesignData.m_maxCharStat = node["max_skill_point"].AsInt;
+
+		s_listCharacterConfig.Clear();
+		s_listCharacter.Clear();
 
 
 		for (var i = 0; i < arr.Count; i++)
@@ -499,9 +502,9 @@ public class MBCharacterData
 		arr = jsonData["chracterlist"].AsArray;
 		for (var i = 0; i < arr.Count; i++)
 		{
-			// GetCharById never returns null, so an unknown id writes its row over the first
-			// character instead of taking the error branch.
-			var data = GetCharById(arr[i]["id"].AsInt);
+			// GetCharacterDataOnLogin returns null for an unknown id, so that row takes the error
+			// branch and is skipped.
+			var data = GetCharacterDataOnLogin(arr[i]["id"].AsInt);
 			if (data == null)
 			{
 				Debug.LogError("No Char ID Error in parsing !!!");
@@ -593,6 +596,7 @@ public class MBCharacterData
 		m_strSound = srcData.m_strSound;
 		m_nationData = srcData.m_nationData;
 		m_nParent = srcData.m_nParent;
+		m_nType = srcData.m_nType;
 	}
 
 	public void SetResData(JSONNode jsonData, string suffix)
