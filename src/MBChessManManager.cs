@@ -501,7 +501,7 @@ public class MBChessManManager {
                 curChessMan = chessMan;
                 Debug.Log5("InGame ChessMan Load " + index);
                 curChessMan.Init(index);
-                curChessMan.SetCharacterData(charData);
+                curChessMan.SetCharacterData(MBCharacterData.GetCharById(Instance().l_ChessManRoomInfo[index].nCharacterIndex));
                 curChessMan.isAi = Instance().l_ChessManRoomInfo[index].bAI;
                 curChessMan.str_uid = Instance().l_ChessManRoomInfo[index].str_uid;
                 curChessMan.nWaitPos = Instance().l_ChessManRoomInfo[index].byWaitPosition;
