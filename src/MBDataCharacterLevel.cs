@@ -102,12 +102,11 @@ public class MBDataCharacterLevel
 
     /// <summary>
     /// Returns the highest level whose threshold is at most exp, e.g. thresholds [0,100,250] with
-    /// exp 120 give level 1. It needs m_nMaxLv to be no more than the exp count, and the
-    /// int.MaxValue default would index out of range.
+    /// exp 120 give level 1. The search starts at the lower of m_nMaxLv and the exp count.
     /// </summary>
     public int GetLevel(int exp)
     {
-        for (int i = (m_nMaxLv - 1); i >= 0; --i)
+        for (int i = (System.Math.Min(m_nMaxLv, m_listExp.Count) - 1); i >= 0; --i)
         {
             if (exp >= m_listExp[i])
                 return i;
