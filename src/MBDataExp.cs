@@ -79,7 +79,7 @@ public class MBDataExp
     /// </summary>
     public int GetLevel(int exp)
     {
-        for (int i = (m_nMaxLv - 1); i >= 0; --i)
+        for (int i = (System.Math.Min(m_nMaxLv, m_listExp.Count) - 1); i >= 0; --i)
         {
             if (exp >= m_listExp[i])
                 return i;
