@@ -97,8 +97,7 @@ public class MBDice : MonoBehaviour
 
     /// <summary>
     /// Holds one running NC_LIB watcher per bound, so a new effect on the same bound stops the old
-    /// watcher first. THROW_FIRST and THROW_SECOND are never added, so an NC_LIB entry on those
-    /// bounds would throw on lookup.
+    /// watcher first. Every bound, including THROW_FIRST and THROW_SECOND, gets a key in Awake.
     /// </summary>
     private Dictionary<DICE_BOUND, Coroutine> dic_CrtNcEffect = new Dictionary<DICE_BOUND, Coroutine>();
 
@@ -156,6 +155,8 @@ public class MBDice : MonoBehaviour
         // Pre-filling these keys lets DelayFuncCourutine index the dictionary without a
         // ContainsKey check.
         dic_CrtNcEffect.Clear();
+        dic_CrtNcEffect.Add(DICE_BOUND.THROW_FIRST, null);
+        dic_CrtNcEffect.Add(DICE_BOUND.THROW_SECOND, null);
         dic_CrtNcEffect.Add(DICE_BOUND.FIRST, null);
         dic_CrtNcEffect.Add(DICE_BOUND.SECOND, null);
         dic_CrtNcEffect.Add(DICE_BOUND.END, null);
