@@ -21,8 +21,7 @@ public class MBDicePreviewPopup : MBPopupLayer
 	{
 		base.Start();
 		dice = m_msgRequest.GetData<MBDiceData>(0, null);
-		// The level defaults to 10 when the request does not carry one, but the preview is set up
-		// with 10 either way.
+		// The level defaults to 10 when the request does not carry one.
 		lv = m_msgRequest.GetData(1, 10);
 		StartCoroutine(LoadPreview());
 	}
@@ -36,7 +35,7 @@ public class MBDicePreviewPopup : MBPopupLayer
 		MBGlobal.Instance().m_MainFrame.PushWaiting();
 		yield return SceneManager.LoadSceneAsync("DicePreview", LoadSceneMode.Additive);
 		dicePreview = GameObject.Find("DicePreview").GetComponent<MBDicePreview>();
-		dicePreview.SetDice(dice, 10);
+		dicePreview.SetDice(dice, lv);
 		MBGlobal.Instance().m_MainFrame.PopWaiting();
 	}
 
