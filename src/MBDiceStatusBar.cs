@@ -360,6 +360,11 @@ public class MBDiceStatusBar : MonoBehaviour
                 break;
         }
 
+        if (target == null)
+        {
+            return iVal;
+        }
+
         // All gauge animations stop so two coroutines never drive bars at once.
         for (int i = 0; i < m_gaugeAni.Length; ++i)
         {
