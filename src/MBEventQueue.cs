@@ -2075,7 +2075,7 @@ public class MBEventQueue : MonoBehaviour
             }
 
             mails.Clear();
-            if (response.needRefreshMailList)
+            if (responseMail.needRefreshMailList)
             {
                 NetResponse resultMailRefresh = new NetResponse();
                 yield return behaviour.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncMail(MBGlobal.Instance().SettingData.m_eLanguage, resultMailRefresh));
