@@ -389,6 +389,11 @@ public class MBEventQueueIngameInvite : MonoBehaviour
 
     public static void InGameInvite_NormalS2(MBIngameInviteData data)
     {
+        if (invitePlayer == null)
+        {
+            MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncRejectInvite(data.from_uid, (int)eRejectReason.eNormal));
+            return;
+        }
         string strUID = invitePlayer.strUID;
         MBFriendInfo kakaoFriend = LeaderBoardForKakao.GetKakaoFriend(invitePlayer);
         string inviteNickName = kakaoFriend == null ? invitePlayer.strNickname : kakaoFriend.socialInfo.NickName;
@@ -663,8 +668,8 @@ public class MBEventQueueIngameInvite : MonoBehaviour
         if (data.is_recommend == 0)
         {
             // This runs only when no invite popup is open. It records who the upcoming normal
-            // popup is for, and InGameInvite_Normal and InGameInvite_NormalS2 read invitePlayer
-            // without checking it for null.
+            // popup is for; InGameInvite_Normal reads invitePlayer without checking it for null,
+            // and InGameInvite_NormalS2 rejects the invite when it is null.
             invitePlayer = friendInfo;
         }
         return false;
