@@ -418,9 +418,9 @@ public class MBEventQueueInfoPopup : MBPopupLayer
 
 				MBCardInfoPopupAdded popupCardInfo = MBUIStateManager.Instance.PushCardInfoPopupAdded(info, null, true);
 				StartCoroutine(popupCardInfo.PlayBuldingPartsComplete(0f));
+				onFinishedAnimation();
 
 				yield return mb.StartCoroutine(MBPopupLayer.WaitForClose(popupCardInfo));
-				onFinishedAnimation();
 			}
 		}
 
@@ -585,6 +585,10 @@ public class MBEventQueueInfoPopup : MBPopupLayer
 				{
 					if ((float)number % step != 0)
 					{
+						if (0 < info.tagEventQueueNewParts)
+						{
+							--i;
+						}
 						continue;
 					}
 				}
