@@ -499,6 +499,10 @@ public class MBGameDiceButton : MonoBehaviour
 
     private void SetButtonEvent()
     {
+        if (m_ObjOddEvenButton1 != null)
+            m_objoddActiveBtn1 = m_ObjOddEvenButton1.transform.Find("Img2").gameObject;
+        if (m_ObjOddEvenButton2 != null)
+            m_objoddActiveBtn2 = m_ObjOddEvenButton2.transform.Find("Img2").gameObject;
     }
 
     public void OnOddEvenClick(GameObject obj)
@@ -999,9 +1003,9 @@ public class MBGameDiceButton : MonoBehaviour
 				}
 
                 int curIndex = i + 1;
-                // This index lookup assumes localuser and its DOUBLEDICE entry both exist. The
-                // earlier check at the skill test handled a missing entry.
-                if (localuser.m_dIcGoldKeySkill[MB_SKILL_GOLDKEY.DOUBLEDICE])
+                // The double-dice state comes from the earlier skill test, which set landCityNum
+                // to 24.
+                if (landCityNum == 24)
                 {
                     // With double dice, steps 1 to 3 and odd steps are dimmed to 0.6 alpha.
                     if(curIndex < 4 || curIndex % 2 == 1)
