@@ -118,10 +118,15 @@ public class MBGameObjectPool
 
 	public GameObject Get(Transform parent, bool isRecycle = true)
 	{
-        // A recycled object comes back as is, without the new parent or layer being applied.
+        // A recycled object is moved under the new parent and takes the parent's layer.
         if (_stack.Count > 0 && isRecycle == true)
         {
-            return _stack.Pop();
+            GameObject pooled = _stack.Pop();
+            Vector3 pooledScale = pooled.transform.localScale;
+            pooled.transform.parent = parent;
+            pooled.transform.localScale = pooledScale;
+            MBUtil.SetLayerIncludeChild(pooled, parent.gameObject.layer);
+            return pooled;
         }
 
         GameObject obj = (GameObject)Object.Instantiate(Origin);
