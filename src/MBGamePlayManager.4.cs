@@ -477,13 +477,12 @@ public partial class MBGamePlayManager
     public MBCard GetCardInfoByIdx(int _idx)
     {
         MBCard card = null;
-        // If no id matches, the last card in the list is returned, not null; null and the log
-        // happen only when the list is empty.
+        // If no id matches, null is returned and the lookup is logged.
         for (int i = 0; i < MBCard.s_listCard.Count; i++)
         {
-            card = MBCard.s_listCard[i];
-            if (card.m_nId == _idx)
+            if (MBCard.s_listCard[i].m_nId == _idx)
             {
+                card = MBCard.s_listCard[i];
                 break;
             }
         }
