@@ -329,7 +329,7 @@ public partial class MBGamePlayManager
 				if (IsDefaultCard(dicRouletteCard["1line"][i].m_nCardType))
 				{
 					// Only the last two digits of m_nValue are tested, so 1298 % 100 = 98 counts
-					// while 1296 does not. The 1line loops each stop at the first selected card.
+					// while 1296 does not. The line loops each stop at the first selected card.
 					int eCardOwner = dicRouletteCard["1line"][i].m_nValue % 100;
 					switch(eCardOwner)
 					{
@@ -342,18 +342,18 @@ public partial class MBGamePlayManager
 				break;
 			}
 		}
-		for (int i = 0; i < dicRouletteCard["1line"].Count; ++i)
+		for (int i = 0; i < dicRouletteCard["2line"].Count; ++i)
 		{
-			MB_CARD_TYPE eCardType = (MB_CARD_TYPE)dicRouletteCard["1line"][i].m_nCardType;
-			if (dicRouletteCard["1line"][i].m_bSelect)
+			MB_CARD_TYPE eCardType = (MB_CARD_TYPE)dicRouletteCard["2line"][i].m_nCardType;
+			if (dicRouletteCard["2line"][i].m_bSelect)
 			{
 				if (eCardType == MB_CARD_TYPE.Gold || eCardType == MB_CARD_TYPE.Multy)
 				{
 					cardCnt++;
 				}
-				if (IsDefaultCard(dicRouletteCard["1line"][i].m_nCardType))
+				if (IsDefaultCard(dicRouletteCard["2line"][i].m_nCardType))
 				{
-					int eCardOwner = dicRouletteCard["1line"][i].m_nValue % 100;
+					int eCardOwner = dicRouletteCard["2line"][i].m_nValue % 100;
 					switch(eCardOwner)
 					{
 					case 97: case 98: case 99:
@@ -365,18 +365,18 @@ public partial class MBGamePlayManager
 				break;
 			}
 		}
-		for (int i = 0; i < dicRouletteCard["1line"].Count; ++i)
+		for (int i = 0; i < dicRouletteCard["3line"].Count; ++i)
 		{
-			MB_CARD_TYPE eCardType = (MB_CARD_TYPE)dicRouletteCard["1line"][i].m_nCardType;
-			if (dicRouletteCard["1line"][i].m_bSelect)
+			MB_CARD_TYPE eCardType = (MB_CARD_TYPE)dicRouletteCard["3line"][i].m_nCardType;
+			if (dicRouletteCard["3line"][i].m_bSelect)
 			{
 				if (eCardType == MB_CARD_TYPE.Gold || eCardType == MB_CARD_TYPE.Multy)
 				{
 					cardCnt++;
 				}
-				if (IsDefaultCard(dicRouletteCard["1line"][i].m_nCardType))
+				if (IsDefaultCard(dicRouletteCard["3line"][i].m_nCardType))
 				{
-					int eCardOwner = dicRouletteCard["1line"][i].m_nValue % 100;
+					int eCardOwner = dicRouletteCard["3line"][i].m_nValue % 100;
 					switch(eCardOwner)
 					{
 					case 97: case 98: case 99:
