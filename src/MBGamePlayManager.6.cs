@@ -199,7 +199,6 @@ public partial class MBGamePlayManager
         {
             ret = 2;
         }
-        ret = 6;
         return ret;
     }
 

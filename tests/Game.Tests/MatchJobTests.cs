@@ -45,7 +45,8 @@ click Scene_013_Game/m_objGameUI/DiceButton:OnRelease
     // player count, mode and money channel of the design data (a channel's multiple, its tran: x1),
     // and two players are chosen. The start items (shop 19) show their prices; the start cash item
     // (19007, the third) is picked.
-    // The server stand-in's AI player joins, the board and the two players come up and the first
+    // The server stand-in's AI player joins, the board (the background and the corner land 16 of
+    // the channel's image, 2: forest) and the two players come up and the first
     // turn is the player's: the dice button shows the squares the dice can reach; the start item
     // was paid and given: the player has a tenth more cash than the AI player, and its icon shows.
     // Then (dice fixed) the player goes to land 3 and buys it (80,000), and the connection drops
@@ -104,6 +105,8 @@ wait 60 ""Popup_Result(Clone)""
         Assert.Contains("m_labelPriceOn  label \"1000\"", room[2]);
         Assert.Contains("Popup_ReadyItem/m_labelItemInfo  label \"시작 아이템: 시작할 때 돈을 더 받아요\"", room[2]);
 
+        Assert.Contains("Scene_013_Game/m_objGame/BGPanel_forest(Clone)", game);
+        Assert.Contains("Land_16/obj_TileCurrent  sprite \"event_back2_3\"", game);
         Assert.Contains("Scene_013_Game/m_objGameChessMan/M07(Clone)", game);
         Assert.Contains("Turn_lank(Clone)/Turn_name/Label  label \"Return..\"", game);
         Assert.Contains("Turn_lank(Clone)/Turn_name/Label  label \"Bot ", game);
