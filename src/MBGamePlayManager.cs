@@ -658,8 +658,8 @@ public partial class MBGamePlayManager
     /// </summary>
     void PlayOrderSelect()
     {
-        // The null check covers only SetActive; the PlayOrderSelect call at the end still
-        // dereferences m_objGameOrderSelect, so that object has to exist before this runs.
+        // The null check covers SetActive; the PlayOrderSelect call at the end is checked the
+        // same way, so nothing is called on m_objGameOrderSelect while it is unassigned.
         if (MBGamePlayManager.Instance().m_objGameOrderSelect != null)
         {
             MBGamePlayManager.Instance().m_objGameOrderSelect.gameObject.SetActive(true);
@@ -670,7 +670,10 @@ public partial class MBGamePlayManager
             m_SceneGame.m_objGameChessMan.SetActive(true);
         }
 
-        MBGamePlayManager.Instance().m_objGameOrderSelect.PlayOrderSelect();
+        if (MBGamePlayManager.Instance().m_objGameOrderSelect != null)
+        {
+            MBGamePlayManager.Instance().m_objGameOrderSelect.PlayOrderSelect();
+        }
     }
 
     /// <summary>
