@@ -437,7 +437,7 @@ public class MBGameUIDice : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// During the in-game tutorial the displays are left on. The fever root is never hidden here.
+	/// During the in-game tutorial the displays are left on.
 	/// </summary>
 	private void HideRootObj()
 	{
@@ -446,6 +446,7 @@ public class MBGameUIDice : MonoBehaviour {
 			obj_DiceTotal.SetActive(false);
 			obj_DiceControl.SetActive(false);
 			obj_DiceDouble.SetActive(false);
+			obj_DiceFeverControl.SetActive(false);
 			obj_DiceControlAndDouble.SetActive(false);
 		}
 	}
