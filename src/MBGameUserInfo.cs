@@ -2178,7 +2178,7 @@ public class MBGameUserInfo : MonoBehaviour
 
                 for (int j = 0; j < nRemoveIdxList.Count; j++)
                 {
-                    m_ChessMan.m_dIcGoldKeySkill[(MB_SKILL_GOLDKEY)nRemoveIdxList[j]] = false;
+                    m_ChessMan.m_dIcGoldKeySkill[(MB_SKILL_GOLDKEY)m_listSkillIndex[nRemoveIdxList[j]]] = false;
                     m_listSkillIndex.RemoveAt(nRemoveIdxList[j]);
                 }
             }
