@@ -129,8 +129,7 @@ public class MBGameUserInfoManager
 
     /// <summary>
     /// For each chessman, finds its corner panel, places it, activates it and links panel and
-    /// chessman to each other. Only m_listUserInfoObj is cleared; m_listUserInfo keeps what earlier
-    /// calls added.
+    /// chessman to each other. Both panel lists are cleared first.
     /// </summary>
     public void CreateUserInfo()
     {
@@ -146,6 +145,7 @@ public class MBGameUserInfoManager
         }
    
         m_listUserInfoObj.Clear();
+        m_listUserInfo.Clear();
                 
         for (int i = 0; i < lstChessMan.Count; i++)
         {
