@@ -265,6 +265,7 @@ public class MBGlobal
                 else
                 {
 					m_MainFrame.m_settingData = new MBSettingData ();
+					return m_MainFrame.m_settingData;
                 }
             }
             return null;
