@@ -455,7 +455,7 @@ public class MBGridOptimized : MBGrid
 			m_objElements[index].gameObject.SetActive( false );
 			m_objPools[m_objElements[index].iType].Store(m_objElements[index].gameObject, true);
 			m_objElements[index].gameObject = null;
-			m_objElements[index].objIndex = -1;
+			m_objElements[index].objIndex = objIndex;
 		}
 
 		m_objElements[index].iType = type;
