@@ -71,7 +71,7 @@ public class MBGrowthUPTab : MonoBehaviour
             }
             if(cardFrame != null && cardFrame.obj_bdCardFrame != null) {
                 var binder = cardFrame.obj_bdCardFrame.GetComponent<MBUIBinder>();
-                binder.GetUI<MBProgressBar>(10).value = displayExp / (float)displayExpMax;
+                binder.GetUI<MBProgressBar>(10).value = displayExpMax > 0 ? displayExp / (float)displayExpMax : 0.0f;
                 binder.GetUI<UILabel>(4).text = (curLv + 1).ToString();
             }
             
