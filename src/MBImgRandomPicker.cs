@@ -80,31 +80,43 @@ public class MBImgRandomPicker : MonoBehaviour
 			// random positions.
 			while(m_strResultLists.Count < m_imgs.Length && m_strResultLists.Count < slotNum)
 				m_strResultLists.Add(string.Empty);						
-			m_strResultLists.Sort( (a,b) => 
-				{
-					return a == b? 0 : UnityEngine.Random.Range(-1, 1);
-				});
 
-			while(m_strLabelResultLists.Count < m_texts.Length && m_strResultLists.Count < slotNum)
+			while(m_strLabelResultLists.Count < m_texts.Length && m_strLabelResultLists.Count < slotNum)
 				m_strLabelResultLists.Add(string.Empty);	
-			m_strLabelResultLists.Sort( (a,b) => 
-				{
-					return a == b? 0 : UnityEngine.Random.Range(-1, 1);
-				});
+			ShuffleResults();
 		}
 
 		m_onEnd		= onEnd;
 	}
 
+	private void ShuffleResults()
+	{
+		while(m_strLabelResultLists.Count < m_strResultLists.Count)
+			m_strLabelResultLists.Add(string.Empty);
+		while(m_strResultLists.Count < m_strLabelResultLists.Count)
+			m_strResultLists.Add(string.Empty);
+
+		for(int i = m_strResultLists.Count - 1; i > 0; --i)
+		{
+			int j = UnityEngine.Random.Range(0, i + 1);
+			string tmp = m_strResultLists[i];
+			m_strResultLists[i] = m_strResultLists[j];
+			m_strResultLists[j] = tmp;
+			tmp = m_strLabelResultLists[i];
+			m_strLabelResultLists[i] = m_strLabelResultLists[j];
+			m_strLabelResultLists[j] = tmp;
+		}
+	}
+
 	private string GetResult(int index)
 	{
-		if(index >= m_strResultLists.Count) return string.Empty;
+		if(null == m_strResultLists || index >= m_strResultLists.Count) return string.Empty;
 		return m_strResultLists[index];
 	}
 
 	private string GetLabelResult(int index)
 	{
-		if(index >= m_strLabelResultLists.Count) return string.Empty;
+		if(null == m_strLabelResultLists || index >= m_strLabelResultLists.Count) return string.Empty;
 		return m_strLabelResultLists[index];
 	}
 
