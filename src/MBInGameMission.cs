@@ -1137,8 +1137,7 @@ public class MBInGameMission : MonoBehaviour
     MB_CHESSMAN[] m_successOrderArr;
     /// <summary>
     /// In team mode only index 0 is ever used per group, but the individual branch indexes by group
-    /// number, so this two-slot array caps individual missions at two groups; a third group would
-    /// throw IndexOutOfRange.
+    /// number, so the owner array is grown to the group count before use.
     /// </summary>
     void SetMissionSuccessCheck()
     {
@@ -1174,25 +1173,35 @@ public class MBInGameMission : MonoBehaviour
 
                 if (for_info.nResultOrder != 255)
                 {
-                    if (m_listObjComplete != null && m_listObjComplete[i] != null)
+                    if (m_listObjComplete != null && m_listObjComplete[0] != null)
                     {
-                        SetCompleteAction(i, _bReconnect);
+                        SetCompleteAction(0, _bReconnect);
                     }
                 }
                 else
                 {
-                    // The guard looks at slot 0, but the line below uses slot i, so every group
-                    // index needs a completion object.
+                    // The shared layout has a single completion object, so slot 0 is used for
+                    // every group.
                     if (m_listObjComplete != null && m_listObjComplete[0] != null)
                     {
-                        m_listObjComplete[i].SetActive(false);
-                        m_listAniComplete[i].enabled = false;
+                        m_listObjComplete[0].SetActive(false);
+                        m_listAniComplete[0].enabled = false;
                     }
                 }
             }
         }
         else
         {
+            if (m_successOrderArr.Length < m_listLandInfo.Count)
+            {
+                int nOldLen = m_successOrderArr.Length;
+                System.Array.Resize(ref m_successOrderArr, m_listLandInfo.Count);
+                for (int k = nOldLen; k < m_successOrderArr.Length; ++k)
+                {
+                    m_successOrderArr[k] = MB_CHESSMAN.NULL;
+                }
+            }
+
             for (int i = 0; i < m_listLandInfo.Count; ++i)
             {
                 MissionLandInfo info = m_listLandInfo[i];
