@@ -190,6 +190,7 @@ public class MBInfoCharacterData
 
 		m_i64InvenId = Convert.ToInt64(jsonData["mycharacter_id"]);
 		m_nId  = jsonData["character_id"].AsInt;
+		m_objChar = null;
 
 		// m_nId must be set before exp, because the exp setter looks up the character table by id
 		// to derive the level.
