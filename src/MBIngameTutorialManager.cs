@@ -1920,7 +1920,10 @@ public class MBIngameTutorialManager : MonoBehaviour
 			PlayBalloonAnimation("Title_balloon");
 		}
 		yield return new WaitForSeconds(3f);
-		m_objTitleBalloon.SetActive(value: false);
+		if (null != m_objTitleBalloon)
+		{
+			m_objTitleBalloon.SetActive(value: false);
+		}
 		MBGamePlayManager.Instance().SetNextTutorialIndex();
 	}
 }
