@@ -72,10 +72,10 @@ public class MBIntroTutorial : MonoBehaviour {
 
 		Vector3 vScale = Vector3.one*_scale;
 
-		// Folder "0" means the model follows the character picked earlier; nSelectId is only set
-		// by GetSelectCharId, so before any pick it is 0 and falls to the default.
+		// Folder "0" means the model follows the character picked earlier; the id comes from
+		// GetSelectCharId, so the preselected first character counts as picked.
 		if(_strFoldName == "0") {
-			switch(nSelectId) {
+			switch(GetSelectCharId()) {
 				case 61079:
 				{
 					_strFoldName = "M07";

@@ -38,4 +38,14 @@ list Popup_BasicBtn1/m_lDesc
         Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"닉네임을 입력해 주세요.\"", output);
         Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"사용할 수 없는 단어가 있습니다.\"", output);
     }
+
+    // Kept as preselected, the first character is the one the intro's next step shows (M07, not the
+    // third's M08 that the opening step left on that side).
+    [Fact]
+    public void IntroShowsThePreselectedFirstCharacter()
+    {
+        string output = GameRun.Play(GameRun.ToNickname.Replace("ClickSelectChar\nwait 2\n", "ClickSelectChar\nwait 2\nlist m_objRightCharImg/\n"));
+
+        Assert.Contains("Game_Tutorial_Intro(Clone)/m_objRightCharImg/M07_B01(Clone)", output);
+    }
 }
