@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 /// <summary>
@@ -74,15 +75,15 @@ public class MBIntroTutorialData
 			tutoNewData.m_charAniName = newData["Animation"];		
 			string strTargetData = newData["Position"];
 			// Each separator character splits on its own. "1,2,3" gives three parts, but "1, 2, 3"
-			// yields empty parts, and float.Parse throws on those. float.Parse follows the current
-			// culture's decimal mark.
+			// yields empty parts, and float.Parse throws on those. float.Parse reads a dot as the
+			// decimal mark.
 			string[] strBuf = strTargetData.Split(',',' ','/'); 
 			float[] num = new float[3];
 			// The buffer holds three numbers. A value with more than three parts throws an index
 			// error here.
 			for (int j=0; j<strBuf.Length;j++)
 			{
-				num[j]=float.Parse(strBuf[j]);						
+				num[j]=float.Parse(strBuf[j], CultureInfo.InvariantCulture);
 			}
 			// With fewer than three parts the position falls back to the zero vector, and any
 			// parsed numbers are discarded.
@@ -96,7 +97,7 @@ public class MBIntroTutorialData
 			num = new float[3];
 			for (int j=0; j<strBuf.Length;j++)
 			{
-				num[j]=float.Parse(strBuf[j]);						
+				num[j]=float.Parse(strBuf[j], CultureInfo.InvariantCulture);
 			}
 			if(strBuf.Length > 2)
 				tutoNewData.m_vRotation = new Vector3( num[0],num[1],num[2]);
@@ -141,7 +142,7 @@ public class MBIntroTutorialData
 			float[] num = new float[3];
 			for (int j=0; j<strBuf.Length;j++)
 			{
-				num[j]=float.Parse(strBuf[j]);						
+				num[j]=float.Parse(strBuf[j], CultureInfo.InvariantCulture);
 			}
 			if(strBuf.Length > 2)
 				tutoNewData.m_vPos = new Vector3( num[0],num[1],num[2]);
@@ -156,7 +157,7 @@ public class MBIntroTutorialData
 			num = new float[3];
 			for (int j=0; j<strBuf.Length;j++)
 			{
-				num[j]=float.Parse(strBuf[j]);						
+				num[j]=float.Parse(strBuf[j], CultureInfo.InvariantCulture);
 			}
 			if(strBuf.Length > 2)
 				tutoNewData.m_vRotation = new Vector3( num[0],num[1],num[2]);
@@ -170,7 +171,7 @@ public class MBIntroTutorialData
 			num = new float[3];
 			for (int j=0; j<strBuf.Length;j++)
 			{
-				num[j]=float.Parse(strBuf[j]);						
+				num[j]=float.Parse(strBuf[j], CultureInfo.InvariantCulture);
 			}
 			if(strBuf.Length > 2)
 				tutoNewData.m_vFocusPos = new Vector3( num[0],num[1],num[2]);
@@ -186,7 +187,7 @@ public class MBIntroTutorialData
 			num = new float[2];
 			for (int j=0; j<strBuf.Length;j++)
 			{
-				num[j]=float.Parse(strBuf[j]);						
+				num[j]=float.Parse(strBuf[j], CultureInfo.InvariantCulture);
 			}
 			if(strBuf.Length > 1)
 				tutoNewData.m_vFocusScale = new Vector2( num[0],num[1]);
@@ -201,7 +202,7 @@ public class MBIntroTutorialData
 			num = new float[2];
 			for (int j=0; j<strBuf.Length;j++)
 			{
-				num[j]=float.Parse(strBuf[j]);						
+				num[j]=float.Parse(strBuf[j], CultureInfo.InvariantCulture);
 			}
 			if(strBuf.Length > 1)
 				tutoNewData.m_vDiceNum = new Vector2( num[0],num[1]);
@@ -287,7 +288,7 @@ public class MBIntroTutorialData
 			float[] num = new float[3];
 			for (int j=0; j<strBuf.Length;j++)
 			{
-				num[j]=float.Parse(strBuf[j]);						
+				num[j]=float.Parse(strBuf[j], CultureInfo.InvariantCulture);
 			}
 			if(strBuf.Length > 2)
 				tutoNewData.m_vPos = new Vector3( num[0],num[1],num[2]);
@@ -302,7 +303,7 @@ public class MBIntroTutorialData
 			num = new float[3];
 			for (int j=0; j<strBuf.Length;j++)
 			{
-				num[j]=float.Parse(strBuf[j]);						
+				num[j]=float.Parse(strBuf[j], CultureInfo.InvariantCulture);
 			}
 			if(strBuf.Length > 2)
 				tutoNewData.m_vRotation = new Vector3( num[0],num[1],num[2]);
@@ -316,7 +317,7 @@ public class MBIntroTutorialData
 			num = new float[3];
 			for (int j=0; j<strBuf.Length;j++)
 			{
-				num[j]=float.Parse(strBuf[j]);						
+				num[j]=float.Parse(strBuf[j], CultureInfo.InvariantCulture);
 			}
 			if(strBuf.Length > 2)
 				tutoNewData.m_vFocusPos = new Vector3( num[0],num[1],num[2]);
@@ -330,7 +331,7 @@ public class MBIntroTutorialData
 			num = new float[2];
 			for (int j=0; j<strBuf.Length;j++)
 			{
-				num[j]=float.Parse(strBuf[j]);						
+				num[j]=float.Parse(strBuf[j], CultureInfo.InvariantCulture);
 			}
 			if(strBuf.Length > 1)
 				tutoNewData.m_vFocusScale = new Vector2( num[0],num[1]);
@@ -343,7 +344,7 @@ public class MBIntroTutorialData
 			num = new float[2];
 			for (int j=0; j<strBuf.Length;j++)
 			{
-				num[j]=float.Parse(strBuf[j]);						
+				num[j]=float.Parse(strBuf[j], CultureInfo.InvariantCulture);
 			}
 			if(strBuf.Length > 1)
 				tutoNewData.m_vDiceNum = new Vector2( num[0],num[1]);
