@@ -354,7 +354,7 @@ public partial class MBLand : MonoBehaviour
         for (int i = 0; i < l_Building.Count; i++)
         {
             MBBuilding kBuilding = l_Building[i];
-            if (kBuilding != null && kBuilding.m_buildingRoot.objBuilding != null)
+            if (kBuilding != null && kBuilding.m_buildingRoot != null && kBuilding.m_buildingRoot.objBuilding != null)
             {
                 if (nMin > MBWidgetUtil.GetDepth(kBuilding.m_buildingRoot.objBuilding.gameObject))
                 {
@@ -375,7 +375,7 @@ public partial class MBLand : MonoBehaviour
         for (int i = 0; i < l_Building.Count; i++)
         {
             MBBuilding kBuilding = l_Building[i];
-            if (kBuilding != null && kBuilding.m_buildingRoot.objBuilding != null)
+            if (kBuilding != null && kBuilding.m_buildingRoot != null && kBuilding.m_buildingRoot.objBuilding != null)
             {
                 if (nMax < MBWidgetUtil.GetDepth(kBuilding.m_buildingRoot.objBuilding.gameObject))
                 {
