@@ -205,11 +205,12 @@ public partial class MBLand : MonoBehaviour
             {
                 time = 0f;
             }
+            GameObject objOldBall = this.m_objBallEvent;
             MBGlobal.Instance().DelayFunc(time, delegate
             {
-                // The closure reads m_objBallEvent when it runs, not when it is queued. If a new
-                // ball is shown within the delay, the new ball is the one destroyed.
-                UnityEngine.Object.Destroy(this.m_objBallEvent);
+                // The closure destroys the ball that was current when it was queued, so a ball
+                // shown within the delay is left in place.
+                UnityEngine.Object.Destroy(objOldBall);
             });
         }
         // m_bEventBallObj mirrors the requested state even when no ball existed, so a hide call
