@@ -115,9 +115,9 @@ public class MBLandData {
         e_Type = srcData.e_Type;
         n_ID = srcData.n_ID;
         bln_AssignedToLand = srcData.bln_AssignedToLand;
-        // The price never goes down when copying. With a current price of 100 and a source of 80,
-        // it stays 100. With a source of 150, it becomes 150.
-        d_PriceBuy = d_PriceBuy < srcData.d_PriceBuy ? srcData.d_PriceBuy : d_PriceBuy;
+        // The price is taken from the source as is. With a current price of 100 and a source of 80,
+        // it becomes 80. With a source of 150, it becomes 150.
+        d_PriceBuy = srcData.d_PriceBuy;
         m_objNation = srcData.m_objNation;
 
         for (int n_idx = 0; n_idx < m_emLandMissions.Length; ++n_idx)
