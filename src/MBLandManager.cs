@@ -2601,6 +2601,7 @@ public class MBLandManager
 					{
 						focusLand.Add(land);
 						land.CheckRedEnable(bArrow, bCameraSet);
+						break;
 					}
 					else
 					{
@@ -4444,7 +4445,7 @@ public class MBLandManager
 						if (curLandIdx >= l_Land.Count)
 							return;
 
-						l_Land[curLandIdx].Touched(UnityEngine.TouchPhase.Canceled);
+						l_Land[l_TouchedLandIdx[i - nErase]].Touched(UnityEngine.TouchPhase.Canceled);
 						if (l_TouchedLandIdx.Count > (i - nErase))
 						{
 							l_TouchedLandIdx.RemoveAt(i - nErase);
