@@ -97,15 +97,19 @@ public class MBLanguage
 				return MB_LANGUAGE.KOR;
             case "en":
             case "eng":
+            case "en-us":
                 return MB_LANGUAGE.ENG;
             case "de":
             case "deu":
+            case "de-de":
                 return MB_LANGUAGE.DEU;
             case "fr":
             case "fra":
+            case "fr-fr":
                 return MB_LANGUAGE.FRA;
             case "ja":
             case "jpn":
+            case "ja-jp":
                 return MB_LANGUAGE.JPN;
             case "zh":
             // A bare Chinese code is resolved by country. Hong Kong and Taiwan give Traditional,
@@ -132,6 +136,7 @@ public class MBLanguage
             case "zh-rcn":
             case "zh-s":
             case "zho-s":
+            case "zh-cn":
                 return MB_LANGUAGE.ZHO_S;
             case "zh-hant":
             case "zh-hk":
@@ -139,18 +144,23 @@ public class MBLanguage
             case "zh-rtw":
             case "zh-t":
             case "zho-t":
+            case "zh-tw":
                 return MB_LANGUAGE.ZHO_T;
             case "es":
             case "spa":
+            case "es-es":
                 return MB_LANGUAGE.SPA;
             case "it":
             case "ita":
+            case "it-it":
                 return MB_LANGUAGE.ITA;
             case "vi":
             case "vie":
+            case "vi-vn":
                 return MB_LANGUAGE.VIE;
             case "th":
             case "tha":
+            case "th-th":
                 return MB_LANGUAGE.THA;
             default:
                 return MB_LANGUAGE.ENG;
