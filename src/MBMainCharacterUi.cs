@@ -267,7 +267,7 @@ public class MBMainCharacterUi : MonoBehaviour
 
 				// The shadow is reparented to each new piece, so the previous one is destroyed
 				// first to keep a single shadow tracked in _shadow.
-				if (_shadow != null)
+				if (_shadow != null && !_shadow.IsChildOf(m_DiceRoot.transform))
 				{
 					DestroyImmediate(_shadow.gameObject);
 				}

@@ -50,6 +50,13 @@ namespace UnityEngine
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
         public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
+        // True for the parent itself too, as in the engine.
+        public bool IsChildOf(Transform p)
+        {
+            for (Transform t = this; t != null; t = t.m_parent)
+                if (ReferenceEquals(t, p)) return true;
+            return false;
+        }
         public int childCount { get { return m_children.Count; } }
         public Transform GetChild(int index)
         {
