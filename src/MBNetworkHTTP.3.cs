@@ -44,10 +44,10 @@ public partial class MBNetworkHTTP : MonoBehaviour
 			}
 
 			// The money shop path reads "itemcount" as a double and passes that to Reward, and it
-			// does not check retdata for null the way the branch above does.
+			// falls back to the count worked out above when retdata is null.
 			if(eShopPosition == MB_SHOP_POSITION.MONEYSHOP)
 			{
-				double dblBuyItemCount = result.retdata["itemcount"].AsDouble;
+				double dblBuyItemCount = result.retdata != null ? result.retdata["itemcount"].AsDouble : buyItemCount;
 				MBRewardInfo.Reward(item.eTypeItem,string.Empty, dblBuyItemCount);
 			}
 			else 
