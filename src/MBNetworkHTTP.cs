@@ -236,7 +236,8 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     yield return StartCoroutine(this.NetCall(MBUtil.StrToByteArray(jsonWriter.ToString()), result));
 
-    errorCode.contents = result.retcode;
+    if (errorCode != null)
+      errorCode.contents = result.retcode;
 
     if (result.isSuccess() == true)
     {
@@ -276,7 +277,7 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
       MBUserInfo.Instance.strNickname = (string)result.retdata["nickname"];
 
-      if (String.IsNullOrEmpty(MBUserInfo.Instance.strNickname))
+      if (String.IsNullOrEmpty(MBUserInfo.Instance.strNickname) && errorCode != null)
       {
         errorCode.contents = (int)NetwriteRetCode.NULL;
       }
@@ -378,7 +379,8 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     yield return StartCoroutine(this.NetCall(MBUtil.StrToByteArray(jsonWriter.ToString()), result));
 
-    errorCode.contents = result.retcode;
+    if (errorCode != null)
+      errorCode.contents = result.retcode;
 
     if (result.isSuccess() == true)
     {
@@ -422,7 +424,8 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     yield return StartCoroutine(this.NetCall(MBUtil.StrToByteArray(jsonWriter.ToString()), result));
 
-    errorCode.contents = result.retcode;
+    if (errorCode != null)
+      errorCode.contents = result.retcode;
 
     if (result.isSuccess() == true)
     {
@@ -466,7 +469,8 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     yield return StartCoroutine(this.NetCall(MBUtil.StrToByteArray(jsonWriter.ToString()), result));
 
-    errorCode.contents = result.retcode;
+    if (errorCode != null)
+      errorCode.contents = result.retcode;
 
     if (result.isSuccess() == true)
     {
@@ -543,7 +547,8 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     yield return StartCoroutine(this.NetCall(MBUtil.StrToByteArray(jsonWriter.ToString()), result));
 
-    errorCode.contents = result.retcode;
+    if (errorCode != null)
+      errorCode.contents = result.retcode;
 
     if (result != null && result.isSuccess())
     {
