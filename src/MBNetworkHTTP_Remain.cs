@@ -209,7 +209,7 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
         yield return StartCoroutine(NetCall(MBUtil.StrToByteArray(writer.ToString()), result));
 
-        // On failure nothing is updated and OnDone is not called.
+        // On failure nothing is updated.
         if (result.isSuccess())
         {
             MBUserInfo.Instance.dGame_Money = result.retdata["game_money"].AsDouble;
@@ -231,6 +231,8 @@ public partial class MBNetworkHTTP : MonoBehaviour
         {
             Debug.Log4("FuncGameMoneyCharge 실패.");
         }
+
+        result.OnDone();
     }
 
     /// <summary>
@@ -407,8 +409,8 @@ public partial class MBNetworkHTTP : MonoBehaviour
         FMMenuTutorialData.Instance().SaveToTuto(tutoDoneStep, false);
 
         SimpleJSON.JSONArray itemInfo = node["inven_item_list"].AsArray;
-        // Items are appended without clearing listItem, so calling this again adds duplicate
-        // entries. Only item_id is filled in.
+        // listItem is cleared and refilled from the reply. Only item_id is filled in.
+        myInfo.listItem.Clear();
         for (int i = 0; i < itemInfo.Count; i++)
         {
             // 최소아이템 등록
