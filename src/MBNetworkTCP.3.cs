@@ -154,8 +154,8 @@ public partial class MBNetworkTCP
     {
         if (bReconnect) // 채팅창 튀어나옴. (재접속)
         {
-            // Buff 9 on reconnect goes through the prison-exit reservation path at once, with no
-            // waiting, so the piece and its user info must already exist.
+            // Buff 9 on reconnect goes through the prison-exit reservation path once the piece and
+            // its user info exist.
             if (buffItem != 9) // 복권이 아닌 경우
             {
                 bool bCompleteChessman = false;
@@ -180,8 +180,15 @@ public partial class MBNetworkTCP
             else // 복권인 경우
             {
                 MBChessMan chessman = MBChessManManager.Instance().GetChessManByOrder(eOrder);
+                int nCount = 0;
+                while ((chessman == null || chessman.obj_UserInfo == null) && nCount++ <= 50)
+                {
+                    yield return new WaitForSeconds(0.1f);
+                    chessman = MBChessManManager.Instance().GetChessManByOrder(eOrder);
+                }
 
-                chessman.obj_UserInfo.SetPrisonExitReserve(true, (int)buffItem, false);
+                if (chessman != null && chessman.obj_UserInfo != null)
+                    chessman.obj_UserInfo.SetPrisonExitReserve(true, (int)buffItem, false);
             }
         }
         else // 채팅창 없이 튀어나옴 (첫입장)
@@ -585,11 +592,10 @@ public partial class MBNetworkTCP
 		if (isSuccess == true)
 		{
 			// The last decimal digit of the item id, minus one, is taken as the shop-list index;
-			// e.g. id 23 gives index 2. A last digit of 0 gives -1, which still passes the
-			// upper-bound check.
+			// e.g. id 23 gives index 2. A last digit of 0 gives -1, which is skipped.
 			int myItemId = iItemId % 10 - 1;
 			List<MBShopItem> itemList = MBGlobal.Instance().GetShopItemList(MB_SHOP_TYPE_ITEM.INGAME_ITEM);
-			if (myItemId < itemList.Count)
+			if (myItemId >= 0 && myItemId < itemList.Count)
 			{
 				int nCost = itemList[myItemId].nPrice;
 				MB_SHOP_TYPE_PRICE type_Price = itemList[myItemId].eTypePrice;
