@@ -9,6 +9,8 @@ public class MBObjectShake : MonoBehaviour
 {
 	private Vector3 vOrg = Vector3.zero;
 	private Vector3 vPositionAmount = Vector3.zero;
+	private Vector3 vScaleOrg = Vector3.one;
+	private bool isScalingRun;
 	private float shakePercentage;
 	private float startAmount;
 	private float startDuration;
@@ -58,6 +60,8 @@ public class MBObjectShake : MonoBehaviour
 	IEnumerator Shake(bool isScaling = true)
 	{
 		vOrg = transform.localPosition;
+		vScaleOrg = transform.localScale;
+		isScalingRun = isScaling;
 		isRunning = true;
 		
 		// shakeDuration eases toward zero by a deltaTime fraction each frame, so the loop ends
@@ -76,18 +80,31 @@ public class MBObjectShake : MonoBehaviour
 			transform.localPosition = vOrg + vPositionAmount;
 			
 			if (isScaling)
-				transform.localScale = Vector3.one * 1.2f;
+				transform.localScale = vScaleOrg * 1.2f;
 			
 			yield return null;
 		}
 		transform.localPosition = vOrg;
 		
 		if (isScaling)
-			transform.localScale = Vector3.one;
+			transform.localScale = vScaleOrg;
 		
 		isRunning = false;
 		
 		if (complet != null)
 			complet();
+	}
+	
+	void OnDisable()
+	{
+		// Deactivating the GameObject stops the coroutine; put the transform back and clear the flag.
+		if (!isRunning || gameObject.activeInHierarchy)
+			return;
+		
+		transform.localPosition = vOrg;
+		if (isScalingRun)
+			transform.localScale = vScaleOrg;
+		
+		isRunning = false;
 	}
 }
