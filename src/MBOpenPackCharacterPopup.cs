@@ -175,9 +175,9 @@ public class MBOpenPackCharacterPopup : MBPopupLayer
         m_starPoint.SetActive(false);
         m_starPointTag.SetActive(false);
         
+        SetupShop();
         // PACK_TYPE.NONE means there is no pack box. The opening then starts at the model instead.
         SetupCharacterPack(packType == PACK_TYPE.NONE);
-        SetupShop();
         AnimateOpenPack();
         MBGlobal.Instance().m_MainFrame.EnableTouchUnderPopup(true);
 
@@ -484,7 +484,8 @@ public class MBOpenPackCharacterPopup : MBPopupLayer
         {
             // Only this branch waits for each step. With the defaults the model appears 0.5 + 2 =
             // 2.5 seconds after the pack starts.
-            yield return StartCoroutine(PlayOpenCharacterPack(delayCharacterPackOpenEffect));
+            if (packType != PACK_TYPE.NONE)
+                yield return StartCoroutine(PlayOpenCharacterPack(delayCharacterPackOpenEffect));
 
             yield return StartCoroutine(PlayOpenCharacterModel(delayCharacterModel));
             
