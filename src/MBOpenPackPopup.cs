@@ -928,13 +928,13 @@ public class MBOpenPackPopup : MBPopupLayer
     public void OnClickedBuy()
     {
         // A tap within 0.2s of the last recorded one is dropped and moves the mark forward. The
-        // mark changes only in that case, so the check is against the last dropped tap, not the
-        // last accepted one.
+        // mark also moves on an accepted tap, so the check is against the last tap of either kind.
         if (Time.realtimeSinceStartup - realtimeSinceStartupLast < 0.2f)
         {
             realtimeSinceStartupLast = Time.realtimeSinceStartup;
             return;
         }
+        realtimeSinceStartupLast = Time.realtimeSinceStartup;
 
         if (shopInfomation != null)
         {
@@ -1347,6 +1347,7 @@ public class MBOpenPackPopup : MBPopupLayer
             realtimeSinceStartupLast = Time.realtimeSinceStartup;
             return;
         }
+        realtimeSinceStartupLast = Time.realtimeSinceStartup;
 
         if (m_isFirst == false)
         {
