@@ -200,6 +200,10 @@ public class MBOtherBuildingPopUp : MonoBehaviour {
 			{
 				listobj.SetActive(false);
 			}
+			else if( listobj != null )
+			{
+				listobj.SetActive(true);
+			}
 			// Cards are re-laid 112 apart regardless of the grid cellWidth read above.
 			float fWidth = j * 112;
 			
