@@ -74,9 +74,11 @@ public class MBPopupBalloon
 															MBUtil.GetGameObject(), true, 1);
 			MBUtil.SetLayerIncludeChild(m_ObjBalloon, 8);
 		}
-
-		m_ObjBalloon = MBUtil.LoadPrefabOrigTransform(MBResConst.IN_GAME_PREFAB_PATH + "Balloon",
-														MBGamePlayManager.Instance().m_SceneGame.m_objChessManOver, true, 1);
+		else
+		{
+			m_ObjBalloon = MBUtil.LoadPrefabOrigTransform(MBResConst.IN_GAME_PREFAB_PATH + "Balloon",
+															MBGamePlayManager.Instance().m_SceneGame.m_objChessManOver, true, 1);
+		}
 
 		// The prefab must have a child named TEXT, or this throws.
 		m_ObjBalloonText = m_ObjBalloon.transform.Find ("TEXT").gameObject;
