@@ -269,6 +269,8 @@ public class MBInGamePopupUi : MBPopupLayer
 		{
 			m_objRoot.transform.localScale = Vector3.one;
 		}
+		// Hidden to be opened again, so its close lock is released.
+		m_bCloseStart = false;
 		gameObject.SetActive(false);
 
 		if (onClose != null)

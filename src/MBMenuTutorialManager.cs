@@ -162,7 +162,7 @@ public class MBMenuTutorialManager : UnityEngine.MonoBehaviour {
 	/// </summary>
 	private static System.Collections.IEnumerator ClosePopup(MBPopupLayer popupLayer) {
 		if (popupLayer == null) {
-			yield return null;
+			yield break;
 		}
 		bool openedPopup = true;
 		popupLayer.onClose = () => {

@@ -382,11 +382,15 @@ public abstract class MBPopupLayer : MBUIState
 	}
 	
 	/// <summary>
-	/// The lock, effect hiding and onClosePreStart run before the enableCloseButton check, so a
-	/// pop-up with the close button off still looks closing but is never removed.
+	/// The effect hiding and onClosePreStart run before the enableCloseButton check, so a
+	/// pop-up with the close button off still looks closing but is never removed; its lock is
+	/// released, so a close after the button is enabled again goes through.
 	/// </summary>
 	public virtual void CloseStart()
 	{
+		if (m_bCloseStart)
+			return;
+
 		isOpenFinished  = false;
 		m_bCloseStart = true;
 		SetActiveEffectObjects(false);
@@ -395,7 +399,10 @@ public abstract class MBPopupLayer : MBUIState
 			onClosePreStart();
 
         if (!enableCloseButton)
+        {
+            m_bCloseStart = false;
             return;
+        }
 
         if(cameraEffect != null)
             cameraEffect.gameObject.SetActive(false);
@@ -669,10 +676,9 @@ public abstract class MBPopupLayer : MBUIState
 	// 팝업만 닫는 코루틴
 	public static IEnumerator ClosePopup(MBPopupLayer popupLayer)
 	{
-		// A null pop-up goes on to the next line and throws there, since the yield does not end
-		// the coroutine.
+		// A null pop-up ends the coroutine at once.
 		if (popupLayer == null)
-			yield return null;
+			yield break;
 
 		bool openedPopup = true;
 		// Waits on onCloseSelf, which only RemovePopup calls; if CloseStart never gets that far,
@@ -714,7 +720,7 @@ public abstract class MBPopupLayer : MBUIState
 	public static IEnumerator CloseAllPopup(MonoBehaviour behaviour)
 	{
 		// A state on the stack that is not an MBPopupLayer turns into null here, and ClosePopup
-		// then throws.
+		// then returns without closing it, so this loop keeps meeting it.
 		while(MBUIStateManager.Instance.m_sSceneState.Count > 0)
 		{
 			yield return behaviour.StartCoroutine(
