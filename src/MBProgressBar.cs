@@ -86,13 +86,13 @@ public class MBProgressBar : UIProgressBar
             float actualHeight = val * mFG.height;
             if (actualHeight > atlastSpriteData.height)
             {
-                borders.x = mBorderTop;
-                borders.z = mBorderBottom;
+                borders.w = mBorderTop;
+                borders.y = mBorderBottom;
             }
             else
             {
-                borders.x = mBorderTop * actualHeight / atlastSpriteData.height;
-                borders.z = mBorderBottom * actualHeight / atlastSpriteData.height;
+                borders.w = mBorderTop * actualHeight / atlastSpriteData.height;
+                borders.y = mBorderBottom * actualHeight / atlastSpriteData.height;
             }
         }
 
