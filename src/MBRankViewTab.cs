@@ -404,7 +404,7 @@ public class MBRankViewTab : MonoBehaviour {
 				bVisible = false;
 
 			// 친구게임 로그인 레이어 보이기.
-			m_LayerSocial.SetActive(bVisible == true && m_ListRank.Count > 0);
+			m_LayerSocial.SetActive(bVisible == true);
 
 			// 버튼에도 이벤트 처리.
 			if (bVisible == true)
@@ -811,9 +811,9 @@ public class MBRankViewTab : MonoBehaviour {
             }
 
             // Both login times are parsed only after the both-empty case returns; if just one is
-            // empty or not numeric, Convert.ToInt64 is reached with that value.
-            long obj_1_last_login_time = Convert.ToInt64(obj_1.strLastLoginTime);
-            long obj_2_last_login_time = Convert.ToInt64(obj_2.strLastLoginTime);
+            // empty it counts as 0, and a non-numeric value is passed to Convert.ToInt64.
+            long obj_1_last_login_time = string.IsNullOrEmpty(obj_1.strLastLoginTime) ? 0 : Convert.ToInt64(obj_1.strLastLoginTime);
+            long obj_2_last_login_time = string.IsNullOrEmpty(obj_2.strLastLoginTime) ? 0 : Convert.ToInt64(obj_2.strLastLoginTime);
 
             long curUtcTime = MBUtil.ConvertDateToUnixTime_hh(DateTime.UtcNow);
 
