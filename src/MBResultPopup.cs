@@ -368,9 +368,9 @@ public class MBResultPopup : MonoBehaviour {
             float fTax = chessmanData.basicTax / 1.0f - chessmanData.saleTax / 100.0f;
             fTax = fTax + 4.9f / 100.0f;
 
-            // Works out to saleTax / 100, because the 0.049 added to fTax is subtracted again. For
+            // Works out to saleTax / 100, because the 0.049 added to fTax is added back. For
             // example, saleTax 100 gives fBasic 1, shown as "1".
-            float fBasic = chessmanData.basicTax / 1.0f - fTax - 4.9f / 100.0f;
+            float fBasic = chessmanData.basicTax / 1.0f - fTax + 4.9f / 100.0f;
 
             if (fTax <= 0)
             {
