@@ -66,7 +66,7 @@ public class MBRouletteCardPopup : MBRoulettePopup
 		// Only an odd bonusPoint counts as a real bonus: 3 does, 2 does not.
 		bool isReallyBonus = bonusPoint % 2 == 1;
 		
-		List<MBCard> randomCardList = MBCard.GetRandomCardsForGradeUp(nCount, baseCard.grade + 1, objDestInfoCard.nationCode, isReallyBonus);
+		List<MBCard> randomCardList = MBCard.GetRandomCardsForGradeUp(nCount, baseCard != null ? baseCard.grade + 1 : objDestInfoCard.grade, objDestInfoCard.nationCode, isReallyBonus);
 		
 		List<MBCardSkill[]> listMaterialsSkills = new List<MBCardSkill[]>();
 		
