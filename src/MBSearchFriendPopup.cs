@@ -199,7 +199,7 @@ public class MBSearchFriendPopup : MBPopupLayer
 		
 		MBImageDownload.Instance.SetProfileFromCache(profile, friendInfo.ProfileURL,
 		                                             MBImageDownload.Instance.GetDefaultProfile());
-		thumb.spriteName = friendInfo.usingCharacter.GetCharacterData().m_strThumbFile;
+		thumb.spriteName = (friendInfo.usingCharacter != null) ? friendInfo.usingCharacter.GetCharacterData().m_strThumbFile : string.Empty;
 		nick.text = friendInfo.strNickname;
 		loginTime.text = friendInfo.lLastLoginTimeStamp == 0 ? "-" : MBUtil.TimestampToLangStr((MBUtil.UnixTimeNow() - friendInfo.lLastLoginTimeStamp));
 
