@@ -86,13 +86,17 @@ public class MBSimpleRoulette : MonoBehaviour {
 
 	private UIPanel objMainPanel;
 	public void UpdateMainPanel(float fValue){
-		if (m_eRouletteType == MB_SlotType.NORMAL)
-			objMainPanel.alpha = 1;
+		if (m_eRouletteType == MB_SlotType.NORMAL) {
+			if (objMainPanel == null)
+				objMainPanel = base.gameObject.GetComponent<UIPanel> ();
+			if (objMainPanel != null)
+				objMainPanel.alpha = fValue;
+		}
 	}
 
 	/// <summary>
-	/// bPlayTween is set only when showing and never reset here, so the fade-in plays just once.
-	/// UpdateMainPanel ignores the tween value and sets the alpha to 1.
+	/// bPlayTween is set when showing and reset when hiding, so the fade-in plays once per show.
+	/// UpdateMainPanel sets the alpha to the tween value.
 	/// </summary>
 	public void SetView(bool bVisible){
 		if (m_eRouletteType == MB_SlotType.NORMAL) {
@@ -108,6 +112,7 @@ public class MBSimpleRoulette : MonoBehaviour {
 					));
 				}
 			} else {
+				bPlayTween = false;
 				iTween.ValueTo (base.gameObject, iTween.Hash (
 					"from", 1,
 					"to", 0,
