@@ -49,9 +49,9 @@ public class MBSkillBookPopup : MBPopupLayer
 		for (int i = 0; i < skillDataList.Count; ++i)
 		{
 			int nIndex = i;
-			// Clamps the model index to the model count once i passes the number of grid models.
+			// Clamps the model index to the last grid model once i passes the number of grid models.
 			if (nIndex >= skillGrid.m_objModels.Count)
-				nIndex = skillGrid.m_objModels.Count;
+				nIndex = skillGrid.m_objModels.Count - 1;
 
 			GameObject obj = skillGrid.InsertObject(i, nIndex, true, 0f);
 			UpdateInfo(i, obj);
