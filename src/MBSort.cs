@@ -377,10 +377,9 @@ public class MBSort
         // have an entry for every MB_DECK_SORT_TYPE index used here.
         var nReverse = MBGlobal.Instance().SettingData.m_nCharacterDeckSortingReverse[(int)MB_DECK_SORT_TYPE.GET_TIME];
 
-        // Any null makes this return -1 * nReverse without checking which side is null, so the
-        // result is not symmetric and null placement is not stable.
+        // Null entries go last, and two nulls compare equal.
         if (obj_1 == null || obj_2 == null)
-            return (-1 * nReverse);
+            return (obj_1 == null ? (obj_2 == null ? 0 : 1) : -1);
 
         var n = 0;
 
@@ -410,7 +409,7 @@ public class MBSort
         var nReverse = MBGlobal.Instance().SettingData.m_nCharacterDeckSortingReverse[(int)MB_DECK_SORT_TYPE.LEVEL];
 
         if (obj_1 == null || obj_2 == null)
-            return (-1 * nReverse);
+            return (obj_1 == null ? (obj_2 == null ? 0 : 1) : -1);
 
         var n = 0;
 
@@ -442,7 +441,7 @@ public class MBSort
         var nReverse = -1;
 
         if (obj_1 == null || obj_2 == null)
-            return (-1 * nReverse);
+            return (obj_1 == null ? (obj_2 == null ? 0 : 1) : -1);
 
         var n = 0;
 
@@ -472,7 +471,7 @@ public class MBSort
         var nReverse = 1;
 
         if (obj_1 == null || obj_2 == null)
-            return (-1 * nReverse);
+            return (obj_1 == null ? (obj_2 == null ? 0 : 1) : -1);
 
         var n = 0;
 
@@ -530,7 +529,7 @@ public class MBSort
         var nReverse = MBGlobal.Instance().SettingData.m_nCharacterDeckSortingReverse[(int)MB_DECK_SORT_TYPE.GRADE];
 
         if (obj_1 == null || obj_2 == null)
-            return (-1 * nReverse);
+            return (obj_1 == null ? (obj_2 == null ? 0 : 1) : -1);
 
         var n = 0;
 
@@ -559,7 +558,7 @@ public class MBSort
         var nReverse = MBGlobal.Instance().SettingData.m_nCharacterDeckSortingReverse[(int)MB_DECK_SORT_TYPE.PASSAGE_PRICE];
 
         if (obj_1 == null || obj_2 == null)
-            return (-1 * nReverse);
+            return (obj_1 == null ? (obj_2 == null ? 0 : 1) : -1);
 
         var n = 0;
 
@@ -729,7 +728,7 @@ public class MBSort
                 {
                     // Null entries are placed first here, then the whole list is reversed below
                     // for descending order, which moves them to the end.
-                    if (obj_1 == null) return -1;
+                    if (obj_1 == null) return (obj_2 == null) ? 0 : -1;
                     if (obj_2 == null) return 1;
                     return obj_1.m_nLevel.CompareTo(obj_2.m_nLevel);
                 });
@@ -738,9 +737,8 @@ public class MBSort
             case MB_DECK_SORT_TYPE.PASSAGE_PRICE:
                 list.Sort((obj_1, obj_2) => 
                 {
-                    // If both sides are invalid this returns -1 whichever way round they are
-                    // compared, so the comparer is inconsistent for those items.
-                    if (obj_1 == null || obj_1.GetCard() == null) return -1;
+                    // Invalid entries are placed first and compare equal to each other.
+                    if (obj_1 == null || obj_1.GetCard() == null) return (obj_2 == null || obj_2.GetCard() == null) ? 0 : -1;
                     if (obj_2 == null || obj_2.GetCard() == null) return 1;
                     return obj_1.GetPriceValue().CompareTo(obj_2.GetPriceValue());
                 });
@@ -749,7 +747,7 @@ public class MBSort
             default:
                 list.Sort((obj_1, obj_2) =>
                 {
-                    if (obj_1 == null || obj_1.GetCard() == null) return -1;
+                    if (obj_1 == null || obj_1.GetCard() == null) return (obj_2 == null || obj_2.GetCard() == null) ? 0 : -1;
                     if (obj_2 == null || obj_2.GetCard() == null) return 1;
                     return obj_1.grade.CompareTo(obj_2.grade);
                 });
