@@ -646,6 +646,9 @@ public class MBSoundManager : MonoBehaviour
             if (m_LoopPlaySound.volume <= 0)
             {
                 m_bLoopSoundFadeOut = false;
+                m_fFadeOutStep = 0;
+                m_LoopPlaySound.Stop();
+                m_LoopPlaySound.volume = m_OncePlaySound.volume;
             }
         }
     }
