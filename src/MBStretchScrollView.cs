@@ -18,7 +18,8 @@ public class MBStretchScrollView : MonoBehaviour
 		// Original scales are stored once so repeated updates divide from them rather than
 		// compounding.
 		localScaleOriginalScrollView = scrollView.gameObject.transform.localScale;
-		localScaleOriginalGrid = grid.gameObject.transform.localScale;
+		if (grid != null)
+			localScaleOriginalGrid = grid.gameObject.transform.localScale;
 	}
 
 	void Start()
