@@ -333,7 +333,7 @@ public class MBTopInfomation : MonoBehaviour
                 m_infoList[i].SetActive(false);
         }
 
-        eTopInfo[] infos = m_map[(type == eType.kNone ) ? ((int)type) : (int)(eType.kAll)] ;
+        eTopInfo[] infos = m_map[(int)type] ;
 
         for (int i = 0; i < infos.Length; i++)
         {
