@@ -596,12 +596,12 @@ public class MBTutorialPopup : MBPopupLayer
     {
         if (m_objCircleLight != null)
         {
-            m_objCircleLight.SetActive(false);
+            m_objCircleLight.SetActive(true);
         }
 
         if (m_objRentangleLight)
         {
-            m_objRentangleLight.SetActive(true);
+            m_objRentangleLight.SetActive(false);
         }
     }
 
