@@ -100,9 +100,9 @@ public class MBTweenWindow : MonoBehaviour
 
 	[ContextMenu("Search Tween")]
 	void SearchTween() {
-		// Only the open list is cleared, so calling this twice appends close tweens again and the
-		// close count never matches, leaving onDone uncalled.
+		// Both lists are cleared, so calling this twice does not append tweens again.
 		listTweenOpen.Clear();
+		listTweenClose.Clear();
 		SearchTween(this.gameObject.transform);
 	}
 
