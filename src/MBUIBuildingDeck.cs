@@ -148,8 +148,8 @@ public class MBUIBuildingDeck : MonoBehaviour {
 				}
 			}
 
-			// nStorageFundCount is not reset, so this second pass stops once both passes together
-			// reach the limit.
+			// nStorageFundCount is reset, so this second pass counts up to the limit on its own.
+			nStorageFundCount = 0;
 			for(int k=0; k<MBUserInfo.Instance.listCard.Count && nStorageFundCount < MBConst.CARD_DECK_INVEN_COUNT_OF_LAND; ++k) {
 				if(nationData.m_eNation == (MB_NATION)MBUserInfo.Instance.listCard[k].m_deckNation)
 				{
