@@ -200,6 +200,7 @@ public class MBUIBuildingDeck2 : MonoBehaviour
         for (int i = 0; i < buildingSlots.Count; ++i)
         {
             this.buildingSlots[i].gameObject.SetActive(false);
+            this.buildingSlots[i].SetCard(null, 20);
         }
 
         if (this.nationName != null)
