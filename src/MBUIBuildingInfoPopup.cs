@@ -344,7 +344,7 @@ public class MBUIBuildingInfoPopup : MonoBehaviour
         if (m_nUserGold != MBUserInfo.Instance.nGold.Val)
         {
             m_nUserGold = MBUserInfo.Instance.nGold.Val;
-            SetData(m_infoCard, m_getPath.activeInHierarchy, false, m_newPosY);
+            SetData(m_infoCard, m_getPath.activeInHierarchy, m_isGrayScal, m_newPosY);
         }
     }
 
@@ -1560,7 +1560,7 @@ public class MBUIBuildingInfoPopup : MonoBehaviour
                 bool isMix_1 = false;
                 // In material mode a slot whose image type differs from the shown card is drawn
                 // with the mix flag on.
-                if (m_buildingDeck.buildingSlots[0].m_infoCard.GetCard().m_imgType == m_infoCard.GetCard().m_imgType)
+                if (m_buildingDeck.buildingSlots[0].m_infoCard == null || m_buildingDeck.buildingSlots[0].m_infoCard.GetCard().m_imgType == m_infoCard.GetCard().m_imgType)
                 {
                     isMix_1 = false;
                 }
@@ -1572,7 +1572,7 @@ public class MBUIBuildingInfoPopup : MonoBehaviour
                 m_SelectCard_1.SetCard(m_buildingDeck.buildingSlots[0].m_infoCard, 20, true, MBCardFrame2.eFrameType.Normal, false, 1, false, 0f, isMix_1);
 
                 bool isMix_2 = false;
-                if (m_buildingDeck.buildingSlots[1].m_infoCard.GetCard().m_imgType == m_infoCard.GetCard().m_imgType)
+                if (m_buildingDeck.buildingSlots[1].m_infoCard == null || m_buildingDeck.buildingSlots[1].m_infoCard.GetCard().m_imgType == m_infoCard.GetCard().m_imgType)
                 {
                     isMix_2 = false;
                 }
@@ -1583,7 +1583,7 @@ public class MBUIBuildingInfoPopup : MonoBehaviour
                 m_SelectCard_2.SetCard(m_buildingDeck.buildingSlots[1].m_infoCard, 20, true, MBCardFrame2.eFrameType.Normal, false, 1, false, 0f, isMix_2);
 
                 bool isMix_3 = false;
-                if (m_buildingDeck.buildingSlots[2].m_infoCard.GetCard().m_imgType == m_infoCard.GetCard().m_imgType)
+                if (m_buildingDeck.buildingSlots[2].m_infoCard == null || m_buildingDeck.buildingSlots[2].m_infoCard.GetCard().m_imgType == m_infoCard.GetCard().m_imgType)
                 {
                     isMix_3 = false;
                 }
@@ -2334,7 +2334,10 @@ public class MBUIBuildingInfoPopup : MonoBehaviour
             }
         }
 
-        OnClickedCardSelectPopupClose();
+        if (null != m_SelectCard_1)
+        {
+            OnClickedCardSelectPopupClose();
+        }
         OnClickX();
     }
 
