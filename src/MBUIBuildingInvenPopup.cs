@@ -98,7 +98,7 @@ public class MBUIBuildingInvenPopup : MonoBehaviour
 		}
 
 		// The step runs only once; after LandMarkMore is complete, later openings show no guide.
-		if (MBUserInfo.Instance.IsTutorialComplete(FM_TUTORIAL_DESCRIPTION.LandMarkMore) == false)
+		if (eventGuide != null && MBUserInfo.Instance.IsTutorialComplete(FM_TUTORIAL_DESCRIPTION.LandMarkMore) == false)
         {            
             MBUserInfo.Instance.CurrentTutoState = FM_TUTORIAL_DESCRIPTION.LandMarkMore;
             List<GameObject> cardObjectList1 = new List<GameObject>();
