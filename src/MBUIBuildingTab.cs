@@ -35,6 +35,8 @@ public class MBUIBuildingTab : MonoBehaviour
 
     BUILDINGTAB_TYPE currentTab = BUILDINGTAB_TYPE.NULL;
 
+    bool applyingAfterInvenRequest = false;
+
     #endregion PROPERTIES
 
     #region UNITY_STANDARD_FUNCTION
@@ -74,8 +76,10 @@ public class MBUIBuildingTab : MonoBehaviour
     {
         yield return MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncBuildingInven(null));
 
+        applyingAfterInvenRequest = true;
         ChangeCardDectType(type);
         m_tabRoot.Set((int)type, true);
+        applyingAfterInvenRequest = false;
     }
 
     public void OnClickedTab(MBUiTab tab)
@@ -107,7 +111,7 @@ public class MBUIBuildingTab : MonoBehaviour
                     // With no cards loaded the tab is not applied yet; the inventory is fetched
                     // first and the highlight stays on the old tab until the coroutine applies the
                     // new one.
-                    if (MBUserInfo.Instance.listCard.Count == 0)
+                    if (MBUserInfo.Instance.listCard.Count == 0 && !applyingAfterInvenRequest)
                     {
                         StartCoroutine(OnListCardUpdate(type));
                         
