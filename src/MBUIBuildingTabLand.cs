@@ -214,6 +214,9 @@ public class MBUIBuildingTabLand : MonoBehaviour
 
     private void OnDisable()
     {
+        // DoEnable stops with this component while touch is still blocked.
+        if (isEnable == false)
+            MBGlobal.Instance().m_MainFrame.EnableTouch(true);
         isEnable = false;
     }
 
@@ -519,7 +522,10 @@ public class MBUIBuildingTabLand : MonoBehaviour
         // active.
         if (index % 2 == 1)
         {
-            m_grid.InsertObject(index, 1, true);
+            if (m_grid.Elements.Count > index)
+                m_grid.SetObject(index, 1);
+            else
+                m_grid.InsertObject(index, 1, true);
             m_emptySlot.SetActive(false);
             m_emptySlot.SetActive(true);
         }
