@@ -17,6 +17,7 @@ public class MBUIFriendMission : MonoBehaviour
 	private UILabel m_curFriendMissionTime = null; //사라지는 시점
 	private long _time;
 	private MBInfoFriendMission m_curfriendMission = null;
+	private bool m_isRefreshing = false;
 
 	//도움말용 가이드 & 쿨타임 텍스트
 	public UILabel m_guideInviteText;
@@ -177,7 +178,7 @@ public class MBUIFriendMission : MonoBehaviour
 				// of showing a countdown below zero.
 				if (m_curfriendMission.IsTimeover)
 				{
-					if (MBUserInfo.Instance.missionFriend != null)
+					if (MBUserInfo.Instance.missionFriend != null && m_isRefreshing == false)
 					{
 						refreshFriendMission();
 					}
@@ -209,12 +210,18 @@ public class MBUIFriendMission : MonoBehaviour
 		StartCoroutine(RefreshFriendMissionStart());
 	}
 
+	private void OnDisable()
+	{
+		m_isRefreshing = false;
+	}
+
 	/// <summary>
 	/// The order matters: failure popup or completion flag first, then the reset request, then the
 	/// mission fetch and redraw.
 	/// </summary>
 	IEnumerator RefreshFriendMissionStart()
 	{
+		m_isRefreshing = true;
 
 		// The failure popup holds the coroutine until the player closes it, so the reset and fetch
 		// only happen afterwards.
@@ -263,6 +270,7 @@ public class MBUIFriendMission : MonoBehaviour
 		{
 			SetFriendTab();
 		}
+		m_isRefreshing = false;
 	}
 
 	public void OnTabDisable(MBUiTab tab)
