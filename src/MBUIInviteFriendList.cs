@@ -62,7 +62,9 @@ public class MBUIInviteFriendList : MonoBehaviour
             // The check mark is hidden every refresh because grid rows are reused for different
             // friends.
             inviteButton.transform.Find("Check_off").gameObject.SetActive(false);
-            // Indexed before the bounds check below, so an index past the list end throws here.
+            // An index past the list end has no friend to show.
+            if (index >= m_listInvite.Count)
+                return;
             SocialUser inviteUser = m_listInvite[index];
 
             // The friend is captured per row so a reused row's button invites the friend currently
