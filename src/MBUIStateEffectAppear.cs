@@ -452,12 +452,13 @@ public class MBUIStateEffectAppear : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The public overload only clears; the recursive overload below is what fills the lists.
+	/// The public overload clears first; the recursive overload below is what fills the lists.
 	/// </summary>
 	[ContextMenu("SearchList")]
 	public void SearchList()
 	{
 		ClearList();
+		SearchList(transform);
 	}
 	
 	/// <summary>
