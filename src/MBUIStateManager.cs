@@ -2200,7 +2200,7 @@ internal class MBUIStateManager
 		result.m_onBtn0 = onBtn0;
 		result.m_onBtn1 = onBtn1;
 		result.bRefilPopup = true;
-		result.onClose = null;
+		result.onClose = onClose;
 		result.m_onClickBackground = onBackGroundClick;
 		
 		MBTopInfomation.Instance.TopMenuControl (true, false);
