@@ -343,7 +343,14 @@ public class MBUIStoreGem : Scene40xStoreCurrency, IAPDelegate
 	{
 		int tid = IAPReceipt.ToItemId(info.pid);
 		MBShopItem shopItemData = GetShopItemData(tid);
-		requestBuyItem(shopItemData, info);
+		if (shopItemData != null && shopItemData.isMonthlyItem)
+		{
+			requestBuyMonthItem(shopItemData, info);
+		}
+		else
+		{
+			requestBuyItem(shopItemData, info);
+		}
 		MBGlobal.Instance().m_MainFrame.PopWaiting();
 	}
 
