@@ -26,8 +26,8 @@ public class MBUIWorldRankingRewardInfo : MonoBehaviour
         if (labelRewardRange != null)
         {
             // The lower bound comes from the next entry, with 0 past the end. If entry 2 holds 10
-            // and entry 3 holds 5, row 2 shows 5 to 10. That next entry must not be null.
-            int prevValue = index + 1 < MBRankRewardData.s_listWorldRankRewards.Count ? MBRankRewardData.s_listWorldRankRewards[index + 1].userPercentage : 0;
+            // and entry 3 holds 5, row 2 shows 5 to 10. A null next entry also gives 0.
+            int prevValue = index + 1 < MBRankRewardData.s_listWorldRankRewards.Count && MBRankRewardData.s_listWorldRankRewards[index + 1] != null ? MBRankRewardData.s_listWorldRankRewards[index + 1].userPercentage : 0;
             int curValue = MBRankRewardData.s_listWorldRankRewards[index].userPercentage;
 
             // The last index uses the top-range text, which still receives both values.
