@@ -190,6 +190,7 @@ public class MBFriendInfo
         UserLevelData nextLevelData = null;
         
         bool bCompleteLvUp = false;
+        bool bLvUp = false;
         
         // Applies one level per pass and stops when a pass gains none, or when the current or next
         // level is missing from dicUserLevelData.
@@ -209,13 +210,14 @@ public class MBFriendInfo
             {
                 // Example: level 3 needs 100 and level 4 needs 250, with 280 exp. That is 180
                 // against a gap of 150, so the level becomes 4 with 30 exp carried over.
-                int nMyExp = nExpSum - levelData.exp;                
+                int nMyExp = bLvUp ? nExpSum : nExpSum - levelData.exp;                
                 int nNextLevUpExp = nextLevelData.exp - levelData.exp;
                 
                 if (nMyExp >= nNextLevUpExp)
                 {
                     m_lvInfo.m_lv++;
                     m_lvInfo.m_exp = nMyExp - nNextLevUpExp;
+                    bLvUp = true;
                 }
                 
                 if (m_lvInfo.m_lv == nNowLev)
