@@ -847,8 +847,10 @@ public class MBWaitCharacterUi : MonoBehaviour
                         MBGlobal.Instance().m_aiChatData.bPosReady[curPlayer.byWaitPosition] = true;
 
                         MBCharacterData characterData = MBCharacterData.GetCharById(curPlayer.nCharacterIndex);
+                        if (characterData == null)
+                            characterData = MBCharacterData.GetDefaultChar();
                         // m_nParent is treated as 1-based and turned into a 0-based family index,
-                        // e.g. 3 becomes 2. characterData is not null-checked here, unlike above.
+                        // e.g. 3 becomes 2. An unknown id falls back to the default character, as above.
                         int nFamilyTypeIdx = characterData.m_nParent - 1;
 
                         if (curPlayer.bAI)
