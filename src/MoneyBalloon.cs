@@ -99,6 +99,8 @@ public class MoneyBalloon : MonoBehaviour
 		this.balloonPopupRefCnt++;
 		MBGlobal.Instance().DelayFunc(delay, delegate
 		{
+			this.m_bg.gameObject.SetActive(true);
+			this.m_title.gameObject.SetActive(true);
 			this.m_money.gameObject.SetActive(true);
 			this.m_objScrollViewPrice.SetActive(false);
 			base.gameObject.SetActive(true);
