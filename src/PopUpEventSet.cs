@@ -19,8 +19,8 @@ public class PopUpEventSet : MonoBehaviour
 
     void OnDisable()
     {
-        // Disabling also runs the closing tween, which ends by destroying the popup.
-        Close();
+        // Tweens cannot run while inactive, so disabling destroys the popup directly.
+        DestoryObj();
     }
 
     public void Close()
