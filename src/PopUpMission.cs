@@ -660,8 +660,8 @@ public class PopUpMission : MBPopupLayer
             }
         }
 
-        // Ties return 1, so equal m_nSort keys fall back on List.Sort, which is not stable and may
-        // reorder them. Missions without data compare as equal.
+        // Equal m_nSort keys compare as equal, and List.Sort is not stable, so it may reorder
+        // them. Missions without data compare as equal.
         tempList.Sort(
             (MBInfoDailyMission x, MBInfoDailyMission y) =>
             {
@@ -669,11 +669,11 @@ public class PopUpMission : MBPopupLayer
                 {
                     int compareX = ((MBDailyMissionData)x.GetMissionData()).m_nSort;
                     int compareY = ((MBDailyMissionData)y.GetMissionData()).m_nSort;
-                    if (compareX >= compareY)
+                    if (compareX > compareY)
                     {
                         return 1;
                     }
-                    else
+                    else if (compareX < compareY)
                     {
                         return -1;
                     }
