@@ -192,9 +192,9 @@ public class Popup_UserLevelUp : MBPopupLayer
 
 			m_labelNotify.text = MBText.popup_levelup_gifttext;
 
-			// Forcing this true makes the condition below always pass, so only the max-level text
-			// is ever shown and the next-level branch never runs.
-			bMaxLevel = true;
+			// Max-level text is shown only at the level cap or when no next level exists;
+			// otherwise the next-level branch runs.
+			bMaxLevel = i >= MBConst.USER_MAX_LEVEL;
 
 			if (bMaxLevel || !MBUserLevelData.dicUserLevelData.ContainsKey(i + 1))
 			{

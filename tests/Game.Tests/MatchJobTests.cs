@@ -134,7 +134,7 @@ wait 60 ""Popup_Result(Clone)""
     // it: the pot less the buy-in (a win: +100만, a loss: -100만), the experience gained (30 or 10,
     // twice that in the running exp event, catalog.json day_events, shown as X2) and the season
     // points (50 or 10). "Returning" had 150 experience: level 4 begins at 160 (userlevel.json),
-    // whose rewards the level-up popup shows. The rematch button comes up; the
+    // whose rewards the level-up popup shows, and level 5 next. The rematch button comes up; the
     // player asks for the rematch (the AI player agrees at once), picks no start item and the same
     // players play again. After that game's result its button leaves the room for the rank wait
     // room, where the top bar is back (level 4; its gold and gems reward: 12,000 and 110; the game
@@ -200,6 +200,7 @@ list popup_MoneyShop_190521
         Assert.Contains("Popup_Levelup_new/UIRoot/Stretch/shop_building/pop/Edit_8  label \"4\"", result[1]);
         Assert.Contains("rewardGroup/reward_0/count  label \"X2000\"", result[1]);
         Assert.Contains("rewardGroup/reward_1/count  label \"X10\"", result[1]);
+        Assert.Contains("pop_box2/Edit_5  label \"다음 레벨 5\"", result[1]);
         Assert.Contains("UserInfo_right_bottom/m_labelReamtchText  label \"한 판 더 하시겠습니까?\"", result[1]);
         Assert.Contains("> wait 20 Scene_Loading\non screen after", result[1]);
 
