@@ -439,7 +439,7 @@ public class PopupBuyLand : MBInGamePopupUi
                 }
                 else                
                 {
-                    cardFrame.SetCard(card, 431, false, MB_CardFrame_Type.NULL, card.GetPriceValue(card.GetCard()) * MBGlobal.Instance().CompetitionCardBuffCnt, MB_CHESSMAN.NULL, false, false);
+                    cardFrame.SetCard(card, 431, false, MB_CardFrame_Type.NULL, card.GetPriceValue(card.GetCard()), MB_CHESSMAN.NULL, false, false);
                 }
 
                 cardFrame.GetComponent<MBCardFrame2>().RemoveNewTag();

@@ -570,7 +570,7 @@ public class PopupTakeOverLand : MBInGamePopupUi
 				}
 				else
 				{
-					cardFrame.SetCard(card, 441, showExp: false, MB_CardFrame_Type.NULL, card.GetPriceValue(card.GetCard()) * MBGlobal.Instance().CompetitionCardBuffCnt);
+					cardFrame.SetCard(card, 441, showExp: false, MB_CardFrame_Type.NULL, card.GetPriceValue(card.GetCard()));
 				}
 				cardFrame.GetComponent<MBCardFrame2>().RemoveNewTag();
 				// Cards whose id appears in the land's card buff list play the buff effect.
