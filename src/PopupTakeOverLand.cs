@@ -469,6 +469,7 @@ public class PopupTakeOverLand : MBInGamePopupUi
 			}
 			else
 			{
+				m_discountObj.SetActive(false);
 				MBUtil.SetTextMultiLabel(m_costNormal, MBUtil.GetMoneyStringTwoLayer(takeOverCost));
 			}
 			// Exactly one of the two take-over buttons is visible. Which one depends only on the
