@@ -249,10 +249,10 @@ public class Popup_ChannelRestore_2 : MBPopupLayer
             // show; a zero price hides all three.
             if (i == 1)
             {
-                if ( null != tagChance )
-                    tagChance.gameObject.SetActive( itemInfo.nPrice > 0 );
-                if ( null != btnCash )
-                    btnCash.gameObject.SetActive( itemInfo.nPrice > 0 );
+                if ( null != tagChance_2 )
+                    tagChance_2.gameObject.SetActive( itemInfo.nPrice > 0 );
+                if ( null != btnCash_2 )
+                    btnCash_2.gameObject.SetActive( itemInfo.nPrice > 0 );
                 if ( null != iconMoney )
                     iconMoney.gameObject.SetActive( itemInfo.nPrice > 0 );
             }
