@@ -107,6 +107,7 @@ public class Popup_LadderGame : MBInGamePopupUi
 	List<UISprite>				m_listLadderHorizontal	= new List<UISprite>();
 
 	private float m_fAiSelectTime = 0f;
+	private List<Coroutine>		m_listSelectLineRoutine	= new List<Coroutine>();
 
 	public UITexture			m_textureClipping;
 	public bool					isPlaying;
@@ -671,7 +672,7 @@ public class Popup_LadderGame : MBInGamePopupUi
 
 		if (joinType == 0 || joinType == 1)
 		{
-			MBGlobal.Instance().m_MainFrame.StartCoroutine(SelectLineAction(userInfoOrder, userInfoIndex, selectLine, userName, eTeam, isAi));
+			m_listSelectLineRoutine.Add(MBGlobal.Instance().m_MainFrame.StartCoroutine(SelectLineAction(userInfoOrder, userInfoIndex, selectLine, userName, eTeam, isAi)));
 		}
 		else if (joinType == 4)
 		{
@@ -1618,12 +1619,17 @@ public class Popup_LadderGame : MBInGamePopupUi
 	{
 		isResultAction = true;
 
-		// Waits half the total of the queued AI delays. Later AI picks may still appear, which is
-		// why the final balloons are redrawn below without animation.
+		// Waits half the total of the queued AI delays. AI picks not shown by then are stopped,
+		// and the final balloons are redrawn below without animation.
 		yield return new WaitForSeconds(m_fAiSelectTime / 2f);
 
 		m_fAiSelectTime = 0;
-		StopCoroutine("SelectLineAction");
+		for (int loop = 0; loop < m_listSelectLineRoutine.Count; ++loop)
+		{
+			if (m_listSelectLineRoutine[loop] != null)
+				MBGlobal.Instance().m_MainFrame.StopCoroutine(m_listSelectLineRoutine[loop]);
+		}
+		m_listSelectLineRoutine.Clear();
 
 		// Button Idle 초기화
 		SetButtonIdle(false);
