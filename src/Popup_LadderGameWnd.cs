@@ -1011,9 +1011,8 @@ public class Popup_LadderGameWnd : MBInGamePopupUi
 			sumMoney += m_listRewardingChessman[i].money * 10000.0;
 		}
 
-		// The bank is paid only when the total is above 10000.0 in display units. A total of
-		// exactly 10000.0 is not paid.
-		if(sumMoney > 10000.0 && listChessman.Count > 0 && listMoney.Count > 0)
+		// The bank is paid only when the total is above zero in display units.
+		if(sumMoney > 0.0 && listChessman.Count > 0 && listMoney.Count > 0)
 		{
 			MBGamePlayManager.Instance().m_SceneGame.m_objMoneyProcess.PayMoneyMultyFromBank(listChessman, sumMoney, listMoney);
 		}
