@@ -206,7 +206,7 @@ public class Popup_LastPang : MBInGamePopupUi
 
 					if (m_bTutoBtnClick == false)
 					{
-						LastPangNextTuto();
+						ShowTutorialBalloon( true, 0 );
 					}
 				}
 
