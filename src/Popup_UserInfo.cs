@@ -922,7 +922,7 @@ public class Popup_UserInfo : MBInGamePopupUi
     usingDice.m_nLevel = diceLevel;
 
     List<int> listDiceStat = new List<int>();
-    for (int i = 1; i < MBGlobal.Instance().TotalDiceSkillCnt; i++)
+    for (int i = 1; i <= MBGlobal.Instance().TotalDiceSkillCnt; i++)
     {
       listDiceStat.Add(jc_usingDice[string.Format("skill{0}", i)].AsInt);
     }
