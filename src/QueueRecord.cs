@@ -80,6 +80,7 @@ public class QueueRecord : SPRecord
         }
         
         m_queueRecord.Enqueue(id);
+        save();
     } //end Record...
     
     //===============================================
