@@ -1323,6 +1323,12 @@ public class Scene002Title : MBSceneUIState
                 else
                 {
                     Debug.Log("####### RequestFuncFriendsListWorld - failed");
+                    MBGlobal.Instance().m_MainFrame.PopWaiting();
+                    MBBasicBtn1Popup popup = MBUIStateManager.Instance.PushPopupBasic1Btn(MBText.http_http_error_title, MBText.http_http_error, MBText.button_retry);
+                    popup.m_onBtn0 = () =>
+                    {
+                        GoMainMenu();
+                    };
                 }
             };
 
