@@ -1529,21 +1529,21 @@ public class Scene010MainMenu : MBSceneUIState
             return;
         }
 
-        // The no-touch collider is created before the bTouchPlayMode check, so a second click
-        // while one is pending leaves an extra collider that never gets destroyed.
-        GameObject objNoTouch = MBUtil.LoadPrefabOrigTransform(MBResConst.BUNDLE_PREFAB_PATH + "NoTouchCollider", this.m_objRoot, true);
-            
+        // The no-touch collider is created after the bTouchPlayMode check, so a second click
+        // while one is pending adds no collider.
         if( bTouchPlayMode )
         {
              return;    
         }
 
+        GameObject objNoTouch = MBUtil.LoadPrefabOrigTransform(MBResConst.BUNDLE_PREFAB_PATH + "NoTouchCollider", this.m_objRoot, true);
+            
         bTouchPlayMode = true;
         SetBgCamera(true);
 
         // The game mode popup opens after 0.3 seconds. When competition design has no open times
-        // yet, it is fetched first, and on failure bTouchPlayMode stays true, which blocks later
-        // starts.
+        // yet, it is fetched first, and on failure bTouchPlayMode is cleared so a later start can
+        // try again.
         MBGlobal.Instance().DelayFunc(0.3f, delegate()
         {
             if (null != objNoTouch)
@@ -1559,6 +1559,10 @@ public class Scene010MainMenu : MBSceneUIState
                     {
                         bTouchPlayMode = false;
                         m_gamemodePopUp = MBUIStateManager.Instance.PushPopupGameMode(m_objRoot.transform);
+                    }
+                    else
+                    {
+                        bTouchPlayMode = false;
                     }
                 })));
             }
