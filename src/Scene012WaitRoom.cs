@@ -1291,9 +1291,9 @@ public class Scene012WaitRoom : MBSceneUIState
                 {
                     Debug.Log(string.Format("# Send eChangeTeam: team:{0} waitpos:{1}",
                         (bool)listParam[0], (byte)listParam[1]));
-                    // The team and position parameters are checked and logged, but the packet
-                    // always carries the fixed values (1, 1).
-                    MBNetworkTCP.SendChangeTeam((byte)1, (byte)1);
+                    // The team and position parameters are checked and logged; the packet carries
+                    // the tapped wait position.
+                    MBNetworkTCP.SendChangeTeam((byte)listParam[1], 0);
                     isFinished = true;
                 }
                 break;
