@@ -45,10 +45,12 @@ public class Scene014CardView : MBSceneUIState
     {
         base.Start();
 
-        // m_CardInfo stays null when the list is empty. The setters below write into it, so they
-        // rely on this having run with at least one card.
+        // When the list is empty m_CardInfo starts with id 0, the same id that description mode
+        // uses. The setters below write into it, so it must not be null.
         if (MBCard.s_listCard.Count > 0)
             m_CardInfo = new MBInfoCard(MBCard.s_listCard[0].m_nId);
+        else
+            m_CardInfo = new MBInfoCard(0);
         
         gameObject.transform.localScale = new Vector3(MBGlobal.Instance().v_MainRootScale.x, 1f, 1f);
 
