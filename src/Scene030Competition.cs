@@ -1420,6 +1420,10 @@ public class Scene030Competition : MBSceneUIState
 					bStopCoroutine = true;
 				}
 			}
+			else
+			{
+				yield return null;
+			}
 		}
 		if (bHaveLastGame)
 		{
