@@ -2457,6 +2457,10 @@ public class Scene040WaitRoom : MBSceneUIState
                     bStopCoroutine = true;
                 }
             }
+            else
+            {
+                yield return null;
+            }
         }
 
         // A game still in progress has priority. The client restarts so it can rejoin that game,
