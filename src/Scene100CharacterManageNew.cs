@@ -1677,6 +1677,10 @@ public class Scene100CharacterManageNew : MBSceneUIState
 					if(onSynced != null)
 						onSynced();
 				}
+				else if(onSynced != null)
+				{
+					m_touchBlock.gameObject.SetActive(false);
+				}
 			})));
 		}
 		else if(onSynced != null)
