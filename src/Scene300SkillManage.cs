@@ -147,6 +147,7 @@ public class Scene300SkillManage : MBSceneUIState
 	public UILabel[] m_listTurn;
 	public GameObject[] m_goSelectedMaterial;
 	public Animator m_animMerge;
+	private string m_strTurnFormat = null;
 
 	[HeaderAttribute("[배경이미지]")]
 	public UITexture m_BGTexure;
@@ -945,7 +946,7 @@ public class Scene300SkillManage : MBSceneUIState
 		int enteredLine = listLineInt.Count - (int)mapLine;
 
 		// 들어온 맵라인을 통해 설정값을 읽음.
-		string equipMapLineSetting = listLineInt[enteredLine].ToString();
+		string equipMapLineSetting = (enteredLine >= 0 && enteredLine < listLineInt.Count) ? listLineInt[enteredLine].ToString() : string.Empty;
 
 		if (m_objEquipBtn != null)
 			m_objEquipBtn.SetActive(false);
@@ -1272,9 +1273,13 @@ public class Scene300SkillManage : MBSceneUIState
 					m_listTurn[i].gameObject.SetActive(i == 2);
 					if (i == 2)
 					{
-						// The format call replaces the label text. It only fills placeholders the
-						// first time, because later the text no longer contains them.
-						m_listTurn[i].text = string.Format(m_listTurn[i].text, (skillData.grade + 1));
+						// The format call replaces the label text, so the original text is kept
+						// and used as the format every time.
+						if (m_strTurnFormat == null)
+						{
+							m_strTurnFormat = m_listTurn[i].text;
+						}
+						m_listTurn[i].text = string.Format(m_strTurnFormat, (skillData.grade + 1));
 					}
 				}
 
