@@ -7,7 +7,7 @@ public class Scene40xStoreCurrency : MBSceneUIState
     public UIScrollView m_shopScrollView;
     public MBGrid m_shopGrid;
     /// <summary>
-    /// Gates the success popups. Those popups are also where m_isBuyRequest is cleared.
+    /// Gates the success popups. Those popups also clear m_isBuyRequest.
     /// </summary>
     public bool m_showSuccess = false;
 
@@ -289,7 +289,14 @@ public class Scene40xStoreCurrency : MBSceneUIState
             {
                 m_bBuyCharacter = true;
             }
-            requestBuyItem(item, null, onDone);
+            requestBuyItem(item, null, (NetResponse result) =>
+            {
+                m_bBuyCharacter = false;
+                if (onDone != null)
+                {
+                    onDone(result);
+                }
+            });
         }
         else
         {
@@ -333,6 +340,10 @@ public class Scene40xStoreCurrency : MBSceneUIState
                 {
                     if (m_bBuyCharacter == true)
                     {
+                        if (onDone != null)
+                        {
+                            onDone(null);
+                        }
                         return;
                     }
                 }
@@ -406,10 +417,11 @@ public class Scene40xStoreCurrency : MBSceneUIState
     {
         MBBasicBtn2Popup popup = MBUIStateManager.Instance.PushPopupBasic2BtnOkOrCancel(strTitle, strDesc, true, false);
 
-        // Clears the character-pack flag after any response, success or failure.
+        // Clears the character-pack and buy-request flags after any response, success or failure.
         System.Action<NetResponse> onDone = (NetResponse result) =>
         {
             m_bBuyCharacter = false;
+            m_isBuyRequest = false;
         };
 
         popup.m_onBtn0 = delegate ()
@@ -945,9 +957,9 @@ public class Scene40xStoreCurrency : MBSceneUIState
 
             if (item.isPackageItem)
             {
-                // This assigns the shared field, not a local variable, so the package name stays
-                // as strTitleFormat for later title formatting on this screen.
-                strTitleFormat = item.strName;
+                // This is a local variable, so the shared field keeps its format for later title
+                // formatting on this screen.
+                string strTitleFormat = item.strName;
                 if (item.package_group_id > 0)
                 {
                     // The continuation text is used only when a next group item exists with a
@@ -1022,12 +1034,14 @@ public class Scene40xStoreCurrency : MBSceneUIState
 
     /// <summary>
     /// True while a character-pack purchase is in flight. It makes doneAction return early, so a
-    /// second character-pack flow cannot start. Only ConfirmPopup's callbacks and Start clear it.
+    /// second character-pack flow cannot start. ConfirmPopup's callbacks, the free-pack response
+    /// and Start clear it.
     /// </summary>
     private bool m_bBuyCharacter = false;
     /// <summary>
     /// Set when the player confirms a purchase. While true, OnClicked and GetClickItem ignore taps.
-    /// Only the success popups (when m_showSuccess is true) and OnDisable clear it.
+    /// The success popups (when m_showSuccess is true), the confirm popup's response callback and
+    /// OnDisable clear it.
     /// </summary>
     private bool m_isBuyRequest = false;
 
