@@ -310,6 +310,16 @@ public struct SeasonPassInfo
 			seasonTierInfo2 = enumerator.Current.Value[0];
 			list = enumerator.Current.Value;
 		}
+		if (result.CurrentTierIndex == 0)
+		{
+			for (int m = 0; m < list.Count; m++)
+			{
+				if (result.UserTotalPoint >= list[m].Score)
+				{
+					result.CurrentTierIndex = list[m].TierID;
+				}
+			}
+		}
 		// CurrentTierGroupIndex is always 0 here, so the comparison uses the tutorial-stored tier
 		// value.
 		if (result.CurrentTierGroupIndex == 0)
