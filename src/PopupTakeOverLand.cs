@@ -469,6 +469,7 @@ public class PopupTakeOverLand : MBInGamePopupUi
 			}
 			else
 			{
+				m_discountObj.SetActive(false);
 				MBUtil.SetTextMultiLabel(m_costNormal, MBUtil.GetMoneyStringTwoLayer(takeOverCost));
 			}
 			// Exactly one of the two take-over buttons is visible. Which one depends only on the
@@ -570,7 +571,7 @@ public class PopupTakeOverLand : MBInGamePopupUi
 				}
 				else
 				{
-					cardFrame.SetCard(card, 441, showExp: false, MB_CardFrame_Type.NULL, card.GetPriceValue(card.GetCard()) * MBGlobal.Instance().CompetitionCardBuffCnt);
+					cardFrame.SetCard(card, 441, showExp: false, MB_CardFrame_Type.NULL, card.GetPriceValue(card.GetCard()));
 				}
 				cardFrame.GetComponent<MBCardFrame2>().RemoveNewTag();
 				// Cards whose id appears in the land's card buff list play the buff effect.

@@ -45,7 +45,8 @@ click Scene_013_Game/m_objGameUI/DiceButton:OnRelease
     // player count, mode and money channel of the design data (a channel's multiple, its tran: x1),
     // and two players are chosen. The start items (shop 19) show their prices; the start cash item
     // (19007, the third) is picked.
-    // The server stand-in's AI player joins, the board and the two players come up and the first
+    // The server stand-in's AI player joins, the board (the background and the corner land 16 of
+    // the channel's image, 2: forest) and the two players come up and the first
     // turn is the player's: the dice button shows the squares the dice can reach; the start item
     // was paid and given: the player has a tenth more cash than the AI player, and its icon shows.
     // Then (dice fixed) the player goes to land 3 and buys it (80,000), and the connection drops
@@ -104,6 +105,8 @@ wait 60 ""Popup_Result(Clone)""
         Assert.Contains("m_labelPriceOn  label \"1000\"", room[2]);
         Assert.Contains("Popup_ReadyItem/m_labelItemInfo  label \"시작 아이템: 시작할 때 돈을 더 받아요\"", room[2]);
 
+        Assert.Contains("Scene_013_Game/m_objGame/BGPanel_forest(Clone)", game);
+        Assert.Contains("Land_16/obj_TileCurrent  sprite \"event_back2_3\"", game);
         Assert.Contains("Scene_013_Game/m_objGameChessMan/M07(Clone)", game);
         Assert.Contains("Turn_lank(Clone)/Turn_name/Label  label \"Return..\"", game);
         Assert.Contains("Turn_lank(Clone)/Turn_name/Label  label \"Bot ", game);
@@ -131,7 +134,7 @@ wait 60 ""Popup_Result(Clone)""
     // it: the pot less the buy-in (a win: +100만, a loss: -100만), the experience gained (30 or 10,
     // twice that in the running exp event, catalog.json day_events, shown as X2) and the season
     // points (50 or 10). "Returning" had 150 experience: level 4 begins at 160 (userlevel.json),
-    // whose rewards the level-up popup shows. The rematch button comes up; the
+    // whose rewards the level-up popup shows, and level 5 next. The rematch button comes up; the
     // player asks for the rematch (the AI player agrees at once), picks no start item and the same
     // players play again. After that game's result its button leaves the room for the rank wait
     // room, where the top bar is back (level 4; its gold and gems reward: 12,000 and 110; the game
@@ -197,6 +200,7 @@ list popup_MoneyShop_190521
         Assert.Contains("Popup_Levelup_new/UIRoot/Stretch/shop_building/pop/Edit_8  label \"4\"", result[1]);
         Assert.Contains("rewardGroup/reward_0/count  label \"X2000\"", result[1]);
         Assert.Contains("rewardGroup/reward_1/count  label \"X10\"", result[1]);
+        Assert.Contains("pop_box2/Edit_5  label \"다음 레벨 5\"", result[1]);
         Assert.Contains("UserInfo_right_bottom/m_labelReamtchText  label \"한 판 더 하시겠습니까?\"", result[1]);
         Assert.Contains("> wait 20 Scene_Loading\non screen after", result[1]);
 
