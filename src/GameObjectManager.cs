@@ -162,6 +162,8 @@ public class GameObjectManager : MonoBehaviour
             objectInstance = cache.CreateObject();
             if (objectInstance != null)
             {
+                // A pooled object takes the given world position and rotation, as Instantiate
+                // gives a new one below.
                 objectInstance.transform.position = position;
                 objectInstance.transform.rotation = rotation;
                 objectInstance.SetActive(true);
@@ -187,10 +189,6 @@ public class GameObjectManager : MonoBehaviour
             objectInstance = Instantiate(prefab, position, rotation) as GameObject;
             Debug.LogWarning("캐쉬되지 않은 오브젝트가 생성되었습니다. prefab:" + prefab.name);
         }
-
-        // Pooled and instantiated objects both take the given world position and rotation.
-        objectInstance.transform.position = position;
-        objectInstance.transform.rotation = rotation;
 
         return objectInstance;
     }
