@@ -701,9 +701,7 @@ public class LocalNotificationManager
                 DateTime bonusGetTime = MBUtil.ToDateTimeFromEpoch(monthlyData.lBonusGetTime).ToLocalTime();
                 // If today's bonus was already claimed, the offset-0 alert is not scheduled.
                 if (0 < monthlyData.lBonusGetTime &&
-                    bonusGetTime.Year == retainTime.ToLocalTime().Year &&
-                    bonusGetTime.Month == retainTime.ToLocalTime().Month &&
-                    bonusGetTime.Day == retainTime.ToLocalTime().Day)
+                    bonusGetTime.Date == retainTime.ToLocalTime().Date)
                 {
                     //오늘 보상을 받으셨다면 푸쉬 알림을 설정하지 않아요.
                 }
