@@ -35,8 +35,6 @@ public class MBUIBuildingTab : MonoBehaviour
 
     BUILDINGTAB_TYPE currentTab = BUILDINGTAB_TYPE.NULL;
 
-    bool applyingAfterInvenRequest = false;
-
     #endregion PROPERTIES
 
     #region UNITY_STANDARD_FUNCTION
@@ -76,10 +74,8 @@ public class MBUIBuildingTab : MonoBehaviour
     {
         yield return MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncBuildingInven(null));
 
-        applyingAfterInvenRequest = true;
-        ChangeCardDectType(type);
+        ChangeCardDectType(type, true);
         m_tabRoot.Set((int)type, true);
-        applyingAfterInvenRequest = false;
     }
 
     public void OnClickedTab(MBUiTab tab)
@@ -88,9 +84,10 @@ public class MBUIBuildingTab : MonoBehaviour
     }
 
     /// <summary>
-    /// Switches the land view to the given group, or opens the pack shop.
+    /// Switches the land view to the given group, or opens the pack shop. bInvenRequested: the
+    /// inventory was just fetched, so an empty card list is not fetched again.
     /// </summary>
-    void ChangeCardDectType(BUILDINGTAB_TYPE type)
+    void ChangeCardDectType(BUILDINGTAB_TYPE type, bool bInvenRequested = false)
     {
         switch ( type )
         {
@@ -111,7 +108,7 @@ public class MBUIBuildingTab : MonoBehaviour
                     // With no cards loaded the tab is not applied yet; the inventory is fetched
                     // first and the highlight stays on the old tab until the coroutine applies the
                     // new one.
-                    if (MBUserInfo.Instance.listCard.Count == 0 && !applyingAfterInvenRequest)
+                    if (MBUserInfo.Instance.listCard.Count == 0 && !bInvenRequested)
                     {
                         StartCoroutine(OnListCardUpdate(type));
                         
