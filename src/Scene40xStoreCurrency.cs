@@ -957,9 +957,7 @@ public class Scene40xStoreCurrency : MBSceneUIState
 
             if (item.isPackageItem)
             {
-                // This is a local variable, so the shared field keeps its format for later title
-                // formatting on this screen.
-                string strTitleFormat = item.strName;
+                string strPackageName = item.strName;
                 if (item.package_group_id > 0)
                 {
                     // The continuation text is used only when a next group item exists with a
@@ -970,11 +968,11 @@ public class Scene40xStoreCurrency : MBSceneUIState
                         // Month and day are written unpadded, and hour and minute are padded to
                         // two digits, e.g. month 3, day 7, 9:05 gives "3/7 09:05".
                         string timeStr = string.Format("{0}/{1} {2:D2}:{3:D2}", dt.Month.ToString(), dt.Day.ToString(), dt.Hour, dt.Minute);
-                        strDesc = string.Format(MBText.package_continue_buy_complete_text, strTitleFormat, timeStr, m_nextGroupItem.package_ui_percent.ToString());
+                        strDesc = string.Format(MBText.package_continue_buy_complete_text, strPackageName, timeStr, m_nextGroupItem.package_ui_percent.ToString());
                     }
                     else
                     {
-                        string strFormat = string.Format(MBText.popup_shop_package_success_title, strTitleFormat);
+                        string strFormat = string.Format(MBText.popup_shop_package_success_title, strPackageName);
                         strFormat += "\n";
                         // For package items strTitle stays empty, and the name goes into the
                         // description through the success title format.
@@ -983,7 +981,7 @@ public class Scene40xStoreCurrency : MBSceneUIState
                 }
                 else
                 {
-                    string strFormat = string.Format(MBText.popup_shop_package_success_title, strTitleFormat);
+                    string strFormat = string.Format(MBText.popup_shop_package_success_title, strPackageName);
                     strFormat += "\n";
                     strDesc = strFormat + MBText.popup_shop_package_success_text;
                 }
