@@ -290,15 +290,6 @@ public struct SeasonPassInfo
 		{
 			if (enumerator.Current.Value[0].Score > result.UserTotalPoint)
 			{
-				// Within the last reached group, the highest tier whose score is within the user's
-				// points becomes CurrentTierIndex.
-				for (int k = 0; k < list.Count; k++)
-				{
-					if (result.UserTotalPoint >= list[k].Score)
-					{
-						result.CurrentTierIndex = list[k].TierID;
-					}
-				}
 				if (num2 < 0)
 				{
 					num2 = 0;
@@ -310,14 +301,13 @@ public struct SeasonPassInfo
 			seasonTierInfo2 = enumerator.Current.Value[0];
 			list = enumerator.Current.Value;
 		}
-		if (result.CurrentTierIndex == 0)
+		// Within the last reached group (the last of all when every group is reached), the highest
+		// tier whose score is within the user's points becomes CurrentTierIndex.
+		for (int k = 0; k < list.Count; k++)
 		{
-			for (int m = 0; m < list.Count; m++)
+			if (result.UserTotalPoint >= list[k].Score)
 			{
-				if (result.UserTotalPoint >= list[m].Score)
-				{
-					result.CurrentTierIndex = list[m].TierID;
-				}
+				result.CurrentTierIndex = list[k].TierID;
 			}
 		}
 		// CurrentTierGroupIndex is always 0 here, so the comparison uses the tutorial-stored tier
