@@ -213,6 +213,7 @@ public class SelectInviteFriendElement : MonoBehaviour
 				m_onAirFriendInfo.location == InviteFriendUID.eOnlineInfo.kGAME_REWARD)
 			{
 				m_inGame.SetActive(true);
+				FriendButton.enabled = false;
 			}
 			else
 			{
@@ -400,7 +401,7 @@ public class SelectInviteFriendElement : MonoBehaviour
 
 		FMLuckyBoxEventPopup kPopup = MBUIStateManager.Instance.GetLoadedPopup(_strStateName) as FMLuckyBoxEventPopup;
 		// Stops selection when today's or the total wake-up count reaches the daily maximum.
-		if (kPopup.FriendList.TodayCount == SocialExtension.Instance.ComebackMsgTodaySendCount_Max || kPopup.FriendList.TotalCount == SocialExtension.Instance.ComebackMsgTodaySendCount_Max)
+		if (m_check.enabled == false && (kPopup.FriendList.TodayCount == SocialExtension.Instance.ComebackMsgTodaySendCount_Max || kPopup.FriendList.TotalCount == SocialExtension.Instance.ComebackMsgTodaySendCount_Max))
 		{
 			return;
 		}
