@@ -83,7 +83,7 @@ public class FMCoupleInvite : MBPopupLayer
 		}
 
 		// Gender 1 and 2 select the male and female images; other values show neither.
-		SetData_Common( info.gender, info.user_lv, info.pic_url, info.age_type, info.open_age, info.game_money );
+		SetData_Common( info.gender, info.user_lv, ( 1 == info.pic_onoff ) ? info.pic_url : string.Empty, info.age_type, info.open_age, info.game_money );
 
 		// nickname
 		if( info.gender == 1 )

@@ -89,7 +89,7 @@ public class SelectInviteRecommendElement : MonoBehaviour
 		this.bIgnore = data.ignore;
 
 		bPicOnOff = (data.pic_onoff == 1 ? true : false);
-		SetPicture(data.pic_url);
+		SetPicture(bPicOnOff ? data.pic_url : string.Empty);
 
 		if (string.IsNullOrEmpty(data.pr_message))
 		{
