@@ -70,8 +70,7 @@ public class FMShopMonthItemData : MonoBehaviour {
         System.DateTime bonusTime = MBUtil.ToDateTimeFromEpoch(history.lBonusGetTime).ToLocalTime();
         System.DateTime nowDate = MBUtil.ToDateTimeFromNow().ToLocalTime();
         // The bonus is treated as unavailable when no bonus time is stored, or when it falls on
-        // a different date than today; only the same day counts as
-        // available.
+        // a different date than today; only the same day counts as available.
         if (0 >= history.lBonusGetTime
             || bonusTime.Date != nowDate.Date)
         {

@@ -47,9 +47,9 @@ public class MBAnimation : MonoBehaviour {
                 }
                 bUpdated = false;
             } else {
-				// Linear interpolation by time elapsed after the delay; with fFrom 0, fTo 1 and fTimeDuration 2,
-				// an elapsed 0.5 passes 0.25. A zero duration never reaches this branch after any
-				// positive elapsed time.
+				// Linear interpolation by time elapsed after the delay; with fFrom 0, fTo 1 and
+				// fTimeDuration 2, an elapsed 0.5 passes 0.25. A zero duration never reaches this
+				// branch after any positive elapsed time.
 				UpdateFunc( fFrom + (fTo - fFrom) * fTimeActive / fTimeDuration );
             }
             return bUpdated;
