@@ -7,8 +7,8 @@ using UnityEngine;
 /// 공용 유틸.
 /// Static helpers shared by every part of the game: the byte packing of the TCP bodies, number,
 /// money and time formats, logs and a few flags the room server sets. The other parts live in
-/// MBUtil.2.cs (objects and resources), MBUtil.3.cs (scenes, colours and sprite names) and
-/// MBUtil.4.cs (shop, inventory, cards, events and friends).
+/// MBUtil.ObjectsAndResources.cs, MBUtil.ScenesAndColors.cs (scenes, colours and sprite names)
+/// and MBUtil.ShopAndCards.cs (shop, inventory, cards, events and friends).
 /// </summary>
 public static partial class MBUtil
 {
