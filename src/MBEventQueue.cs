@@ -193,7 +193,7 @@ public class MBEventQueue : MonoBehaviour
         // Inventories and mail are refreshed first, because the tag counts used below come from
         // this fresh data.
         yield return behaviour.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncBuildingInvenV2(null, true));
-        yield return behaviour.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncCharacterInven(null, 1));
+        yield return behaviour.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncCharacterInven(null, (int)MBCharacterData.CharListType.MINE));
         yield return behaviour.StartCoroutine(PlayRecieveAllMailForEventQueue(behaviour));
 
         if (isDebugMode)

@@ -679,7 +679,7 @@ public class MBEventQueueInfoPopup : MBPopupLayer
 	public static System.Collections.IEnumerator PlayGameResultEventQueue(MonoBehaviour mb, System.Action onDone = null, bool isDebugMode = false)
 	{
 		yield return mb.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncBuildingInvenV2(null, true));
-		yield return mb.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncCharacterInven(null, 1));
+		yield return mb.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncCharacterInven(null, (int)MBCharacterData.CharListType.MINE));
 		yield return mb.StartCoroutine(MBEventQueue.PlayRecieveAllMailForEventQueue(mb));
 
 		if (isDebugMode)

@@ -682,7 +682,7 @@ public partial class MBNetworkHTTP : MonoBehaviour
         HashSet<string> rewarded = new HashSet<string>();
         foreach (JSONNode node in data["reward"].AsArray)
         {
-            rewarded.Add((string)node["mail_id"]);
+            rewarded.Add(node["mail_id"]);
         }
         foreach (MBMailInfo mail in listMail)
         {
@@ -1082,7 +1082,7 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
     #region Characters
 
-    public IEnumerator RequestFuncCharacterInven(NetResponse result = null, int nListType = 1)
+    public IEnumerator RequestFuncCharacterInven(NetResponse result = null, int nListType = (int)MBCharacterData.CharListType.MINE)
     {
         return CallFunc("FuncCharacterInven", result, w => w.WritePair("list_type", nListType), ret =>
         {
