@@ -1,7 +1,7 @@
 using Xunit;
 
-// Job 25, the competition: from the main menu into the competition scene, a one-to-one match against
-// the server stand-in's AI player, the card order select, the game and the competition's result.
+// The competition: from the main menu into the competition scene, a one-to-one match against the
+// server stand-in's AI player, the card order select, the game and the competition's result.
 [Collection(GameRun.Collection)]
 public class CompetitionJobTests
 {

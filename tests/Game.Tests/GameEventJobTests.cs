@@ -1,9 +1,9 @@
 using System;
 using Xunit;
 
-// Job 9, the in-game events: the missions, the last pang, the skills, the lucky choice, the card
-// refill, the bank land, the ladder game and the speed and team games' choices and fever, each on
-// the turn the server stand-in's settings name (the test's own settings over settings.json).
+// The in-game events: the missions, the last pang, the skills, the lucky choice, the card refill,
+// the bank land, the ladder game and the speed and team games' choices and fever, each on the turn
+// the server stand-in's settings name (the test's own settings over settings.json).
 [Collection(GameRun.Collection)]
 public class GameEventJobTests
 {

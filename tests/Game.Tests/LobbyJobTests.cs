@@ -84,13 +84,13 @@ wait 3
 ";
 }
 
-// Job 2, the main menu (lobby).
+// The main menu (lobby).
 [Collection(GameRun.Collection)]
 public class LobbyJobTests
 {
     // Also the event icons of the events that run, in the app options' order; the mission ticker
-    // of the achievement the first lucky box completes (job 2); the device's notifications of 3
-    // and 7 days away, scheduled at sign-in (job 29).
+    // of the achievement the first lucky box completes; the device's notifications of 3 and 7 days
+    // away, scheduled at sign-in.
     [Fact]
     public void ReturningPlayerReachesTheMainMenu()
     {
@@ -188,8 +188,8 @@ list TopUIPanel/m_lable
         Assert.Contains("TopUIPanel/m_lableDiamond  label \"150\"", parts[3]);
     }
 
-    // Job 2: the first visit of the main menu shows the server's image notice (shown once a day,
-    // for a week), then the attendance.
+    // The first visit of the main menu shows the server's image notice (shown once a day, for a
+    // week), then the attendance.
     [Fact]
     public void MainMenuShowsTheServersImageNoticeThenTheAttendance()
     {
@@ -208,8 +208,8 @@ list Popup_ImageNotice
         Assert.DoesNotContain("Popup_ImageNotice/", closed);
     }
 
-    // Job 28: a player who has not seen the friends screen's guide gets its balloons there, one
-    // after the other on taps; the last tap ends the guide.
+    // A player who has not seen the friends screen's guide gets its balloons there, one after the
+    // other on taps; the last tap ends the guide.
     [Fact]
     public void FriendsScreenGuideShowsItsBalloonsToTheEnd()
     {
@@ -232,14 +232,13 @@ list EventGuide_new
         Assert.DoesNotContain("EventGuide_new(Clone)", end);
     }
 
-    // Jobs 24, 27 and 30: a VIP player back after 20 days away ("away", uid 100006, on the third
-    // attendance day when last seen). The attendance is the next day in its VIP form (set 101),
-    // whose first day shows the gold's icon and whose fourth gives 4,000 gold; the comeback event's
-    // first day (its mission), whose reward needs a game played first, and its five days listed,
-    // each with its goal (games, wins, friends invited with no number, lands, game money) and its
-    // two rewards (the fifth's gold); the start banner of the running day event; a
-    // landmark pack gives its star points; the options' coupon entry: no code and an unknown one
-    // are refused, WELCOME is taken.
+    // A VIP player back after 20 days away ("away", uid 100006, on the third attendance day when
+    // last seen). The attendance is the next day in its VIP form (set 101), whose first day shows
+    // the gold's icon and whose fourth gives 4,000 gold; the comeback event's first day (its
+    // mission), whose reward needs a game played first, and its five days listed, each with its
+    // goal (games, wins, friends invited with no number, lands, game money) and its two rewards
+    // (the fifth's gold); the start banner of the running day event; a landmark pack gives its star
+    // points; the options' coupon entry: no code and an unknown one are refused, WELCOME is taken.
     [Fact]
     public void ReturningVipGetsAttendanceComebackStarPointsAndCoupon()
     {

@@ -1,12 +1,11 @@
 using System.Linq;
 using Xunit;
 
-// Jobs 10 to 15, the management screens the main menu opens: building cards, collections,
-// characters, dice, nation skills and adventures. Each starts from the returning player's main
-// menu (LobbyRoute); the server stand-in gives that player its start items (catalog.json "start":
-// three building cards with some experience, a deck of three Korean cards and a levelled card;
-// characters besides the one in use, one at its top level and some twice; a dice; five stones,
-// two of them at their top level).
+// The management screens the main menu opens: building cards, collections, characters, dice, nation
+// skills and adventures. Each starts from the returning player's main menu (LobbyRoute); the server
+// stand-in gives that player its start items (catalog.json "start": three building cards with some
+// experience, a deck of three Korean cards and a levelled card; characters besides the one in use,
+// one at its top level and some twice; a dice; five stones, two of them at their top level).
 [Collection(GameRun.Collection)]
 public class ManageJobTests
 {
@@ -20,7 +19,7 @@ click Scene_010_MainMenu/BottomBtnGroup/GoldLabelCollectionButton:OnClickGoldLab
 wait 10 Popup_GoldLabelCollection/CollectionGrid/CollectionItem(Clone)
 ";
 
-    // Job 10: the building deck lists a deck a nation with the player's cards in its slots; a deck's
+    // The building deck lists a deck a nation with the player's cards in its slots; a deck's
     // inventory lists its cards, and a card's info popup levels a card up for gold, the card and the
     // popup showing the next level, and closes on the first tap of its X; a card at its top level
     // goes up a grade; a card is mixed into a deck card as material, and another takes a deck
@@ -107,8 +106,8 @@ list NationGrid/NationItem(Clone)/
         Assert.Contains("Building_Card_00_0614(Clone)/UseState  label \"미보유\"", collection);
     }
 
-    // Job 11: the gold label collections list each collection with the cards it asks for, the
-    // player's own cards at their level; a collection's reward is refused while they fall short.
+    // The gold label collections list each collection with the cards it asks for, the player's own
+    // cards at their level; a collection's reward is refused while they fall short.
     [Fact]
     public void GoldLabelCollectionListsItsCards()
     {
@@ -126,10 +125,10 @@ list Popup_BasicBtn1/m_lDesc
         Assert.Contains("Popup_BasicBtn1/m_lDesc  label \"컬렉션을 아직 완성하지 않았습니다.\"", output);
     }
 
-    // Job 12: the owned tab lists the player's characters on entry; a character at its top level
-    // goes up a grade with three of its grade as material, for gold; a surplus character is sold;
-    // a character levels up on the level-up tab with the materials picked for it (the count of
-    // characters drops from 3 to 2); another character is equipped in place of the one in use.
+    // The owned tab lists the player's characters on entry; a character at its top level goes up a
+    // grade with three of its grade as material, for gold; a surplus character is sold; a character
+    // levels up on the level-up tab with the materials picked for it (the count of characters drops
+    // from 3 to 2); another character is equipped in place of the one in use.
     [Fact]
     public void CharacterLevelUpUsesUpTheMaterials()
     {
@@ -202,8 +201,8 @@ list Grid/CharacterIcon(Clone)/m_img
         Assert.Contains("M07_thumb", equipped[2]);
     }
 
-    // Job 13: the dice in use (its stat shown by name) levels up for gold and shows its new level,
-    // up to its top level.
+    // The dice in use (its stat shown by name) levels up for gold and shows its new level, up to
+    // its top level.
     [Fact]
     public void DiceLevelUpShowsTheNewLevel()
     {
@@ -229,8 +228,8 @@ list Popup_BasicBtn1
         Assert.DoesNotContain("unknown_error", output);
     }
 
-    // Job 13: the dice list shows the player's dice and the others; one is bought with gold,
-    // equipped in place of the one in use, whose preview shows, and the old one is sold for gold.
+    // The dice list shows the player's dice and the others; one is bought with gold, equipped in
+    // place of the one in use, whose preview shows, and the old one is sold for gold.
     [Fact]
     public void DiceIsBoughtEquippedAndSold()
     {
@@ -283,10 +282,10 @@ click Popup_BasicBtn2/m_goBtn0:OnBtn0
 wait 3
 ";
 
-    // Job 14: the nation list and the inventory list the player's nation and stones; a stone is
-    // equipped in the nation, levelled up with a stone as material and two at their top level are
-    // merged into one of the next grade, each for the gold the screen shows; one is sold; the
-    // collection lists each stone at each grade; a slot for stones is bought with diamonds.
+    // The nation list and the inventory list the player's nation and stones; a stone is equipped in
+    // the nation, levelled up with a stone as material and two at their top level are merged into
+    // one of the next grade, each for the gold the screen shows; one is sold; the collection lists
+    // each stone at each grade; a slot for stones is bought with diamonds.
     [Fact]
     public void NationSkillStonesAreEquippedLevelledMergedAndSold()
     {
@@ -390,9 +389,9 @@ list m_lbInvenCount
         Assert.Contains("Scene_300_SkillManage/m_lbInvenCount  label \"5/7\"", output);
     }
 
-    // Job 15: an adventure starts with a character of the player's; the list then shows it
-    // running with the success rate its ready popup showed for the party, the start popup names it
-    // and shows the party's model, and its reward asked before the end is refused.
+    // An adventure starts with a character of the player's; the list then shows it running with the
+    // success rate its ready popup showed for the party, the start popup names it and shows the
+    // party's model, and its reward asked before the end is refused.
     [Fact]
     public void AdventureStartsWithACharacter()
     {

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Jobs 3, 5 and 8, game mode selection and matchmaking, the turns of a game and its result: a rank
-// match started from the main menu is played against the server stand-in's AI players.
+// Game mode selection and matchmaking, the turns of a game and its result: a rank match started
+// from the main menu is played against the server stand-in's AI players.
 [Collection(GameRun.Collection)]
 public class MatchJobTests
 {
@@ -40,10 +40,10 @@ wait 0.3
 click Scene_013_Game/m_objGameUI/DiceButton:OnRelease
 ";
 
-    // Job 3. The wait room's setting names the player count of the saved choice (the second of the
-    // design data's member_btn_list: three players); the game setting popup has a button for each
-    // player count, mode and money channel of the design data (a channel's multiple, its tran: x1),
-    // and two players are chosen. The start items (shop 19) show their prices; the start cash item
+    // The wait room's setting names the player count of the saved choice (the second of the design
+    // data's member_btn_list: three players); the game setting popup has a button for each player
+    // count, mode and money channel of the design data (a channel's multiple, its tran: x1), and
+    // two players are chosen. The start items (shop 19) show their prices; the start cash item
     // (19007, the third) is picked.
     // The server stand-in's AI player joins, the board (the background and the corner land 16 of
     // the channel's image, 2: forest) and the two players come up and the first
@@ -127,19 +127,19 @@ wait 60 ""Popup_Result(Clone)""
         Assert.Contains("> wait 60 \"Popup_Result(Clone)\"\non screen after", back);
     }
 
-    // Job 8. The money channel chosen is the all-in one: each seat puts all its game money (a
-    // million) in the pot. The player rolls (and lets a land offered to buy go: the turn times
-    // out), the AI player rolls, the pieces move and the game ends: the popup telling why it ended
-    // comes up, then the result popup with the player's win or loss and what the server gave for
-    // it: the pot less the buy-in (a win: +100만, a loss: -100만), the experience gained (30 or 10,
-    // twice that in the running exp event, catalog.json day_events, shown as X2) and the season
-    // points (50 or 10). "Returning" had 150 experience: level 4 begins at 160 (userlevel.json),
-    // whose rewards the level-up popup shows, and level 5 next. The rematch button comes up; the
-    // player asks for the rematch (the AI player agrees at once), picks no start item and the same
-    // players play again. After that game's result its button leaves the room for the rank wait
-    // room, where the top bar is back (level 4; its gold and gems reward: 12,000 and 110; the game
-    // money won; the experience of both games, of level 4's 160 to 400) and the season points count
-    // both games. With no game money left the start button is off and the money refill popup opens.
+    // The money channel chosen is the all-in one: each seat puts all its game money (a million) in
+    // the pot. The player rolls (and lets a land offered to buy go: the turn times out), the AI
+    // player rolls, the pieces move and the game ends: the popup telling why it ended comes up,
+    // then the result popup with the player's win or loss and what the server gave for it: the pot
+    // less the buy-in (a win: +100만, a loss: -100만), the experience gained (30 or 10, twice that in
+    // the running exp event, catalog.json day_events, shown as X2) and the season points (50 or
+    // 10). "Returning" had 150 experience: level 4 begins at 160 (userlevel.json), whose rewards
+    // the level-up popup shows, and level 5 next. The rematch button comes up; the player asks for
+    // the rematch (the AI player agrees at once), picks no start item and the same players play
+    // again. After that game's result its button leaves the room for the rank wait room, where the
+    // top bar is back (level 4; its gold and gems reward: 12,000 and 110; the game money won; the
+    // experience of both games, of level 4's 160 to 400) and the season points count both games.
+    // With no game money left the start button is off and the money refill popup opens.
     [Fact]
     public void GamePlaysToItsResult()
     {
@@ -222,9 +222,10 @@ list popup_MoneyShop_190521
         Assert.Equal(money == 0, room.Contains("\npopup_MoneyShop_190521\n"));
     }
 
-    // Job 5. The player's piece stops on a land nobody owns: the popup offering it shows its price,
-    // and buying it gives the land the player's colour (red). The first roll (2 to 12 squares)
-    // reaches a land to buy unless it is the prison (8) or a gold key land (4, 12): then nothing is offered.
+    // The player's piece stops on a land nobody owns: the popup offering it shows its price, and
+    // buying it gives the land the player's colour (red). The first roll (2 to 12 squares)
+    // reaches a land to buy unless it is the prison (8) or a gold key land (4, 12): then
+    // nothing is offered.
     [Fact]
     public void PlayerBuysTheLandArrivedOn()
     {

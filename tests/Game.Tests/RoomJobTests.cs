@@ -1,6 +1,6 @@
 using Xunit;
 
-// Jobs 4, 7 and 26: the friendly wait room, the chat and emoticons, the couple.
+// The friendly wait room, the chat and emoticons, the couple.
 [Collection(GameRun.Collection)]
 public class RoomJobTests
 {
@@ -24,15 +24,15 @@ wait 10 WaitSlot1/m_userinfoUi/m_labelName
 list m_userinfoUi/m_labelName
 ";
 
-    // Jobs 4 and 8: the friendly room shows both players, the player as its owner; a tap on the
-    // friend opens the owner's menu, whose owner change (the second icon) makes the friend the
-    // owner. The player's ready (with the start items) shows, and the start button turns to cancel;
-    // the cancel takes it back. Ready again, with the dice point start item (19005, 800 gold): the
-    // owner (played by the server) starts the game. The player rolls, the game ends, and the
-    // friendly result popup shows the money won or lost (the all-in channel: the pot of both
-    // players' millions less the player's); its button takes the player back to the room with the
-    // friend, the top bar back with the gold as it was (10,000: the client charges no start item);
-    // the money refill popup reads the user info, and the top bar shows the server's 9,200.
+    // The friendly room shows both players, the player as its owner; a tap on the friend opens the
+    // owner's menu, whose owner change (the second icon) makes the friend the owner. The player's
+    // ready (with the start items) shows, and the start button turns to cancel; the cancel takes it
+    // back. Ready again, with the dice point start item (19005, 800 gold): the owner (played by the
+    // server) starts the game. The player rolls, the game ends, and the friendly result popup shows
+    // the money won or lost (the all-in channel: the pot of both players' millions less the
+    // player's); its button takes the player back to the room with the friend, the top bar back
+    // with the gold as it was (10,000: the client charges no start item); the money refill popup
+    // reads the user info, and the top bar shows the server's 9,200.
     [Fact]
     public void FriendlyRoomFromTheMainMenuStartsTheGame()
     {
@@ -94,10 +94,10 @@ list TopUIPanel/m_lableGold
         Assert.Contains("TopUIPanel/m_lableGold  label \"9,200\"", gold[1]);
     }
 
-    // Job 4, the owner's menu: a tap on the friend shows its icons (profile, owner change, kick);
-    // the kick icon (the last) sends the kick and the room comes back without that player. Alone,
-    // the player's ready (the start button is off) does not start a game (a game needs two
-    // players); an invite brings the friend back, ready: every seat is, and the game starts.
+    // The owner's menu: a tap on the friend shows its icons (profile, owner change, kick); the kick
+    // icon (the last) sends the kick and the room comes back without that player. Alone, the
+    // player's ready (the start button is off) does not start a game (a game needs two players); an
+    // invite brings the friend back, ready: every seat is, and the game starts.
     [Fact]
     public void OwnerKicksTheOtherPlayerFromTheFriendlyRoom()
     {
@@ -136,11 +136,10 @@ wait 20 Scene_013_Game
         Assert.Contains("> wait 20 Scene_013_Game\non screen after", kick[2]);
     }
 
-    // Job 7: in a game the player sends an emoticon and a line of chat (each comes back from the
-    // room as the player's balloon; the AI player answers the line with its own), then reports the
-    // AI player for hacking (the reason button tapped is the one the popup marks): the report goes
-    // out and the AI's chat icon turns to banned. The AI player's answer to the next line is not
-    // shown.
+    // In a game the player sends an emoticon and a line of chat (each comes back from the room as
+    // the player's balloon; the AI player answers the line with its own), then reports the AI
+    // player for hacking (the reason button tapped is the one the popup marks): the report goes out
+    // and the AI's chat icon turns to banned. The AI player's answer to the next line is not shown.
     [Fact]
     public void ChatEmoticonAndReportInAGame()
     {

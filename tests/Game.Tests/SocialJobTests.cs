@@ -1,13 +1,13 @@
 using Xunit;
 
-// Jobs 20-30 of the main menu's social side: mail box, friends, ranking, missions, attendance,
-// couple, options, notifications, VIP/level/stats. Each runs from the lobby (LobbyRoute).
+// The main menu's social side: mail box, friends, ranking, missions, attendance, couple, options,
+// notifications, VIP/level/stats. Each runs from the lobby (LobbyRoute).
 [Collection(GameRun.Collection)]
 public class SocialJobTests
 {
-    // Job 20: the mail box lists the server's mails (the start gifts: gold, gems, energy); one is
-    // taken, and the main menu's badge counts the two left; "take all" shows their rewards in its
-    // result popup, which gives them on its close, and the badge goes with its count.
+    // The mail box lists the server's mails (the start gifts: gold, gems, energy); one is taken,
+    // and the main menu's badge counts the two left; "take all" shows their rewards in its result
+    // popup, which gives them on its close, and the badge goes with its count.
     [Fact]
     public void MailBoxListsTheMailsAndTakesOneThenAll()
     {
@@ -58,8 +58,8 @@ list LeftBtnGroup/MailNew
         Assert.DoesNotContain("MailNewCount", output.Substring(output.LastIndexOf("> list LeftBtnGroup/MailNew")));
     }
 
-    // Job 23: the missions popup lists the server's daily missions with their progress, and its
-    // tabs the weekly missions and the achievements.
+    // The missions popup lists the server's daily missions with their progress, and its tabs the
+    // weekly missions and the achievements.
     [Fact]
     public void MissionPopupListsTheDailyWeeklyMissionsAndAchievements()
     {
@@ -82,9 +82,9 @@ list ElementAchieve(Clone)/mTitle
         Assert.Contains("ElementAchieve(Clone)/mTitle  label \"첫 승리\"", output);
     }
 
-    // Job 24: the attendance tab shows the week's days and rewards, today (the first day) stamped;
-    // the star point event shows the points held (none: the gauge at 0, in the first round) and the
-    // server's reward tiers.
+    // The attendance tab shows the week's days and rewards, today (the first day) stamped; the star
+    // point event shows the points held (none: the gauge at 0, in the first round) and the server's
+    // reward tiers.
     [Fact]
     public void AttendanceShowsTheWeekAndStarPointShowsItsTiers()
     {
@@ -109,7 +109,7 @@ list Popup_StarPoint
         Assert.Contains("Popup_StarPoint/m_elementReward(Clone)/m_targetPoint  label \"30\"", output);
     }
 
-    // Job 27: the options popup saves "allow search" on the server and says so; the credits open.
+    // The options popup saves "allow search" on the server and says so; the credits open.
     [Fact]
     public void OptionsSaveTheSearchSettingAndShowTheCredits()
     {
@@ -130,7 +130,7 @@ list Popup_Credit
         Assert.Contains("Popup_Credit/creaditPlayer", output);
     }
 
-    // Job 30: the player's profile (top bar) shows the nickname and level from the server and the
+    // The player's profile (top bar) shows the nickname and level from the server and the
     // character's stats.
     [Fact]
     public void ProfileShowsTheNicknameLevelAndStats()
@@ -149,11 +149,10 @@ list TextName
         Assert.Contains("m_objModelStat(Clone)/TextName  label \"스킬 0\"", output);
     }
 
-    // Job 21: the invite tab lists the sign-in service's KakaoTalk friends who do not play; one
-    // is invited (the invitation counts as sent). Neighbor's friend request waits beside the
-    // recommendations; accepting it takes it off (the server keeps it taken: the popup opened again
-    // shows none) and brings Neighbor into the main menu's friend ranking, whose gift button gives
-    // Neighbor a gift.
+    // The invite tab lists the sign-in service's KakaoTalk friends who do not play; one is invited
+    // (the invitation counts as sent). Neighbor's friend request waits beside the recommendations;
+    // accepting it takes it off (the server keeps it taken: the popup opened again shows none) and
+    // brings Neighbor into the main menu's friend ranking, whose gift button gives Neighbor a gift.
     [Fact]
     public void FriendIsInvitedAndAnAcceptedRequestJoinsTheRankingAndGetsAGift()
     {
@@ -209,9 +208,9 @@ list m_PendingFriendsGrid/FriendRow
         Assert.DoesNotContain("m_PendingFriendsGrid/FriendRow(Clone)", output.Substring(accepted));
     }
 
-    // Job 22: the main menu's friend ranking lists the friend (Buddy) above the player, and a tap
-    // on the friend opens the friend's profile. The friend point gift box (job 19) opens from the
-    // ranking's friend points, with the player's friends counted for its grade.
+    // The main menu's friend ranking lists the friend (Buddy) above the player, and a tap on the
+    // friend opens the friend's profile. The friend point gift box opens from the ranking's friend
+    // points, with the player's friends counted for its grade.
     [Fact]
     public void FriendRankingListsTheFriendAndOpensTheProfile()
     {
@@ -233,8 +232,8 @@ list Popup_FriendPoint_new/m_friendCnt
         Assert.Contains("Popup_FriendPoint_new/m_friendCnt  label \"1명\"", output);
     }
 
-    // Job 22: the world tab lists the sign-in service's world leaderboard, which holds no other
-    // players: the player's row alone, first, with no score this week.
+    // The world tab lists the sign-in service's world leaderboard, which holds no other players:
+    // the player's row alone, first, with no score this week.
     [Fact]
     public void WorldRankingListsThePlayersRow()
     {
@@ -252,8 +251,8 @@ list m_myScore
         Assert.Contains("m_viewRank/m_myScore  label \"이번 주 기록 없음\"", world);
     }
 
-    // Job 29: the push options go to the sign-in service: switching the mystery box pushes off
-    // switches the night ones off too, and on again agrees.
+    // The push options go to the sign-in service: switching the mystery box pushes off switches the
+    // night ones off too, and on again agrees.
     [Fact]
     public void PushOptionsSwitchThroughTheSignInService()
     {
@@ -275,8 +274,8 @@ list m_lDesc
         Assert.True(off > 0 && on > off, output);
     }
 
-    // Job 21, error path: a nickname no player has is answered "no such player" (not a failed
-    // request).
+    // The friend search's error path: a nickname no player has is answered "no such player" (not a
+    // failed request).
     [Fact]
     public void FriendSearchForAnUnknownNicknameSaysNoSuchPlayer()
     {
@@ -295,9 +294,9 @@ list m_lDesc
         Assert.DoesNotContain("알 수 없는 오류", output);   // the failed-request popup (MBText.unknown_error)
     }
 
-    // Job 26: a couple registration (the gender and birth year the server saved) fills the
-    // player's own couple entry, which the make-room screen reads to know the player registered.
-    // (The couple screens open from the friendly room's channel view only.)
+    // A couple registration (the gender and birth year the server saved) fills the player's own
+    // couple entry, which the make-room screen reads to know the player registered. (The couple
+    // screens open from the friendly room's channel view only.)
     [Fact]
     public void CoupleRegistrationFillsThePlayersOwnEntry()
     {

@@ -1,7 +1,6 @@
 using Xunit;
 
-// Job 1, start-up and login: the title, the CDN data, the sign-in, the intro tutorial and the
-// nickname.
+// Start-up and login: the title, the CDN data, the sign-in, the intro tutorial and the nickname.
 [Collection(GameRun.Collection)]
 public class StartJobTests
 {

@@ -1,15 +1,15 @@
 using Xunit;
 
-// Jobs 16 to 19: the store and in-app purchases, pack opening, the season pass, the roulette and
-// the lucky box. They start in the main menu (LobbyRoute).
+// The store and in-app purchases, pack opening, the season pass, the roulette and the lucky box.
+// They start in the main menu (LobbyRoute).
 [Collection(GameRun.Collection)]
 public class StoreJobTests
 {
-    // Job 16. The top bar's gold opens the store on its gold page; gold paid with gems is bought,
-    // with the success popup (the top bar shows the new gold and gems), and a second purchase on the
-    // page goes through. Gold for more gems than the player holds is stopped by the client (the
-    // gems popup, nothing paid). The shop closes; the gem page's gems cost real money: the store
-    // answers unpaid, the purchase fails and the gems stay as they were.
+    // The top bar's gold opens the store on its gold page; gold paid with gems is bought, with the
+    // success popup (the top bar shows the new gold and gems), and a second purchase on the page
+    // goes through. Gold for more gems than the player holds is stopped by the client (the gems
+    // popup, nothing paid). The shop closes; the gem page's gems cost real money: the store answers
+    // unpaid, the purchase fails and the gems stay as they were.
     [Fact]
     public void GoldIsBoughtWithGemsAndGemsForMoneyAreRefused()
     {
@@ -78,9 +78,9 @@ list TopUIPanel/m_lable
         Assert.Contains("m_lableDiamond  label \"80\"", refused);
     }
 
-    // Job 17. A landmark (building) pack bought with gems opens: the pack popup deals the new
-    // building card, and the gems are 30 fewer; "buy again" in the popup, tapped twice quickly,
-    // asks once and buys another pack (30 more gems) and deals its card.
+    // A landmark (building) pack bought with gems opens: the pack popup deals the new building
+    // card, and the gems are 30 fewer; "buy again" in the popup, tapped twice quickly, asks once
+    // and buys another pack (30 more gems) and deals its card.
     [Fact]
     public void ABuildingPackBoughtWithGemsOpensOnItsCardAndIsBoughtAgain()
     {
@@ -115,14 +115,14 @@ list Popup_BasicBtn2
         Assert.DoesNotContain("Popup_BasicBtn2/", Between(output, "> list Popup_BasicBtn2", "> quit"));
     }
 
-    // Jobs 18 and 23 after a rank game. Back in the wait room, the season pass shows the points the
-    // game gave (a win 50, a loss 10: still Beginner), and the reached tier (10 points: 500 gold)
-    // is claimed; the next page shows Bronze and its season reward. The pass is sold for real money,
-    // which the store refuses. In the main menu the top bar has the 500 gold beside the level-up's
-    // 2,000 (the game's experience reaches level 4, userlevel.json), and the dice mission
-    // the game completed (one game played) shows its dice; after a loss, which leaves no money, the
-    // main menu's event queue offers the free refill first and waits on it (MBEventQueue.CoMoneyRefill),
-    // beside the money shop's packs.
+    // The season pass and the dice mission after a rank game. Back in the wait room, the season
+    // pass shows the points the game gave (a win 50, a loss 10: still Beginner), and the reached
+    // tier (10 points: 500 gold) is claimed; the next page shows Bronze and its season reward. The
+    // pass is sold for real money, which the store refuses. In the main menu the top bar has the
+    // 500 gold beside the level-up's 2,000 (the game's experience reaches level 4, userlevel.json),
+    // and the dice mission the game completed (one game played) shows its dice; after a loss, which
+    // leaves no money, the main menu's event queue offers the free refill first and waits on it
+    // (MBEventQueue.CoMoneyRefill), beside the money shop's packs.
     [Fact]
     public void TheSeasonPassTakesAGamesPointsAndGivesTheTiersReward()
     {
@@ -195,7 +195,7 @@ list popup_MoneyShop_190521/ShopItem0/m_
         }
     }
 
-    // Job 19. The lobby's lucky box (its icon shows while the event runs; the test taps the icon's
+    // The lobby's lucky box (its icon shows while the event runs; the test taps the icon's
     // handler) opens the event popup with its dates and the welcome box and key; a box opens with
     // the key, shows its reward, and the reward's confirm leaves no box and no key and the reward
     // in the top bar.

@@ -1,6 +1,6 @@
 using Xunit;
 
-// Job 28, the in-game tutorial, and the end of job 1 (issue 12): a first-time player goes from the
+// The in-game tutorial, and the end of the start-up and login: a first-time player goes from the
 // title through the sign-in, the intro and the nickname into the scripted tutorial game (roll the
 // dice, the friend's turn, the friend goes bankrupt) and on to the main menu, where the menu
 // tutorial starts: its guide's title balloon, then the game modes with their tutorial balloon.
