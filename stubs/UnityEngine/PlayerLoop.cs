@@ -51,7 +51,6 @@ namespace UnityEngine
             }
             return condition();
         }
-        /// <summary>Runs frames for the given seconds of unscaled time.</summary>
 
         /// <summary>Loading scene 'name' creates a root object of that name holding a component of rootComponent.</summary>
         public static void RegisterScene(string name, Type rootComponent)
