@@ -101,8 +101,7 @@ public static class EncryptedPlayerPrefs
 
     public static string GetString(string key, string defaultValue = "")
     {
-        string value = Read(key);
-        return value ?? defaultValue;
+        return Read(key) ?? defaultValue;
     }
 
     public static void SetInt(string key, int value)

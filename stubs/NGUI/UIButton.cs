@@ -124,8 +124,7 @@ public class UIButton : UIButtonColor
 
 	UISprite TargetSprite()
 	{
-		GameObject t = tweenTarget != null ? tweenTarget : gameObject;
-		return NGUITools.GetOwn<UISprite>(t);
+		return NGUITools.GetOwn<UISprite>(tweenTarget != null ? tweenTarget : gameObject);
 	}
 
 	void SetSprite(string sprite)

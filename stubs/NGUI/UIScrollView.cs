@@ -217,8 +217,7 @@ public class UIScrollView : MonoBehaviour
 	{
 		if (!mPressed || !enabled) return;
 		mDragStarted = true;
-		Vector3 offset = new Vector3(canMoveHorizontally ? delta.x : 0f, canMoveVertically ? delta.y : 0f, 0f);
-		MoveRelative(offset);
+		MoveRelative(new Vector3(canMoveHorizontally ? delta.x : 0f, canMoveVertically ? delta.y : 0f, 0f));
 	}
 
 	/// <summary>A turn of the scroll wheel: a quarter of the view per unit.</summary>

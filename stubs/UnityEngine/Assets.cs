@@ -139,8 +139,7 @@ namespace UnityEngine
                     if (e.FullName.EndsWith("/")) continue;
                     MemoryStream ms = new MemoryStream();
                     using (Stream s = e.Open()) s.CopyTo(ms);
-                    byte[] data = ms.ToArray();
-                    ab.Add(e.FullName, data);
+                    ab.Add(e.FullName, ms.ToArray());
                 }
             }
             return ab;
@@ -362,7 +361,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { m_props[name] = value; }
         public void SetMatrix(string name, Matrix4x4 value) { m_props[name] = value; }
 
-        internal override Object CloneAsset() { Material m = new Material(this); return m; }
+        internal override Object CloneAsset() { return new Material(this); }
     }
 
     public class Font : Object

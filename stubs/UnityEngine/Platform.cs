@@ -151,9 +151,8 @@ namespace UnityEngine
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
         public static void Save()
         {
-            Dictionary<string, object> values = Values;
             StringBuilder sb = new StringBuilder();
-            foreach (KeyValuePair<string, object> p in values)
+            foreach (KeyValuePair<string, object> p in Values)
             {
                 string kind = p.Value is int ? "i" : "s";
                 string val = p.Value.ToString();

@@ -68,8 +68,7 @@ namespace UnityEngine
         // Path "a/b/c" below this transform; on a placeholder a missing part is made blank.
         public Transform Find(string n)
         {
-            Transform t = FindNoPlaceholder(n);
-            return t ?? Placeholders.FindBlank(this, n);
+            return FindNoPlaceholder(n) ?? Placeholders.FindBlank(this, n);
         }
         internal Transform FindNoPlaceholder(string n)
         {
