@@ -213,12 +213,12 @@ namespace SimpleJSON
 
         private sealed class Parser
         {
-            private readonly string m_s;
+            private readonly string m_text;
             public int Pos;
 
             public Parser(string s)
             {
-                m_s = s;
+                m_text = s;
                 // A leading byte order mark is not part of the text.
                 if (s.Length > 0 && s[0] == '\uFEFF')
                     Pos = 1;
@@ -226,20 +226,20 @@ namespace SimpleJSON
 
             public bool AtEnd
             {
-                get { return Pos >= m_s.Length; }
+                get { return Pos >= m_text.Length; }
             }
 
             public void SkipSpace()
             {
-                while (Pos < m_s.Length && char.IsWhiteSpace(m_s[Pos]))
+                while (Pos < m_text.Length && char.IsWhiteSpace(m_text[Pos]))
                     Pos++;
             }
 
             private char Next()
             {
-                if (Pos >= m_s.Length)
+                if (Pos >= m_text.Length)
                     throw new FormatException("JSON: unexpected end of text");
-                return m_s[Pos++];
+                return m_text[Pos++];
             }
 
             private void Expect(char c)
@@ -254,7 +254,7 @@ namespace SimpleJSON
                 SkipSpace();
                 if (AtEnd)
                     throw new FormatException("JSON: value expected at " + Pos);
-                char c = m_s[Pos];
+                char c = m_text[Pos];
                 if (c == '{')
                     return ReadObject();
                 if (c == '[')
@@ -269,7 +269,7 @@ namespace SimpleJSON
                 JSONClass obj = new JSONClass();
                 Expect('{');
                 SkipSpace();
-                if (!AtEnd && m_s[Pos] == '}')
+                if (!AtEnd && m_text[Pos] == '}')
                 {
                     Pos++;
                     return obj;
@@ -278,7 +278,7 @@ namespace SimpleJSON
                 {
                     SkipSpace();
                     string key;
-                    if (!AtEnd && (m_s[Pos] == '"' || m_s[Pos] == '\''))
+                    if (!AtEnd && (m_text[Pos] == '"' || m_text[Pos] == '\''))
                         key = ReadString();
                     else
                         key = ReadBareWord();
@@ -298,7 +298,7 @@ namespace SimpleJSON
                 JSONArray arr = new JSONArray();
                 Expect('[');
                 SkipSpace();
-                if (!AtEnd && m_s[Pos] == ']')
+                if (!AtEnd && m_text[Pos] == ']')
                 {
                     Pos++;
                     return arr;
@@ -338,9 +338,9 @@ namespace SimpleJSON
                         case 'b': sb.Append('\b'); break;
                         case 'f': sb.Append('\f'); break;
                         case 'u':
-                            if (Pos + 4 > m_s.Length)
+                            if (Pos + 4 > m_text.Length)
                                 throw new FormatException("JSON: bad \\u escape at " + Pos);
-                            sb.Append((char)int.Parse(m_s.Substring(Pos, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture));
+                            sb.Append((char)int.Parse(m_text.Substring(Pos, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture));
                             Pos += 4;
                             break;
                         default: sb.Append(e); break;
@@ -351,11 +351,11 @@ namespace SimpleJSON
             private string ReadBareWord()
             {
                 int start = Pos;
-                while (Pos < m_s.Length && ",:]}".IndexOf(m_s[Pos]) < 0 && !char.IsWhiteSpace(m_s[Pos]))
+                while (Pos < m_text.Length && ",:]}".IndexOf(m_text[Pos]) < 0 && !char.IsWhiteSpace(m_text[Pos]))
                     Pos++;
                 if (Pos == start)
                     throw new FormatException("JSON: value expected at " + Pos);
-                return m_s.Substring(start, Pos - start);
+                return m_text.Substring(start, Pos - start);
             }
 
             private JSONNode ReadLiteral()
