@@ -95,8 +95,8 @@ namespace GameServer
             for (int i = 0; i < m_seats.Count; i++)
                 b.U8(i).U8(m_seats[i].Pos).U8(m_broke.Contains(i) ? 1 : 0).U8(m_seats[i].Auto ? 1 : 0).U8(ranks.IndexOf(i))
                     .U8(IslandTurns(i));
-            b.U8(TurnsLeft()).U8(255).I64(0).U8(0).U8(255).I64(0).U8(m_turnSeat < 0 ? 255 : m_turnSeat)
-                .I32(0).U8(0).U8(0).U8(255).U8(0).U8(255).U8(0);
+            b.U8(TurnsLeft()).U8(NONE).I64(0).U8(0).U8(NONE).I64(0).U8(m_turnSeat < 0 ? NONE : m_turnSeat)
+                .I32(0).U8(0).U8(0).U8(NONE).U8(0).U8(NONE).U8(0);
             return b.ToArray();
         }
 
@@ -112,7 +112,7 @@ namespace GameServer
             foreach (CatalogLand land in lands)
             {
                 int owner = Owner(land.Id);
-                List<double> buildings = owner != 255 && m_buildings.TryGetValue(land.Id, out List<double> l) ? l : new List<double>();
+                List<double> buildings = owner != NONE && m_buildings.TryGetValue(land.Id, out List<double> l) ? l : new List<double>();
                 b.U8(land.Id).U8(land.Id).U8(LandEvent(land.Id, land)).I64((long)land.Price).I64((long)Worth(land.Id)).I64(Toll(land.Id))
                     .I32(land.Id == m_festival ? 200 : 100).I32(100).I64((long)buildings.Sum()).U8(owner).U8(buildings.Count);
                 foreach (double price in buildings)
