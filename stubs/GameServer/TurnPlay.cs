@@ -262,7 +262,6 @@ namespace GameServer
         // borrow, or ends in bankruptcy; once paid, the land may be taken over.
         void Toll(int seat, int land, int owner)
         {
-            Seat s = m_seats[seat];
             long toll = Toll(land);
             if (Count(m_passes, seat) > 0)
             {
