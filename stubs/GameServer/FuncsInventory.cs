@@ -470,7 +470,7 @@ namespace GameServer
             JsonArray prices = Catalog.Instance.DiceLevelPrices[(int)dice["grade"]];
             double paid = 0.0;
             for (int lv = 0; lv <= d.Level && lv < prices.Count; lv++) paid += (int)prices[lv];
-            return (int)((float)Catalog.Instance.Design["dice_sell_percent"] * (float)(int)dice["price_2"])
+            return (int)((float)Catalog.Instance.Design["dice_sell_percent"] * (int)dice["price_2"])
                 + (int)(paid * (float)Catalog.Instance.Design["dice_sell_upgrade_percent"]);
         }
 
