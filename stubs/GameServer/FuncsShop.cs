@@ -185,9 +185,9 @@ namespace GameServer
             // The points an item bought gives; a round of the gauge ends at the last tier's points.
             JsonArray perItem = J.Arr(sp["points_per_item"].AsArray().Select(n => (JsonNode)J.Obj(("item_type", (int)n["type"]), ("point", (int)n["point"]),
                 ("min", (int)n["point"]), ("max", (int)n["point"]))));
-            int round = sp["reward_info"].AsArray().Max(n => (int)n["point"]);
+            int roundPoints = sp["reward_info"].AsArray().Max(n => (int)n["point"]);
             return J.Obj(("start_date", (J.Now() - 86400).ToString()), ("end_date", (J.Now() + 7 * 86400).ToString()),
-                ("max_count", (int)sp["max_count"]), ("points_per_item", perItem), ("total_reward_point", round * (int)sp["max_count"]),
+                ("max_count", (int)sp["max_count"]), ("points_per_item", perItem), ("total_reward_point", roundPoints * (int)sp["max_count"]),
                 ("my_star_point", p.StarPoint), ("reward_cnt", StarRound(p)), ("recive_info", got), ("reward_info", rewards), ("type", "landmark"));
         }
 
