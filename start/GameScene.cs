@@ -86,7 +86,7 @@ namespace Start
 			FMMoneyProcess money = game.m_objMoneyProcess;
 			for (int i = 0; i < 4; i++)
 				money.m_objMoneyAlllist.Add(Part(money.gameObject, "Center" + i, typeof(Animator)).GetComponent<Animator>());
-			for (int i = 0; i < 5; i++)
+			for (int i = 0; i < (int)FM_MoneyPos.Max; i++)
 			{
 				money.m_objMoneyUp.Add(Part(money.gameObject, "Up" + i, typeof(Animator)).GetComponent<Animator>());
 				money.m_objMoneyDown.Add(Part(money.gameObject, "Down" + i, typeof(Animator)).GetComponent<Animator>());
