@@ -19,7 +19,7 @@ namespace Start
 				Scene012WaitRoom room = sceneRoot.AddComponent<Scene012WaitRoom>();
 				// The scene is saved showing the wait room: opening it on the channels switches them in.
 				room.m_eState = WAIT_ROOM_MODE.eWaitRoom;
-				room.m_waitCharUI = new MBWaitCharacterUi[4];
+				room.m_waitCharUI = new MBWaitCharacterUi[MBConst.CHESSMAN_NUMBER];
 				for (int i = 0; i < room.m_waitCharUI.Length; i++)
 				{
 					room.m_waitCharUI[i] = room.m_objWaitRoom.transform.Find("WaitSlot" + i).gameObject.AddComponent<MBWaitCharacterUi>();
