@@ -95,9 +95,6 @@ namespace Start
 				money.m_objMoneyBundleUp.Add(Part(money.gameObject, "Up" + i + "/Bundle"));
 				money.m_objMoneyBundleDown.Add(Part(money.gameObject, "Down" + i + "/Bundle"));
 			}
-			// The money in the middle, one set a size of the sum moved.
-			for (int i = 0; i < 4; i++)
-				money.m_objMoneyAlllist.Add(Part(money.gameObject, "Center" + i, typeof(Animator)).GetComponent<Animator>());
 			// A player's panel a corner, with the corner its money changes show at: it hides itself
 			// when the scene wakes and shows when the players are placed.
 			string[] corners = { "left_top", "right_bottom", "right_top", "left_bottom" };

@@ -1,6 +1,6 @@
 // Stands in for the game's server side: the game server (HTTP requests and TCP rooms) and the
 // CDN that serves the asset bundles. A plain stand-in on 127.0.0.1, not a rebuilt game server:
-// it keeps one player's state in memory and answers with what the client reads.
+// it keeps the players' state in memory and answers with what the client reads.
 using System;
 using System.IO;
 using System.Threading;
