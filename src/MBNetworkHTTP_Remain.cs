@@ -415,7 +415,7 @@ public partial class MBNetworkHTTP : MonoBehaviour
         {
             // 최소아이템 등록
             MBInfoItem tempItem = new MBInfoItem();
-            tempItem.nID = (int)itemInfo[i]["item_id"].AsInt;
+            tempItem.nID = itemInfo[i]["item_id"].AsInt;
             myInfo.listItem.Add(tempItem);
         }
 
@@ -705,7 +705,7 @@ public partial class MBNetworkHTTP : MonoBehaviour
                 info.nextAddtime = System.Convert.ToInt64((string)ary[n]["next_addtime"]);
                 info.shopType = (MB_SHOP_TYPE_ITEM)ary[n]["type"].AsInt;
                 info.eTypePrice = (MB_SHOP_TYPE_PRICE)ary[n]["price_type"].AsInt;
-                info.nPrice = (int)ary[n]["price"].AsInt;
+                info.nPrice = ary[n]["price"].AsInt;
 
                 // Only packs with at least one use left are kept.
                 if (info.userCount > 0)

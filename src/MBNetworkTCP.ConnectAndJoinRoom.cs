@@ -340,7 +340,7 @@ public partial class MBNetworkTCP
 
 			nUserNum = MBUtil.GetInt32(obj_Packet.byte_Body, ref nIndex);
 
-			string strUID = MBUtil.GetString(obj_Packet.byte_Body, ref nIndex, (int)MBConst.NETWORK_UID_LENGTH);
+			string strUID = MBUtil.GetString(obj_Packet.byte_Body, ref nIndex, MBConst.NETWORK_UID_LENGTH);
 
 
 
@@ -536,7 +536,7 @@ public partial class MBNetworkTCP
 
 			nUserNum = MBUtil.GetInt32(obj_Packet.byte_Body, ref nIndex);
 
-			string strUID = MBUtil.GetString(obj_Packet.byte_Body, ref nIndex, (int)MBConst.NETWORK_UID_LENGTH);
+			string strUID = MBUtil.GetString(obj_Packet.byte_Body, ref nIndex, MBConst.NETWORK_UID_LENGTH);
 
 
 

@@ -108,10 +108,10 @@ public partial class MBNetworkTCP
 			}
 
 			// 팀에 보낸 유저 닉네임/url
-			MBChessManManager.Instance().l_ChessManRoomInfo[ i ].friendNickName = MBUtil.GetString( obj_Packet.byte_Body, ref nBodyOffset, (int)MBConst.NETWORK_UERNAME_LENGTH );
-			MBChessManManager.Instance().l_ChessManRoomInfo[ i ].friendPicURL = MBUtil.GetString( obj_Packet.byte_Body, ref nBodyOffset, (int)MBConst.NETWORK_PICURL_LENGTH );
+			MBChessManManager.Instance().l_ChessManRoomInfo[ i ].friendNickName = MBUtil.GetString( obj_Packet.byte_Body, ref nBodyOffset, MBConst.NETWORK_UERNAME_LENGTH );
+			MBChessManManager.Instance().l_ChessManRoomInfo[ i ].friendPicURL = MBUtil.GetString( obj_Packet.byte_Body, ref nBodyOffset, MBConst.NETWORK_PICURL_LENGTH );
 			MBChessManManager.Instance().l_ChessManRoomInfo[ i ].bFisrtPlay = MBUtil.GetUInt8( obj_Packet.byte_Body, ref nBodyOffset ) == 1;
-			MBChessManManager.Instance().l_ChessManRoomInfo[ i ].cUserPicUrl = MBUtil.GetString( obj_Packet.byte_Body, ref nBodyOffset, (int)MBConst.NETWORK_PICURL_LENGTH );
+			MBChessManManager.Instance().l_ChessManRoomInfo[ i ].cUserPicUrl = MBUtil.GetString( obj_Packet.byte_Body, ref nBodyOffset, MBConst.NETWORK_PICURL_LENGTH );
 		}
 
 		FMMatchingInfo.Instance().IngameStartMoney = MBUtil.GetInt64( obj_Packet.byte_Body, ref nBodyOffset );

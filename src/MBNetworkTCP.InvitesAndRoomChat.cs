@@ -188,7 +188,7 @@ public partial class MBNetworkTCP
                 }
 
                 if (chessman != null && chessman.obj_UserInfo != null)
-                    chessman.obj_UserInfo.SetPrisonExitReserve(true, (int)buffItem, false);
+                    chessman.obj_UserInfo.SetPrisonExitReserve(true, buffItem, false);
             }
         }
         else // 채팅창 없이 튀어나옴 (첫입장)
@@ -242,7 +242,7 @@ public partial class MBNetworkTCP
         for (int i=0;i<EffectUsers.Count;i++)
         {
             MB_CHESSMAN eOrder = EffectUsers[i];
-            int buffItem = (int)Effectbuffs[i];
+            int buffItem = Effectbuffs[i];
             
             // Buff id 0 means no buff, and no coroutine is started for it.
             if (buffItem != 0)
@@ -299,7 +299,7 @@ public partial class MBNetworkTCP
         // Sends the accept flag (1) on the invite-respond opcode, so a forced team match is an
         // automatic acceptance of the given room.
         nIndex += MBUtil.WriteData(ref data, nIndex, (byte)1);
-        nIndex += MBUtil.WriteData(ref data, nIndex, (int)nRoomIndex);
+        nIndex += MBUtil.WriteData(ref data, nIndex, nRoomIndex);
 
         MBNetworkTcpManager.Instance().Send(MB_TCP_MSG_TYPE.OPCODE_ROOM_INVITE_RESPOND, data);
     }
@@ -321,7 +321,7 @@ public partial class MBNetworkTCP
             nIndex += MBUtil.WriteData(ref data, nIndex, (byte)0);
         }
 
-        nIndex += MBUtil.WriteData(ref data, nIndex, (int)nRoomIndex);
+        nIndex += MBUtil.WriteData(ref data, nIndex, nRoomIndex);
 
         MBNetworkTcpManager.Instance().Send(MB_TCP_MSG_TYPE.OPCODE_ROOM_INVITE_RESPOND_S2, data);
     }
@@ -343,7 +343,7 @@ public partial class MBNetworkTCP
             nIndex += MBUtil.WriteData(ref sendData, nIndex, (byte)0);
         }
 
-        nIndex += MBUtil.WriteData(ref sendData, nIndex, (int)nRoomIndex);
+        nIndex += MBUtil.WriteData(ref sendData, nIndex, nRoomIndex);
 
         // Without member design data the reply is held until an HTTP fetch completes. On failure
         // the reply is never sent, and the popup sends the user back to the main menu.

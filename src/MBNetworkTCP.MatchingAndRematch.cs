@@ -132,9 +132,9 @@ public partial class MBNetworkTCP
         MBChessMan obj_Chessman = null;
         switch (nRes)
         {
-            case (int)STATUS_TYPE.NONE://무시
+            case STATUS_TYPE.NONE://무시
                 break;
-            case (int)STATUS_TYPE.REMATCH_REMAIN:
+            case STATUS_TYPE.REMATCH_REMAIN:
                 // The result popup may already be gone, so it is destroyed only if it still
                 // exists.
                 if (MBGamePlayManager.Instance().m_objResultPopup != null )
@@ -145,7 +145,7 @@ public partial class MBNetworkTCP
                 MBGamePlayManager.Instance().m_SceneGame.m_objGameUIPopup.SetActive(false);
                 MBUIStateManager.Instance.PushStartItemPopup(MBGamePlayManager.Instance().m_SceneGame.m_objGameUI.transform, true);
                 break;
-            case (int)STATUS_TYPE.REMATCH_START:
+            case STATUS_TYPE.REMATCH_START:
 
                 // The rematch flag is set before the manager is reset and the loading scene starts
                 // the new match.
@@ -156,7 +156,7 @@ public partial class MBNetworkTCP
                 //로딩 으로 가서 재경기 시작   
 
                 break;
-            case (int)STATUS_TYPE.DROP_OTHER_PLAYER://재경기 플레이하는데 방폭시 남은사람
+            case STATUS_TYPE.DROP_OTHER_PLAYER://재경기 플레이하는데 방폭시 남은사람
 
                 FMStartItemManager.Instance().StopStartItemSelect = true;
 
@@ -173,7 +173,7 @@ public partial class MBNetworkTCP
                 };
 
                 break;
-            case (int)STATUS_TYPE.REMATCH_RES_REJECT_CNL://재대국 거절
+            case STATUS_TYPE.REMATCH_RES_REJECT_CNL://재대국 거절
                 // The four reject cases differ only in the reason passed on. Each one hides the
                 // rematch button when a local piece exists.
                 obj_Chessman = MBChessManManager.Instance().GetLocalUser();
@@ -183,7 +183,7 @@ public partial class MBNetworkTCP
                     obj_Chessman.obj_UserInfo.SetRematchRefuse(STATUS_TYPE.REMATCH_RES_REJECT_CNL);
                 }
                 break;
-            case (int)STATUS_TYPE.REMATCH_RES_REJECT_FRIEND:
+            case STATUS_TYPE.REMATCH_RES_REJECT_FRIEND:
                 obj_Chessman = MBChessManManager.Instance().GetLocalUser();
                 if (obj_Chessman != null)
                 {
@@ -191,7 +191,7 @@ public partial class MBNetworkTCP
                     obj_Chessman.obj_UserInfo.SetRematchRefuse(STATUS_TYPE.REMATCH_RES_REJECT_FRIEND);
                 }
                 break;
-            case (int)STATUS_TYPE.REMATCH_RES_REJECT_TIMEOUT_NAMER:
+            case STATUS_TYPE.REMATCH_RES_REJECT_TIMEOUT_NAMER:
                 obj_Chessman = MBChessManManager.Instance().GetLocalUser();
                 if (obj_Chessman != null)
                 {
@@ -199,7 +199,7 @@ public partial class MBNetworkTCP
                     obj_Chessman.obj_UserInfo.SetRematchRefuse(STATUS_TYPE.REMATCH_RES_REJECT_TIMEOUT_NAMER);
                 }
                 break;
-            case (int)STATUS_TYPE.REMATCH_RES_REJECT_TIMEOUT_OTHER:
+            case STATUS_TYPE.REMATCH_RES_REJECT_TIMEOUT_OTHER:
                 obj_Chessman = MBChessManManager.Instance().GetLocalUser();
                 if (obj_Chessman != null)
                 {
@@ -320,7 +320,7 @@ public partial class MBNetworkTCP
         {
             // UIDs are fixed-length fields. Each ready entry is NETWORK_UID_LENGTH bytes plus one
             // team byte, where 1 means true.
-            string strUid = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, (int)MBConst.NETWORK_UID_LENGTH);
+            string strUid = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, MBConst.NETWORK_UID_LENGTH);
             bool bTeam = (MBUtil.GetUInt8(obj_Packet.byte_Body, ref byteArrayPos) == 1) ? true : false;
             FMMatchingInfo.Instance().SetUserReadybyUid(strUid, bTeam);
         }
@@ -331,7 +331,7 @@ public partial class MBNetworkTCP
         FMGamePlayInfoFriendly.Instance().ClearInviteList();
         for (int i = 0; i < nInviteCnt; i++)
         {
-            FMGamePlayInfoFriendly.Instance().AddInviteId(MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, (int)MBConst.NETWORK_UID_LENGTH));
+            FMGamePlayInfoFriendly.Instance().AddInviteId(MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, MBConst.NETWORK_UID_LENGTH));
         }
         bool isThereUser = (nInviteCnt > 0);
 
@@ -445,7 +445,7 @@ public partial class MBNetworkTCP
         FMMatchingInfo.Instance().InitUserInfo();
         for (int i = 0; i < nPlayerListCnt; i++)
         {
-            string strUid = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, (int)MBConst.NETWORK_UID_LENGTH);
+            string strUid = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, MBConst.NETWORK_UID_LENGTH);
 
             int nOrderIdx = MBUtil.GetUInt8(obj_Packet.byte_Body, ref byteArrayPos);
 
@@ -458,8 +458,8 @@ public partial class MBNetworkTCP
 
             FMMatchingInfo.Instance().m_eMatchType = Scene040WaitRoom.FM_WAIT_PLAY_TYPE.Rank;
 
-            string strName = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, (int)MBConst.NETWORK_UERNAME_LENGTH);
-            string strPicUrl = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, (int)MBConst.NETWORK_PICURL_LENGTH);
+            string strName = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, MBConst.NETWORK_UERNAME_LENGTH);
+            string strPicUrl = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, MBConst.NETWORK_PICURL_LENGTH);
             int nWinNum = MBUtil.GetInt32(obj_Packet.byte_Body, ref byteArrayPos);
             int nLoseNum = MBUtil.GetInt32(obj_Packet.byte_Body, ref byteArrayPos);
             int nLevel = MBUtil.GetUInt8(obj_Packet.byte_Body, ref byteArrayPos);
@@ -486,7 +486,7 @@ public partial class MBNetworkTCP
         FMGamePlayInfoFriendly.Instance().ClearInviteList();
         for (int i = 0; i < nInviteCnt; i++)
         {
-            FMGamePlayInfoFriendly.Instance().AddInviteId(MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, (int)MBConst.NETWORK_UID_LENGTH));
+            FMGamePlayInfoFriendly.Instance().AddInviteId(MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, MBConst.NETWORK_UID_LENGTH));
         }
         bool isThereUser = (nInviteCnt > 0);
 
@@ -582,11 +582,11 @@ public partial class MBNetworkTCP
             MBChessManManager.Instance().l_ChessManRoomInfo[i].dTotalMoney = MBUtil.GetInt64(obj_Packet.byte_Body, ref byteArrayPos);
 
             MBChessManManager.Instance().l_ChessManRoomInfo[i].byDiceLevel = MBUtil.GetUInt8(obj_Packet.byte_Body, ref byteArrayPos);
-            MBChessManManager.Instance().l_ChessManRoomInfo[i].friendNickName = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, (int)MBConst.NETWORK_UERNAME_LENGTH);
+            MBChessManManager.Instance().l_ChessManRoomInfo[i].friendNickName = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, MBConst.NETWORK_UERNAME_LENGTH);
 
-            MBChessManManager.Instance().l_ChessManRoomInfo[i].friendPicURL = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, (int)MBConst.NETWORK_PICURL_LENGTH);
+            MBChessManManager.Instance().l_ChessManRoomInfo[i].friendPicURL = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, MBConst.NETWORK_PICURL_LENGTH);
             MBChessManManager.Instance().l_ChessManRoomInfo[i].bFisrtPlay = (MBUtil.GetUInt8(obj_Packet.byte_Body, ref byteArrayPos) == 1) ? true : false;
-            MBChessManManager.Instance().l_ChessManRoomInfo[i].cUserPicUrl = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, (int)MBConst.NETWORK_PICURL_LENGTH);
+            MBChessManManager.Instance().l_ChessManRoomInfo[i].cUserPicUrl = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, MBConst.NETWORK_PICURL_LENGTH);
 
 
         }
@@ -754,11 +754,11 @@ public partial class MBNetworkTCP
             MBChessManManager.Instance().l_ChessManRoomInfo[i].dTotalMoney = MBUtil.GetInt64(obj_Packet.byte_Body, ref byteArrayPos);
 
             MBChessManManager.Instance().l_ChessManRoomInfo[i].byDiceLevel = MBUtil.GetUInt8(obj_Packet.byte_Body, ref byteArrayPos);
-            MBChessManManager.Instance().l_ChessManRoomInfo[i].friendNickName = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, (int)MBConst.NETWORK_UERNAME_LENGTH);
+            MBChessManManager.Instance().l_ChessManRoomInfo[i].friendNickName = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, MBConst.NETWORK_UERNAME_LENGTH);
 
-            MBChessManManager.Instance().l_ChessManRoomInfo[i].friendPicURL = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, (int)MBConst.NETWORK_PICURL_LENGTH);
+            MBChessManManager.Instance().l_ChessManRoomInfo[i].friendPicURL = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, MBConst.NETWORK_PICURL_LENGTH);
             MBChessManManager.Instance().l_ChessManRoomInfo[i].bFisrtPlay = (MBUtil.GetUInt8(obj_Packet.byte_Body, ref byteArrayPos) == 1) ? true : false;
-            MBChessManManager.Instance().l_ChessManRoomInfo[i].cUserPicUrl = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, (int)MBConst.NETWORK_PICURL_LENGTH);
+            MBChessManManager.Instance().l_ChessManRoomInfo[i].cUserPicUrl = MBUtil.GetString(obj_Packet.byte_Body, ref byteArrayPos, MBConst.NETWORK_PICURL_LENGTH);
 
 
         }

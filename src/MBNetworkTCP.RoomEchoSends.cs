@@ -58,7 +58,7 @@ public partial class MBNetworkTCP
 
     public static void Send_RoomEcho_BuildSkillSelect(MB_CHESSMAN eOrder, GAME_SKILL_BUILDING_CARD BuildingSkill, int nLandId)
     {
-        MBAction objPacketAction    = new MBAction((int)3);
+        MBAction objPacketAction    = new MBAction(3);
         objPacketAction.e_Type      = MB_GAME_ACTION.BD_SKILL_USER_LAND_SELECT;
         objPacketAction.byte_Data[0] = (byte)eOrder;
         objPacketAction.byte_Data[1] = (byte)BuildingSkill;
@@ -70,7 +70,7 @@ public partial class MBNetworkTCP
 
     public static void Send_RoomEcho_LandBuySelect(MB_CHESSMAN eOrder, int nLandId, int nSelectIdx)
     {
-        MBAction objPacketAction    = new MBAction((int)4);
+        MBAction objPacketAction    = new MBAction(4);
         objPacketAction.e_Type      = MB_GAME_ACTION.LAND_ARRIVAL_NO_OWNER_SELECT;
         objPacketAction.byte_Data[0] = (byte)eOrder;
         objPacketAction.byte_Data[1] = (byte)nLandId;
@@ -99,7 +99,7 @@ public partial class MBNetworkTCP
 
         // The payload is a 4-byte header followed by one byte per land to sell. With 3 lands the
         // action is 7 bytes, and byte 3 holds 3.
-        MBAction objPacketAction    = new MBAction((int)(4 + nSellLandCnt));
+        MBAction objPacketAction    = new MBAction(4 + nSellLandCnt);
         objPacketAction.byte_Data[0] = (byte)eOrder;
         objPacketAction.byte_Data[1] = (byte)nSelectIdx;
         objPacketAction.byte_Data[2] = chess_man.m_byLandRemain;
@@ -118,7 +118,7 @@ public partial class MBNetworkTCP
 
     public static void Send_RoomEcho_GoldKeyMoveSelect(MB_CHESSMAN eOrder, int nSelectIdx, int nLandId)
     {
-        MBAction objPacketAction = new MBAction((int)3);
+        MBAction objPacketAction = new MBAction(3);
         objPacketAction.e_Type = MB_GAME_ACTION.GOLDKEY_MOVE_SELECT;
         objPacketAction.byte_Data[0] = (byte)eOrder;
         objPacketAction.byte_Data[1] = (byte)nSelectIdx;
@@ -131,7 +131,7 @@ public partial class MBNetworkTCP
     // 명절카드 사용 액션 보내기
     public static void Send_RoomEcho_GoldKeyMoveFestivalSelect(MB_CHESSMAN eOrder, int nSelectIdx, int nLandId)
     {
-        MBAction objPacketAction = new MBAction((int)3);
+        MBAction objPacketAction = new MBAction(3);
         objPacketAction.e_Type = MB_GAME_ACTION.GOLDKEY_MOVE_FESTIVAL_SELECT;
         objPacketAction.byte_Data[0] = (byte)eOrder;
         objPacketAction.byte_Data[1] = (byte)nSelectIdx;
@@ -143,7 +143,7 @@ public partial class MBNetworkTCP
 
     public static void Send_RoomEcho_GoldKeyOpenSelect(MB_CHESSMAN eOrder, int nSelectIdx, int nLandId)
     {
-        MBAction objPacketAction = new MBAction((int)3);
+        MBAction objPacketAction = new MBAction(3);
         objPacketAction.e_Type = MB_GAME_ACTION.GOLDKEY_LAND_OPEN_SELECT;
         objPacketAction.byte_Data[0] = (byte)eOrder;
         objPacketAction.byte_Data[1] = (byte)nSelectIdx;
@@ -156,7 +156,7 @@ public partial class MBNetworkTCP
     public static void Send_RoomEcho_GoldKeyOthersLandBuySaleSelect(MB_CHESSMAN eOrder, int nSelectIdx, int nLandId, int nSaleValue = 100)
     {
         // nSaleValue is not packed, so only order, choice and land reach the server.
-        MBAction objPacketAction = new MBAction((int)3);
+        MBAction objPacketAction = new MBAction(3);
         objPacketAction.e_Type = MB_GAME_ACTION.GOLDKEY_OTHERS_LAND_BUY_SALE_SELECT;
         objPacketAction.byte_Data[0] = (byte)eOrder;
         objPacketAction.byte_Data[1] = (byte)nSelectIdx;
@@ -194,7 +194,7 @@ public partial class MBNetworkTCP
     
     public static void Send_RoomEcho_GoldKeyPreSelect(int nGoldkeyIdx, MB_CHESSMAN eOrder, int preSelect, int nLandId, int nOption, int nLucky = 0)
     {
-        MBAction objPacketAction = new MBAction((int)6);
+        MBAction objPacketAction = new MBAction(6);
         objPacketAction.e_Type = MB_GAME_ACTION.GOLDKEY_PREV_SELECT;
         objPacketAction.byte_Data[0] = (byte)nGoldkeyIdx;
         objPacketAction.byte_Data[1] = (byte)eOrder;
@@ -211,7 +211,7 @@ public partial class MBNetworkTCP
     public static void SendTempData()
     {        
         // The 5-byte action is sent with its data left as it was made. No field is written here.
-        MBAction objPacketAction = new MBAction((int)5);
+        MBAction objPacketAction = new MBAction(5);
         objPacketAction.e_Type = MB_GAME_ACTION.COUPLE_PAYFOR_SELECTING;
 
         MBActionList actionList = new MBActionList(objPacketAction, true);
@@ -221,7 +221,7 @@ public partial class MBNetworkTCP
     // GameRule 10.06.00. 커플랜드에서 사용할 데이터 전송
     public static void Send_RoomEcho_CouplePayForSelect(int nSelect)
     {
-        MBAction objPacketAction = new MBAction((int)1);
+        MBAction objPacketAction = new MBAction(1);
         objPacketAction.e_Type = MB_GAME_ACTION.COUPLE_PAYFOR_SELECT;
         objPacketAction.byte_Data[0] = (byte)nSelect;
 
@@ -247,7 +247,7 @@ public partial class MBNetworkTCP
         else
             _nTargetOrder = (byte)nTargetOwner;        
 
-        MBAction objPacketAction = new MBAction((int)4);
+        MBAction objPacketAction = new MBAction(4);
         objPacketAction.e_Type = MB_GAME_ACTION.LANDITEM_SELECT_V2;
         objPacketAction.byte_Data[0] = _nOrder;
         objPacketAction.byte_Data[1] = (byte)nSelectIdx;
@@ -267,7 +267,7 @@ public partial class MBNetworkTCP
         // For example, 258 goes out as 00 00 01 02.
         byte[] byteSkillIdx = BitConverter.GetBytes(nSkillIdx);
 
-        MBAction objPacketAction = new MBAction((int)(3 + byteSkillIdx.Length));
+        MBAction objPacketAction = new MBAction(3 + byteSkillIdx.Length);
         objPacketAction.e_Type = MB_GAME_ACTION.LANDITEM_SELECT;
         objPacketAction.byte_Data[0] = (byte)eOrder;
         objPacketAction.byte_Data[1] = (byte)nSelect;
@@ -288,7 +288,7 @@ public partial class MBNetworkTCP
 
     public static void Send_RoomEcho_GoldKeyInviteSelect(MB_CHESSMAN eOrder, MB_CHESSMAN eTargetOrder)
     {
-        MBAction objPacketAction = new MBAction((int)2);
+        MBAction objPacketAction = new MBAction(2);
         objPacketAction.e_Type = MB_GAME_ACTION.GOLDKEY_GOLDKEY_MYLAND_INVITE_SELECT;
         objPacketAction.byte_Data[0] = (byte)eOrder;
         objPacketAction.byte_Data[1] = (byte)eTargetOrder;
@@ -299,7 +299,7 @@ public partial class MBNetworkTCP
 
     public static void Send_RoomEcho_GoldKeyExchangeOthersSelect(MB_CHESSMAN eOrder, int nSelectIdx, int nMineLandId, int nOtherLandId)
     {
-        MBAction objPacketAction = new MBAction((int)4);
+        MBAction objPacketAction = new MBAction(4);
         objPacketAction.e_Type = MB_GAME_ACTION.GOLDKEY_EXCHANGE_SELECT;
         objPacketAction.byte_Data[0] = (byte)eOrder;
         objPacketAction.byte_Data[1] = (byte)nSelectIdx;
@@ -312,7 +312,7 @@ public partial class MBNetworkTCP
 
     public static void Send_RoomEcho_GoldKeyKingkongSelect(MB_CHESSMAN eOrder, int nLandId)
     {
-        MBAction objPacketAction = new MBAction((int)3);
+        MBAction objPacketAction = new MBAction(3);
         objPacketAction.e_Type = MB_GAME_ACTION.GOLDKEY_KINGKONG_SELECT;
         objPacketAction.byte_Data[0] = (byte)eOrder;
         objPacketAction.byte_Data[1] = (byte)nLandId;
@@ -326,7 +326,7 @@ public partial class MBNetworkTCP
 
     public static void Send_RoomEcho_BuildingRefillSelect(MB_CHESSMAN eOrder, bool bRefill)
     {
-        MBAction objPacketAction = new MBAction((int)2);
+        MBAction objPacketAction = new MBAction(2);
         objPacketAction.e_Type = MB_GAME_ACTION.BUILDING_REFILL_SELECT;
         objPacketAction.byte_Data[0] = (byte)eOrder;
         if (bRefill)
@@ -340,7 +340,7 @@ public partial class MBNetworkTCP
 
     public static void Send_RoomEcho_GoldKeyThrowBuilding(MB_CHESSMAN eOrder, MB_CHESSMAN eTargetOrder)
     {
-        MBAction objPacketAction = new MBAction((int)2);
+        MBAction objPacketAction = new MBAction(2);
         objPacketAction.e_Type = MB_GAME_ACTION.GOLDKEY_CARD_THROW_SELECT;
         objPacketAction.byte_Data[0] = (byte)eOrder;
         objPacketAction.byte_Data[1] = (byte)eTargetOrder;
@@ -351,7 +351,7 @@ public partial class MBNetworkTCP
 
     public static void Send_RoomEcho_DicePointSelect(MB_CHESSMAN eOrder, byte byOrder)
     {
-        MBAction objPacketAction = new MBAction((int)2);
+        MBAction objPacketAction = new MBAction(2);
         objPacketAction.e_Type = MB_GAME_ACTION.DICE_POINT_SELECT;
         objPacketAction.byte_Data[0] = (byte)eOrder;
         objPacketAction.byte_Data[1] = byOrder;
@@ -362,7 +362,7 @@ public partial class MBNetworkTCP
 
     public static void Send_RoomEcho_DiceOddEvenSelect(MB_CHESSMAN eOrder, byte byOrder)
     {
-        MBAction objPacketAction = new MBAction((int)2);
+        MBAction objPacketAction = new MBAction(2);
         objPacketAction.e_Type = MB_GAME_ACTION.DICE_ODDEVEN_SELECT;
         objPacketAction.byte_Data[0] = (byte)eOrder;
         // A value of 2 is sent as 0, and any other value is sent as 1.
@@ -377,7 +377,7 @@ public partial class MBNetworkTCP
 
     public static void Send_RoomEcho_SelectCard(byte nID)
     {
-        MBAction objPacketAction = new MBAction((int)2);
+        MBAction objPacketAction = new MBAction(2);
         objPacketAction.e_Type = MB_GAME_ACTION.BUILDING_ROULETTE_SELECT;
         objPacketAction.byte_Data[0] = (byte)MBChessManManager.Instance().e_LocalUserOrder;
         objPacketAction.byte_Data[1] = nID;

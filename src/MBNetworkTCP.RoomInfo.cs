@@ -90,12 +90,12 @@ public partial class MBNetworkTCP
             MBChessManManager.Instance().l_ChessManRoomInfo[tem_Idx].n_ServerId = server_Id;
             MBChessManManager.Instance().l_ChessManRoomInfo[tem_Idx].e_RoomUserType = mb_ROOM_UER_TYPE;
             
-            MBChessManManager.Instance().l_ChessManRoomInfo[l].str_uid = MBUtil.GetString(obj_Packet.byte_Body, ref nIdx, (int)MBConst.NETWORK_UID_LENGTH);
+            MBChessManManager.Instance().l_ChessManRoomInfo[l].str_uid = MBUtil.GetString(obj_Packet.byte_Body, ref nIdx, MBConst.NETWORK_UID_LENGTH);
             if (MBUserInfo.Instance.strUID == MBChessManManager.Instance().l_ChessManRoomInfo[l].str_uid)
             {
                 FMMatchingInfo.Instance().m_eWaitUserType = ((userType == 1) ? Scene040WaitRoom.FM_WAIT_USER_TYPE.Owner : Scene040WaitRoom.FM_WAIT_USER_TYPE.Guest);
             }
-            MBChessManManager.Instance().l_ChessManRoomInfo[tem_Idx].cUserPicUrl = MBUtil.GetString(obj_Packet.byte_Body, ref nIdx, (int)MBConst.NETWORK_PICURL_LENGTH);
+            MBChessManManager.Instance().l_ChessManRoomInfo[tem_Idx].cUserPicUrl = MBUtil.GetString(obj_Packet.byte_Body, ref nIdx, MBConst.NETWORK_PICURL_LENGTH);
             byte[] array = new byte[MBConst.NETWORK_UERNAME_LENGTH + 1];
             for (int m = 0; m < MBConst.NETWORK_UERNAME_LENGTH; m++)
             {
@@ -185,7 +185,7 @@ public partial class MBNetworkTCP
         int tInviteCnt = MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIdx);
         for (int q = 0; q < tInviteCnt; q++)
         {
-            string str = MBUtil.GetString(obj_Packet.byte_Body, ref nIdx, (int)MBConst.NETWORK_UID_LENGTH);
+            string str = MBUtil.GetString(obj_Packet.byte_Body, ref nIdx, MBConst.NETWORK_UID_LENGTH);
             FMGamePlayInfoFriendly.Instance().AddInviteId(str);
         }
         bool flag2 = false;
@@ -321,7 +321,7 @@ public partial class MBNetworkTCP
         }
 
         int num = 0;
-		int num2 = (int)MBUtil.GetInt32(obj_Packet.byte_Body, ref num);
+		int num2 = MBUtil.GetInt32(obj_Packet.byte_Body, ref num);
 		int num3 = (int)MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
 
         bool isChangeRoom = false;
@@ -406,7 +406,7 @@ public partial class MBNetworkTCP
 		{
 			int num8 = (int)MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
 			list2.Add(num8);
-			int n_ServerId = (int)MBUtil.GetInt32(obj_Packet.byte_Body, ref num);
+			int n_ServerId = MBUtil.GetInt32(obj_Packet.byte_Body, ref num);
 			int num9 = (int)MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
 			MB_ROOM_UER_TYPE mb_ROOM_UER_TYPE = (MB_ROOM_UER_TYPE)num9;
 			MBChessManManager.Instance().l_ChessManRoomInfo[num8].n_ServerId = n_ServerId;
@@ -501,7 +501,7 @@ public partial class MBNetworkTCP
 		int num10 = (int)MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
 		for (int m = 0; m < num3; m++)
 		{
-			MBChessManManager.Instance().l_ChessManRoomInfo[list2[m]].cUserPicUrl = MBUtil.GetString(obj_Packet.byte_Body, ref num, (int)MBConst.NETWORK_PICURL_LENGTH);
+			MBChessManManager.Instance().l_ChessManRoomInfo[list2[m]].cUserPicUrl = MBUtil.GetString(obj_Packet.byte_Body, ref num, MBConst.NETWORK_PICURL_LENGTH);
 		}
 		Dictionary<int, byte> dictionary = new Dictionary<int, byte>();
 
@@ -529,11 +529,11 @@ public partial class MBNetworkTCP
 			MBChessManManager.Instance().l_ChessManRoomInfo[list2[m]].nIfwinPoint = MBUtil.GetInt32(obj_Packet.byte_Body, ref num);
 			MBChessManManager.Instance().l_ChessManRoomInfo[list2[m]].nIfdefeatpoint = MBUtil.GetInt32(obj_Packet.byte_Body, ref num);
 		}
-		int num12 = (int)MBUtil.GetInt32(obj_Packet.byte_Body, ref num);
+		int num12 = MBUtil.GetInt32(obj_Packet.byte_Body, ref num);
 		MBGlobal.Instance().CompetitionCardBuffCnt = num12;
 		for (int m = 0; m < num3; m++)
 		{
-			int num13 = (int)MBUtil.GetInt32(obj_Packet.byte_Body, ref num);
+			int num13 = MBUtil.GetInt32(obj_Packet.byte_Body, ref num);
 			int num14 = (int)MBUtil.GetUInt8(obj_Packet.byte_Body, ref num);
 			if (MBChessManManager.Instance().l_ChessManRoomInfo[m].listAllyNation == null)
 			{

@@ -26,7 +26,7 @@ public partial class MBNetworkTCP
 		}
 		for( int i = 0; i < 5; ++i )
 		{
-			kInfo.listByCharacterSkill.Add( (int)0 );
+			kInfo.listByCharacterSkill.Add( 0 );
 		}
 		kInfo.nDiceId			 = MBUtil.GetInt32( obj_Packet.byte_Body, ref offset );
 		kInfo.byDiceLevel		 = MBUtil.GetUInt8( obj_Packet.byte_Body, ref offset );
@@ -37,9 +37,9 @@ public partial class MBNetworkTCP
 		}
 		for( int i = 0; i < 5; ++i )
 		{
-			kInfo.listByDiceSkill.Add( (int)0 );
+			kInfo.listByDiceSkill.Add( 0 );
 		}
-		kInfo.cUserPicUrl		 = MBUtil.GetString( obj_Packet.byte_Body, ref offset, (int)MBConst.NETWORK_PICURL_LENGTH );
+		kInfo.cUserPicUrl		 = MBUtil.GetString( obj_Packet.byte_Body, ref offset, MBConst.NETWORK_PICURL_LENGTH );
 		kInfo.byGrade		     = MBUtil.GetUInt8( obj_Packet.byte_Body, ref offset );
 		kInfo.dWeeklyBest	     = MBUtil.GetInt64( obj_Packet.byte_Body, ref offset );
 		kInfo.dTotalBest	     = MBUtil.GetInt64( obj_Packet.byte_Body, ref offset );
@@ -76,7 +76,7 @@ public partial class MBNetworkTCP
 
 		// The UID field has a fixed width of NETWORK_UID_LENGTH, so the result is trimmed before
 		// it is stored; the offset still advances by the full width.
-		var uid = MBUtil.GetString( obj_Packet.byte_Body, ref offset, (int)MBConst.NETWORK_UID_LENGTH );
+		var uid = MBUtil.GetString( obj_Packet.byte_Body, ref offset, MBConst.NETWORK_UID_LENGTH );
 		kInfo.strUID = uid.Trim();
 
 		Scene012WaitRoom scene012WaitRoom = MBSceneManager.Instance().GetCurrentSceneState() as Scene012WaitRoom;

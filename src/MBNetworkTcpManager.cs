@@ -1254,7 +1254,7 @@ public class MBNetworkTcpManager
 				// end becomes zeros. The copy count is capacity minus the frame length, which the
 				// check above keeps non-negative.
 				byte[] newData = new byte[MBConst.NETWORK_TCP_BUFFER_SIZE * 4];
-				Array.Copy(m_TcpByteData, (int)Test2, newData, 0, (int)(MBConst.NETWORK_TCP_BUFFER_SIZE * 4) - Test2);
+				Array.Copy(m_TcpByteData, Test2, newData, 0, (MBConst.NETWORK_TCP_BUFFER_SIZE * 4) - Test2);
 				Array.Copy(newData, m_TcpByteData, MBConst.NETWORK_TCP_BUFFER_SIZE * 4);
 				m_nTcpByteDataLength = TestLength;
 			}
