@@ -1415,7 +1415,7 @@ public class MBInGameMission : MonoBehaviour
 
             // The stored preference is read, but the completion check on the next line always
             // overwrites it.
-            int nTutorial = PlayerPrefs.GetInt(MBUtil.GetTutorialKey(MBUserInfo.Instance.strUID, FM_EVENT_TUTORIAL.Mission), (int)0);
+            int nTutorial = PlayerPrefs.GetInt(MBUtil.GetTutorialKey(MBUserInfo.Instance.strUID, FM_EVENT_TUTORIAL.Mission), 0);
             nTutorial = MBUserInfo.Instance.IsTutorialComplete(FM_TUTORIAL_DESCRIPTION.Mission) == true ? 1 : 0;
 
             // The tutorial is marked as seen both on the server side and in local prefs before the
@@ -1423,7 +1423,7 @@ public class MBInGameMission : MonoBehaviour
             if (MBConst.EVENT_TUTORIAL_ENABLE && nTutorial == 0)
             {
                 MBUserInfo.Instance.SaveStepTutorial(FM_TUTORIAL_DESCRIPTION.Mission, -1);
-                PlayerPrefs.SetInt(MBUtil.GetTutorialKey(MBUserInfo.Instance.strUID, FM_EVENT_TUTORIAL.Mission), (int)1);
+                PlayerPrefs.SetInt(MBUtil.GetTutorialKey(MBUserInfo.Instance.strUID, FM_EVENT_TUTORIAL.Mission), 1);
                 ShowTutorialBalloon(true);
             }
             else

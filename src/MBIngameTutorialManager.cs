@@ -1347,7 +1347,7 @@ public class MBIngameTutorialManager : MonoBehaviour
 			m_nEventTutorialTextIndex++;
 			if (GetCurEventTutorialCount() > m_nEventTutorialTextIndex)
 			{
-				SetTutorialText((MBText.TEXTID)(GetCurEventTutorialTextStartID() + m_nEventTutorialTextIndex));
+				SetTutorialText(GetCurEventTutorialTextStartID() + m_nEventTutorialTextIndex);
 				ShowExplainOjbect(bShow: true);
 				ShowEventFinger();
 				return;

@@ -181,7 +181,7 @@ public partial class MBLand : MonoBehaviour
 				this.ChangeBuildingColor(MBUtil.ColorBy256(80f, 80f, 80f, 255f));
 
 				//타일 색 변경
-				this.SetTileObjColor(MBUtil.ColorBy256((int)80, (int)80, (int)80, (int)255));
+				this.SetTileObjColor(MBUtil.ColorBy256(80, 80, 80, 255));
 				
 				if(m_objCombo != null)
 				{
@@ -199,7 +199,7 @@ public partial class MBLand : MonoBehaviour
 				//메텔릭카 스킬땜에 추가
 				m_bScrollDark = true;
 
-				UIPriceColor(MBUtil.ColorBy256((int)80, (int)80, (int)80, (int)255), MBColor.GetPriceOutLineColor());
+				UIPriceColor(MBUtil.ColorBy256(80, 80, 80, 255), MBColor.GetPriceOutLineColor());
 			}
 			else
 			{
@@ -220,10 +220,10 @@ public partial class MBLand : MonoBehaviour
 
 
 				//건물 색상 변경
-				this.ChangeBuildingColor(MBUtil.ColorBy256((int)255, (int)255, (int)255, (int)255));
+				this.ChangeBuildingColor(MBUtil.ColorBy256(255, 255, 255, 255));
 
 				//타일 색 변경
-				this.SetTileObjColor(MBUtil.ColorBy256((int)255, (int)255, (int)255, (int)255));
+				this.SetTileObjColor(MBUtil.ColorBy256(255, 255, 255, 255));
 				
 				if(m_objCombo != null)
 				{
@@ -240,7 +240,7 @@ public partial class MBLand : MonoBehaviour
 
 				m_bScrollDark = false;
 
-				UIPriceColor(MBUtil.ColorBy256((int)255, (int)255, (int)255, (int)255), MBColor.GetPriceOutLineColor());
+				UIPriceColor(MBUtil.ColorBy256(255, 255, 255, 255), MBColor.GetPriceOutLineColor());
 			}
 			
 			// While focused, the festival object is always shown, even on a dimmed tile. When
@@ -260,11 +260,11 @@ public partial class MBLand : MonoBehaviour
 			if(bOrigColor == false)
 			{
 				//건물 색상 변경
-				this.ChangeBuildingColor(MBUtil.ColorBy256((int)80, (int)80, (int)80, (int)255));
+				this.ChangeBuildingColor(MBUtil.ColorBy256(80, 80, 80, 255));
 
 
 				//타일 색 변경
-				this.SetTileObjColor(MBUtil.ColorBy256((int)80, (int)80, (int)80, (int)255));
+				this.SetTileObjColor(MBUtil.ColorBy256(80, 80, 80, 255));
 
 				
 				if(MBGamePlayManager.Instance().m_SceneGame.m_objTurnCnt != null)
@@ -295,11 +295,11 @@ public partial class MBLand : MonoBehaviour
 			else
 			{
 				//건물 색상 변경
-				this.ChangeBuildingColor(MBUtil.ColorBy256((int)255, (int)255, (int)255, (int)255));
+				this.ChangeBuildingColor(MBUtil.ColorBy256(255, 255, 255, 255));
 
 
 				//타일 색 변경
-				this.SetTileObjColor(MBUtil.ColorBy256((int)255, (int)255, (int)255, (int)255));
+				this.SetTileObjColor(MBUtil.ColorBy256(255, 255, 255, 255));
 
 				if(MBGamePlayManager.Instance().m_SceneGame.m_objTurnCnt != null)
 				{
@@ -327,7 +327,7 @@ public partial class MBLand : MonoBehaviour
 					this.SetThreepleComboColor(false);
 				}
 
-				UIPriceColor(MBUtil.ColorBy256((int)255, (int)255, (int)255, (int)255), MBColor.GetPriceOutLineColor());
+				UIPriceColor(MBUtil.ColorBy256(255, 255, 255, 255), MBColor.GetPriceOutLineColor());
 				
 
 

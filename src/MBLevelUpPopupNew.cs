@@ -558,7 +558,7 @@ public class MBLevelUpPopupNew : MonoBehaviour
             }
             else
             {
-                ((MBGrid)m_gridCharacter).InsertObject(i, 0);
+                m_gridCharacter.InsertObject(i, 0);
             }
         }
 
@@ -585,7 +585,7 @@ public class MBLevelUpPopupNew : MonoBehaviour
             }
             else
             {
-                ((MBGrid)m_gridCharacter).InsertObject(i, 1);
+                m_gridCharacter.InsertObject(i, 1);
             }
         }
 

@@ -309,7 +309,7 @@ public class MBLogFileManager
             // characters. For example, a merged log of 500010 characters loses its first 10.
             if (file.strFileLog.Length > nLogMaxSize)
             {
-                int nRemoveCount = (int)(file.strFileLog.Length - nLogMaxSize);
+                int nRemoveCount = file.strFileLog.Length - nLogMaxSize;
                 file.strFileLog = file.strFileLog.Remove(0, nRemoveCount);
             }
         }

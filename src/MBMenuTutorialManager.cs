@@ -1539,7 +1539,7 @@ public class MBMenuTutorialManager : UnityEngine.MonoBehaviour {
 		}
 		// Reference comparison: the bonus is shown only for the exact dice object currently in
 		// use, not for an equal copy.
-		if ((object)infoDiceData != (object)MBUserInfo.Instance.usingDice) {
+		if (infoDiceData != MBUserInfo.Instance.usingDice) {
 			yield break;
 		}
 		if (!infoDiceData.IsLevelMax && !isDebugMode) {
