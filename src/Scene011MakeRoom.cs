@@ -41,7 +41,7 @@ public class Scene011MakeRoom : MonoBehaviour
     public List<GameObject> m_listTutoTarget = new List<GameObject>();     // Scene011_1 부터
 
     [HideInInspector] public int nRoomLevel = 0;
-    [HideInInspector] public int nRoomMaxPlayer = 2;
+    [HideInInspector] public int nRoomMaxPlayer = (int)TYPE_PLAYER.TWO;
     [HideInInspector] public int nRoomType = (int)MB_TYPE_PLAY.SINGLE;
 
     const string PREF_MATCH_BTN = "MakeRoom_MatchBtn";
@@ -162,7 +162,7 @@ public class Scene011MakeRoom : MonoBehaviour
             obj.SetActive(true);
 
             ChannelItem item = obj.GetComponent<ChannelItem>();
-            item.Init(this, nChannel, nOpen, info.Min, info.Max, info.CardBuff, nOpen == 1, false, null, info.NoOwnerLandSkip);
+            item.Init(this, nChannel, nOpen, info.Min, info.Max, info.CardBuff, nOpen == (int)eGameMoneyChannel.AVAILABLE, false, null, info.NoOwnerLandSkip);
             m_listChannelItem.Add(item);
 
             if (nChannel == MBGamePlayManager.Instance().OpenChannelLevel)
@@ -189,7 +189,7 @@ public class Scene011MakeRoom : MonoBehaviour
                 continue;
 
             item.nOpenFlag = MBGamePlayManager.Instance().GetOpenGameMoneyChannel(item.nIndex);
-            if (item.nOpenFlag == 1)
+            if (item.nOpenFlag == (int)eGameMoneyChannel.AVAILABLE)
                 item.Open();
             else
                 item.RoomClose();
@@ -235,7 +235,7 @@ public class Scene011MakeRoom : MonoBehaviour
             return;
         }
 
-        if (item.nOpenFlag != 1 || m_eMatchBtn == FM_MATCH_BTN_TYPE.Null)
+        if (item.nOpenFlag != (int)eGameMoneyChannel.AVAILABLE || m_eMatchBtn == FM_MATCH_BTN_TYPE.Null)
             return;
 
         nRoomLevel = item.nIndex;
