@@ -665,7 +665,7 @@ public class MBInGamePopupUi : MBPopupLayer
 			return 0;
 
 		int nCurLandId = chessMan.n_LandId;
-		for (int nStep = 1; nStep <= 12; nStep++)
+		for (int nStep = 1; nStep <= MBConst.MAX_DICE_NUM; nStep++)
 		{
 			nCurLandId = MBLandManager.Instance().GetNextLandId(nCurLandId);
 			if (nCurLandId == nLandId)
