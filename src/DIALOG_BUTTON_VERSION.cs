@@ -4,5 +4,5 @@
 /// </summary>
 public static class DIALOG_BUTTON_VERSION
 {
-    public const int YELLOW_1_BUTTON = 2;
+    public const int YELLOW_1_BUTTON = (int)NGUIText.Alignment.Center;
 }

@@ -19,6 +19,6 @@ public class MBConstUI
 	// 1버튼 팝업의 글 정렬 (NGUIText.Alignment 값)
 	public static class BtnType
 	{
-		public const int Ok = 2;	// Center
+		public const int Ok = (int)NGUIText.Alignment.Center;
 	}
 }

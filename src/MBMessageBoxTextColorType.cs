@@ -6,6 +6,6 @@ namespace DataGame
     /// </summary>
     public enum MBMessageBoxTextColorType
     {
-        E_MESSAGE_TEXT_COLOR_WHITE = 2,
+        E_MESSAGE_TEXT_COLOR_WHITE = (int)NGUIText.Alignment.Center,
     }
 }

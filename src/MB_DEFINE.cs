@@ -10,7 +10,7 @@ namespace KakaoGame_SDK.Kakao
         /// </summary>
         public enum _filter_popup
         {
-            _filter_canvas_28 = 2,
+            _filter_canvas_28 = (int)NGUIText.Alignment.Center,
         }
     }
 }

@@ -3,5 +3,5 @@
 /// </summary>
 public static class MB_MSG_LEVEL
 {
-    public const int M = 2;
+    public const int M = (int)NGUIText.Alignment.Center;
 }

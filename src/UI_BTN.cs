@@ -3,5 +3,5 @@
 /// </summary>
 public static class UI_BTN
 {
-    public const int Type_0 = 2;
+    public const int Type_0 = (int)NGUIText.Alignment.Center;
 }

@@ -4,5 +4,5 @@
 /// </summary>
 public class ZLayerOrder
 {
-    public const int UI_POPUP_SECOND_LOW = 2;
+    public const int UI_POPUP_SECOND_LOW = (int)NGUIText.Alignment.Center;
 }
