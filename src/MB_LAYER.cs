@@ -7,8 +7,8 @@ namespace SampleClassLibrary
     /// </summary>
     public enum MB_LAYER
     {
-        UI_POPUP = 10,
-        UI_WAITROOM_SCOREEFFECT = 29,
-        UI_CHARACTER_INGAME_CHAT = 14,
+        UI_POPUP = (int)MB_CAMERA_LAYER.MB_UI,
+        UI_WAITROOM_SCOREEFFECT = (int)MB_CAMERA_LAYER.EFFECT_ON_UI,
+        UI_CHARACTER_INGAME_CHAT = (int)MB_CAMERA_LAYER.CHESSMAN_OVER,
     }
 }

@@ -4,5 +4,5 @@
 /// </summary>
 public enum MB_LAYERS
 {
-    UI_MOST_FRONT_CAMERA = 31,
+    UI_MOST_FRONT_CAMERA = (int)MB_CAMERA_LAYER.POPUP_SYSTEM,
 }

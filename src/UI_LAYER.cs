@@ -4,5 +4,5 @@
 /// </summary>
 public enum UI_LAYER
 {
-    MBGAME_BACKGROUND = 9,
+    MBGAME_BACKGROUND = (int)MB_CAMERA_LAYER.BOARD_OVER,
 }
