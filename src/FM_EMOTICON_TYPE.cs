@@ -3,5 +3,5 @@
 /// </summary>
 public enum FM_EMOTICON_TYPE
 {
-    CHATING = 4,
+    CHATING = (int)FMChat.EmoticonType.kInputText,
 }

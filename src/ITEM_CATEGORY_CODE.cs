@@ -3,5 +3,5 @@
 /// </summary>
 public enum ITEM_CATEGORY_CODE
 {
-    ITEM_CODE_GOLD = 1,
+    ITEM_CODE_GOLD = (int)MB_SHOP_TYPE_ITEM.GOLD,
 }

@@ -4,6 +4,6 @@
 /// </summary>
 public enum MB_ChanceCard_Type
 {
-    LANDMARK = 9,
-    COLOR_BONUS = 12,
+    LANDMARK = (int)MB_SLOT_REEL_TYPE.LANDMARK_CARD,
+    COLOR_BONUS = (int)MB_SLOT_REEL_TYPE.GOLD_CARD,
 }

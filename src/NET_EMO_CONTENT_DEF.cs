@@ -3,5 +3,5 @@
 /// </summary>
 public static class NET_EMO_CONTENT_DEF
 {
-    public const int NET_EMO_TICON_EX = 4;
+    public const int NET_EMO_TICON_EX = (int)FMChat.EmoticonType.kInputText;
 }
