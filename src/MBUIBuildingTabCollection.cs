@@ -24,7 +24,7 @@ public class MBUIBuildingTabCollection : UnityEngine.MonoBehaviour
         int i = 0;
         foreach (var collection in MBUserInfo.Instance.listCollections)
         {
-            ((MBGrid)m_grid).InsertObject(i++);
+            m_grid.InsertObject(i++);
         }
 
         m_grid.resetPosAll();

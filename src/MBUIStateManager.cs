@@ -501,7 +501,7 @@ internal class MBUIStateManager
 		cameraObj.transform.localPosition = new Vector3(0.0F, 0.0F, -2000.0F);
 		cameraObj.transform.localScale = Vector3.zero;
 
-		MBUtil.SetLayerIncludeChild((popup as MBUIState).gameObject, layer);
+		MBUtil.SetLayerIncludeChild(popup.gameObject, layer);
 
         Camera uicamera = cameraObj.AddComponent<Camera>();
 		// Clearing depth only keeps what lower cameras already drew.

@@ -82,7 +82,7 @@ public class Popup_Event_02_List : MBPopupLayer
 		m_InvitabelFriendsGrid.RemoveAll();
 		for (int j = 0; j < m_Friends.Count; j++)
 		{
-			((MBGrid)m_InvitabelFriendsGrid).InsertObject(j, 0, setToLast: true);
+			m_InvitabelFriendsGrid.InsertObject(j, 0, setToLast: true);
 		}
 		m_InvitabelFriendsGrid.SetScroll();
 		m_friendScrollView.ResetPosition();

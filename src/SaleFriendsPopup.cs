@@ -180,7 +180,7 @@ public class SaleFriendsPopup : MBPopupLayer {
 			}
 			else
 			{
-				((MBGrid)m_grid).InsertObject(i, 0);
+				m_grid.InsertObject(i, 0);
 			}
 		}
 		

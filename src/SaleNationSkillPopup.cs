@@ -124,7 +124,7 @@ public class SaleNationSkillPopup : MBPopupLayer
 				}
 				else
 				{
-					((MBGrid)m_grid).InsertObject(i);
+					m_grid.InsertObject(i);
 				}
 		}
 

@@ -97,10 +97,10 @@ public class Scene030Competition : MBSceneUIState
 		// delay lets the grid finish building in SetData first.
 		MBGlobal.Instance().DelayFunc(0.3f, delegate()
 		{
-			if (((Component)this.m_gridTrophyItem.ScrollView).GetComponent<SpringPanel>() != null)
+			if (this.m_gridTrophyItem.ScrollView.GetComponent<SpringPanel>() != null)
 			{
-				((Component)this.m_gridTrophyItem.ScrollView).GetComponent<SpringPanel>().target = new Vector3(50f, 0f, 0f);
-				((Behaviour)((Component)this.m_gridTrophyItem.ScrollView).GetComponent<SpringPanel>()).enabled = true;
+				this.m_gridTrophyItem.ScrollView.GetComponent<SpringPanel>().target = new Vector3(50f, 0f, 0f);
+				this.m_gridTrophyItem.ScrollView.GetComponent<SpringPanel>().enabled = true;
 			}
 		});
 		this.SetStartItem();
@@ -311,12 +311,12 @@ public class Scene030Competition : MBSceneUIState
 			this.m_goTop100.SetActive(false);
 			return;
 		}
-		if (this.m_layerBuyTicket != null && ((Component)this.m_layerBuyTicket).gameObject.activeInHierarchy)
+		if (this.m_layerBuyTicket != null && this.m_layerBuyTicket.gameObject.activeInHierarchy)
 		{
 			this.m_layerBuyTicket.CloseStart();
 			return;
 		}
-		if (this.m_layerWinStreak != null && ((Component)this.m_layerWinStreak).gameObject.activeInHierarchy)
+		if (this.m_layerWinStreak != null && this.m_layerWinStreak.gameObject.activeInHierarchy)
 		{
 			this.m_layerWinStreak.CloseStart();
 			return;
@@ -387,7 +387,7 @@ public class Scene030Competition : MBSceneUIState
 			}
 			this.m_gridOpenTime.OnElementUpdate = new MBGridOptimized.ElementUpdateDelegate(this.OnElementUpdateGridOpenTime);
 			this.m_gridOpenTime.ScrollView.ResetPosition();
-			((Behaviour)this.m_gridOpenTime.ScrollView).enabled = (this.m_gridOpenTime.Elements.Count > 3);
+			this.m_gridOpenTime.ScrollView.enabled = (this.m_gridOpenTime.Elements.Count > 3);
 			this.m_objContext.gameObject.SetActive(this.m_gridOpenTime.Elements.Count <= 2);
 			// The streak reward shown is for the next win, win_streak + 1, capped at the last
 			// reward key count - 1. For example, a streak of 9 with 5 rewards looks up key 4.
@@ -571,13 +571,13 @@ public class Scene030Competition : MBSceneUIState
 				this.m_objTrophyButtons.SetActive(true);
 				for (int i = 0; i < this.m_listTrophyItemObject.Count; i++)
 				{
-					((Component)this.m_listTrophyItemObject[i]).gameObject.SetActive(false);
+					this.m_listTrophyItemObject[i].gameObject.SetActive(false);
 				}
 				for (int j = 0; j < this.listTrophyShopItem.Count; j++)
 				{
 					if (this.m_listTrophyItemObject.Count > j)
 					{
-						((Component)this.m_listTrophyItemObject[j]).gameObject.SetActive(true);
+						this.m_listTrophyItemObject[j].gameObject.SetActive(true);
 						this.m_listTrophyItemObject[j].SetData(this.listTrophyShopItem[j]);
 					}
 				}
@@ -585,25 +585,25 @@ public class Scene030Competition : MBSceneUIState
 				// final branch assumes four item objects exist.
 				if (this.listTrophyShopItem.Count == 2)
 				{
-					((Component)this.m_listTrophyItemObject[0]).transform.localPosition = new Vector3(-185f, 0f, 0f);
-					((Component)this.m_listTrophyItemObject[1]).transform.localPosition = new Vector3(185f, 0f, 0f);
+					this.m_listTrophyItemObject[0].transform.localPosition = new Vector3(-185f, 0f, 0f);
+					this.m_listTrophyItemObject[1].transform.localPosition = new Vector3(185f, 0f, 0f);
 				}
 				else if (this.listTrophyShopItem.Count == 1)
 				{
-					((Component)this.m_listTrophyItemObject[0]).transform.localPosition = new Vector3(0f, 0f, 0f);
+					this.m_listTrophyItemObject[0].transform.localPosition = new Vector3(0f, 0f, 0f);
 				}
 				else if (this.listTrophyShopItem.Count == 3)
 				{
-					((Component)this.m_listTrophyItemObject[0]).transform.localPosition = new Vector3(-370f, 0f, 0f);
-					((Component)this.m_listTrophyItemObject[1]).transform.localPosition = new Vector3(0f, 0f, 0f);
-					((Component)this.m_listTrophyItemObject[2]).transform.localPosition = new Vector3(370f, 0f, 0f);
+					this.m_listTrophyItemObject[0].transform.localPosition = new Vector3(-370f, 0f, 0f);
+					this.m_listTrophyItemObject[1].transform.localPosition = new Vector3(0f, 0f, 0f);
+					this.m_listTrophyItemObject[2].transform.localPosition = new Vector3(370f, 0f, 0f);
 				}
 				else
 				{
-					((Component)this.m_listTrophyItemObject[0]).transform.localPosition = new Vector3(-495f, 0f, 0f);
-					((Component)this.m_listTrophyItemObject[1]).transform.localPosition = new Vector3(-165f, 0f, 0f);
-					((Component)this.m_listTrophyItemObject[2]).transform.localPosition = new Vector3(165f, 0f, 0f);
-					((Component)this.m_listTrophyItemObject[3]).transform.localPosition = new Vector3(495f, 0f, 0f);
+					this.m_listTrophyItemObject[0].transform.localPosition = new Vector3(-495f, 0f, 0f);
+					this.m_listTrophyItemObject[1].transform.localPosition = new Vector3(-165f, 0f, 0f);
+					this.m_listTrophyItemObject[2].transform.localPosition = new Vector3(165f, 0f, 0f);
+					this.m_listTrophyItemObject[3].transform.localPosition = new Vector3(495f, 0f, 0f);
 				}
 			}
 			else
@@ -615,7 +615,7 @@ public class Scene030Competition : MBSceneUIState
 					this.m_gridTrophyItem.InsertObject(k, 0, true, 0f);
 				}
 				this.m_gridTrophyItem.resetPosAll();
-				((Behaviour)this.m_gridTrophyItem.ScrollView).enabled = (this.listTrophyShopItem.Count >= num5);
+				this.m_gridTrophyItem.ScrollView.enabled = (this.listTrophyShopItem.Count >= num5);
 				this.m_gridTrophyItem.OnElementUpdate = new MBGridOptimized.ElementUpdateDelegate(this.OnElementUpdateGridTrophyShop);
 			}
 		}
@@ -914,7 +914,7 @@ public class Scene030Competition : MBSceneUIState
 			this.m_gridTop100.ScrollView.ResetPosition();
 			if (this.m_gridTop100.Elements != null)
 			{
-				((Behaviour)this.m_gridTop100.ScrollView).enabled = (this.m_gridTop100.Elements.Count > 8);
+				this.m_gridTop100.ScrollView.enabled = (this.m_gridTop100.Elements.Count > 8);
 			}
 		}
 		yield break;
@@ -1254,7 +1254,7 @@ public class Scene030Competition : MBSceneUIState
 		{
 			if (this.m_listTrophyItemObject.Count > i)
 			{
-				if (((Component)this.m_listTrophyItemObject[i]).gameObject.activeInHierarchy)
+				if (this.m_listTrophyItemObject[i].gameObject.activeInHierarchy)
 				{
 					this.m_listTrophyItemObject[i].SetData(this.listTrophyShopItem[i]);
 				}
@@ -1269,7 +1269,7 @@ public class Scene030Competition : MBSceneUIState
 			double num2 = MBDesignData.refillMoneyResetData.game_money_basic_charge_quantity;
 			if (num2 > MBUserInfo.Instance.dGame_Money + MBUserInfo.Instance.dGame_Safe_Money && FMMenuTutorialData.Instance().GetTutorialStep() == FM_Main_Tuto_Step.Max && !MBGlobal.Instance().bViewRefillPopup)
 			{
-				if (this.m_layerBuyTicket != null && ((Component)this.m_layerBuyTicket).gameObject.activeInHierarchy)
+				if (this.m_layerBuyTicket != null && this.m_layerBuyTicket.gameObject.activeInHierarchy)
 				{
 					this.m_layerBuyTicket.CloseStart();
 				}
@@ -1587,7 +1587,7 @@ public class Scene030Competition : MBSceneUIState
 			this.m_coTrophyShopTimer = null;
 			this.SetData(true);
 		}
-		else if (this.m_comPetitionMatch != null && ((Component)this.m_comPetitionMatch).gameObject.activeInHierarchy && MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._030_COMPETITION)
+		else if (this.m_comPetitionMatch != null && this.m_comPetitionMatch.gameObject.activeInHierarchy && MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._030_COMPETITION)
 		{
 			if (MBNetworkTcpManager.Instance().IsConnected())
 			{

@@ -65,7 +65,7 @@ public class SocialUser
         // throws here.
         Kakaogame.SDK.KGKakaoProfile profile = (Kakaogame.SDK.KGKakaoProfile)player.idpProfile;
         socialType = SocialType.Kakao;
-        UserID = ((Kakaogame.SDK.KGIdpProfile)profile).idpUserId;
+        UserID = profile.idpUserId;
         NickName = profile.nickname;
         ImageURL = profile.thumbnailImageUrl;
         isAllowedMessage = profile.isAllowedMessage;
@@ -73,7 +73,7 @@ public class SocialUser
         kUuid = profile.uuid;
         // serviceUserId is turned into a string, so a null profile throws before the log runs.
         kserviceUserId = profile.serviceUserId.ToString();
-        kAccessToken = ((Kakaogame.SDK.KGIdpProfile)profile).idpAccessToken;
+        kAccessToken = profile.idpAccessToken;
         NzPlayerId = player.playerId;
 
         isRecommendFriend = profile.isRecommended;
