@@ -1823,11 +1823,11 @@ public class MBOpenPackPopup : MBPopupLayer
 
         if (infoCard.GetCard().m_imgType == FM_IMG_TYPE.colorNotUse)
         {
-            buildingSpriteName = string.Format("card_buiding_line_{0}", (int)buildingType);
+            buildingSpriteName = string.Format("card_buiding_line_{0}", buildingType);
         }
         else
         {
-            buildingSpriteName = string.Format("card_buiding_line_{0}_{1}", (int)buildingType, nGrade);
+            buildingSpriteName = string.Format("card_buiding_line_{0}_{1}", buildingType, nGrade);
         }
 
         // 건물 사이즈에 따른 y 보정값.

@@ -189,7 +189,7 @@ public class MBPackOpenCardFrame : MBCardFrame2
     {
         // A temporary clone of the fanned deck is drawn above the card and wiped away downward to
         // reveal the new frame beneath.
-        GameObject copyDeckFrame = GameObject.Instantiate(m_copyDeck) as GameObject;
+        GameObject copyDeckFrame = GameObject.Instantiate(m_copyDeck);
         copyDeckFrame.name = string.Format("{0}_copy", m_copyDeck.name);
         copyDeckFrame.transform.parent = m_copyDeck.transform.parent;
         copyDeckFrame.transform.localScale = Vector3.one;

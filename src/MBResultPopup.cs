@@ -902,7 +902,7 @@ public class MBResultPopup : MonoBehaviour {
         }
         else
         {
-            nGold = (int)(chessmanData.nEarnWinGold);
+            nGold = chessmanData.nEarnWinGold;
 
         }
         m_lbGoldValue.text = nGold.ToString();
@@ -924,7 +924,7 @@ public class MBResultPopup : MonoBehaviour {
         }
         else
         {
-            nExp = (int)(chessmanData.nEarnEXP);
+            nExp = chessmanData.nEarnEXP;
         }
 
         m_lbExpValue.text = nExp.ToString();

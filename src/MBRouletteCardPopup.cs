@@ -51,11 +51,11 @@ public class MBRouletteCardPopup : MBRoulettePopup
 		
 		int nCount = 15;
 		
-		GameObject objFirst = (GameObject)MonoBehaviour.Instantiate(m_objElementOrg, Vector3.zero, Quaternion.identity);
+		GameObject objFirst = MonoBehaviour.Instantiate(m_objElementOrg, Vector3.zero, Quaternion.identity);
 		objFirst.GetComponent<MBCardFrame>().SetCard(objDestInfoCard);
 		roulette.AddElement(objFirst, true);
 		
-		GameObject objResult = (GameObject)MonoBehaviour.Instantiate(roulette.m_objResultOrg, Vector3.zero, Quaternion.identity);
+		GameObject objResult = MonoBehaviour.Instantiate(roulette.m_objResultOrg, Vector3.zero, Quaternion.identity);
 		objResult.GetComponent<MBCardFrame>().SetCard(objDestInfoCard);
 		roulette.SetResultObject(objResult);
 
@@ -86,7 +86,7 @@ public class MBRouletteCardPopup : MBRoulettePopup
 		
 		for (int idx = 0; idx < randomCardList.Count; idx++)
 		{
-			GameObject obj = (GameObject)MonoBehaviour.Instantiate(m_objElementOrg, Vector3.zero, Quaternion.identity);
+			GameObject obj = MonoBehaviour.Instantiate(m_objElementOrg, Vector3.zero, Quaternion.identity);
 			
 			MBCard oc = randomCardList[idx];
 			
@@ -142,7 +142,7 @@ public class MBRouletteCardPopup : MBRoulettePopup
 		if (m_originLVUPBonus.Length > 0)
 		{
 			GameObject originBonusEffect = m_originLVUPBonus[0];
-			GameObject effect = (GameObject)Instantiate(originBonusEffect);
+			GameObject effect = Instantiate(originBonusEffect);
 			effect.transform.parent = m_bonusEffectParent;
 			effect.transform.localPosition = originBonusEffect.transform.localPosition;
 			effect.transform.localScale = originBonusEffect.transform.localScale;

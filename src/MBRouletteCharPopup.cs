@@ -17,12 +17,12 @@ public class MBRouletteCharPopup : MBRoulettePopup
 		
 		int nCount = 15;
 
-		GameObject objFirst = (GameObject)MonoBehaviour.Instantiate(m_objElementOrg, Vector3.zero, Quaternion.identity);
+		GameObject objFirst = MonoBehaviour.Instantiate(m_objElementOrg, Vector3.zero, Quaternion.identity);
 		MBCardFrame cardFrame = objFirst.GetComponent<MBCardFrame>();
 		cardFrame.SetCardCharacter(objDestInfoCharacter);
 		roulette.AddElement(cardFrame.gameObject, true);
 
-		GameObject objResult = (GameObject)MonoBehaviour.Instantiate(roulette.m_objResultOrg, Vector3.zero, Quaternion.identity);
+		GameObject objResult = MonoBehaviour.Instantiate(roulette.m_objResultOrg, Vector3.zero, Quaternion.identity);
 		MBCardFrame resultCardFrame = objResult.GetComponent<MBCardFrame>();
 		resultCardFrame.SetCardCharacter(objDestInfoCharacter);
 		roulette.SetResultObject(resultCardFrame.gameObject);
@@ -49,7 +49,7 @@ public class MBRouletteCharPopup : MBRoulettePopup
 			MBInfoCharacterData infoCharacter = new MBInfoCharacterData(objChar.m_nId);
 			infoCharacter.m_objChar = objChar;
 
-			GameObject objElement = (GameObject)MonoBehaviour.Instantiate(m_objElementOrg, Vector3.zero, Quaternion.identity);
+			GameObject objElement = MonoBehaviour.Instantiate(m_objElementOrg, Vector3.zero, Quaternion.identity);
 			MBCardFrame index_cardFrame = objElement.GetComponent<MBCardFrame>();
 			index_cardFrame.SetCardCharacter(infoCharacter);
 

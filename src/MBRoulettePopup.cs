@@ -46,18 +46,18 @@ public class MBRoulettePopup : MBPopupLayer
 
 		roulette.InitRoulette();
 
-		GameObject objFirst = (GameObject)MonoBehaviour.Instantiate(m_objElementOrg, Vector3.zero, Quaternion.identity);
+		GameObject objFirst = MonoBehaviour.Instantiate(m_objElementOrg, Vector3.zero, Quaternion.identity);
 		m_onElementSet(objFirst, resultInfo);
 		
 		roulette.AddElement(objFirst, true);
 
-		GameObject objResult = (GameObject)MonoBehaviour.Instantiate(roulette.m_objResultOrg, Vector3.zero, Quaternion.identity);
+		GameObject objResult = MonoBehaviour.Instantiate(roulette.m_objResultOrg, Vector3.zero, Quaternion.identity);
 		m_onElementSet(objResult, resultInfo);
 		roulette.SetResultObject(objResult);
 
 		for (int idx = 0; idx < randoms.Count; idx++)
 		{
-			GameObject obj = (GameObject)MonoBehaviour.Instantiate(m_objElementOrg, Vector3.zero, Quaternion.identity);
+			GameObject obj = MonoBehaviour.Instantiate(m_objElementOrg, Vector3.zero, Quaternion.identity);
 
 			m_onElementSet(obj, randoms[idx]);
 			roulette.AddElement(obj, false);

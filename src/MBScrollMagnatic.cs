@@ -83,7 +83,7 @@ public class MBScrollMagnatic : MonoBehaviour
         vPanelOffset.y += m_Grid.transform.localScale.y * m_Grid.m_fCellSize * index;
         // Horizontal offset is negative because content moves left to reveal later cells, with an
         // extra half cell added on top of the per-index step.
-        vPanelOffset.x += -(m_Grid.transform.localScale.x * m_Grid.m_fCellSize * (float)index + ((float)m_Grid.m_fCellSize / 2.0f));
+        vPanelOffset.x += -(m_Grid.transform.localScale.x * m_Grid.m_fCellSize * (float)index + (m_Grid.m_fCellSize / 2.0f));
         if (mScrollView.canMoveHorizontally == false) vPanelOffset.x = 0;
         if (mScrollView.canMoveVertically == false) vPanelOffset.y = 0;
 

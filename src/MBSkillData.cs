@@ -52,7 +52,7 @@ public class MBSkillData
         for (int i = 0; i < arrSkill.Count; i++)
         {
             JSONClass jsonChar = arrSkill [i].AsObject;
-            int nBuildingID = (int)jsonChar["id"].AsInt;
+            int nBuildingID = jsonChar["id"].AsInt;
             if (!s_dicBDSkill.ContainsKey(nBuildingID))
             {
                 MBSkillData skillData = new MBSkillData();

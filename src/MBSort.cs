@@ -96,7 +96,7 @@ public class MBSort
         for (var i = 0; i < obj_2.m_listStat.Count; ++i)
             nStat_2 += obj_2.m_listStat[i];
 
-        return ((int)(nStat_2 - nStat_1) * nReverse);
+        return ((nStat_2 - nStat_1) * nReverse);
     }
 
     /// <summary>
@@ -616,7 +616,7 @@ public class MBSort
     private static int CompareNationDeck(MBInfoCard obj_1, MBInfoCard obj_2, int nReverse)
     {
         // With nReverse 1 the higher deck nation comes first.
-        return ((int)(obj_2.m_deckNation - obj_1.m_deckNation) * nReverse);
+        return ((obj_2.m_deckNation - obj_1.m_deckNation) * nReverse);
     }
 
     private static int CompareGrade(MBInfoCard obj_1, MBInfoCard obj_2, int nReverse)

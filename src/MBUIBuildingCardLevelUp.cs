@@ -719,7 +719,7 @@ public class MBUIBuildingCardLevelUp : MonoBehaviour
 		// Complete Effect
 		if ( BounsLv < m_originLVUPBonus.Length ) {
 			GameObject originalBonusEffect = m_originLVUPBonus[BounsLv];
-			GameObject BonusEffect = Instantiate( originalBonusEffect ) as GameObject;
+			GameObject BonusEffect = Instantiate( originalBonusEffect );
 			BonusEffect.transform.parent = m_LVUPTransParent;
 			BonusEffect.transform.localPosition = originalBonusEffect.transform.localPosition;
 			BonusEffect.transform.localScale = originalBonusEffect.transform.localScale;

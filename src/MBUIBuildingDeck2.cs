@@ -149,7 +149,7 @@ public class MBUIBuildingDeck2 : MonoBehaviour
             return;
 
         //카드 슬롯 오브젝트 인스턴스를 생성함
-        GameObject item         = Object.Instantiate(m_model) as GameObject;
+        GameObject item         = Object.Instantiate(m_model);
         item.transform.parent   = slotsParent.transform;
         item.name               = "CardFrame_" + index.ToString();
         // Added directly under slotsParent, so the model is shrunk here and placed by

@@ -2137,7 +2137,7 @@ public class MBUIBuildingInfoPopup : MonoBehaviour
                 return false;
             }
 
-            int maxExp = (int)mainInfoCard.GetMaxExp();
+            int maxExp = mainInfoCard.GetMaxExp();
             if (mainInfoCard.m_nExp >= maxExp)
             {
                 MBUIStateManager.Instance.PushPopupBasic1BtnOk(MBText.landmark__meterial_error_title, MBText.landmark__meterial_error_text1);

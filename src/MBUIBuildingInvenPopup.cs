@@ -134,7 +134,7 @@ public class MBUIBuildingInvenPopup : MonoBehaviour
 		if (null == m_skillIcon)
 		{
 			// 우측 스킬 슬롯
-			GameObject goIcon = GameObject.Instantiate( m_goSkillIcon ) as GameObject;
+			GameObject goIcon = GameObject.Instantiate( m_goSkillIcon );
 			goIcon.transform.parent = m_tfSkillRoot;
 			goIcon.transform.localPosition = m_vecRightSkillIconPos;
 			goIcon.transform.localScale = Vector3.one * m_fRightSkillIconScale;
@@ -145,7 +145,7 @@ public class MBUIBuildingInvenPopup : MonoBehaviour
 		if (null == m_skillSlotInNotifySkillOn)
 		{
 			// 팝업 스킬 슬롯
-			GameObject goSkillOn = GameObject.Instantiate( m_goSkillIcon ) as GameObject;
+			GameObject goSkillOn = GameObject.Instantiate( m_goSkillIcon );
 			goSkillOn.transform.parent = m_goNotifySkillOn.transform;
 			goSkillOn.transform.localPosition = m_vecSkillIconPos;
 			goSkillOn.transform.localScale = Vector3.one * m_fSkillIconScale;

@@ -825,7 +825,7 @@ public class MBUIBuildingLevelAndGradeUp : MonoBehaviour
 		MBGlobal.Instance().m_MainFrame.EnableTouch(false);
 		m_objCardGrowthUpSubEffect.SetActive(false);
 
-		GameObject LVUPEffect = Instantiate(m_originLVUPEffect) as GameObject;
+		GameObject LVUPEffect = Instantiate(m_originLVUPEffect);
 		LVUPEffect.transform.parent = m_LVUPTransParent;
 		LVUPEffect.transform.localPosition = m_originLVUPEffect.transform.localPosition;
 		LVUPEffect.transform.localScale = m_originLVUPEffect.transform.localScale;
@@ -862,7 +862,7 @@ public class MBUIBuildingLevelAndGradeUp : MonoBehaviour
 		if (levelBonusIndex < m_originLVUPBonus.Length)
 		{
 			GameObject levelBonus = m_originLVUPBonus[levelBonusIndex];
-			GameObject LVUPCompleteEffect = Instantiate(levelBonus) as GameObject;
+			GameObject LVUPCompleteEffect = Instantiate(levelBonus);
 			LVUPCompleteEffect.transform.parent = m_LVUPTransParent;
 			LVUPCompleteEffect.transform.localPosition = levelBonus.transform.localPosition;
 			LVUPCompleteEffect.transform.localScale = levelBonus.transform.localScale;

@@ -289,7 +289,7 @@ public class MBUIBuildingTab_Collection : MonoBehaviour
 			m_rewardUIs[i].GetUI(0).GetComponent<MBUISelector>().SetActiveUI(MBUtil.GetUINumByRewardType(rr.reward.itemType));
 
 			m_rewardUIs[i].GetUI(1).GetComponent<UILabel>().text = MBUtil.NumberXFormat( (int)rr.reward.amount );
-			m_rewardUIs[i].GetUI(4).GetComponent<UILabel>().text = string.Format(MBText.unit_quantity, (int)rr.progress );
+			m_rewardUIs[i].GetUI(4).GetComponent<UILabel>().text = string.Format(MBText.unit_quantity, rr.progress );
 
 			if( applyEffect && m_rewardUIs[i].GetUI(5) != null )
 				m_rewardUIs[i].GetUI(5).SetActive( effectTargetRewardIndex == i );		// OnEnable()때 마다 딱 한번 보여주도록

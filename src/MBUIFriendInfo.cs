@@ -85,13 +85,13 @@ public class MBUIFriendInfo : MonoBehaviour
 		{
 			strText = MBText.world_ranking_goal_info;
 		}
-		else if(MBUtil.IsMoneyItem((MB_SHOP_TYPE_ITEM)rankReward.reward.itemType))
+		else if(MBUtil.IsMoneyItem(rankReward.reward.itemType))
 		{
-			strText = string.Format(MBText.rank_text_reward, rankReward.conditionNum, rankReward.reward.amount, MBUtil.GetRewardTypeString((MB_SHOP_TYPE_ITEM)rankReward.reward.itemType));
+			strText = string.Format(MBText.rank_text_reward, rankReward.conditionNum, rankReward.reward.amount, MBUtil.GetRewardTypeString(rankReward.reward.itemType));
 		}
 		else
 		{
-			strText = string.Format(MBText.rank_text_reward_pack, rankReward.conditionNum, rankReward.reward.amount, MBUtil.GetRewardTypeString((MB_SHOP_TYPE_ITEM) rankReward.reward.itemType));
+			strText = string.Format(MBText.rank_text_reward_pack, rankReward.conditionNum, rankReward.reward.amount, MBUtil.GetRewardTypeString(rankReward.reward.itemType));
 		}
 	
 

@@ -296,7 +296,7 @@ public class MBUIState : MonoBehaviour
 	public bool IsTopState()
 	{
 		// Peek throws when the state stack is empty.
-		if (this == (MBUIStateManager.Instance.m_sSceneState.Peek() as MBUIState))
+		if (this == MBUIStateManager.Instance.m_sSceneState.Peek())
 		{
 			return true;
 		}
@@ -361,7 +361,7 @@ public class MBUIState : MonoBehaviour
 
 		foreach (UIPanel panel in listPanel)
 		{
-			panel.depth = (int)(((beginDepth + (panel.depth - minDepth))));
+			panel.depth = (((beginDepth + (panel.depth - minDepth))));
 
 			// -1 means the sortingOrder of each panel is left as it is.
 			if (nSortingOrder != -1)

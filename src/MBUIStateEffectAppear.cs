@@ -155,7 +155,7 @@ public class MBUIStateEffectAppear : MonoBehaviour
 				
 				// Peek assumes the top of the stack is an MBUIState with a UIPanel; a null state
 				// here throws.
-				MBUIState nowState = MBUIStateManager.Instance.m_sSceneState.Peek() as MBUIState;
+				MBUIState nowState = MBUIStateManager.Instance.m_sSceneState.Peek();
 				
 				UIPanel nowPanel = nowState.GetComponent<UIPanel>();
 				if (nowPanel != null && selfPanel.depth < nowPanel.depth)

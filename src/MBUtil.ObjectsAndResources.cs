@@ -376,7 +376,7 @@ public static partial class MBUtil
 		if (objModel == null)
 			return null;
 
-		GameObject obj = UnityEngine.Object.Instantiate(objModel) as GameObject;
+		GameObject obj = UnityEngine.Object.Instantiate(objModel);
 		obj.SetActive(true);
 		obj.name = objModel.name;
 		obj.transform.parent = parent;

@@ -41,7 +41,7 @@ public class Popup_BuildingCollection : MBPopupLayer
 		getCard.SetActive(false);
 
 		// 블라인드 처리된 미획득 카드 모델
-		GameObject noGetCard = (GameObject)GameObject.Instantiate(getCard);
+		GameObject noGetCard = GameObject.Instantiate(getCard);
 		noGetCard.transform.parent = model.transform;
 
 		Transform blind = model.transform.Find("blind");

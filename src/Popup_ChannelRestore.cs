@@ -355,7 +355,7 @@ public class Popup_ChannelRestore : MBPopupLayer
                                             var item = result.retdata["excute_item"][i];
                                             // Only rewards with send_mail equal to 0 are added to
                                             // local balances here.
-                                            if ( item["send_mail"].AsInt == (int)0 )
+                                            if ( item["send_mail"].AsInt == 0 )
                                             {
                                                 _SetAmount((MB_SHOP_TYPE_ITEM)item["item_type"].AsInt, item["item_amount"].AsDouble);
                                             }
@@ -369,7 +369,7 @@ public class Popup_ChannelRestore : MBPopupLayer
                                         for (int i = 0; i < result.retdata["iteminfo"].Count; i++)
                                         {
                                             var item = result.retdata["iteminfo"][i];
-                                            if ( item["send_mail"].AsInt == (int)0 )
+                                            if ( item["send_mail"].AsInt == 0 )
                                             {
                                                 _SetAmount((MB_SHOP_TYPE_ITEM)item["type"].AsInt, item["item_amount"].AsDouble);
                                             }
@@ -446,7 +446,7 @@ public class Popup_ChannelRestore : MBPopupLayer
                 MBTopInfomation.Instance.UpdateUI();
                 break;
             case MB_SHOP_TYPE_ITEM.INGAME_MONEY:
-                MBUserInfo.Instance.dGame_Money += (double)amount;
+                MBUserInfo.Instance.dGame_Money += amount;
                 MBTopInfomation.Instance.UpdateUI();
                 break;
         }

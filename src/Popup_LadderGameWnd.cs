@@ -1255,7 +1255,7 @@ public class Popup_LadderGameWnd : MBInGamePopupUi
 		}
 		else
 		{
-			m_dicNameTag.Add(chessMan.nUserInfoIndex, GameObject.Instantiate(nameTagPrefab) as GameObject);
+			m_dicNameTag.Add(chessMan.nUserInfoIndex, GameObject.Instantiate(nameTagPrefab));
 			m_dicNameTag[chessMan.nUserInfoIndex].transform.parent = objLineRootSync.transform;
 			m_dicNameTag[chessMan.nUserInfoIndex].transform.localScale = Vector3.one;
 			// Name tags are parented to the sync root and counter-rotated by the map angle, so

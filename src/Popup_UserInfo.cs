@@ -522,7 +522,7 @@ public class Popup_UserInfo : MBInGamePopupUi
       for (int j = 0; j < bestNationInfo.listCardInfo.Count; ++j)
       {
         BestNationCardInfo bestCardInfo =  bestNationInfo.listCardInfo[j];
-        MBCard n_Card = GetCardInfoByIdx((int)bestCardInfo.nId);
+        MBCard n_Card = GetCardInfoByIdx(bestCardInfo.nId);
         // The grade is stored 1-based and converted to the 0-based MB_CARD_GRADE value here.
         MBInfoCard cmpCard = GetInfoCard(n_Card, bestCardInfo.dPrice, bestCardInfo.byLevel, bestCardInfo.byGrade - 1);
         lstCard.Add(cmpCard);
@@ -1239,7 +1239,7 @@ public class Popup_UserInfo : MBInGamePopupUi
   private int GetStatCnt(MBInfoCharacterData characterData)
   {
     int nCnt = 0;
-    for (int i = 0; i < (int)MBGlobal.Instance().TotalCharSkillCnt; ++i)
+    for (int i = 0; i < MBGlobal.Instance().TotalCharSkillCnt; ++i)
     {
       MB_CHARACTER_STAT eStat = (MB_CHARACTER_STAT)i;
       int nStat = characterData.GetStat(eStat);
@@ -1895,13 +1895,13 @@ public class Popup_UserInfo : MBInGamePopupUi
 
     string strDicePath = MBResConst.dice_idle + "/" + strDice;
 
-    m_obj3DDice = (GameObject)MBUtil.LoadPrefabInitTransform
+    m_obj3DDice = MBUtil.LoadPrefabInitTransform
       (strDicePath, m_obj3DRoot.gameObject, false, false, false, 2);
 
     // Falls back to dice_01 when the requested dice prefab cannot be loaded.
     if (null == m_obj3DDice)
     {
-      m_obj3DDice = (GameObject)MBUtil.LoadPrefabInitTransform
+      m_obj3DDice = MBUtil.LoadPrefabInitTransform
       (MBResConst.dice_idle + "/dice_01", m_obj3DRoot.gameObject, false, false, false, 2);
     }
 

@@ -433,7 +433,7 @@ public class Scene012WaitRoom : MBSceneUIState
             DestroyImmediate(m_uiRoomItemButton.m_effItemCard.gameObject);
         }
 
-        GameObject objEffItemCard = Instantiate(m_buyEff) as GameObject;
+        GameObject objEffItemCard = Instantiate(m_buyEff);
         objEffItemCard.transform.parent = m_buyEff.transform.parent;
         objEffItemCard.transform.localPosition = new Vector3(-4, 28, 0);
         objEffItemCard.transform.localScale = new Vector3(370, 390, 300);

@@ -2657,7 +2657,7 @@ public class Scene013Game : MBSceneUIState
 			string s1 = "SkipEffectOn";
 			if (GUI.Button(scrollRect, s1))
 			{
-				MBNetworkTCP.SendEtc(PACKET_TYPE.CHEAT, (int)1);
+				MBNetworkTCP.SendEtc(PACKET_TYPE.CHEAT, 1);
 			}
 
 			scrollRect.y += nDeviceYPos;
@@ -2974,7 +2974,7 @@ public class Scene013Game : MBSceneUIState
 				}
 
 				//유저 정보 초기화.
-				for (int i = 0; i < (int)MBChessManManager.Instance().GetChessManCnt(); i++)
+				for (int i = 0; i < MBChessManManager.Instance().GetChessManCnt(); i++)
 				{
 					MBChessMan Man = MBChessManManager.Instance().GetChessManList()[i];
 

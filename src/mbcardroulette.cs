@@ -503,7 +503,7 @@ public class MBCardRoulette : MonoBehaviour {
 		bool bRotate = true;
 		// The arrow is caught when the next edge is less than 41.6 units away, that is, fResultY
 		// is above 278.4.
-		if( ( ( ( float )( CARD_GAP ) - fResultY ) < fCatchLength ) && ( fRotateEuler * fDoubleSpeed > 0 ) )
+		if( ( ( CARD_GAP - fResultY ) < fCatchLength ) && ( fRotateEuler * fDoubleSpeed > 0 ) )
 		{
 			bRotate = false;
 		}
@@ -551,7 +551,7 @@ public class MBCardRoulette : MonoBehaviour {
 			// the full 45 degrees once it is 41.6 units or more away.
 			if( fResultY > ( float )( CARD_GAP * 0.5f ) )
 			{
-				fResultY = ( float )CARD_GAP - fResultY;
+				fResultY = CARD_GAP - fResultY;
 			}
 			
 			float fSpeedScale = 1.0f;
@@ -649,7 +649,7 @@ public class MBCardRoulette : MonoBehaviour {
 		
 		drawingCardID = _drawingCardID;
 		m_fWheelSpeedForTest = nCustomSpeed;
-		drawingCardIndex = m_cardRouletteList.FindCardIndexByID( (byte)drawingCardID );
+		drawingCardIndex = m_cardRouletteList.FindCardIndexByID( drawingCardID );
 		quickPlay = ROULETTE_SPEED.CUSTOM;
 		
 		ShowCardRoulette( listInfoCard );	
@@ -664,7 +664,7 @@ public class MBCardRoulette : MonoBehaviour {
 		m_cardRouletteList.SetRouletteCard( listInfoCard, this, bSkipMode, m_rouletteResultCard ,this.m_bLvUp);
 
 		drawingCardID = _drawingCardID;
-		drawingCardIndex = m_cardRouletteList.FindCardIndexByID( (byte)drawingCardID );
+		drawingCardIndex = m_cardRouletteList.FindCardIndexByID( drawingCardID );
 		// Tutorials override the drawn card with the index gameplay asks for.
 		if( MBTutorialManager.Instance().IsIngameTutorial )
 		{
