@@ -361,7 +361,7 @@ public class MBUIState : MonoBehaviour
 
 		foreach (UIPanel panel in listPanel)
 		{
-			panel.depth = (((beginDepth + (panel.depth - minDepth))));
+			panel.depth = beginDepth + (panel.depth - minDepth);
 
 			// -1 means the sortingOrder of each panel is left as it is.
 			if (nSortingOrder != -1)

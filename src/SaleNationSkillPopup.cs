@@ -442,19 +442,19 @@ public class SaleNationSkillPopup : MBPopupLayer
 				var errorCode = (int)ret.errorCode();
 
 	            // Only these server error codes get a message; any other failure shows no popup.
-	            if (errorCode == 1023)
+	            if (errorCode == (int)MB_NETWORK_ERROR_TYPE.USER_NOT_HAVE_CHARACTER)
 	            {
 					MBUIStateManager.Instance.PushPopupBasic1BtnOk(String.Empty, MBText.skill_sell_text_result_fail_nothave, 2, 34);
 				}
-				else if (errorCode == 1037)
+				else if (errorCode == (int)MB_NETWORK_ERROR_TYPE.CANNOT_SELL)
 	            {
 					MBUIStateManager.Instance.PushPopupBasic1BtnOk(String.Empty, MBText.skill_sell_text_result_fail, 2, 34);
 				}
-				else if (errorCode == 1052)
+				else if (errorCode == (int)MB_NETWORK_ERROR_TYPE.USING_CHARACTER)
 				{
 					MBUIStateManager.Instance.PushPopupBasic1BtnOk(String.Empty, MBText.skill_sell_text_result_fail_use, 2, 34);
 				}
-				else if (errorCode == 1054)
+				else if (errorCode == (int)MB_NETWORK_ERROR_TYPE.MAX_GOLD)
 				{
 					MBUIStateManager.Instance.PushPopupBasic1BtnOk(String.Empty, MBText.skill_sell_text_result_fail_takegold, 2, 34);
 				}
