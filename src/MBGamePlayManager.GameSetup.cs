@@ -279,23 +279,23 @@ public partial class MBGamePlayManager
     }
 
     /// <summary>
-    /// Channels never added read as 2. IsSpeed picks which dictionary is consulted.
+    /// Channels never added read as CLOSE (2). IsSpeed picks which dictionary is consulted.
     /// </summary>
     public int GetOpenGameMoneyChannel(int channelIdx)
     {
-        int dOpen = 2;
+        int nOpen = (int)MB_TYPE_GAME_MONEY_CHANNEL.CLOSE;
         if (MBGlobal.Instance().IsSpeed)
         {
             if (this.m_dicOpenChannel_Speed.ContainsKey(channelIdx))
             {
-                dOpen = this.m_dicOpenChannel_Speed[channelIdx];
+                nOpen = this.m_dicOpenChannel_Speed[channelIdx];
             }
         }
         else if (this.m_dicOpenChannel.ContainsKey(channelIdx))
         {
-            dOpen = this.m_dicOpenChannel[channelIdx];
+            nOpen = this.m_dicOpenChannel[channelIdx];
         }
-        return dOpen;
+        return nOpen;
     }
 
     /// <summary>
@@ -304,19 +304,19 @@ public partial class MBGamePlayManager
     /// </summary>
     public int GetOpenGameMoneyChannel(int channelIdx, bool bSpeed)
     {
-        int dOpen = 2;
+        int nOpen = (int)MB_TYPE_GAME_MONEY_CHANNEL.CLOSE;
         if (bSpeed)
         {
             if (this.m_dicOpenChannel_Speed.ContainsKey(channelIdx))
             {
-                dOpen = this.m_dicOpenChannel_Speed[channelIdx];
+                nOpen = this.m_dicOpenChannel_Speed[channelIdx];
             }
         }
         else if (this.m_dicOpenChannel.ContainsKey(channelIdx))
         {
-            dOpen = this.m_dicOpenChannel[channelIdx];
+            nOpen = this.m_dicOpenChannel[channelIdx];
         }
-        return dOpen;
+        return nOpen;
     }
 
     public int GetOpenChannelNum()

@@ -1119,7 +1119,7 @@ public class Scene010MainMenu : MBSceneUIState
         bool bResult = false;
         foreach (ChannelInfo tdata in MBDesignData.m_ChannelInfoManager.ChannelList)
         {
-            if (MBGamePlayManager.Instance().GetOpenGameMoneyChannel((int)tdata.ID) == 1)
+            if (MBGamePlayManager.Instance().GetOpenGameMoneyChannel((int)tdata.ID) == (int)eGameMoneyChannel.AVAILABLE)
             {
                 bResult = true;
             }
