@@ -122,8 +122,8 @@ public class FMChat : MonoBehaviour {
 			if( trChat != null )
 			{
 				m_objAllBtn = trChat.gameObject;
-				m_objGroupIcon_all = trChat.transform.Find("img_1").GetComponent<UISprite>() as UISprite;
-				m_objGroupText_all = trChat.transform.Find("text_1").GetComponent<UISprite>() as UISprite;
+				m_objGroupIcon_all = trChat.transform.Find("img_1").GetComponent<UISprite>();
+				m_objGroupText_all = trChat.transform.Find("text_1").GetComponent<UISprite>();
 			}
 		}
 			
@@ -134,8 +134,8 @@ public class FMChat : MonoBehaviour {
 			if( trChat != null )
 			{
 				m_objTeamBtn = trChat.gameObject;
-				m_objGroupIcon_team = trChat.transform.Find("img_1").GetComponent<UISprite>() as UISprite;
-				m_objGroupText_team = trChat.transform.Find("text_1").GetComponent<UISprite>() as UISprite;
+				m_objGroupIcon_team = trChat.transform.Find("img_1").GetComponent<UISprite>();
+				m_objGroupText_team = trChat.transform.Find("text_1").GetComponent<UISprite>();
 			}
 		} 
 	}
@@ -387,7 +387,7 @@ public class FMChat : MonoBehaviour {
 			btnSprite.spriteName = m_CharIdx + "_" + (int)EmoticonType.kFace + "_" + i;
 			btn.transform.GetComponent<UISprite>().flip = UIBasicSprite.Flip.Nothing;
 
-			if( btn.transform.GetChild(1).GetComponent<UISprite>() != null ) emoticonBtnShadows.Add(btn.transform.GetChild(1).GetComponent<UISprite>() as UISprite);
+			if( btn.transform.GetChild(1).GetComponent<UISprite>() != null ) emoticonBtnShadows.Add(btn.transform.GetChild(1).GetComponent<UISprite>());
 		}
 
 		AddLine(m_fOrigenY + (nYInc + 1 - 75 + 4));
@@ -424,7 +424,7 @@ public class FMChat : MonoBehaviour {
 			btnSprite.spriteName = m_CharIdx + "_" + (int)EmoticonType.kFace + "_" + i;
 			btn.transform.GetComponent<UISprite>().flip = UIBasicSprite.Flip.Nothing;
 			
-			if( btn.transform.GetChild(1).GetComponent<UISprite>() != null ) emoticonBtnShadows.Add(btn.transform.GetChild(1).GetComponent<UISprite>() as UISprite);
+			if( btn.transform.GetChild(1).GetComponent<UISprite>() != null ) emoticonBtnShadows.Add(btn.transform.GetChild(1).GetComponent<UISprite>());
 		}
 	}
 
@@ -469,7 +469,7 @@ public class FMChat : MonoBehaviour {
 			btn.transform.GetComponent<UISprite>().color = new Color(0.99215686f, 0.95686275f, 1.0f);
 			btn.transform.GetComponent<UISprite>().flip = UIBasicSprite.Flip.Nothing;
 
-			if( btn.transform.GetChild(1).GetComponent<UISprite>() != null ) emoticonBtnShadows.Add(btn.transform.GetChild(1).GetComponent<UISprite>() as UISprite);
+			if( btn.transform.GetChild(1).GetComponent<UISprite>() != null ) emoticonBtnShadows.Add(btn.transform.GetChild(1).GetComponent<UISprite>());
 		}
 
 		AddLine(m_fOrigenY + (nYInc + 1 - 75));
@@ -516,7 +516,7 @@ public class FMChat : MonoBehaviour {
 			btn.transform.GetComponent<UISprite>().color = new Color(0.99215686f, 0.95686275f, 1.0f);
 			btn.transform.GetComponent<UISprite>().flip = UIBasicSprite.Flip.Nothing;
 			
-			if( btn.transform.GetChild(1).GetComponent<UISprite>() != null ) emoticonBtnShadows.Add(btn.transform.GetChild(1).GetComponent<UISprite>() as UISprite);
+			if( btn.transform.GetChild(1).GetComponent<UISprite>() != null ) emoticonBtnShadows.Add(btn.transform.GetChild(1).GetComponent<UISprite>());
 		}
 
 		AddLine(m_fOrigenY + (nYInc + 1 - 75));
@@ -672,7 +672,7 @@ public class FMChat : MonoBehaviour {
 	{
 		GameObject result = MBUtil.LoadPrefabOrigTransform(MBResConst.IN_GAME_PREFAB_PATH + "Chatting_new2", m_emoticonParent, true, 1);
 		if( m_chatScript == null )
-			m_chatScript = result.transform.GetComponent<MBChatting>() as MBChatting;
+			m_chatScript = result.transform.GetComponent<MBChatting>();
 		if( m_chatScript != null )
 		{
 			m_chatScript.InitChatOnOff( this );
@@ -707,7 +707,7 @@ public class FMChat : MonoBehaviour {
 		FMChatBalloon chatBalloon = null;
 		if(m_dicEmoticon.Count > 0 && m_dicEmoticon.ContainsKey(eChessman))
 		{
-			chatBalloon = m_dicEmoticon[eChessman] as FMChatBalloon;
+			chatBalloon = m_dicEmoticon[eChessman];
 		}
 
 		if(chatBalloon == null) return;

@@ -907,7 +907,7 @@ public class FMCompetitionMission : MonoBehaviour
 		{
 			string strStarImgName = "mission_star_icon3";
 			
-			FMComboMission spInfo = item as FMComboMission; 
+			FMComboMission spInfo = item; 
 			if (spInfo.eOrder == eLocalOrder)
 			{		
 				MBChessMan curChessman = MBChessManManager.Instance().GetChessManByOrder(spInfo.eOrder);
@@ -1501,8 +1501,8 @@ public class FMCompetitionMission : MonoBehaviour
 						{
 							m_listCheckImgTwo[j].gameObject.SetActive( false ); 
 							
-							int nIndex = i  * (int)nWaitCnt ; 
-							int nNextIndex = (i + 1) * (int)nWaitCnt; 
+							int nIndex = i  * nWaitCnt ; 
+							int nNextIndex = (i + 1) * nWaitCnt; 
 							
 							if ( j >= nIndex && j < nNextIndex)
 							{
@@ -1527,8 +1527,8 @@ public class FMCompetitionMission : MonoBehaviour
 						{
 							m_listCheckImgThree[j].gameObject.SetActive( false );  
 							
-							int nIndex = i  * (int)nWaitCnt ; 
-							int nNextIndex = (i + 1) * (int)nWaitCnt; 
+							int nIndex = i  * nWaitCnt ; 
+							int nNextIndex = (i + 1) * nWaitCnt; 
 							
 							if ( j >= nIndex && j < nNextIndex)
 							{

@@ -27,7 +27,7 @@ public class FMElementNation : MonoBehaviour
     {
         if (m_elSkill == null)
         {
-            GameObject go = Instantiate(m_prefabSkillIconMini) as GameObject;
+            GameObject go = Instantiate(m_prefabSkillIconMini);
             go.transform.parent = m_rootSkillIcon;
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;

@@ -26,7 +26,7 @@ public class FMElementNationDetail : MonoBehaviour
     {
         if (m_elSkill == null)
         {
-            GameObject objSkill = Instantiate(m_objSkill) as GameObject;
+            GameObject objSkill = Instantiate(m_objSkill);
             objSkill.transform.parent = transform;
             objSkill.transform.localScale = Vector3.one;
             objSkill.transform.localPosition = new Vector3(-190, 0, 0);

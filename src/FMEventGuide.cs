@@ -149,7 +149,7 @@ public class FMEventGuide : MonoBehaviour
                     if (m_stopCoruntine != null)
                         StopCoroutine(m_stopCoruntine);
 
-                    ExcuteTouchAction((int)m_nCurStep + 1);
+                    ExcuteTouchAction(m_nCurStep + 1);
                 }
                 else
                 {
@@ -163,7 +163,7 @@ public class FMEventGuide : MonoBehaviour
                 bNoTouch = true;
                 if (m_nCurStep == 1)
                 {
-                    ExcuteTouchAction((int)m_nCurStep + 1);
+                    ExcuteTouchAction(m_nCurStep + 1);
                 }
                 else
                 {
@@ -179,7 +179,7 @@ public class FMEventGuide : MonoBehaviour
                 bNoTouch = true;
                 if (m_nCurStep == 1)
                 {
-                    ExcuteTouchAction((int)m_nCurStep + 1);
+                    ExcuteTouchAction(m_nCurStep + 1);
                 }
                 else
                 {
@@ -221,7 +221,7 @@ public class FMEventGuide : MonoBehaviour
                 if (m_nCurStep > 1 && m_nCurStep < 6)
                 {
                     bNoTouch = true;
-                    ExcuteTouchAction( (int)m_nCurStep + 1);
+                    ExcuteTouchAction( m_nCurStep + 1);
                 }
                 else if (m_nCurStep == 6)
                 {
@@ -245,7 +245,7 @@ public class FMEventGuide : MonoBehaviour
                 {
                     if (m_nCurStep == 2 || m_nCurStep == 3) { }
                     else if (m_nCurStep == 4)
-                        ExcuteTouchAction((int)m_nCurStep + 1);
+                        ExcuteTouchAction(m_nCurStep + 1);
 
                     else if (m_nCurStep == 5)
                     {
@@ -259,7 +259,7 @@ public class FMEventGuide : MonoBehaviour
                     else
                     {
                         bNoTouch = true;
-                        ExcuteTouchAction((int)m_nCurStep + 1);
+                        ExcuteTouchAction(m_nCurStep + 1);
                     }
                 }
                 else if (m_nCurStep == 10)
@@ -276,7 +276,7 @@ public class FMEventGuide : MonoBehaviour
                 if (m_nCurStep > 1 && m_nCurStep < 6)
                 {
                     bNoTouch = true;
-                    ExcuteTouchAction((int)m_nCurStep + 1);
+                    ExcuteTouchAction(m_nCurStep + 1);
                 }
                 else if (m_nCurStep == 6)
                 {
@@ -656,7 +656,7 @@ public class FMEventGuide : MonoBehaviour
                             {
                                 Debug.Log("### 상점이 안열려있거나 없다.");
                                 bNoTouch = true;
-                                ExcuteTouchAction((int)m_nCurStep + 3);
+                                ExcuteTouchAction(m_nCurStep + 3);
                                 return ;
                             }
 
@@ -666,7 +666,7 @@ public class FMEventGuide : MonoBehaviour
                             {
                                 Debug.Log("### 상점정보가 없다");
                                 bNoTouch = true;
-                                ExcuteTouchAction((int)m_nCurStep + 3);
+                                ExcuteTouchAction(m_nCurStep + 3);
                                 return ;
                             }
 
@@ -689,7 +689,7 @@ public class FMEventGuide : MonoBehaviour
                                     MBUtil.ChangeParent(tempParent.gameObject, shopInfo.m_buyButton.gameObject);
 
                                 this.SetBalloonVisible(true);
-                                this.ExcuteTouchAction((int)m_nCurStep + 3);
+                                this.ExcuteTouchAction(m_nCurStep + 3);
                             };                            
 
                             // Parent change
@@ -1294,7 +1294,7 @@ public class FMEventGuide : MonoBehaviour
     {
         MBShopPopup.PushStonePopup(true, false, false);
         bNoTouch = true;
-        ExcuteTouchAction((int)m_nCurStep + 1);
+        ExcuteTouchAction(m_nCurStep + 1);
     }
     /// <summary>
     /// The balloon of the current type is hidden or shown; it is false by default, which is how the
@@ -1308,7 +1308,7 @@ public class FMEventGuide : MonoBehaviour
     }
     public void NextStep()
     {
-        ExcuteTouchAction((int)m_nCurStep + 1);
+        ExcuteTouchAction(m_nCurStep + 1);
     }
     /// <summary>
     /// When the buy button's delegates were captured, they run and the guide goes to the next step;
@@ -1321,12 +1321,12 @@ public class FMEventGuide : MonoBehaviour
             EventDelegate.Execute(onBuyClick);
 
             bNoTouch = true;
-            ExcuteTouchAction((int)m_nCurStep + 1);
+            ExcuteTouchAction(m_nCurStep + 1);
         }
         else
         {
             bNoTouch = true;
-            ExcuteTouchAction((int)m_nCurStep + 3);
+            ExcuteTouchAction(m_nCurStep + 3);
         }
     }
 

@@ -48,7 +48,7 @@ public class FMGoldLabelCollectionCard : MonoBehaviour
 		SetString();
 
 		Name.text = _info.GetCard().StrName;
-		Name.color = _bHas ? (Color32)new Color32( 0, 0, 0, 180 ) : (Color32)new Color32( 0, 0, 0, 80 );
+		Name.color = _bHas ? new Color32( 0, 0, 0, 180 ) : new Color32( 0, 0, 0, 80 );
 
 		// m_nLevel is zero-based, so a stored 0 shows as "LV.1".
 		Level.text = string.Format( "LV.{0}", _info.m_nLevel + 1 );

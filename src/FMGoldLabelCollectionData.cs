@@ -164,7 +164,7 @@ public class FMGoldLabelCollectionData
                 }
 
                 //! Complete
-                glInfo.UserRewardState = (GOLDLABEL_COLLECTION_STATE)((nCounter == glInfo.BuildingDataDic.Count) ? GOLDLABEL_COLLECTION_STATE.BEFORE_REWARD : GOLDLABEL_COLLECTION_STATE.READY);
+                glInfo.UserRewardState = (nCounter == glInfo.BuildingDataDic.Count) ? GOLDLABEL_COLLECTION_STATE.BEFORE_REWARD : GOLDLABEL_COLLECTION_STATE.READY;
                 // Writing back keeps the change even when the info type is a struct held by value.
                 GoldLabelColllectionInfoList[i] = glInfo;
             }

@@ -307,7 +307,7 @@ public class FMMatchSelectManager : MonoBehaviour
 				
 				// Saving step -1 marks the tutorial as finished so IsTutorialComplete skips it
 				// next time.
-				MBUserInfo.Instance.SaveStepTutorial(FM_TUTORIAL_DESCRIPTION.WaitRoomFriendlyGameSetting, (int)(-1));	
+				MBUserInfo.Instance.SaveStepTutorial(FM_TUTORIAL_DESCRIPTION.WaitRoomFriendlyGameSetting, -1);	
 				MBUserInfo.Instance.CurrentTutoState = FM_TUTORIAL_DESCRIPTION.Max;
 				break;
 			}
@@ -375,7 +375,7 @@ public class FMMatchSelectManager : MonoBehaviour
 				if(m_objTutorial != null)
 					Destroy(m_objTutorial);
 				
-				MBUserInfo.Instance.SaveStepTutorial(FM_TUTORIAL_DESCRIPTION.WaitRoomRankGameSetting, (int)(-1));	
+				MBUserInfo.Instance.SaveStepTutorial(FM_TUTORIAL_DESCRIPTION.WaitRoomRankGameSetting, -1);	
 				MBUserInfo.Instance.CurrentTutoState = FM_TUTORIAL_DESCRIPTION.Max;
 				break;
 			}

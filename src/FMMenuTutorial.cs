@@ -696,7 +696,7 @@ public class FMMenuTutorial : MonoBehaviour
 	{
 		for(int i = 0; i < m_listTouchText.Count; ++i)
 		{
-			(m_listTouchText[i] as UILabel).text = MBText.tutorial_talkpopup_touch;                        
+			m_listTouchText[i].text = MBText.tutorial_talkpopup_touch;                        
 		}
 
 		m_dicBalloonobj = new Dictionary<string, GameObject>();

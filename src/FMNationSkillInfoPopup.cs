@@ -63,7 +63,7 @@ public class FMNationSkillInfoPopup : MBPopupLayer
     {
         if (null == m_elSkill)
         {
-            GameObject objSkill = (GameObject)GameObject.Instantiate(m_objSkill);
+            GameObject objSkill = GameObject.Instantiate(m_objSkill);
             objSkill.transform.parent = m_tfSkillRoot;
             objSkill.transform.localScale = Vector3.one;
             objSkill.transform.localPosition = Vector3.zero;
@@ -144,7 +144,7 @@ public class FMNationSkillInfoPopup : MBPopupLayer
         // The current level's value fills the description; the max_level value fills the "MAX"
         // line, e.g. max_level 5 gives the title "MAX+5강화시".
         int nGradeLv = MBDesignData.GetSkillActivePctData(designData.skill_variety, inputData.grade, inputData.level);
-        int nMaxGradeLv = MBDesignData.GetSkillActivePctData(designData.skill_variety, inputData.grade, (int)designData.max_level);
+        int nMaxGradeLv = MBDesignData.GetSkillActivePctData(designData.skill_variety, inputData.grade, designData.max_level);
 
         m_lbSkillName.text = designData.name;
         m_lbSkillText.text = string.Format(designData.description, nGradeLv);

@@ -36,7 +36,7 @@ public class FMNationSkillLevelUpPopup : MBPopupLayer {
     {
         if (null == m_elSkill_01)
         {
-            GameObject SkillIcon = GameObject.Instantiate(m_prefabSkillIcon) as GameObject;
+            GameObject SkillIcon = GameObject.Instantiate(m_prefabSkillIcon);
             SkillIcon.transform.parent = m_rootSkillIcon_01;
             SkillIcon.transform.localScale = Vector3.one;
             SkillIcon.transform.localPosition = Vector3.zero;
@@ -46,7 +46,7 @@ public class FMNationSkillLevelUpPopup : MBPopupLayer {
 
         if (null == m_elSkill_02)
         {
-            GameObject SkillIcon = GameObject.Instantiate(m_prefabSkillIcon) as GameObject;
+            GameObject SkillIcon = GameObject.Instantiate(m_prefabSkillIcon);
             SkillIcon.transform.parent = m_rootSkillIcon_02;
             SkillIcon.transform.localScale = Vector3.one;
             SkillIcon.transform.localPosition = Vector3.zero;

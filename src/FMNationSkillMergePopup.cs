@@ -24,7 +24,7 @@ public class FMNationSkillMergePopup : MBPopupLayer
     {
         if( null == m_elSkill )
         {
-            GameObject SkillIcon = GameObject.Instantiate(m_prefabSkillIcon) as GameObject;
+            GameObject SkillIcon = GameObject.Instantiate(m_prefabSkillIcon);
             SkillIcon.transform.parent = m_rootSkillIcon;
             SkillIcon.transform.localScale = Vector3.one;
             SkillIcon.transform.localPosition = Vector3.zero;

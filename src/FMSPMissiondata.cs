@@ -66,7 +66,7 @@ public class FMSPMissiondata
 			// Commas, spaces and slashes all separate ids, and empty entries are dropped, so "1,
 			// 2/3" gives 1, 2, 3.
 			string[] split = focusland.Split (new char[] { ',', ' ', '/' }, StringSplitOptions.RemoveEmptyEntries);
-			for (int j=0; j<(int)split.Length; j++)
+			for (int j=0; j<split.Length; j++)
 			{				
 				// A non-numeric token throws FormatException, which stops the load with the list
 				// only partly filled.

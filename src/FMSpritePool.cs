@@ -59,7 +59,7 @@ public class FMSpritePool
 
     UISprite CreateSprite() // UISprite 생성
     {
-        GameObject tmp = MonoBehaviour.Instantiate(defaultObj) as GameObject;
+        GameObject tmp = MonoBehaviour.Instantiate(defaultObj);
         // Setting parent keeps world scale, so local scale is reset to one afterwards to undo the
         // parent's scale.
         tmp.transform.parent = target;
