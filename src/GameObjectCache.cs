@@ -41,7 +41,7 @@ public class GameObjectCache
         /** 캐쉬사이즈 만큼 리스트에 인스턴스 생성 */
         for (int i = 0; i < cacheSize; i++)
         {
-            GameObject clone = MonoBehaviour.Instantiate(prefab) as GameObject;
+            GameObject clone = MonoBehaviour.Instantiate(prefab);
             clone.name = prefab.name;
 
             clone.transform.parent = parent;

@@ -186,7 +186,7 @@ public class GameObjectManager : MonoBehaviour
         /** 캐쉬된 오브젝트가 아니라면 Instantiate로 생성 함 */
         if (objectInstance == null)
         {
-            objectInstance = Instantiate(prefab, position, rotation) as GameObject;
+            objectInstance = Instantiate(prefab, position, rotation);
             Debug.LogWarning("캐쉬되지 않은 오브젝트가 생성되었습니다. prefab:" + prefab.name);
         }
 

@@ -1561,7 +1561,7 @@ internal class Kakao3 : MonoBehaviour
 			return null;
 
 		string StrData = contents.Replace("&quot;", "\"");
-		JSONNode Json1 = JSONNode.Parse(StrData) as JSONNode;
+		JSONNode Json1 = JSONNode.Parse(StrData);
 		if (Json1 == null)
 			return null;
 		// Parsed content that is not an object can still come back here; callers only check for

@@ -440,11 +440,11 @@ class LeaderBoardForKakao : MonoBehaviour
             {
                 foreach (KGFriendRankingInfo friendRankingInfo in friendRankingInfos)
                 {
-                    var rank = ((KGRankingInfo)friendRankingInfo).rank;
-                    var score = ((KGRankingInfo)friendRankingInfo).score;
-                    Dictionary<string, object> properties = ((KGRankingInfo)friendRankingInfo).rankingProperties;
-                    string playerId = ((KGRankingInfo)friendRankingInfo).playerId;
-                    bool isLocalPlayer = ((KGRankingInfo)friendRankingInfo).isLocalPlayer;
+                    var rank = friendRankingInfo.rank;
+                    var score = friendRankingInfo.score;
+                    Dictionary<string, object> properties = friendRankingInfo.rankingProperties;
+                    string playerId = friendRankingInfo.playerId;
+                    bool isLocalPlayer = friendRankingInfo.isLocalPlayer;
                     KGPlayer player = friendRankingInfo.player;
 
                     // A null player removes that id from both friend collections, so a sync can
@@ -473,9 +473,9 @@ class LeaderBoardForKakao : MonoBehaviour
                         if (findApp != null)
                         {
 
-                            findApp.nGlobalRanking = (int)rank;
-                            findApp.nFriendRanking = (int)rank;
-                            findApp.nGlobalRankingCurrent = (int)rank;
+                            findApp.nGlobalRanking = rank;
+                            findApp.nFriendRanking = rank;
+                            findApp.nGlobalRankingCurrent = rank;
                             findApp.dScore = score;
                             findApp.dGlobalScore = score;
                             findApp.strNickname = (properties.ContainsKey(rankingKeyName)) ? (string)properties[rankingKeyName] : string.Empty;
@@ -514,9 +514,9 @@ class LeaderBoardForKakao : MonoBehaviour
 
                         if (FriendRanksGameServer.ContainsKey(playerId))
                         {
-                            FriendRanksGameServer[playerId].nGlobalRanking = (int)rank;
-                            FriendRanksGameServer[playerId].nFriendRanking = (int)rank;
-                            FriendRanksGameServer[playerId].nGlobalRankingCurrent = (int)rank;
+                            FriendRanksGameServer[playerId].nGlobalRanking = rank;
+                            FriendRanksGameServer[playerId].nFriendRanking = rank;
+                            FriendRanksGameServer[playerId].nGlobalRankingCurrent = rank;
                             FriendRanksGameServer[playerId].dScore = score;
                             FriendRanksGameServer[playerId].dGlobalScore = score;
                             FriendRanksGameServer[playerId].strNickname = (properties.ContainsKey(rankingKeyName)) ? (string)properties[rankingKeyName] : "";
@@ -653,17 +653,17 @@ class LeaderBoardForKakao : MonoBehaviour
                 {
                     MBFriendInfo userInfo = new MBFriendInfo();
 
-                    userInfo.KakaoPlayerID = ((KGRankingInfo)friendRankingInfo).playerId;
+                    userInfo.KakaoPlayerID = friendRankingInfo.playerId;
                     userInfo.isKakaoFriend = true;
 
                     userInfo.SetSocialUser(new SocialUser(friendRankingInfo.player));
                     // The score is cast to int here, which drops any fraction. Other loaders store
                     // the score without this cast.
-                    userInfo.dScore = (int)((KGRankingInfo)friendRankingInfo).score;                                //친구 점수
-                    userInfo.dGlobalScore = (int)((KGRankingInfo)friendRankingInfo).score;
+                    userInfo.dScore = (int)friendRankingInfo.score;                                //친구 점수
+                    userInfo.dGlobalScore = (int)friendRankingInfo.score;
 
-                    userInfo.nFriendRanking = (int)((KGRankingInfo)friendRankingInfo).rank == 0
-                        ? nCnt : (int)((KGRankingInfo)friendRankingInfo).rank;
+                    userInfo.nFriendRanking = friendRankingInfo.rank == 0
+                        ? nCnt : friendRankingInfo.rank;
                     userInfo.nGlobalRankingCurrent = userInfo.nFriendRanking;
                     userInfo.nGlobalRanking = userInfo.nFriendRanking;                                              // 친구랭킹
                     Debug.Log($"kakao3 - GetFriendsRank(), add user: {userInfo.socialInfo.NickName} score {userInfo.dScore}");
@@ -681,12 +681,12 @@ class LeaderBoardForKakao : MonoBehaviour
                         }
                     }
 
-                    userInfo.bPlayThisWeek = (int)((KGRankingInfo)friendRankingInfo).rank == 0 ? false : true;      // rank가 0이면 이번주 플레이 안함
-                    Dictionary<string, object> properties = ((KGRankingInfo)friendRankingInfo).rankingProperties;   // kakao3 - 카카오 리더보드에 각 유저의 정보를 properties를 통해 찾아냄. 프로필 사진, 이름, 기타 정보 등롤 수 있ㅇ음
+                    userInfo.bPlayThisWeek = friendRankingInfo.rank == 0 ? false : true;      // rank가 0이면 이번주 플레이 안함
+                    Dictionary<string, object> properties = friendRankingInfo.rankingProperties;   // kakao3 - 카카오 리더보드에 각 유저의 정보를 properties를 통해 찾아냄. 프로필 사진, 이름, 기타 정보 등롤 수 있ㅇ음
                     string url = (properties.ContainsKey(rankingKeyURL)) ? (string)properties[rankingKeyURL] : " ";
                     // A missing or empty name falls back to "<rank>등 유저", so an unranked friend
                     // gets rank 0 in the label.
-                    string strName = (properties.ContainsKey(rankingKeyName)) ? (string)properties[rankingKeyName] : string.Format("{0}등 유저", ((KGRankingInfo)friendRankingInfo).rank);
+                    string strName = (properties.ContainsKey(rankingKeyName)) ? (string)properties[rankingKeyName] : string.Format("{0}등 유저", friendRankingInfo.rank);
 
                     string strLastTime = (properties.ContainsKey(rankingKeyLastLoginTime)) ? (string)properties[rankingKeyLastLoginTime] : "0";
 
@@ -701,21 +701,21 @@ class LeaderBoardForKakao : MonoBehaviour
 
                     if (string.IsNullOrEmpty(strName))
                     {
-                        strName = string.Format("{0}등 유저", ((KGRankingInfo)friendRankingInfo).rank);
+                        strName = string.Format("{0}등 유저", friendRankingInfo.rank);
                     }
 
                     userInfo.strLastLoginTime = strLastTime;
                     userInfo.strNickname = strName;
                     userInfo.strProfileUrl = url;
                     // kakao3 - 랭킹 키 확인
-                    Debug.Log(string.Format("rank : {0} , playerId :{1} , score {2}  kakao3 - rankingProperties count {3}", ((KGRankingInfo)friendRankingInfo).rank, ((KGRankingInfo)friendRankingInfo).playerId, ((KGRankingInfo)friendRankingInfo).score, properties.Count));
+                    Debug.Log(string.Format("rank : {0} , playerId :{1} , score {2}  kakao3 - rankingProperties count {3}", friendRankingInfo.rank, friendRankingInfo.playerId, friendRankingInfo.score, properties.Count));
                     foreach (var i in properties)
                     {
                         Debug.Log(string.Format("kakao3 - rankingProperties key:{0} value{1} ",i.Key, i.Value));
                     }
                     m_friend_ranks.Add(userInfo);
 
-                    if ((int)((KGRankingInfo)friendRankingInfo).rank != 0)
+                    if (friendRankingInfo.rank != 0)
                         nCnt++;
                 }
             }

@@ -398,7 +398,7 @@ public class LocalNotificationManager
             case LocalNotificationManager.eType.kRubyForAMonth_29:
             case LocalNotificationManager.eType.kRubyForAMonth_30:
                 // The shown day is the offset from 3000 plus one, so 3004 shows day 5.
-                return string.Format("{0}님, {1} ({2}일차)", MBUserInfo.Instance.strNickname, m_rubyForAMonthNoti.m_desc, (int)type - (int)3000 + 1);
+                return string.Format("{0}님, {1} ({2}일차)", MBUserInfo.Instance.strNickname, m_rubyForAMonthNoti.m_desc, (int)type - 3000 + 1);
 
             case LocalNotificationManager.eType.kRankingUpdate_before:
             case LocalNotificationManager.eType.kRankingUpdate_before_w2:
@@ -985,7 +985,7 @@ public class LocalNotificationManager
     public static void CancelReturnEventNight(int curDay)
     {
         // curDay 3 gives 5103, tonight's kReturnEvent3Day_2. The stored time is kept.
-        eType type = (LocalNotificationManager.eType)((int)5100 + (curDay - 2) * 2 + 1);
+        eType type = (LocalNotificationManager.eType)(5100 + (curDay - 2) * 2 + 1);
         CancelLocalNotification(type);
     }
 

@@ -329,7 +329,7 @@ public class MBAnimationManager
             float alpha = p_beginFactor.m_Color.a * (1.0f - factor) + p_endFactor.m_Color.a * factor;
             
             // Alpha is only applied to NGUI widgets; other components ignore the colour tween.
-            if( (UIWidget)p_component.GetComponent<UIWidget>() != null )
+            if( p_component.GetComponent<UIWidget>() != null )
             {
                 UIWidget comp = p_component.GetComponent<UIWidget>();
                 comp.alpha = alpha;

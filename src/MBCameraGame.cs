@@ -60,7 +60,7 @@ public class MBCameraGame : MonoBehaviour
 
 
         MBGamePlayManager.Instance().SetObjCameraGame(this);
-		m_objMainRoot = MBUtil.GetGameObject((string)null);
+		m_objMainRoot = MBUtil.GetGameObject(null);
         m_vCamDiceDefaultPos = m_DiceCamera.transform.localPosition;
         m_vCamBoardDefaultPos = m_BoardCamera.transform.localPosition;
 

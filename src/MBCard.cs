@@ -75,9 +75,9 @@ public class MBCard
     {
         if (this.m_description == null)
         {
-            return (int)0;
+            return 0;
         }
-        return (int)this.m_description.m_nImgType;
+        return this.m_description.m_nImgType;
     }
 
     /// <summary>
@@ -93,7 +93,7 @@ public class MBCard
         }
         else
         {
-            object[] objArray = new object[] { this.m_description.m_strCardImgName, (object)(int)nChessman };
+            object[] objArray = new object[] { this.m_description.m_strCardImgName, nChessman };
             empty = string.Concat(objArray);
         }
         return empty;
@@ -570,7 +570,7 @@ public class MBCard
         {
             MBDataExp data = new MBDataExp(arrExpData[i]);
 
-            int nKey = (int)data.m_nType;
+            int nKey = data.m_nType;
             nKey = nKey << 16;
             nKey += (int)data.m_eGrade;
             // A duplicate type and grade key keeps the first row and ignores the later ones.

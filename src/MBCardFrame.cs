@@ -568,7 +568,7 @@ public class MBCardFrame : MonoBehaviour
                 {
                     // The 3D frame comes from the entry matching the character's grade. If no
                     // entry exists for that grade, nothing is built and the method returns early.
-                    obj_bdCardFrame = Instantiate(optimizedFrames[(int)characterCardInfo.GetCharacterData().m_eGrade]) as GameObject;
+                    obj_bdCardFrame = Instantiate(optimizedFrames[(int)characterCardInfo.GetCharacterData().m_eGrade]);
                 }
             }
             if (obj_bdCardFrame != null)
@@ -639,7 +639,7 @@ public class MBCardFrame : MonoBehaviour
         {
             // The new frame's size follows the scale argument. For example, 0.5 halves it relative
             // to objCard.
-            obj_bdCardFrame = Instantiate(optimizedFrames[0]) as GameObject;
+            obj_bdCardFrame = Instantiate(optimizedFrames[0]);
             obj_bdCardFrame.transform.parent = objCard.transform;
             obj_bdCardFrame.transform.localPosition = Vector3.zero;
             obj_bdCardFrame.transform.localScale = Vector3.one * scale;
@@ -680,7 +680,7 @@ public class MBCardFrame : MonoBehaviour
         }
         if (obj_bdCardFrame == null)
         {
-            obj_bdCardFrame = Instantiate(optimizedFrames[0]) as GameObject;
+            obj_bdCardFrame = Instantiate(optimizedFrames[0]);
             obj_bdCardFrame.transform.parent = objCard.transform;
             obj_bdCardFrame.transform.localPosition = Vector3.zero;
             obj_bdCardFrame.transform.localScale = Vector3.one;

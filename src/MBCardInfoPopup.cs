@@ -73,7 +73,7 @@ public class MBCardInfoPopup : MBPopupLayer {
 
 		// The frame is instantiated on each call, and Finish destroys only the last instance kept
 		// in the field.
-		m_objCardPrefab = GameObject.Instantiate (MBResMng.GetGameObject (MBRES.CARD_FRAME_1)) as GameObject;
+		m_objCardPrefab = GameObject.Instantiate (MBResMng.GetGameObject (MBRES.CARD_FRAME_1));
 		m_objCardPrefab.transform.parent = m_objCard.transform;
 		m_objCardPrefab.layer = m_objCard.layer;
 		// Layers are copied to all children, including inactive ones, so the whole frame renders

@@ -368,7 +368,7 @@ public class MBCardUI : MonoBehaviour
 			card_center[i].transform.localScale = Vector3.one;
 			card_center[i].transform.localPosition = new Vector3(0, -700, 0);
 
-			m_CloneCard[i] = Instantiate(m_ObjCardCurrent) as GameObject;
+			m_CloneCard[i] = Instantiate(m_ObjCardCurrent);
             m_CloneCard[i].transform.parent = card_center[i].transform;
 			m_CloneCard[i].transform.name = string.Format("cloneCard{0}", i);
 			m_CloneCard[i].AddComponent<UIPanel>();

@@ -266,7 +266,7 @@ public class MBCharacterInfoPopupUpdate : MBPopupLayer
 			iTween.ScaleTo(frame.gameObject, iTween.Hash("scale", new Vector3(1.5f, 1.5f, 1f), "easetype", iTween.EaseType.easeInOutSine, "time", 0.2f));
 			iTween.MoveTo(frame.gameObject, iTween.Hash("position", startPos, "islocal", true, "easetype", iTween.EaseType.easeInOutSine, "time", 0.2f));
 
-			cardFrames.Add((MBCardFrame2)frame);
+			cardFrames.Add(frame);
 
 			nDisplayCardIndex++;
 		}

@@ -83,7 +83,7 @@ public class MBEtcManager : MonoBehaviour {
 			gradeText.text = ((int)infoCard.grade + 1).ToString ();
 
             var gradeBg = tr.Find ("GradeBg").GetComponent<UISprite> ();
-			gradeBg.color = new Color32 ( (byte)( gradeColorArr[ (int)infoCard.grade, 0 ] ), (byte)( gradeColorArr[ (int)infoCard.grade, 1 ] ), (byte)( gradeColorArr[ (int)infoCard.grade, 2 ] ), (byte)( gradeColorArr[ (int)infoCard.grade, 3 ] ) );
+			gradeBg.color = new Color32 ( gradeColorArr[ (int)infoCard.grade, 0 ], gradeColorArr[ (int)infoCard.grade, 1 ], gradeColorArr[ (int)infoCard.grade, 2 ], gradeColorArr[ (int)infoCard.grade, 3 ] );
 
 			UISprite nation = tr.Find ("Nation").GetComponent<UISprite> ();
 			nation.spriteName = card.m_objNation.GetSpriteName();

@@ -129,7 +129,7 @@ public class MBGameObjectPool
             return pooled;
         }
 
-        GameObject obj = (GameObject)Object.Instantiate(Origin);
+        GameObject obj = Object.Instantiate(Origin);
 
         // The copy's own scale is kept across the change of parent.
         Vector3 localScale = obj.transform.localScale;

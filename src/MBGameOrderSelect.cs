@@ -485,7 +485,7 @@ public class MBGameOrderSelect : MonoBehaviour {
 					m_emFirstOrder = eOrder;
 				}
 
-				m_nDiceNumber[(int)eOrder]	= (int)info.nStartDice;
+				m_nDiceNumber[(int)eOrder]	= info.nStartDice;
 			}
 		}
 	}

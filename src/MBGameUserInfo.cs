@@ -1144,8 +1144,8 @@ public class MBGameUserInfo : MonoBehaviour
                     }
                     else
                     {
-                        m_sprSmallFrame.spriteName = MBUtil.GetCoupleCircleColorName((int)curChessman.nUserInfoIndex);
-                        m_sprSmallBg.color = MBUtil.GetCoupleBgColor((int)curChessman.nUserInfoIndex);
+                        m_sprSmallFrame.spriteName = MBUtil.GetCoupleCircleColorName(curChessman.nUserInfoIndex);
+                        m_sprSmallBg.color = MBUtil.GetCoupleBgColor(curChessman.nUserInfoIndex);
                     }
                 }
 
@@ -1162,8 +1162,8 @@ public class MBGameUserInfo : MonoBehaviour
                     }
                     else
                     {
-                        m_sprBigFrame.spriteName = MBUtil.GetCoupleCircleColorName((int)curChessman.nUserInfoIndex);
-                        m_sprBigBg.color = MBUtil.GetCoupleBgColor((int)curChessman.nUserInfoIndex);
+                        m_sprBigFrame.spriteName = MBUtil.GetCoupleCircleColorName(curChessman.nUserInfoIndex);
+                        m_sprBigBg.color = MBUtil.GetCoupleBgColor(curChessman.nUserInfoIndex);
                     }
                 }
             }
@@ -1224,7 +1224,7 @@ public class MBGameUserInfo : MonoBehaviour
                 {
                     // Outside team play, the button colour follows the wait position 0 to 3. Any
                     // other position leaves the sprite name empty.
-                    int nWaitPos = MBUtil.GetWaitPosition((int)curChessman.nUserInfoIndex);
+                    int nWaitPos = MBUtil.GetWaitPosition(curChessman.nUserInfoIndex);
                     if(nWaitPos >= 0)
                     {
                         switch (nWaitPos)
@@ -1254,7 +1254,7 @@ public class MBGameUserInfo : MonoBehaviour
                 }
                 else
                 {
-                    m_objLabProBtn.color = MBUtil.GetCoupleFontColor((int)curChessman.nUserInfoIndex);
+                    m_objLabProBtn.color = MBUtil.GetCoupleFontColor(curChessman.nUserInfoIndex);
                 }
                 m_objLabProBtn.gameObject.SetActive(true);
             }
@@ -1546,7 +1546,7 @@ public class MBGameUserInfo : MonoBehaviour
             }
             else
             {
-                strCharColor = MBUtil.GetUserColorName((int)m_ChessMan.nUserInfoIndex);
+                strCharColor = MBUtil.GetUserColorName(m_ChessMan.nUserInfoIndex);
             }
         }
 
@@ -1567,7 +1567,7 @@ public class MBGameUserInfo : MonoBehaviour
             }
             else
             {
-                strCharColor = MBUtil.GetUserColorName((int)m_ChessMan.nUserInfoIndex);
+                strCharColor = MBUtil.GetUserColorName(m_ChessMan.nUserInfoIndex);
             }
         }
 
@@ -1585,7 +1585,7 @@ public class MBGameUserInfo : MonoBehaviour
             }
             else
             {
-                strCharColor = MBUtil.GetUserColorName((int)m_ChessMan.nUserInfoIndex);
+                strCharColor = MBUtil.GetUserColorName(m_ChessMan.nUserInfoIndex);
             }
         }
 
@@ -3256,7 +3256,7 @@ public class MBGameUserInfo : MonoBehaviour
                     }
                     else
                     {
-                        strColor = MBUtil.GetUserColorName((int)m_ChessMan.nUserInfoIndex);
+                        strColor = MBUtil.GetUserColorName(m_ChessMan.nUserInfoIndex);
                     }
                 }
                 curSprite.spriteName = "mission_star_" + strColor;

@@ -65,13 +65,13 @@ public class MBGiftPopup : MBPopupLayer
         // Subscribes to diamond changes; OnDestroy unsubscribes, so both must stay paired.
         SetUserData();
 
-        this.m_BT_label = (UILabel)gameObject.transform.Find("BtnContent/Contents/btnNormal/gift_text/text_number").GetComponent<UILabel>();
+        this.m_BT_label = gameObject.transform.Find("BtnContent/Contents/btnNormal/gift_text/text_number").GetComponent<UILabel>();
         this.m_BT_label.text = MBUserInfo.Instance.nGiftBox.ToString();
-        this.m_sprRewardItemIcon = (UISprite)gameObject.transform.Find("BtnContent/Contents/btnNormal/box_big/reward").GetComponent<UISprite>();
-        this.m_lbRewardItemCount = (UILabel)gameObject.transform.Find("BtnContent/Contents/btnNormal/box_big/reward/reward_text").GetComponent<UILabel>();
-        this.m_aniGiftBox = (Animator)gameObject.transform.Find("BtnContent/Contents/btnNormal").GetComponent<Animator>();
+        this.m_sprRewardItemIcon = gameObject.transform.Find("BtnContent/Contents/btnNormal/box_big/reward").GetComponent<UISprite>();
+        this.m_lbRewardItemCount = gameObject.transform.Find("BtnContent/Contents/btnNormal/box_big/reward/reward_text").GetComponent<UILabel>();
+        this.m_aniGiftBox = gameObject.transform.Find("BtnContent/Contents/btnNormal").GetComponent<Animator>();
         this.m_goGiftBoxEff = gameObject.transform.Find("BtnContent/Contents/btnNormal/box_small/eff").gameObject;
-        this.m_lgRewardPosText = (UILabel)gameObject.transform.Find("BtnContent/Contents/btnNormal/reward_post_text").GetComponent<UILabel>();
+        this.m_lgRewardPosText = gameObject.transform.Find("BtnContent/Contents/btnNormal/reward_post_text").GetComponent<UILabel>();
         if (MBUserInfo.Instance.nGiftBox >0)
         {
             this.m_aniGiftBox.Play("FriendPoint_box_idle_ani");

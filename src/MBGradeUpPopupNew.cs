@@ -148,7 +148,7 @@ public class MBGradeUpPopupNew : MonoBehaviour
             // The main grade plus one picks the expected-grade sprite; a next grade of LV_6 to
             // LV_10 all show the same top sprite, and a value outside the listed cases leaves the
             // previous sprite in place.
-            switch ((MB_CARD_GRADE)(m_mainCharacterData.GetCharacterData().m_eGrade + 1))
+            switch (m_mainCharacterData.GetCharacterData().m_eGrade + 1)
             {
                 case MB_CARD_GRADE.LV_1:
                     m_grade.spriteName = "txt_question";

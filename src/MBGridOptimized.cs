@@ -223,12 +223,12 @@ public class MBGridOptimized : MBGrid
 		scrollRatio.y = Math.Max( scrollRatio.y, 0 );
 		// The start is capped so that the start plus the visible fraction stays within 1, once the
 		// clip is smaller than the content.
-		scrollRatio.x = Math.Min( scrollRatio.x, 1f - (float)clipSize.x / (float)size.x );
-		scrollRatio.y = Math.Min( scrollRatio.y, 1f - (float)clipSize.y / (float)size.y );
-		Rect rect = new Rect(scrollRatio.x, scrollRatio.y, (float)clipSize.x / (float)size.x, (float)clipSize.y / (float)size.y);
+		scrollRatio.x = Math.Min( scrollRatio.x, 1f - clipSize.x / size.x );
+		scrollRatio.y = Math.Min( scrollRatio.y, 1f - clipSize.y / size.y );
+		Rect rect = new Rect(scrollRatio.x, scrollRatio.y, clipSize.x / size.x, clipSize.y / size.y);
 		// This is the scroll position as 0..1 of the scrollable distance, exposed as ScrollRatio.
 		// When the clip is as large as the content, the divisor is zero.
-		exScrollRatio = new Vector2(scrollRatio.x / (1 - (float)clipSize.x / (float)size.x), scrollRatio.y / (1 - (float)clipSize.y / (float)size.y));
+		exScrollRatio = new Vector2(scrollRatio.x / (1 - clipSize.x / size.x), scrollRatio.y / (1 - clipSize.y / size.y));
 
 		if( m_direction == DIRECTION.HORIZONTAL )
 		{
