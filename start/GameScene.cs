@@ -86,7 +86,7 @@ namespace Start
 			FMMoneyProcess money = game.m_objMoneyProcess;
 			for (int i = 0; i < 4; i++)
 				money.m_objMoneyAlllist.Add(Part(money.gameObject, "Center" + i, typeof(Animator)).GetComponent<Animator>());
-			for (int i = 0; i < 5; i++)
+			for (int i = 0; i < (int)FM_MoneyPos.Max; i++)
 			{
 				money.m_objMoneyUp.Add(Part(money.gameObject, "Up" + i, typeof(Animator)).GetComponent<Animator>());
 				money.m_objMoneyDown.Add(Part(money.gameObject, "Down" + i, typeof(Animator)).GetComponent<Animator>());
@@ -95,9 +95,6 @@ namespace Start
 				money.m_objMoneyBundleUp.Add(Part(money.gameObject, "Up" + i + "/Bundle"));
 				money.m_objMoneyBundleDown.Add(Part(money.gameObject, "Down" + i + "/Bundle"));
 			}
-			// The money in the middle, one set a size of the sum moved.
-			for (int i = 0; i < 4; i++)
-				money.m_objMoneyAlllist.Add(Part(money.gameObject, "Center" + i, typeof(Animator)).GetComponent<Animator>());
 			// A player's panel a corner, with the corner its money changes show at: it hides itself
 			// when the scene wakes and shows when the players are placed.
 			string[] corners = { "left_top", "right_bottom", "right_top", "left_bottom" };
