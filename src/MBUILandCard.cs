@@ -172,11 +172,11 @@ public class MBUILandCard : MonoBehaviour
                 buildingCards[i].cardInfo = null;
             }
 
-            // Stops after CARD_DECK_INVEN_COUNT_OF_LAND cards are placed. nationData is used
-            // without a null check here.
+            // Stops after CARD_DECK_INVEN_COUNT_OF_LAND cards are placed. Without nation data no
+            // card is placed, so every slot is redrawn as empty below.
             for (int i = 0, j = 0; i < MBUserInfo.Instance.listCard.Count && j < MBConst.CARD_DECK_INVEN_COUNT_OF_LAND; i++)
             {
-                if ((MB_NATION)MBUserInfo.Instance.listCard[i].m_deckNation == nationData.m_eNation)
+                if (nationData != null && (MB_NATION)MBUserInfo.Instance.listCard[i].m_deckNation == nationData.m_eNation)
                 {
                     int index = MBUserInfo.Instance.listCard[i].m_deckNationSlotIndex;
                     // The upper bound includes CARD_DECK_INVEN_COUNT_OF_LAND itself, so the index

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using UnityEngine;
 using Xunit;
 
 // The rules behind faults the program logged on the lobby and match routes.
@@ -12,5 +14,36 @@ public class FaultTests
         FMMatchingInfo info = (FMMatchingInfo)Activator.CreateInstance(typeof(FMMatchingInfo), true);
 
         Assert.False(info.IsChannelEvent());
+    }
+
+    // A land card wakes with nation code 0 (its deck sets the nation later) while the player owns
+    // cards: without nation data it places none of them, and waking throws nothing.
+    [Fact]
+    public void LandCardWakesWithoutANation()
+    {
+        StringWriter log = new StringWriter();
+        TextWriter logWriter = UnityHost.LogWriter;
+        UnityHost.LogWriter = log;
+        MBInfoCard owned = new MBInfoCard();
+        MBUserInfo.Instance.listCard.Add(owned);
+        GameObject deck = new GameObject("LandDeck");
+        GameObject go = new GameObject("LandCard");
+        go.transform.parent = deck.transform;
+        go.SetActive(false);
+        MBUILandCard card = go.AddComponent<MBUILandCard>();
+        card.buildingCards = new MBUILandBuildingCard[0];
+        card.matchedGameObjects = new GameObject[0];
+        card.unmatchedGameObjects = new GameObject[0];
+        try
+        {
+            go.SetActive(true);
+        }
+        finally
+        {
+            MBUserInfo.Instance.listCard.Remove(owned);
+            UnityHost.LogWriter = logWriter;
+        }
+
+        Assert.DoesNotContain("[Exception]", log.ToString());
     }
 }
