@@ -23,7 +23,8 @@ public class MBUIBuildingCardReservedDeck : MonoBehaviour
 	public MBUIBuildingCardInventory inventory;
 
 	/// <summary>
-	/// Clears the building-deck sync flag when set; onSynced runs in either branch when given.
+	/// Sends the deck cards when the building-deck sync flag is set, and clears the flag once the
+	/// server has them; onSynced runs in either branch when given.
 	/// </summary>
 	public static void SyncUsingCardIfNeeded(MonoBehaviour behaviour, Action onSynced = null)
 	{
@@ -37,12 +38,19 @@ public class MBUIBuildingCardReservedDeck : MonoBehaviour
 					list.Add(MBUserInfo.Instance.listCard[i]);
 				}
 			}
-			// The flag is cleared before onSynced runs, so the callback sees it already false.
-			MBUserInfo.Instance.m_needToSyncBuildingDeck = false;
-			if (onSynced != null)
+			// The flag is cleared only on success, before onSynced runs; a failed save keeps it set.
+			behaviour.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncSaveDeck(list, new NetResponse(delegate(NetResponse result)
 			{
-				onSynced();
-			}
+				if (result.isSuccess())
+				{
+					MBUserInfo.Instance.m_needToSyncBuildingDeck = false;
+					MBUtilBuilding.SaveBuldingDeck();
+				}
+				if (onSynced != null)
+				{
+					onSynced();
+				}
+			})));
 		}
 		else if (onSynced != null)
 		{
