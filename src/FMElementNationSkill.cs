@@ -78,6 +78,12 @@ public class FMElementNationSkill : MonoBehaviour
         m_nationSkillData = inputData;
 
         m_sprGrade.spriteName = m_SpriteNames[inputData.grade];
+        // The skill art is its design data's image, as on the skill list's icons.
+        FMNationSkillDesignData skillDesignData = MBDesignData.GetNationSkillData(inputData.id);
+        if (skillDesignData != null)
+        {
+            m_sprSkill.spriteName = skillDesignData.img_num;
+        }
         // Level 0 shows no label, and level 3 shows "+3".
         if (inputData.level > 0)
         {
