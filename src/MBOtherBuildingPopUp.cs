@@ -260,10 +260,12 @@ public class MBOtherBuildingPopUp : MonoBehaviour {
 		{
 			float fXpos_Center = transScroll.GetChild(indexSoldier_Center).localPosition.x;
 			// Repositions the two neighbours on each side of the centre card so the strip looks
-			// endless; slot 2 is the centre and stays put.
+			// endless; slot 2 is the centre and stays put. With three cards the outer slots would
+			// take the inner neighbours' cards, so only the inner ones are placed.
 			for(int i = 0;  i < 5;  i++)
 			{
 				if(i == 2)	continue;
+				if(Mathf.Abs(i-2) * 2 > nActiveCount_Soldier)	continue;
 				
 				int indexSoldier = indexSoldier_firstTrue + ((nNumber_Center - 2 + i) % nActiveCount_Soldier);
 				
