@@ -121,7 +121,8 @@ public class MBUIBuildingPartsDeck : MonoBehaviour
 
 
 	/// <summary>
-	/// onSynced runs in both branches, so callers always get their follow-up.
+	/// Sends the deck cards when the building-deck sync flag is set, and clears the flag once the
+	/// server has them; onSynced runs in both branches, so callers always get their follow-up.
 	/// </summary>
 	public static void SyncUsingCardIfNeeded(MonoBehaviour behaviour, System.Action onSynced = null)
 	{
@@ -136,11 +137,17 @@ public class MBUIBuildingPartsDeck : MonoBehaviour
                 }
             }
 
-            // The flag is cleared before onSynced runs.
-            MBUserInfo.Instance.m_needToSyncBuildingDeck = false;
-
-            if (onSynced != null)
-                onSynced();
+            // The flag is cleared only on success, before onSynced runs; a failed save keeps it set.
+            behaviour.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncSaveDeck(syncedBuildingCards, new NetResponse(delegate(NetResponse result)
+            {
+                if (result.isSuccess())
+                {
+                    MBUserInfo.Instance.m_needToSyncBuildingDeck = false;
+                    MBUtilBuilding.SaveBuldingDeck();
+                }
+                if (onSynced != null)
+                    onSynced();
+            })));
         }
 		else
 		{
