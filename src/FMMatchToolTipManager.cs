@@ -178,7 +178,10 @@ public class FMMatchToolTipManager : MonoBehaviour
             if (_idx < m_listToolTip[i].Idx
                 && m_listToolTip[i] != null)
             {
+                // MoveUpDown changes Idx only on the way up, so a notice moved down takes the
+                // lower Idx here.
                 m_listToolTip[i].MoveUpDown(false);
+                m_listToolTip[i].Idx--;
             }
         }
     }

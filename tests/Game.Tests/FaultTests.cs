@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 // The rules behind faults the program logged on the lobby and match routes.
@@ -12,5 +13,25 @@ public class FaultTests
         FMMatchingInfo info = (FMMatchingInfo)Activator.CreateInstance(typeof(FMMatchingInfo), true);
 
         Assert.False(info.IsChannelEvent());
+    }
+
+    // The wait room's notices (FMMatchToolTipManager) keep four slots: one closed by hand below an
+    // older one moves that one down a slot, so a later full list still frees the top slot.
+    [Fact]
+    public void WaitRoomNoticesKeepFourSlotsAfterOneIsClosed()
+    {
+        GameObject root = new GameObject("ToolTip");
+        FMMatchToolTipManager tips = root.AddComponent<FMMatchToolTipManager>();
+        for (int i = 0; i < 3; i++)
+            tips.MakeToolTip(root, FMMatchToolTipManager.FMToolTip.GameMoney, string.Empty);
+        root.GetComponentsInChildren<FMMatchToolTip>()[1].OnClickedClose();
+        UnityHost.RunFrame();
+        for (int i = 0; i < 3; i++)
+            tips.MakeToolTip(root, FMMatchToolTipManager.FMToolTip.GameMoney, string.Empty);
+        UnityHost.RunFrame();
+
+        Assert.Equal(4, root.GetComponentsInChildren<FMMatchToolTip>().Length);
+        UnityEngine.Object.Destroy(root);
+        UnityHost.RunFrame();
     }
 }
