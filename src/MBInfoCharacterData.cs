@@ -451,10 +451,10 @@ public class MBInfoCharacterData
 	/// <param name="matrials">합성 하는 대상 카드 리스트</param>
 	public int GetGrowthUPPrice(List<MBInfoCharacterData> matrials, int discountRate = 0)
 	{
-		// Both amounts are scaled by (100 - discountRate), so a 20% discount multiplies by 80; the
-		// cost is capped at what reaching max level needs.
-		int maxExp = GetExpCurToMaxLv() * (100-discountRate);
-		int addEXp = GetExpectAddExp(matrials, true) * (100 - discountRate);
+		// Both amounts are scaled by (100 - discountRate) / 100, so a 20% discount takes 80% of
+		// them; the cost is capped at what reaching max level needs.
+		int maxExp = GetExpCurToMaxLv() * (100-discountRate) / 100;
+		int addEXp = GetExpectAddExp(matrials, true) * (100 - discountRate) / 100;
 		return (addEXp > maxExp) ? maxExp : addEXp;
 	}
 

@@ -175,6 +175,7 @@ wait 1
 click Scene_100_CharacterManage/m_frame:OnClickedReinforce
 wait 4
 list ButtonAddInven/Text
+list TopUIPanel/m_lableGold
 click UIRoot/Tab/TabElement/Tab0
 wait 1
 click Grid/CharacterIcon(Clone)#1
@@ -195,6 +196,8 @@ list Grid/CharacterIcon(Clone)/m_img
         Assert.Contains("TopUIPanel/m_lableGold  label \"9,000\"", output);
         Assert.Contains("TopUIPanel/m_lableGold  label \"9,200\"", output);
         Assert.Contains("Inven/ButtonAddInven/Text  label \"[ffe400]2[-]/110\"", output);
+        // The level-up costs the experience it gives: 81 gold for a material of grade value 2.
+        Assert.Contains("TopUIPanel/m_lableGold  label \"9,119\"", output);
         // The character equipped comes first in place of the one in use before (M07).
         Assert.Contains("CharacterIcon(Clone)/m_img  sprite \"M0", equipped[1]);
         Assert.DoesNotContain("M07_thumb", equipped[1]);
