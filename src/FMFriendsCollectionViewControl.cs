@@ -141,8 +141,8 @@ public class FMFriendsCollectionViewControl : MonoBehaviour
 				this.AllyFlag[i].enabled = false;
 			}
 		}
-		// Stat bars are rebuilt only inside the load callback, so if the model is not cached and
-		// m_nCollectionUse is 0 the old bars stay.
+		// Stat bars are rebuilt inside the load callback, which also shows this character's model
+		// and hides the others.
 		base.StartCoroutine(this.LoadCharacter(delegate
 		{
 			this.OnOffChanracter();
@@ -372,8 +372,8 @@ public class FMFriendsCollectionViewControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Models are cached by model name, so revisiting a character reuses its object. The callback
-	/// is skipped when m_nCollectionUse is 0.
+	/// Models are cached by model name, so revisiting a character reuses its object. When
+	/// m_nCollectionUse is 0 no model is loaded, and the callback runs at once.
 	/// </summary>
 	private IEnumerator LoadCharacter(Action complet = null)
 	{
@@ -387,6 +387,10 @@ public class FMFriendsCollectionViewControl : MonoBehaviour
 		}
 		if (this.m_characterData.m_nCollectionUse == 0)
 		{
+			if (complet != null)
+			{
+				complet();
+			}
 			yield break;
 		}
 		yield return base.StartCoroutine(MBUtil.LoadChessmanObject(this.m_characterData, this.ModelRoot.gameObject, delegate(MBChessMan chessMan)
