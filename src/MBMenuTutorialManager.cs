@@ -934,8 +934,9 @@ public class MBMenuTutorialManager : UnityEngine.MonoBehaviour {
 		}
 		yield return behaviour.StartCoroutine(StartFadeOut(0f));
 		// Closes every popup on the UI stack, top first, before the end message, so the end popup
-		// is the only popup open.
-		while (MBUIStateManager.Instance.m_sSceneState.Count > 0) {
+		// is the only popup open. A top that is not a popup (ClosePopup cannot close it) ends the
+		// loop.
+		while (MBUIStateManager.Instance.m_sSceneState.Count > 0 && (MBUIStateManager.Instance.m_sSceneState.Peek() as MBPopupLayer) != null) {
 			yield return behaviour.StartCoroutine(ClosePopup(MBUIStateManager.Instance.m_sSceneState.Peek() as MBPopupLayer));
 		}
 		bool opendMessagePopup = true;
