@@ -104,11 +104,11 @@ public class FMSKillV2 : MonoBehaviour
 			{
 				this.m_aniUseIcon.Play("Button");
 			}
-			// The send waits 0.35 s so the press animation can play first. bClicked is set only
-			// when the callback runs.
+			// The send waits 0.35 s so the press animation can play first. bClicked is set at the
+			// tap, so a second tap in that time sends nothing.
+			this.bClicked = true;
 			MBGlobal.Instance().DelayFunc(0.35f, delegate
 			{
-				this.bClicked = true;
 				// The second argument is always 1, and the skill's own order is sent with the
 				// clicked land.
 				MBNetworkTCP.Send_RoomEcho_SKillSelectV2(currentChessMan.e_Order, 1, this.m_skillData.m_eOrder, this.nClickLandId);
