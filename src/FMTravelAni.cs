@@ -175,8 +175,8 @@ public class FMTravelAni : MonoBehaviour
         vTarget = new Vector3(vStartPos.x + 720.0f, vStartPos.y - 20, curChessman.transform.localPosition.z);
         float fAniTime = 0.5f;
 
-        // Runs 0.05 s longer than fAniTime so the last UpdateJump lands before EndAni2 and the
-        // reparenting callbacks at 0.5 s and 0.6 s.
+        // Runs 0.05 s longer than fAniTime so the last UpdateJump lands before the reparenting
+        // and EndAni2 at 0.6 s.
         iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", 1.0f, "easetype", iTween.EaseType.easeOutCubic, "onupdate", "UpdateJump", "time", fAniTime + 0.05f));
 
         Vector3 ViewPos = curChessman.GetOriScale();
@@ -200,10 +200,7 @@ public class FMTravelAni : MonoBehaviour
             MBUtil.ChangeParent(MBGamePlayManager.Instance().m_SceneGame.m_objGameChessMan, MBGamePlayManager.Instance().GetCurrentChessMan().gameObject);
             curChessman.SetAniState(MB_CHESSMAN_ANI_STATE.NULL, true);
             curChessman.ChangeState(MB_CHESSMAN_STATE.NULL, MB_GAME_ACTION.NONE);
-        });
-
-        MBGlobal.Instance().DelayFunc(fAniTime, () =>
-        {
+            // The arrival runs only once the jump is over and the token is back on the board.
             EndAni2();
         });
     }
