@@ -286,7 +286,7 @@ using UnityEngine;
 		if(infoCard != null)
 			m_infoCard = infoCard;
 
-		if(m_infoCard != null)
+		if(m_infoCard != null && m_infoCard.GetCard() != null)
 			m_nBuildingNationID = (int)m_infoCard.GetCard().m_objNation.m_eNation;
 	}
 	
@@ -690,7 +690,7 @@ using UnityEngine;
 		bool bColorNoUsed = false;
 
 		// 이미지 교체
-		if (m_infoCard != null && m_infoCard.GetCard().m_imgType == FM_IMG_TYPE.colorNotUse)
+		if (m_infoCard != null && m_infoCard.GetCard() != null && m_infoCard.GetCard().m_imgType == FM_IMG_TYPE.colorNotUse)
 		{
 			bColorNoUsed = true;
 		}
@@ -708,7 +708,7 @@ using UnityEngine;
 		{			
 			imageSelector =  "tile_strongbox_2";
 		}
-		else if (m_infoCard.GetCard().m_imgType == FM_IMG_TYPE.colorUse)
+		else if (m_infoCard != null && m_infoCard.GetCard() != null && m_infoCard.GetCard().m_imgType == FM_IMG_TYPE.colorUse)
 		{
 			imageSelector =   string.Format("card_buiding_line_{0}_{1}", m_nbuildType, nChessmanColorNumber);
 		}

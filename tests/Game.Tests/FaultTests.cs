@@ -13,4 +13,20 @@ public class FaultTests
 
         Assert.False(info.IsChannelEvent());
     }
+
+    // A building whose card the card table lacks (CreateMultiBuilding's type -4, the id as the
+    // land info sends it) and the event building of a land neither bank nor tax (CreateEventBuilding
+    // leaves it type 0, with no card) are set up and drawn: the first has no nation.
+    [Fact]
+    public void BuildingsWithoutCardDataAreDrawn()
+    {
+        MBBuilding card = new MBBuilding { m_buildingRoot = new BuildingResource(), m_nbuildType = -4 };
+        MBBuilding eventLand = new MBBuilding { m_buildingRoot = new BuildingResource(), m_nbuildType = 0 };
+
+        card.SetInfoCard(new MBInfoCard { m_nId = -1 });
+        card.ChangeBuildingImg();
+        eventLand.ChangeBuildingImg();
+
+        Assert.Equal(0, card.m_nBuildingNationID);
+    }
 }
