@@ -347,15 +347,10 @@ public class MBUserBundle
     
     public void PlayMoneyUpDown(double dAdd, double dMoney, float _fBundleProcessTime, bool bTotalAsset = false, bool bAction = false, bool bOnlyUp = false)
     {
-		// Only a call with bAction set lets the later StopMoneyUpDown report the finished action
-		// to the game flow.
-		bActionEnd = bAction;
-        m_bOnlyUp = bOnlyUp;
-
         if (m_objMoneyUpDown != null)
         {
             // A label still playing is stopped first, so its end sound and action-finish logic run
-            // before the new amount replaces it.
+            // with its own flags before the new amount replaces it.
             StopMoneyUpDown(true);
             if(coAction != null)
 			{
@@ -365,6 +360,11 @@ public class MBUserBundle
                 coAction = null;
             }
         }
+
+		// Only a call with bAction set lets the later StopMoneyUpDown report the finished action
+		// to the game flow.
+		bActionEnd = bAction;
+        m_bOnlyUp = bOnlyUp;
 
         if (bTotalAsset == false)
         {
