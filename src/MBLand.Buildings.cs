@@ -603,7 +603,7 @@ public partial class MBLand : MonoBehaviour
         int nNewBuildingId = 0;
         for (int i = 0; i < l_Building.Count; i++)
         {
-            if (l_Building[i].m_infoCard != null)
+            if (l_Building[i].m_infoCard != null && l_Building[i].m_infoCard.GetCard() != null)
             {
                 if (l_Building[i].m_infoCard.GetCard().m_sorting > 0)
                 {
@@ -652,7 +652,7 @@ public partial class MBLand : MonoBehaviour
         foreach (KeyValuePair<int, MBBuilding> kvp in dicBuilding)
         {
             bool bColorMode = false;
-            if (kvp.Value.m_infoCard != null &&
+            if (kvp.Value.m_infoCard != null && kvp.Value.m_infoCard.GetCard() != null &&
                 kvp.Value.m_infoCard.GetCard().m_imgType == FM_IMG_TYPE.colorNotUse)
             {
                 bColorMode = true;
@@ -669,10 +669,10 @@ public partial class MBLand : MonoBehaviour
             {
                 // While a building id is selected, any building of this size whose card has a
                 // different id is hidden, so only the selected card is laid out. A building with
-                // no card is still placed.
+                // no card, or no card data, is still placed.
                 if (_nNewbuildingId != 0)
                 {
-                    if (kvp.Value.m_infoCard != null)
+                    if (kvp.Value.m_infoCard != null && kvp.Value.m_infoCard.GetCard() != null)
                     {
                         if (kvp.Value.m_infoCard.GetCard().m_nId != _nNewbuildingId)
                         {
