@@ -71,7 +71,10 @@ public class MBNetworkTcpManager
 	{
 		if (m_dicError != null && m_dicError.Count > 0)
 		{
-			m_dicError.Clear();
+			lock (m_dicError)
+			{
+				m_dicError.Clear();
+			}
 		}
 	}
 
@@ -84,7 +87,9 @@ public class MBNetworkTcpManager
 		Send = 1,
 		Recv = 2
 	}
-	private Dictionary<DissconnectType, string> m_dicError = null;
+	// Made here, not on the first error: the socket callbacks fill it from their threads and
+	// Update empties it on the main thread, both under its lock.
+	private Dictionary<DissconnectType, string> m_dicError = new Dictionary<DissconnectType, string>();
 
 	/// <summary>
 	/// 시간 체크
@@ -116,6 +121,8 @@ public class MBNetworkTcpManager
 
 	/// <summary>
 	/// 패킷을 담기 전 임시저장 공간.
+	/// The receive callback adds to it on its own thread, the main thread takes from it: both
+	/// under its lock.
 	/// </summary>
 	List<MBTcpRecvData> m_listRecvData;
 
@@ -205,12 +212,15 @@ public class MBNetworkTcpManager
 			m_listRecvData = new List<MBTcpRecvData>();
 		}
 
-		while (m_listRecvData.Count > 0)
+		lock (m_listRecvData)
 		{
-			m_listRecvData.RemoveAt(0);
-		}
+			while (m_listRecvData.Count > 0)
+			{
+				m_listRecvData.RemoveAt(0);
+			}
 
-		m_listRecvData.Clear();
+			m_listRecvData.Clear();
+		}
 	}
 
 	/// <summary>
@@ -612,9 +622,12 @@ public class MBNetworkTcpManager
 		{
 			m_dicError = new Dictionary<DissconnectType, string>();
 		}
-		if (m_dicError.Count == 0)
+		lock (m_dicError)
 		{
-			m_dicError.Add(type, strDevLog);
+			if (m_dicError.Count == 0)
+			{
+				m_dicError.Add(type, strDevLog);
+			}
 		}
 		return;
 	}
@@ -624,10 +637,13 @@ public class MBNetworkTcpManager
         {
 			m_dicError = new Dictionary<DissconnectType, string>();
 		}
-		if (m_dicError.Count == 0)
-        {
-			m_dicError.Add(type, strDevLog);
-        }
+		lock (m_dicError)
+		{
+			if (m_dicError.Count == 0)
+			{
+				m_dicError.Add(type, strDevLog);
+			}
+		}
 		return;
 	}
 
@@ -796,7 +812,10 @@ public class MBNetworkTcpManager
 				}
 
 				MBTcpRecvData recv = new MBTcpRecvData((byte[])ar.AsyncState, nServerDataLength);
-				m_listRecvData.Add(recv);
+				lock (m_listRecvData)
+				{
+					m_listRecvData.Add(recv);
+				}
 
 				byte[] abc = (byte[])ar.AsyncState;
 
@@ -865,7 +884,10 @@ public class MBNetworkTcpManager
 		int nServerDataLength = abc.Length;
 
 		MBTcpRecvData recv = new MBTcpRecvData(abc, nServerDataLength);
-		m_listRecvData.Add(recv);
+		lock (m_listRecvData)
+		{
+			m_listRecvData.Add(recv);
+		}
 		m_longPrevTime = DateTime.Now.Ticks;			
 	}
 
@@ -1088,31 +1110,38 @@ public class MBNetworkTcpManager
 		if (m_dicError != null && m_dicError.Count > 0)
         {
 			// DisconnectProcess keeps only the first error queued since the last drain. Only that
-			// one is handled, and the dictionary is emptied.
-			foreach (KeyValuePair<DissconnectType, string> item in m_dicError)
+			// one is handled, and the dictionary is emptied. The lock holds off the callbacks'
+			// errors until then, as the full dictionary did.
+			lock (m_dicError)
 			{
-				DisconnectProcessStart(item.Key, item.Value);
-				break;
+				foreach (KeyValuePair<DissconnectType, string> item in m_dicError)
+				{
+					DisconnectProcessStart(item.Key, item.Value);
+					break;
+				}
+				m_dicError.Clear();
 			}
-			m_dicError.Clear();
 		}
 
 		// Only one received chunk is parsed per Update call. A burst of chunks drains over several
 		// frames.
 		if (m_listRecvData != null && m_listRecvData.Count > 0)
 		{
-			if (m_listRecvData[0] != null)
+			lock (m_listRecvData)
 			{
-				if (m_listRecvData[0].m_byteData != null)
+				if (m_listRecvData[0] != null)
 				{
-					AddReceiveData(m_listRecvData[0].m_byteData, m_listRecvData[0].m_nServerDataLength);
+					if (m_listRecvData[0].m_byteData != null)
+					{
+						AddReceiveData(m_listRecvData[0].m_byteData, m_listRecvData[0].m_nServerDataLength);
+					}
+					m_listRecvData.RemoveAt(0);
 				}
-				m_listRecvData.RemoveAt(0);
-			}
-			else
-            {
-				Debug.LogError("패킷 에러!!");
-				m_listRecvData.RemoveAt(0);
+				else
+				{
+					Debug.LogError("패킷 에러!!");
+					m_listRecvData.RemoveAt(0);
+				}
 			}
 		}
 
