@@ -292,8 +292,9 @@ public class MBNetworkTcpManager
     {
 		MBGlobal.Instance().AddScreenlog("DisconnectProcessStart" + type + "m_blnConnected" + m_blnConnected + "m_bReConnecting : " + MBGlobal.Instance().m_bReConnecting);
 		// Skips while an in-game reset is running. A Connect failure is also skipped while a
-		// reconnect is already in progress. Send and Recv failures are skipped once the link is
-		// already down, so one drop is handled only once.
+		// reconnect is already in progress. Send and Recv failures are skipped once Disconnect has
+		// taken the link down, so one drop is handled only once. The flag is read, not
+		// IsConnected(): a socket that failed a send or receive already reports itself unconnected.
 		if (MBGlobal.Instance().m_IngameResetProcess)
         {
 			return;
@@ -308,7 +309,7 @@ public class MBNetworkTcpManager
 		}
 		else
         {
-			if (IsConnected() == false)
+			if (m_blnConnected == false)
 			{
 				return;
 			}
@@ -832,8 +833,14 @@ public class MBNetworkTcpManager
 			catch (ObjectDisposedException)
 			{
 			}
-			catch (SocketException)
+			catch (SocketException ex)
 			{
+				// A reset or other failure drops the link as a closed connection does. An aborted
+				// receive is this side's own Close.
+				if (ex.SocketErrorCode != SocketError.OperationAborted)
+				{
+					DisconnectProcess(ex, DissconnectType.Recv);
+				}
 			}
 		}
 

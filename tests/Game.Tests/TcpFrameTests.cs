@@ -1,4 +1,7 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using Xunit;
 
 // The TCP client cuts the byte stream into frames (MBNetworkTcpManager.AddReceiveData) and queues
@@ -27,5 +30,43 @@ public class TcpFrameTests
         Assert.Equal(MB_TCP_MSG_TYPE.COMM_PING, MBNetworkTCP.l_RecvedPacket[1].e_Type);
         Assert.Equal(new byte[] { 9 }, MBNetworkTCP.l_RecvedPacket[1].byte_Body);
         MBNetworkTCP.l_RecvedPacket.Clear();
+    }
+
+    // A room server of the test's own: the client connects to it as to the real one (Connection,
+    // then the connect callback posts the receive and sends COMM_CONNECT, which the server takes).
+    // connected: the server's answer came (ReceiveComConnect sets the flag); else the handshake is
+    // still on.
+    static Socket ConnectTo(TcpListener server, bool connected)
+    {
+        MBBuildSetting.NETWORK_TCP_IP = "127.0.0.1";
+        MBBuildSetting.NETWORK_TCP_PORT = ((IPEndPoint)server.LocalEndpoint).Port;
+        MBNetworkTcpManager.Instance().Connection(0);
+        Socket peer = server.AcceptSocket();
+        peer.ReceiveTimeout = 2000;
+        peer.Receive(new byte[256]);
+        MBNetworkTcpManager.Instance().ClearErrorDic();
+        MBNetworkTcpManager.Instance().SetConnect(connected);
+        return peer;
+    }
+
+    // The server resets the connection while the client waits for data: the next frames count the
+    // link as dropped (the client disconnects), as they do when the server closes it.
+    [Fact]
+    public void AResetWhileReceivingDropsTheLink()
+    {
+        TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        Socket peer = ConnectTo(server, true);
+
+        peer.LingerState = new LingerOption(true, 0);
+        peer.Close();
+        for (int i = 0; i < 40 && MBNetworkTcpManager.Instance().IsTcpClientConnect(); ++i)
+        {
+            Thread.Sleep(50);
+            MBNetworkTcpManager.Instance().Update();
+        }
+        server.Stop();
+
+        Assert.False(MBNetworkTcpManager.Instance().IsTcpClientConnect());
     }
 }
