@@ -775,6 +775,10 @@ public class MBNetworkTcpManager
 	{
         try
         {
+			// The send is ended on the socket it went out on (passed as the state); a failed send
+			// throws here and is handled below, never counted as a ping.
+			((Socket)ar.AsyncState).EndSend(ar);
+
 			// SendByteType holds the type from the most recent Send(MB_TCP_MSG_TYPE) call. Send
 			// with a body never sets it. A completed send counts as a ping only when that type is
 			// PING.
@@ -783,6 +787,9 @@ public class MBNetworkTcpManager
 				SendPingSuccess();
 			}
 			SendByteType = MB_TCP_MSG_TYPE.COMM_NULL;
+		}
+		catch (ObjectDisposedException)
+		{
 		}
 		catch (SocketException ex)
 		{
@@ -1328,7 +1335,7 @@ public class MBNetworkTcpManager
 		{
 			try
 			{
-				socket.BeginSend(byte_send, 0x00, nLength, SocketFlags.None, new AsyncCallback(CallBackSend), null);
+				socket.BeginSend(byte_send, 0x00, nLength, SocketFlags.None, new AsyncCallback(CallBackSend), socket);
 			}
 			catch (SocketException ex)
 			{
@@ -1411,7 +1418,7 @@ public class MBNetworkTcpManager
 
 		try
 		{
-			socket.BeginSend(sendByte, 0x00, sendByte.Length, SocketFlags.None, new AsyncCallback(CallBackSend), null);
+			socket.BeginSend(sendByte, 0x00, sendByte.Length, SocketFlags.None, new AsyncCallback(CallBackSend), socket);
 		}
 		catch (SocketException ex)
 		{

@@ -69,4 +69,26 @@ public class TcpFrameTests
 
         Assert.False(MBNetworkTcpManager.Instance().IsTcpClientConnect());
     }
+
+    // The server has closed the connection; a message to it is answered with a reset, so the ping
+    // after it fails: the ping watchdog is not armed as by a ping that went out.
+    [Fact]
+    public void AFailedPingDoesNotArmTheWatchdog()
+    {
+        TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        Socket peer = ConnectTo(server, true);
+
+        peer.Close();
+        Thread.Sleep(100);
+        MBNetworkTcpManager.Instance().Send(MB_TCP_MSG_TYPE.ROOM_WAITING);
+        Thread.Sleep(100);
+        MBNetworkTcpManager.Instance().Send(MB_TCP_MSG_TYPE.PING);
+        Thread.Sleep(100);
+        long pingSent = MBNetworkTcpManager.Instance().m_longPingSendedTime;
+        MBNetworkTcpManager.Instance().Disconnect();
+        server.Stop();
+
+        Assert.True(pingSent < 0);
+    }
 }
