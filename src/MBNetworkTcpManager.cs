@@ -757,6 +757,10 @@ public class MBNetworkTcpManager
 				DisconnectProcess(DissconnectType.Connect);
 			}
 		}
+		catch (ObjectDisposedException)
+		{
+			// Disconnect closed the socket before the connect completed.
+		}
 		catch (SocketException ex)
 		{
 			Scene012WaitRoom waitRoom = MBSceneManager.Instance().GetCurrentSceneState() as Scene012WaitRoom;
@@ -1511,8 +1515,10 @@ public class MBNetworkTcpManager
 		FMMatchingInfo.Instance().InitUserInfo();
 		Debug.LogError("Disconnect");
 
-		// Shutdown and Close run only while the link counts as up. The packet state, connected
-		// flag and ping watchdog are always reset. Matching user info is cleared on every call.
+		// Shutdown runs only while the link counts as up. A socket still in the handshake, or
+		// whose link is down, is closed too, so its pending receive ends and no late packet of it
+		// is read. The packet state, connected flag and ping watchdog are always reset. Matching
+		// user info is cleared on every call.
 		if (IsConnected())
 		{
 			socket.Shutdown(SocketShutdown.Both);
@@ -1526,6 +1532,10 @@ public class MBNetworkTcpManager
 
 			//강제 종료 시 채널 선택으로 이동. 서버 리스트 변환 .
 			SetServerChangeState(ServerChangeState.REQUEST_CONNECT);
+		}
+		else if (socket != null)
+		{
+			socket.Close();
 		}
 
 		MBNetworkTCP.InitPacket();

@@ -91,4 +91,29 @@ public class TcpFrameTests
 
         Assert.True(pingSent < 0);
     }
+
+    // Disconnect while the handshake is on (the server has not answered COMM_CONNECT yet) closes
+    // the connection: the server sees it end (closed, or reset as the pending receive is cut).
+    [Fact]
+    public void DisconnectDuringTheHandshakeClosesTheConnection()
+    {
+        TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        Socket peer = ConnectTo(server, false);
+
+        MBNetworkTcpManager.Instance().Disconnect();
+        bool closed;
+        try
+        {
+            closed = peer.Poll(2000000, SelectMode.SelectRead) && peer.Receive(new byte[256]) == 0;
+        }
+        catch (SocketException)
+        {
+            closed = true;
+        }
+        peer.Close();
+        server.Stop();
+
+        Assert.True(closed);
+    }
 }
