@@ -1576,7 +1576,9 @@ public class MBNetworkTcpManager
 
 		MBBuildSetting.NETWORK_TCP_IP = strServerIP;
 		MBBuildSetting.NETWORK_TCP_PORT = nPort;
-		m_emServerChangeState = ServerChangeState.REQUEST_DISCONNECT;
+		// As in StartServerChangeHttpToTcp: Disconnect() moves on from REQUEST_DISCONNECT only
+		// when the link was up, so without one the change starts at REQUEST_CONNECT.
+		m_emServerChangeState = IsConnected() ? ServerChangeState.REQUEST_DISCONNECT : ServerChangeState.REQUEST_CONNECT;
 		MBGlobal.Instance().m_MainFrame.StartCoroutine(ServerChangeProcess(completeAction));
 	}
 
