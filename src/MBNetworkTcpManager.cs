@@ -71,7 +71,10 @@ public class MBNetworkTcpManager
 	{
 		if (m_dicError != null && m_dicError.Count > 0)
 		{
-			m_dicError.Clear();
+			lock (m_dicError)
+			{
+				m_dicError.Clear();
+			}
 		}
 	}
 
@@ -84,7 +87,9 @@ public class MBNetworkTcpManager
 		Send = 1,
 		Recv = 2
 	}
-	private Dictionary<DissconnectType, string> m_dicError = null;
+	// Made here, not on the first error: the socket callbacks fill it from their threads and
+	// Update empties it on the main thread, both under its lock.
+	private Dictionary<DissconnectType, string> m_dicError = new Dictionary<DissconnectType, string>();
 
 	/// <summary>
 	/// 시간 체크
@@ -116,6 +121,8 @@ public class MBNetworkTcpManager
 
 	/// <summary>
 	/// 패킷을 담기 전 임시저장 공간.
+	/// The receive callback adds to it on its own thread, the main thread takes from it: both
+	/// under its lock.
 	/// </summary>
 	List<MBTcpRecvData> m_listRecvData;
 
@@ -205,12 +212,15 @@ public class MBNetworkTcpManager
 			m_listRecvData = new List<MBTcpRecvData>();
 		}
 
-		while (m_listRecvData.Count > 0)
+		lock (m_listRecvData)
 		{
-			m_listRecvData.RemoveAt(0);
-		}
+			while (m_listRecvData.Count > 0)
+			{
+				m_listRecvData.RemoveAt(0);
+			}
 
-		m_listRecvData.Clear();
+			m_listRecvData.Clear();
+		}
 	}
 
 	/// <summary>
@@ -282,8 +292,9 @@ public class MBNetworkTcpManager
     {
 		MBGlobal.Instance().AddScreenlog("DisconnectProcessStart" + type + "m_blnConnected" + m_blnConnected + "m_bReConnecting : " + MBGlobal.Instance().m_bReConnecting);
 		// Skips while an in-game reset is running. A Connect failure is also skipped while a
-		// reconnect is already in progress. Send and Recv failures are skipped once the link is
-		// already down, so one drop is handled only once.
+		// reconnect is already in progress. Send and Recv failures are skipped once Disconnect has
+		// taken the link down, so one drop is handled only once. The flag is read, not
+		// IsConnected(): a socket that failed a send or receive already reports itself unconnected.
 		if (MBGlobal.Instance().m_IngameResetProcess)
         {
 			return;
@@ -298,7 +309,7 @@ public class MBNetworkTcpManager
 		}
 		else
         {
-			if (IsConnected() == false)
+			if (m_blnConnected == false)
 			{
 				return;
 			}
@@ -612,9 +623,12 @@ public class MBNetworkTcpManager
 		{
 			m_dicError = new Dictionary<DissconnectType, string>();
 		}
-		if (m_dicError.Count == 0)
+		lock (m_dicError)
 		{
-			m_dicError.Add(type, strDevLog);
+			if (m_dicError.Count == 0)
+			{
+				m_dicError.Add(type, strDevLog);
+			}
 		}
 		return;
 	}
@@ -624,10 +638,13 @@ public class MBNetworkTcpManager
         {
 			m_dicError = new Dictionary<DissconnectType, string>();
 		}
-		if (m_dicError.Count == 0)
-        {
-			m_dicError.Add(type, strDevLog);
-        }
+		lock (m_dicError)
+		{
+			if (m_dicError.Count == 0)
+			{
+				m_dicError.Add(type, strDevLog);
+			}
+		}
 		return;
 	}
 
@@ -740,6 +757,10 @@ public class MBNetworkTcpManager
 				DisconnectProcess(DissconnectType.Connect);
 			}
 		}
+		catch (ObjectDisposedException)
+		{
+			// Disconnect closed the socket before the connect completed.
+		}
 		catch (SocketException ex)
 		{
 			Scene012WaitRoom waitRoom = MBSceneManager.Instance().GetCurrentSceneState() as Scene012WaitRoom;
@@ -758,6 +779,10 @@ public class MBNetworkTcpManager
 	{
         try
         {
+			// The send is ended on the socket it went out on (passed as the state); a failed send
+			// throws here and is handled below, never counted as a ping.
+			((Socket)ar.AsyncState).EndSend(ar);
+
 			// SendByteType holds the type from the most recent Send(MB_TCP_MSG_TYPE) call. Send
 			// with a body never sets it. A completed send counts as a ping only when that type is
 			// PING.
@@ -766,6 +791,9 @@ public class MBNetworkTcpManager
 				SendPingSuccess();
 			}
 			SendByteType = MB_TCP_MSG_TYPE.COMM_NULL;
+		}
+		catch (ObjectDisposedException)
+		{
 		}
 		catch (SocketException ex)
 		{
@@ -796,7 +824,10 @@ public class MBNetworkTcpManager
 				}
 
 				MBTcpRecvData recv = new MBTcpRecvData((byte[])ar.AsyncState, nServerDataLength);
-				m_listRecvData.Add(recv);
+				lock (m_listRecvData)
+				{
+					m_listRecvData.Add(recv);
+				}
 
 				byte[] abc = (byte[])ar.AsyncState;
 
@@ -813,8 +844,14 @@ public class MBNetworkTcpManager
 			catch (ObjectDisposedException)
 			{
 			}
-			catch (SocketException)
+			catch (SocketException ex)
 			{
+				// A reset or other failure drops the link as a closed connection does. An aborted
+				// receive is this side's own Close.
+				if (ex.SocketErrorCode != SocketError.OperationAborted)
+				{
+					DisconnectProcess(ex, DissconnectType.Recv);
+				}
 			}
 		}
 
@@ -865,7 +902,10 @@ public class MBNetworkTcpManager
 		int nServerDataLength = abc.Length;
 
 		MBTcpRecvData recv = new MBTcpRecvData(abc, nServerDataLength);
-		m_listRecvData.Add(recv);
+		lock (m_listRecvData)
+		{
+			m_listRecvData.Add(recv);
+		}
 		m_longPrevTime = DateTime.Now.Ticks;			
 	}
 
@@ -1088,31 +1128,38 @@ public class MBNetworkTcpManager
 		if (m_dicError != null && m_dicError.Count > 0)
         {
 			// DisconnectProcess keeps only the first error queued since the last drain. Only that
-			// one is handled, and the dictionary is emptied.
-			foreach (KeyValuePair<DissconnectType, string> item in m_dicError)
+			// one is handled, and the dictionary is emptied. The lock holds off the callbacks'
+			// errors until then, as the full dictionary did.
+			lock (m_dicError)
 			{
-				DisconnectProcessStart(item.Key, item.Value);
-				break;
+				foreach (KeyValuePair<DissconnectType, string> item in m_dicError)
+				{
+					DisconnectProcessStart(item.Key, item.Value);
+					break;
+				}
+				m_dicError.Clear();
 			}
-			m_dicError.Clear();
 		}
 
 		// Only one received chunk is parsed per Update call. A burst of chunks drains over several
 		// frames.
 		if (m_listRecvData != null && m_listRecvData.Count > 0)
 		{
-			if (m_listRecvData[0] != null)
+			lock (m_listRecvData)
 			{
-				if (m_listRecvData[0].m_byteData != null)
+				if (m_listRecvData[0] != null)
 				{
-					AddReceiveData(m_listRecvData[0].m_byteData, m_listRecvData[0].m_nServerDataLength);
+					if (m_listRecvData[0].m_byteData != null)
+					{
+						AddReceiveData(m_listRecvData[0].m_byteData, m_listRecvData[0].m_nServerDataLength);
+					}
+					m_listRecvData.RemoveAt(0);
 				}
-				m_listRecvData.RemoveAt(0);
-			}
-			else
-            {
-				Debug.LogError("패킷 에러!!");
-				m_listRecvData.RemoveAt(0);
+				else
+				{
+					Debug.LogError("패킷 에러!!");
+					m_listRecvData.RemoveAt(0);
+				}
 			}
 		}
 
@@ -1292,7 +1339,7 @@ public class MBNetworkTcpManager
 		{
 			try
 			{
-				socket.BeginSend(byte_send, 0x00, nLength, SocketFlags.None, new AsyncCallback(CallBackSend), null);
+				socket.BeginSend(byte_send, 0x00, nLength, SocketFlags.None, new AsyncCallback(CallBackSend), socket);
 			}
 			catch (SocketException ex)
 			{
@@ -1375,7 +1422,7 @@ public class MBNetworkTcpManager
 
 		try
 		{
-			socket.BeginSend(sendByte, 0x00, sendByte.Length, SocketFlags.None, new AsyncCallback(CallBackSend), null);
+			socket.BeginSend(sendByte, 0x00, sendByte.Length, SocketFlags.None, new AsyncCallback(CallBackSend), socket);
 		}
 		catch (SocketException ex)
 		{
@@ -1468,8 +1515,10 @@ public class MBNetworkTcpManager
 		FMMatchingInfo.Instance().InitUserInfo();
 		Debug.LogError("Disconnect");
 
-		// Shutdown and Close run only while the link counts as up. The packet state, connected
-		// flag and ping watchdog are always reset. Matching user info is cleared on every call.
+		// Shutdown runs only while the link counts as up. A socket still in the handshake, or
+		// whose link is down, is closed too, so its pending receive ends and no late packet of it
+		// is read. The packet state, connected flag and ping watchdog are always reset. Matching
+		// user info is cleared on every call.
 		if (IsConnected())
 		{
 			socket.Shutdown(SocketShutdown.Both);
@@ -1483,6 +1532,10 @@ public class MBNetworkTcpManager
 
 			//강제 종료 시 채널 선택으로 이동. 서버 리스트 변환 .
 			SetServerChangeState(ServerChangeState.REQUEST_CONNECT);
+		}
+		else if (socket != null)
+		{
+			socket.Close();
 		}
 
 		MBNetworkTCP.InitPacket();
@@ -1523,7 +1576,9 @@ public class MBNetworkTcpManager
 
 		MBBuildSetting.NETWORK_TCP_IP = strServerIP;
 		MBBuildSetting.NETWORK_TCP_PORT = nPort;
-		m_emServerChangeState = ServerChangeState.REQUEST_DISCONNECT;
+		// As in StartServerChangeHttpToTcp: Disconnect() moves on from REQUEST_DISCONNECT only
+		// when the link was up, so without one the change starts at REQUEST_CONNECT.
+		m_emServerChangeState = IsConnected() ? ServerChangeState.REQUEST_DISCONNECT : ServerChangeState.REQUEST_CONNECT;
 		MBGlobal.Instance().m_MainFrame.StartCoroutine(ServerChangeProcess(completeAction));
 	}
 
