@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The rules behind faults the program logged on the lobby and match routes.
+// The rules behind faults on the lobby, match, board and card routes, shown on plain input.
 public class FaultTests
 {
     // The game mode popup asks for channel events before the room design (FuncRoomServerChk) is

@@ -5,7 +5,7 @@ using System.Threading;
 using Xunit;
 
 // The TCP client cuts the byte stream into frames (MBNetworkTcpManager.AddReceiveData) and queues
-// them for MBNetworkTCP's dispatch.
+// them for MBNetworkTCP's dispatch; a failed receive or send, or a Disconnect, takes the link down.
 public class TcpFrameTests
 {
     [Fact]
