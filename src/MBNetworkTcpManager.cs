@@ -619,10 +619,6 @@ public class MBNetworkTcpManager
 	void DisconnectProcess(DissconnectType type, string strDevLog = "")
     {
 		MBGlobal.Instance().AddScreenlog("disconnectProcess" + type);
-		if (m_dicError == null)
-		{
-			m_dicError = new Dictionary<DissconnectType, string>();
-		}
 		lock (m_dicError)
 		{
 			if (m_dicError.Count == 0)
@@ -634,10 +630,6 @@ public class MBNetworkTcpManager
 	}
 	void DisconnectProcess(Exception ex, DissconnectType type, string strDevLog = "")
 	{
-		if (m_dicError == null)
-        {
-			m_dicError = new Dictionary<DissconnectType, string>();
-		}
 		lock (m_dicError)
 		{
 			if (m_dicError.Count == 0)
