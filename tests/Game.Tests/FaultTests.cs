@@ -4,6 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The rules behind faults on the lobby, match, board and card routes, shown on plain input.
+[Collection(GameRun.Collection)]
 public class FaultTests
 {
     // The game mode popup asks for channel events before the room design (FuncRoomServerChk) is

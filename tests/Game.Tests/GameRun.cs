@@ -7,8 +7,9 @@ using System.Threading;
 using Xunit;
 
 // Runs the program (start/) against the server stand-in (stubs/GameServer) with a script of console
-// commands, as a person would tap through the game. The server's ports are fixed, so the tests that
-// use it run one at a time (collection "Game").
+// commands, as a person would tap through the game. The server's ports are fixed, and the engine
+// stand-in's tables are shared by the tests that drive it in this process, so the tests that use
+// either run one at a time (collection "Game").
 public static class GameRun
 {
     public const string Collection = "Game";

@@ -6,6 +6,7 @@ using Xunit;
 
 // The TCP client cuts the byte stream into frames (MBNetworkTcpManager.AddReceiveData) and queues
 // them for MBNetworkTCP's dispatch; a failed receive or send, or a Disconnect, takes the link down.
+[Collection(GameRun.Collection)]
 public class TcpFrameTests
 {
     [Fact]
